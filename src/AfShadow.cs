@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// AfShadow CS
+/// </summary>
+public class AfShadow : MonoBehaviour {
+}

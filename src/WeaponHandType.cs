@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum WeaponHandType
+{
+    /// <summary>
+    /// RightHand is 0, so it is the default for an unset field.
+    /// </summary>
+    RightHand = 0,
+    TwoHand,
+}
