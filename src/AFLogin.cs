@@ -446,21 +446,21 @@ public class AFLogin : MonoBehaviour
 				string strEquipArmor2Guid = (string)vItemObject[ "body_guid" ].AsString;
 				string strEquipArmor3Guid = (string)vItemObject[ "pant_guid" ].AsString;
 
-				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem( i, (int)EquipSlotList.Weapon, long.Parse( strEquipWeaponGuid ) );
-				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem( i, (int)EquipSlotList.Armor1, long.Parse( strEquipArmor1Guid ) );
-				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem( i, (int)EquipSlotList.Armor2, long.Parse( strEquipArmor2Guid ) );
+				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem( i, (int)eEquipType.eWeapon, long.Parse( strEquipWeaponGuid ) );
+				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem( i, (int)eEquipType.eHead, long.Parse( strEquipArmor1Guid ) );
+				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem( i, (int)eEquipType.eBody, long.Parse( strEquipArmor2Guid ) );
 				// A rear-armour guid of 0 clears the slot instead of equipping; the other five
 				// slots are set even when their guid is 0.
 				if(0==long.Parse(strEquipArmor3Guid))
 				{
-					MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.UnEquipItem( i, (int)EquipSlotList.Armor3);
+					MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.UnEquipItem( i, (int)eEquipType.ePants);
 				}
 				else
 				{
-					MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem( i, (int)EquipSlotList.Armor3, long.Parse(strEquipArmor3Guid));
+					MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem( i, (int)eEquipType.ePants, long.Parse(strEquipArmor3Guid));
 				}
-				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem( i, (int)EquipSlotList.Pet1, long.Parse( strEquipPetGuid1 ) );
-				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem( i, (int)EquipSlotList.Pet2, long.Parse( strEquipPetGuid2 ) );
+				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem( i, (int)eEquipType.ePet, long.Parse( strEquipPetGuid1 ) );
+				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem( i, (int)eEquipType.ePet_2, long.Parse( strEquipPetGuid2 ) );
 			}
 
 			SendEvolutionStoneData();

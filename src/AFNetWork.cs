@@ -267,7 +267,7 @@ public class AFNetWork : MonoBehaviour
         StartCoroutine(m_protoCall.SendMsg(MonoSingletonPersistent<AfGlobalData>.Instance.g_svGameServer, Protocall.SEND_NET_CMD.SEND_CHANGE_EQUIP_PAGE, pForm, recvFunc));
     }
     /// <summary>
-    /// EquipList is indexed by the EQUIPMENT_ITEM_SORT values. It must hold an entry at every index
+    /// EquipList is indexed by the eEquipType slots. It must hold an entry at every index
     /// used below, or List indexing throws ArgumentOutOfRangeException before anything is sent.
     /// </summary>
     public IEnumerator SendChangeEquipData(long a_UID, int a_iPage, List<long> EquipList, Protocall.RecvFuncXML recvFunc)
@@ -279,14 +279,12 @@ public class AFNetWork : MonoBehaviour
         pForm.AddField("page", a_iPage.ToString());
         // Each field takes the guid in the slot named by the enum value, not by position in the
         // caller's own order.
-        pForm.AddField("weapon_guid", EquipList[(int)Protocall.EQUIPMENT_ITEM_SORT.WEAPON_EQUIP].ToString());
-        pForm.AddField("head_guid", EquipList[(int)Protocall.EQUIPMENT_ITEM_SORT.HEAD_EQUIP].ToString());
-        pForm.AddField("body_guid", EquipList[(int)Protocall.EQUIPMENT_ITEM_SORT.ARMOR_EQUIP].ToString());
-        // The "pant_guid" field is filled from the GLOVE_EQUIP slot. Keep the field name and the
-        // slot paired as they are unless the server side changes too.
-        pForm.AddField("pant_guid", EquipList[(int)Protocall.EQUIPMENT_ITEM_SORT.GLOVE_EQUIP].ToString());
-        pForm.AddField("pet_guid1", EquipList[(int)Protocall.EQUIPMENT_ITEM_SORT.FIRST_PET_EQUIP].ToString());
-        pForm.AddField("pet_guid2", EquipList[(int)Protocall.EQUIPMENT_ITEM_SORT.SECOND_PET_EQUIP].ToString());
+        pForm.AddField("weapon_guid", EquipList[(int)eEquipType.eWeapon].ToString());
+        pForm.AddField("head_guid", EquipList[(int)eEquipType.eHead].ToString());
+        pForm.AddField("body_guid", EquipList[(int)eEquipType.eBody].ToString());
+        pForm.AddField("pant_guid", EquipList[(int)eEquipType.ePants].ToString());
+        pForm.AddField("pet_guid1", EquipList[(int)eEquipType.ePet].ToString());
+        pForm.AddField("pet_guid2", EquipList[(int)eEquipType.ePet_2].ToString());
         // The whole list is logged, including any entries beyond the six slots that are sent.
         MonoSingletonPersistent<AFServerLog>.Instance.PacketLog(true, Protocall.SEND_NET_CMD.SEND_CHANGE_EQUIP_DATA, a_UID, a_iPage, EquipList);
         yield return StartCoroutine(m_protoCall.SendMsg(MonoSingletonPersistent<AfGlobalData>.Instance.g_svGameServer, Protocall.SEND_NET_CMD.SEND_CHANGE_EQUIP_DATA, pForm, recvFunc));

@@ -195,7 +195,7 @@ public class AfBuyFriend : MonoSingletonPersistent<AfBuyFriend>
 		
 		// 1. 성공
 		int ret = (int)RetJson["ret"].AsNumber;
-		if(ret == (int)eResult.SUCC )
+		if(ret == (int)Protocall.RES_MSG.RES_OK )
 		{
 			// Analytics records the local table price, not an amount sent back by the server.
 			MetapsAnalyticsScript.TrackSpend("Friend", "Jewel", MonoSingletonPersistent<AfGlobalData>.Instance.m_kShopJewelInfoTable.m_iFriendJewel);
@@ -216,7 +216,7 @@ public class AfBuyFriend : MonoSingletonPersistent<AfBuyFriend>
 		{
 			int reason = (int)RetJson["reason"].AsNumber;
 			
-			if( reason == (int)eReason.SHOP_OVER_MAX_DATA )
+			if( reason == (int)Protocall.RES_ERRORMSG.ERR_PRODUCT_DATA )
 			{
 				m_bBuyFriendError = true;
 			}

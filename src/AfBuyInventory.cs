@@ -367,7 +367,7 @@ public class AfBuyInventory : MonoSingletonPersistent<AfBuyInventory>
 
         // 1. 성공
         int ret = (int)RetJson["ret"].AsNumber;
-        if (ret == (int)eResult.SUCC)
+        if (ret == (int)Protocall.RES_MSG.RES_OK)
         {
             MetapsAnalyticsScript.TrackSpend("Inventory", "Jewel", MonoSingletonPersistent<AfGlobalData>.Instance.m_kShopJewelInfoTable.m_iInventoryJewel);
             
@@ -398,7 +398,7 @@ public class AfBuyInventory : MonoSingletonPersistent<AfBuyInventory>
         {
             int reason = (int)RetJson["reason"].AsNumber;
 
-            if (reason == (int)eReason.SHOP_OVER_INVENTORY_COUNT)
+            if (reason == (int)Protocall.RES_ERRORMSG.ERR_PRODUCT_DATA)
             {
                 m_bBuyInventoryError = true;
             }

@@ -23,6 +23,9 @@ public class AfDialogDataDownLoad : AfDialog
         eNewResources,
         eTutorialRandom,
         eMax,
+
+        // 튜토리얼을 마친 유저의 리소스 다운로드
+        eResourcesTutorialPlayed = eNewResources,
     }
 
     public GameObject AImg_DescBG;

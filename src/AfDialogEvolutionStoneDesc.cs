@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ClientCommon;
 using ProtoBuf;
 
 /// <summary>
@@ -94,7 +93,7 @@ public class AfDialogEvolutionStoneDesc : AfDialog
 		
 		// Only the valuable stone type gets the "_v" background box; every other type falls back
 		// to the plain one.
-		if(a_iStoneType == (int)STONETYPE.STONE_VALUEABLE)
+		if(a_iStoneType == (int)eEvolutionStoneType.eNormal)
 			AImg_IconBG.GetComponentInChildren<UISlicedSprite>().spriteName = "item_general_BOX_v";
 		else
 			AImg_IconBG.GetComponentInChildren<UISlicedSprite>().spriteName = "item_general_BOX";

@@ -184,7 +184,7 @@ public class AfDialogIntro : AfDialog
 
     public void Show()
     {
-        AfSoundManager.Instance.InitSoundManager((int)AfSoundManager.enTYPE.Ingame);
+        AfSoundManager.Instance.InitSoundManager((int)eSceneType.eST_Battle);
         AfSoundManager.Instance.PlaySound(SoundIndex.BGM_Prologue);
 
         LoadTabel();

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using EBNetwork;
 
 public class AfDialogMessengerMenu : AfDialog
 {

@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Protocol.MessengerApp;
-using Protocol.ClientServer;
-using EBNetwork;
 
 
 /// <summary>

@@ -552,7 +552,7 @@ public class AfDialogRaidInfo : AfDialog
 
 	void		SetCreatInfo()
 	{
-        if (m_kData.m_eHostRewardIconType == eRewardIconType.eEquip)
+        if (m_kData.m_eHostRewardIconType == eRewardIconType.eDefault)
         {
 			// The equip type picks the icon atlas: 4 and 5 use the pet atlas, 0 the weapon atlas,
 			// 7 the base atlas, and everything else the armor atlas. The sprite name must exist in

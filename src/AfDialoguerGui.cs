@@ -236,15 +236,15 @@ public class AfDialoguerGui : MonoBehaviour
 			}
 
 			// For a country type other than KR, JP or EN the target text is left unchanged.
-			if( MonoSingletonPersistent< AfGlobalData >.Instance.m_kGlobalVar.m_iCountryType == (int)AfGlobalData.eCountryTpye.AF_COUNTRY_KR )
+			if( MonoSingletonPersistent< AfGlobalData >.Instance.m_kGlobalVar.m_iCountryType == (int)eCountryType.eCT_Korea )
 			{
 				_windowTargetText = kData._KR;
 			}
-			else if( MonoSingletonPersistent< AfGlobalData >.Instance.m_kGlobalVar.m_iCountryType == (int)AfGlobalData.eCountryTpye.AF_COUNTRY_JP )
+			else if( MonoSingletonPersistent< AfGlobalData >.Instance.m_kGlobalVar.m_iCountryType == (int)eCountryType.eCT_Japan )
 			{
 				_windowTargetText = kData._JP;
 			}
-			else if( MonoSingletonPersistent< AfGlobalData >.Instance.m_kGlobalVar.m_iCountryType == (int)AfGlobalData.eCountryTpye.AF_COUNTRY_EN )
+			else if( MonoSingletonPersistent< AfGlobalData >.Instance.m_kGlobalVar.m_iCountryType == (int)eCountryType.eCT_Usa )
 			{
 				_windowTargetText = kData._EN;
 			}

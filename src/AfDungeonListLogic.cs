@@ -245,7 +245,7 @@ public class AfDungeonListLogic : MonoBehaviour
 			AfJoinRaidInfo kJoinRaidInfo = m_kRaidLogic.m_kJoinRaidList[i];
 			// Counts only raid invitations this player received and has not joined yet: not the
 			// host, not joined, still in the accept state.
-			if( !kJoinRaidInfo.bIsMaster && !kJoinRaidInfo.bIsJoin && kJoinRaidInfo.eType == AfRaidInfo.eRaidType.eAccept )
+			if( !kJoinRaidInfo.bIsMaster && !kJoinRaidInfo.bIsJoin && kJoinRaidInfo.eType == eRaidListType.eReady )
 			{
 				string kDesc = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputStringTable.GetOutputString(10244);
 				kDesc = kDesc.Replace( "1%", kJoinRaidInfo.iMasterName );	
@@ -3417,7 +3417,7 @@ public class AfDungeonListLogic : MonoBehaviour
 		
 		int iRet = (int)jObject["ret"].AsNumber;
 		
-		if( iRet == (int)AfHTTPSProtocol.Ret.RET_OK )
+		if( iRet == (int)Protocall.RES_MSG.RES_OK )
 		{
 			int iCount = (int)jObject["item_count"].AsNumber;
 			for( int i = 0; i < iCount; ++i )

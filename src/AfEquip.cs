@@ -351,7 +351,7 @@ public class AfEquip : MonoBehaviour {
 		kDialog.SetTitle(kText);
 		
 		int iEquipPage = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipPage();
-		kDialog.SetEquipPage(iEquipPage, (int)e3DEquipType.ePet);
+		kDialog.SetEquipPage(iEquipPage, (int)eEquipPageType.eEquip_Max);
 		
 		kDialog.ShowLeftBtn(true);
 		kDialog.ShowRightBtn(true);
@@ -861,17 +861,17 @@ public class AfEquip : MonoBehaviour {
 		}else{
 			bIsRead = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.IsReadItem(a_iEquipType);
 			if(bIsRead == true){
-				// Maps the equip slot to the identify kind. Any slot other than weapon, head or
-				// body falls through to pants.
+				// Maps the equip slot to the identify kind: weapon, or defence for every armour
+				// slot.
 				int iKind = 0;
 				if(a_iEquipType == (int)eEquipType.eWeapon){
-					iKind = (int)eSendIdentityKind.eKindWeapon;
+					iKind = (int)AfUtility.eIdentifyAllType.Equip;
 				}else if(a_iEquipType == (int)eEquipType.eHead){
-					iKind = (int)eSendIdentityKind.eKindHead;
+					iKind = (int)AfUtility.eIdentifyAllType.Defense;
 				}else if(a_iEquipType == (int)eEquipType.eBody){
-					iKind = (int)eSendIdentityKind.eKindBody;
+					iKind = (int)AfUtility.eIdentifyAllType.Defense;
 				}else{
-					iKind = (int)eSendIdentityKind.eKindPants;
+					iKind = (int)AfUtility.eIdentifyAllType.Defense;
 				}
 				
 				yield return StartCoroutine(m_kProtocol.SendIdentifyItemAll(iKind));
@@ -1007,20 +1007,20 @@ public class AfEquip : MonoBehaviour {
 		List<long> kList = null;
 		switch(a_iEquipType){
 		case (int)eEquipType.eWeapon:
-			kList = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetSortList((int)eSortType.eSortWeapon, m_iSortIndex);
+			kList = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetSortList((int)eEquipType.eWeapon, m_iSortIndex);
 			break;
 		case (int)eEquipType.eHead:
-			kList = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetSortList((int)eSortType.eSortHead, m_iSortIndex);
+			kList = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetSortList((int)eEquipType.eHead, m_iSortIndex);
 			break;
 		case (int)eEquipType.eBody:
-			kList = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetSortList((int)eSortType.eSortBody, m_iSortIndex);
+			kList = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetSortList((int)eEquipType.eBody, m_iSortIndex);
 			break;
 		case (int)eEquipType.ePants:
-			kList = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetSortList((int)eSortType.eSortPants, m_iSortIndex);
+			kList = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetSortList((int)eEquipType.ePants, m_iSortIndex);
 			break;
 		case (int)eEquipType.ePet:
 		case (int)eEquipType.ePet_2:
-			kList = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetSortList((int)eSortType.eSortPet, m_iSortIndex);
+			kList = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetSortList((int)eEquipType.ePet, m_iSortIndex);
 			break;
 		}
 		
@@ -1263,8 +1263,8 @@ public class AfEquip : MonoBehaviour {
 		// Both skill rows start as "no skill" and are turned on only for skills that resolve in
 		// the table. Positions follow the item's skill list, so a missing first skill leaves row 0
 		// empty.
-		kDialog.ShowNotSkill((int)eSkillType.eSkill1, true);
-		kDialog.ShowNotSkill((int)eSkillType.eSkill2, true);
+		kDialog.ShowNotSkill(0, true);
+		kDialog.ShowNotSkill(1, true);
 		
 		for(int i = 0; i < kItemData.m_kSkillList.Count; i++){
 			int iSkillIndex = (int)kItemData.m_kSkillList[i].iIndex;
@@ -1444,8 +1444,8 @@ public class AfEquip : MonoBehaviour {
 		kDialog.SetValue((int)ePetInfoValueType.ePetInfoValue_CRT, kText,(int)kItemData.m_iCritcal, kValus);
 		
 		kDialog.SetPetDesc(kItemData.m_kDesc);
-		kDialog.ShowNotSkill((int)eSkillType.eSkill1, true);
-		kDialog.ShowNotSkill((int)eSkillType.eSkill2, true);
+		kDialog.ShowNotSkill(0, true);
+		kDialog.ShowNotSkill(1, true);
 		
 		for(int i = 0; i < kItemData.m_kSkillList.Count; i++){
 			int iSkillIndex = (int)kItemData.m_kSkillList[i].iIndex;
@@ -1566,7 +1566,7 @@ public class AfEquip : MonoBehaviour {
 		}
 		// One owned-item list per sort type from weapon up to but not including pet, followed by
 		// all owned pets. kItemList[i] must line up with kMaxList[i] and the eEquipType order.
-		for(int i = (int)eSortType.eSortWeapon; i < (int)eSortType.eSortPet; ++i)
+		for(int i = (int)eEquipType.eWeapon; i < (int)eEquipType.ePet; ++i)
 		{
 			kItemList.Add( MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetItemList(i) );	
 		}
@@ -1971,7 +1971,7 @@ public class AfEquip : MonoBehaviour {
 		kDialog.PlayEquipPageLeftAni(iEquipPage - 1, true);
 				
 		MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipPage(iEquipPage - 1);
-		kDialog.SetEquipPage(iEquipPage - 1, (int)e3DEquipType.ePet);
+		kDialog.SetEquipPage(iEquipPage - 1, (int)eEquipPageType.eEquip_Max);
 		
 		// The guard is released before the final 1.5 s wait, so a new slide can start then. The
 		// buttons stay disabled until the end.
@@ -2034,7 +2034,7 @@ public class AfEquip : MonoBehaviour {
 		kDialog.PlayEquipPageRightAni(iEquipPage + 1, true);
 				
 		MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipPage(iEquipPage + 1);
-		kDialog.SetEquipPage(iEquipPage + 1, (int)e3DEquipType.ePet);
+		kDialog.SetEquipPage(iEquipPage + 1, (int)eEquipPageType.eEquip_Max);
 		
 		m_bEquipPageAni = false;
 	
@@ -2096,7 +2096,7 @@ public class AfEquip : MonoBehaviour {
 		ActivePlayerCamera(a_iPageIndex, true);
 		
 		MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipPage(a_iPageIndex);
-		kDialog.SetEquipPage(a_iPageIndex, (int)e3DEquipType.ePet);
+		kDialog.SetEquipPage(a_iPageIndex, (int)eEquipPageType.eEquip_Max);
 		
 		SetEquipCharInfo();
 	}

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Jboy;
-using Protocall;
 
 public class AfEventPopup : MonoSingletonPersistent<AfEventPopup>
 {
@@ -109,7 +108,7 @@ public class AfEventPopup : MonoSingletonPersistent<AfEventPopup>
 
         int iRet = (int)rObject["ret"].AsNumber;
 
-        if (iRet == (int)Protocall.State.Success)
+        if (iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             string strLicenseKey = "LicenseKey";
             string strPayload    = "payload";
@@ -497,7 +496,7 @@ public class AfEventPopup : MonoSingletonPersistent<AfEventPopup>
 
         int iRet = (int)rObject["ret"].AsNumber;
 
-        if (iRet == (int)Protocall.State.Success)
+        if (iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             // On success, the server's jewel value is stored as the new total rather than added to
             // the old one.

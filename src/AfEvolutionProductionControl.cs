@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using JBlib;
 
 /// <summary>
 /// Drives the evolution animation: fills the base, reward and material icons, shows one grade

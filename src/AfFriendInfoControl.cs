@@ -1,5 +1,5 @@
 using UnityEngine;
-using JBlib;
+using JBOutputWordTable = AfOutputWordTable;
 
 /// <summary>
 /// Info panel for a single friend; buttons report through SendMessage to a target set at run time.

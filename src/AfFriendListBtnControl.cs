@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using JBlib;
+using JBOutputWordTable = AfOutputWordTable;
 
 // フレンドリストボタンコントローラ
 public class AfFriendListBtnControl : MonoBehaviour

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using JBlib;
+using JBOutputWordTable = AfOutputWordTable;
 
 // フレンド申請リストボタンのコントローラ
 public class AfFriendRequestListBtnControl : MonoBehaviour

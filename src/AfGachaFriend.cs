@@ -357,7 +357,7 @@ public class AfGachaFriend : MonoBehaviour
                 kInfo.m_bNew = !AfGlobalData.Instance.m_kInventoryManager.IsTakeItem(kPet.m_iIndex);
                 kInfo.m_kIconName = kPet.m_kIconName;
                 kInfo.m_kIconBgName = kPet.m_kIconBgName;
-                kInfo.m_iEquipType = (int)EquipType.EQ_PET;
+                kInfo.m_iEquipType = (int)eEquipType.ePet;
                 kInfo.m_iGradeType = kPet.m_iGradeType;
                 kInfo.m_iAttributeType = kPet.m_iAttributeTypeList[0];
                 kDialog.SetIconInfo(kInfo);
@@ -368,7 +368,7 @@ public class AfGachaFriend : MonoBehaviour
                 // defaults of AfFriendGachaRewardIconInfo.
                 kInfo.m_kIconName = kMaterial.m_kIconName;
                 kInfo.m_kIconBgName = kMaterial.m_kIconNameBG;
-                kInfo.m_iEquipType = (int)EquipType.MATERIAL;
+                kInfo.m_iEquipType = (int)eEquipType.eMaterials;
                 kDialog.SetIconInfo(kInfo);
             }
         }
@@ -712,7 +712,7 @@ public class AfGachaFriend : MonoBehaviour
         string kPlusString = string.Empty;
         if ((int)a_kData.m_iPlusHp > 0)
         {
-            int iPlusHp = (int)AfPlusTable.Instance.GetPlusValus((int)EquipType.EQ_PET, a_kData.m_iGradeType, ePlusType.eHP, (int)a_kData.m_iPlusHp);
+            int iPlusHp = (int)AfPlusTable.Instance.GetPlusValus((int)eEquipType.ePet, a_kData.m_iGradeType, ePlusType.eHP, (int)a_kData.m_iPlusHp);
             kPlusString = iPlusHp.ToString();
             kPlusString = "+" + kPlusString;
         }
@@ -722,7 +722,7 @@ public class AfGachaFriend : MonoBehaviour
         kPlusString = string.Empty;
         if ((int)a_kData.m_iPlusAttack > 0)
         {
-            int iPlusAttack = (int)AfPlusTable.Instance.GetPlusValus((int)EquipType.EQ_PET, a_kData.m_iGradeType, ePlusType.eAttack, (int)a_kData.m_iPlusAttack);
+            int iPlusAttack = (int)AfPlusTable.Instance.GetPlusValus((int)eEquipType.ePet, a_kData.m_iGradeType, ePlusType.eAttack, (int)a_kData.m_iPlusAttack);
             kPlusString = iPlusAttack.ToString();
             kPlusString = "+" + kPlusString;
         }
@@ -732,7 +732,7 @@ public class AfGachaFriend : MonoBehaviour
         kPlusString = string.Empty;
         if ((int)a_kData.m_iPlusCritcal > 0)
         {
-            float fPlusCritcal = AfPlusTable.Instance.GetPlusValus((int)EquipType.EQ_PET, a_kData.m_iGradeType, ePlusType.eCritical, (int)a_kData.m_iPlusCritcal);
+            float fPlusCritcal = AfPlusTable.Instance.GetPlusValus((int)eEquipType.ePet, a_kData.m_iGradeType, ePlusType.eCritical, (int)a_kData.m_iPlusCritcal);
             kPlusString = fPlusCritcal.ToString();
             kPlusString = "+" + kPlusString;
         }

@@ -239,7 +239,7 @@ public class AfGlobalData : MonoSingletonPersistent<AfGlobalData>
 		// tutorial is not running, no single-button dialog is open, and both the start and
 		// multiplay tutorials are done. GetKey is true on every frame the key is held, so the
 		// delegate can run repeatedly during one press.
-		if ((Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor) && Input.GetKey(KeyCode.Escape) && !MonoSingletonPersistent<AfGlobalUI>.Instance.m_kBlockInput.activeSelf && this.m_kAndroidBackBtnDelegate != null && !this.m_kGlobalVar.m_isStartRaidTutorial && (!MonoSingletonPersistent<AfGlobalUI>.Instance.m_kDialogMsgBox.gameObject.activeSelf || MonoSingletonPersistent<AfGlobalUI>.Instance.m_kDialogMsgBox.m_eBtnType != AfGlobalUI.AfDialogMsgBox.eBtnType.SINGLEBTN) && this.m_kGlobalVar.m_isDoneMultiPlayTutorial && this.m_kGlobalVar.m_isDoneStartTutorial)
+		if ((Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor) && Input.GetKey(KeyCode.Escape) && !MonoSingletonPersistent<AfGlobalUI>.Instance.m_kBlockInput.activeSelf && this.m_kAndroidBackBtnDelegate != null && !this.m_kGlobalVar.m_isStartRaidTutorial && (!MonoSingletonPersistent<AfGlobalUI>.Instance.m_kDialogMsgBox.gameObject.activeSelf || MonoSingletonPersistent<AfGlobalUI>.Instance.m_kDialogMsgBox.m_eBtnType != AfDialogMsgBox.eBtnShowType.eSingle) && this.m_kGlobalVar.m_isDoneMultiPlayTutorial && this.m_kGlobalVar.m_isDoneStartTutorial)
 		{
 			this.m_kAndroidBackBtnDelegate();
 		}

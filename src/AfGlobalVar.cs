@@ -1,12 +1,17 @@
 using UnityEngine;
 using System.Collections.Generic;
-using KWServer;
 
 /*****************************
 	전역변수
  *****************************/
 public class AfGlobalVar
 {	
+	// 로비 메뉴 버튼 (AfLobbyLogic.OnMenuBtn의 번호)
+	public enum MenuSelectBtn
+	{
+		Gacha = 4,
+	}
+
 	// 퀘스트 월드 화면에 들어가면 기본 선택할 월드창
 	public int m_iWorldIndex;
 	/// <summary>

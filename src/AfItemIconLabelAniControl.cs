@@ -63,11 +63,11 @@ public class AfItemIconLabelAniControl : MonoBehaviour {
                 // without an atlas.
                 Icon.atlas = Resources.Load("Prefabs/UI/Atlas/Icon/BaseIconAtlas", typeof(UIAtlas)) as UIAtlas;
             }
-            else if ((int)(AenEquipmentType.PET) == iEquipType || (int)AenEquipmentType.GACHA == iEquipType)
+            else if ((int)eEquipType.ePet == iEquipType || (int)eEquipType.ePet_2 == iEquipType)
             {
                 Icon.atlas = Resources.Load("Prefabs/UI/Atlas/Icon/PetIconAtlas", typeof(UIAtlas)) as UIAtlas;
             }
-            else if ((int)AenEquipmentType.WEAPON == iEquipType)
+            else if ((int)eEquipType.eWeapon == iEquipType)
             {
                 Icon.atlas = Resources.Load("Prefabs/UI/Atlas/Icon/WeaponIconAtlas", typeof(UIAtlas)) as UIAtlas;
             }
@@ -98,9 +98,9 @@ public class AfItemIconLabelAniControl : MonoBehaviour {
             // weapon, pet and gacha.
             IconAttribute.gameObject.SetActive(true);
 
-            if ((int)AenEquipmentType.WEAPON == iEquipType ||
-                (int)(AenEquipmentType.PET) == iEquipType ||
-                (int)AenEquipmentType.GACHA == iEquipType)
+            if ((int)eEquipType.eWeapon == iEquipType ||
+                (int)eEquipType.ePet == iEquipType ||
+                (int)eEquipType.ePet_2 == iEquipType)
             {
                 IconAttribute.spriteName = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetAttributeIconName(a_iAttributeType);
             }

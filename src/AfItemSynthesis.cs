@@ -448,8 +448,8 @@ public class AfItemSynthesis : MonoBehaviour
             kInfo.m_bNew = kItemData.m_bNew;
             kInfo.m_bEquipActive = true;
 
-            // Anything not marked Haveequipped is shown greyed in the equip grid.
-            if ( kItemData.m_iType != ( int )AfUtility.eInItemType.Haveequipped )
+            // Anything but a normal item is shown greyed in the equip grid.
+            if ( kItemData.m_iType != ( int )eItemType.eIY_Nomal )
             {
                 kInfo.m_bEquipActive = false;
                 kInfo.m_bEquipGrid = true;
@@ -771,7 +771,7 @@ public class AfItemSynthesis : MonoBehaviour
                 for ( int j = 0; j < kItemData.m_kSkillList.Count; ++j )
                 {
                     AfSkillInfo kBaseSkillInfo = MonoSingletonPersistent<AfSkillTable>.Instance.GetSkillInfo( (int)kItemData.m_kSkillList[j].iIndex );
-                    if ( kBaseSkillInfo.eSkillType == AfUtility.eSkillType.Normal )
+                    if ( kBaseSkillInfo.eSkillType == eSkillType.eNone )
                     {
                         continue;
                     }
@@ -908,7 +908,7 @@ public class AfItemSynthesis : MonoBehaviour
             float fAddProgress = 0f;
             float fProgress2 = 0f;
             AfSkillInfo kBaseSkillInfo = MonoSingletonPersistent<AfSkillTable>.Instance.GetSkillInfo( (int)kItemData.m_kSkillList[i].iIndex );
-            if ( kBaseSkillInfo.eSkillType != AfUtility.eSkillType.Normal )
+            if ( kBaseSkillInfo.eSkillType != eSkillType.eNone )
             {
                 if ( kItemData.m_kSkillList[i].iRamainExp > 0 )
                 {
@@ -2240,7 +2240,7 @@ public class AfItemSynthesis : MonoBehaviour
         for ( int i = 0; i < kItemData.m_kSkillList.Count; ++i )
         {
             AfSkillInfo kSkillInfo = MonoSingletonPersistent<AfSkillTable>.Instance.GetSkillInfo( (int)kItemData.m_kSkillList[i].iIndex );
-            if ( kSkillInfo.eSkillType == AfUtility.eSkillType.Normal )
+            if ( kSkillInfo.eSkillType == eSkillType.eNone )
             {
                 continue;
             }

@@ -111,7 +111,7 @@ public class AfLobbyLogic : MonoBehaviour
 	// Use this for initialization
 	private void Start()
 	{
-		MonoSingletonPersistent<AfSoundManager>.Instance.InitSoundManager(SOUNDPLAYER_NUM.LOBBY);
+		MonoSingletonPersistent<AfSoundManager>.Instance.InitSoundManager((int)eSceneType.eST_Lobby);
 		
 		// 배경음악 출력
 		if(MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_bBattleClear == false && 
@@ -443,7 +443,7 @@ public class AfLobbyLogic : MonoBehaviour
 				}
 				
 				AfDungeonListLogic kLogic = kDungeonList.GetComponent<AfDungeonListLogic>();
-				if(kLogic.m_eSceneType == AfDungeonListLogic.eSceneType.eMenu)
+				if(kLogic.m_eSceneType == AfDungeonListLogic.eDungeonType.eWorld)
 				{
 					return;
 				}

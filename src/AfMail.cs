@@ -115,7 +115,7 @@ public class AfMail : MonoBehaviour {
 			kMailInfo.m_kTitle     = kData.m_kTitle;
 			kMailInfo.m_kDesc      = kData.m_kDesc;
 
-			if( kMailInfo.m_eIconType == eGMRewardType.eCrystal ) {
+			if( kMailInfo.m_eIconType == eGMRewardType.eCash ) {
 				string kGetText = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputWordTable.GetOutputWords(164);
 				// The placeholder "1%" in the table text is replaced with the reward count.
 				kGetText = kGetText.Replace( "1%", kData.m_iRewardCount.ToString() );

@@ -155,7 +155,7 @@ public class AfMailInfoBtnControl : MonoBehaviour
 		
 		//사각테두리
 		AImg_IconBG2.GetComponentInChildren<UISlicedSprite>().spriteName =
-			AfGlobalData.Instance.m_kUtility.GetIconBG2Name(eAF_EQUIPTYPE.EQUIPTYPE_WEAPON);
+			AfGlobalData.Instance.m_kUtility.GetIconBG2Name((int)eEquipType.eWeapon);
 		
 		//아이콘
 		UISlicedSprite spriteIcon = AImg_Icon.GetComponentInChildren<UISlicedSprite>();
@@ -200,7 +200,7 @@ public class AfMailInfoBtnControl : MonoBehaviour
 		
 		//사각테두리
 		AImg_IconBG2.GetComponentInChildren<UISlicedSprite>().spriteName =
-			AfGlobalData.Instance.m_kUtility.GetIconBG2Name(eAF_EQUIPTYPE.EQUIPTYPE_WEAPON);
+			AfGlobalData.Instance.m_kUtility.GetIconBG2Name((int)eEquipType.eWeapon);
 	}
 	
 	/**
@@ -211,9 +211,9 @@ public class AfMailInfoBtnControl : MonoBehaviour
 	{	
 		// Only pets and weapons show an attribute badge; other equip types hide it so a recycled
 		// row does not keep a stale one.
-		if ( eAF_EQUIPTYPE.EQUIPTYPE_PET_COMBAT == a_iEquipType ||
-			eAF_EQUIPTYPE.EQUIPTYPE_PET_PASSIVE == a_iEquipType ||
-			eAF_EQUIPTYPE.EQUIPTYPE_WEAPON == a_iEquipType )
+		if ( (int)eEquipType.ePet == a_iEquipType ||
+			(int)eEquipType.ePet_2 == a_iEquipType ||
+			(int)eEquipType.eWeapon == a_iEquipType )
 		{
 		   AImg_IconAttribute.SetActive(true);
 		   AImg_IconAttribute.GetComponentInChildren<UISlicedSprite>().spriteName =
@@ -229,18 +229,18 @@ public class AfMailInfoBtnControl : MonoBehaviour
 			AfGlobalData.Instance.m_kUtility.GetIconBGName( a_iEquipType, a_iIconAttribute);
 		
 		//아이콘
-		if ( eAF_EQUIPTYPE.EQUIPTYPE_PET_COMBAT == a_iEquipType ||
-			eAF_EQUIPTYPE.EQUIPTYPE_PET_PASSIVE == a_iEquipType )
+		if ( (int)eEquipType.ePet == a_iEquipType ||
+			(int)eEquipType.ePet_2 == a_iEquipType )
 		{
 			AImg_Icon.GetComponentInChildren<UISlicedSprite>().atlas =
 				UnityEngine.Resources.Load("Prefabs/UI/Atlas/Icon/PetIconAtlas", typeof( UIAtlas )) as UIAtlas;
 		}
-		else if ( eAF_EQUIPTYPE.EQUIPTYPE_WEAPON == a_iEquipType )
+		else if ( (int)eEquipType.eWeapon == a_iEquipType )
 		{
 			AImg_Icon.GetComponentInChildren<UISlicedSprite>().atlas =
 				UnityEngine.Resources.Load("Prefabs/UI/Atlas/Icon/WeaponIconAtlas", typeof( UIAtlas )) as UIAtlas;
 		}
-		else if ( eAF_EQUIPTYPE.EQUIPTYPE_ITEM == a_iEquipType )
+		else if ( (int)eEquipType.eMaterials == a_iEquipType )
 		{
 			AImg_Icon.GetComponentInChildren<UISlicedSprite>().atlas =
 				UnityEngine.Resources.Load("Prefabs/UI/Atlas/Icon/BaseIconAtlas", typeof( UIAtlas )) as UIAtlas;

@@ -26,7 +26,7 @@ public class AfMannequinAni : MonoBehaviour {
 		StopAllCoroutines();
 		yield return StartCoroutine( WaitForAnimatorReady() );
 		while(m_Mannequin != null) {
-			animator.SetInteger("actionState", (int)PE_STATE.AtTask);
+			animator.SetInteger("actionState", (int)MultiplayBattle.ActionStateType.Attack);
 			animator.SetBool("isAttack", true);
 			yield return StartCoroutine( WaitForAnimation("Attack", 0.9f) );
 
@@ -45,7 +45,7 @@ public class AfMannequinAni : MonoBehaviour {
 		StopAllCoroutines();
 		yield return StartCoroutine( WaitForAnimatorReady() );
 		while(m_Mannequin != null) {
-			animator.SetInteger("actionState", (int)PE_STATE.Event);
+			animator.SetInteger("actionState", (int)MultiplayBattle.ActionStateType.EventScene);
 			
 			animator.SetInteger("eventState", (int)AfEvent_S.AE_EVENT);
 			
@@ -55,7 +55,7 @@ public class AfMannequinAni : MonoBehaviour {
 			animator.SetInteger("actionState", -1);
 			yield return StartCoroutine( WaitForAnimation("EventScene", 0.9f)  );
 			
-			animator.SetInteger("actionState", (int)PE_STATE.Birth);
+			animator.SetInteger("actionState", (int)MultiplayBattle.ActionStateType.Idle);
 			yield return StartCoroutine( WaitForAnimationTransition() );
 			animator.SetInteger("actionState", -1);
 			
@@ -66,7 +66,7 @@ public class AfMannequinAni : MonoBehaviour {
 		GetMannequin();
 		StopAllCoroutines();
 		yield return StartCoroutine( WaitForAnimatorReady() );
-		animator.SetInteger("actionState", (int)PE_STATE.Dead);
+		animator.SetInteger("actionState", (int)MultiplayBattle.ActionStateType.Die);
 		yield return StartCoroutine( WaitForAnimationTransition() );
 		animator.SetInteger("actionState", -1);
 	}

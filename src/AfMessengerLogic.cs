@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Protocall;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Shared;
 using Jboy;
 using System.Collections.Generic;
 
@@ -98,7 +96,7 @@ public class AfMessengerLogic : MonoBehaviour
 		HideAllDialog();
 		m_kPetCamera.SetActive(false);
 		m_kPetZoomCamera.SetActive(false);
-		MonoSingletonPersistent<AfSoundManager>.Instance.InitSoundManager((int)AfSoundManager.AfSceneType.AFSCENE_FRIEND);
+		MonoSingletonPersistent<AfSoundManager>.Instance.InitSoundManager((int)eSceneType.eST_Friend);
 
 		if(m_kFriendList != null)
 		{
@@ -334,7 +332,7 @@ public class AfMessengerLogic : MonoBehaviour
 		// shows as "+40"; with zero upgrades the text stays empty.
 		if(0 < (int)a_kData.m_iPlusHp)
 		{
-			int iValus = (int)MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus((int)AfItemData.ItemType.ITEM_PET, 
+			int iValus = (int)MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus((int)eEquipType.ePet, 
 			                                                                        a_kData.m_iGradeType, ePlusType.eHP, (int)a_kData.m_iPlusHp);
 			kHpValus = iValus.ToString();
 			kHpValus = "+" + kHpValus;
@@ -347,7 +345,7 @@ public class AfMessengerLogic : MonoBehaviour
 
 		if(0 < (int)a_kData.m_iPlusAttack)
 		{
-			int iValus = (int)MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus((int)AfItemData.ItemType.ITEM_PET, 
+			int iValus = (int)MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus((int)eEquipType.ePet, 
 			                                                                        a_kData.m_iGradeType, ePlusType.eAttack, (int)a_kData.m_iPlusAttack);
 			kHpValus = iValus.ToString();
 			kHpValus = "+" + kHpValus;
@@ -361,7 +359,7 @@ public class AfMessengerLogic : MonoBehaviour
 		// The critical bonus is kept as a float, so it can show a fraction such as "+1.5".
 		if(0 < (int)a_kData.m_iPlusCritcal)
 		{
-			float iValus =  MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus((int)AfItemData.ItemType.ITEM_PET, 
+			float iValus =  MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus((int)eEquipType.ePet, 
 			                                                                           a_kData.m_iGradeType, ePlusType.eCritical, (int)a_kData.m_iPlusCritcal);
 			kHpValus = iValus.ToString();
 			kHpValus = "+" + kHpValus;
@@ -1040,7 +1038,7 @@ public class AfMessengerLogic : MonoBehaviour
 			
 			if(kPetData == null)	continue;
 			
-			int iPetPlus = (int)MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus((int)AfItemData.ItemType.ITEM_PET, 
+			int iPetPlus = (int)MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus((int)eEquipType.ePet, 
 			                                                                               kPetData.m_iGradeType, ePlusType.eHP, (int)kPetData.m_iPlusHp);
 			
 			iChracterHp += (int)kPetData.m_iAddCharHp + iPetPlus;

@@ -10,6 +10,17 @@ using System.Collections.Generic;
 /// </summary>
 public class AfNGWordTable : MonoSingletonPersistent<AfNGWordTable>
 {
+	// NGWordTable.tsv 열 순서: 언어마다 전체 일치, 부분 일치
+	enum eNGWord
+	{
+		ALL_KR,
+		BADWORD_KR,
+		ALL_JP,
+		BADWORD_JP,
+		ALL_EN,
+		BADWORD_EN,
+	}
+
 	private List<string> m_kKR_AllList = new List<string>();
 	private List<string> m_kKR_PieceList = new List<string>();
 	

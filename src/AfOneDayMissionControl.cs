@@ -117,7 +117,7 @@ public class AfOneDayMissionControl : MonoBehaviour
 		
 		//사각테두리
 		AImg_IconBG2.GetComponentInChildren<UISlicedSprite>().spriteName =
-			AfGlobalData.Instance.m_kUtility.GetIconBG2Name(eAF_EQUIPTYPE.EQUIPTYPE_WEAPON);
+			AfGlobalData.Instance.m_kUtility.GetIconBG2Name((int)eEquipType.eWeapon);
 		
 		//아이콘
 		UISlicedSprite spriteIcon = AImg_Icon.GetComponentInChildren<UISlicedSprite>();

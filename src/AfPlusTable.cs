@@ -26,9 +26,9 @@ public class AfPlusTable : MonoSingletonPersistent<AfPlusTable>
 
     public override void Init()
     {
-        // Entries for grades 1 through GradeType6 are created before loading. Grades missing from
+        // Entries for grades 1 through eGT_6 are created before loading. Grades missing from
         // the file keep all-zero bonuses, and any other grade throws on lookup.
-        for (int i = 1; i <= (int)eGradeType.GradeType6; ++i)
+        for (int i = 1; i <= (int)eItemGradeType.eGT_6; ++i)
         {
             AfPlusData aPlusData = new AfPlusData();
             m_kItemMap.Add(i, aPlusData);

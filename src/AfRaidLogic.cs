@@ -694,7 +694,7 @@ public class AfRaidLogic : MonoBehaviour
                 kDataInfo.m_kHostRewardIconBgName = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetIconBG2Name((int)eUtilityIconBG2Type.eEvolutionStone);
 
                 // Stone grade is fixed by type: weapon stones show as rare, all others as epic.
-                if (kEvolutionStoneData.iType == (int)eEvolutionStoneType.eWeapon)
+                if (kEvolutionStoneData.iType == (int)eEvolutionStoneType.eNormal)
                 {
                     kDataInfo.m_iHostRewardGrade = (int)eItemGradeType.eRare;
                 }
@@ -722,7 +722,7 @@ public class AfRaidLogic : MonoBehaviour
 
                 // Only weapons have an element shown; other equip types leave m_iHostRewardElement
                 // at its default.
-                if (kDataInfo.m_iHostRewardEquipType == (int)eItemEquipType.eWeapon)
+                if (kDataInfo.m_iHostRewardEquipType == (int)eEquipType.eWeapon)
                 {
                     kDataInfo.m_iHostRewardElement = kItemData.m_iAttributeTypeList[0];
                 }
@@ -739,7 +739,7 @@ public class AfRaidLogic : MonoBehaviour
                 kDataInfo.m_kHostRewardIconName = rPetData.m_kIconName;
                 kDataInfo.m_kHostRewardIconBgName = rPetData.m_kIconBgName;
                 kDataInfo.m_iHostRewardGrade = rPetData.m_iGradeType;
-                kDataInfo.m_iHostRewardEquipType = (int)eItemEquipType.ePet;
+                kDataInfo.m_iHostRewardEquipType = (int)eEquipType.ePet;
                 kDataInfo.m_iHostRewardElement = rPetData.m_iAttributeTypeList[0];
                 kDataInfo.m_kHostRewardItemName = rPetData.m_kName;
                 kDataInfo.m_iHostRewardItemLv = kRewardMasterData.iLv;
@@ -810,7 +810,7 @@ public class AfRaidLogic : MonoBehaviour
                 kControllInfo.kIconBgName = kItemData.m_kIconBgName;
                 kControllInfo.iGreade = kItemData.m_iGradeType;
                 kControllInfo.iEquipType = kItemData.m_iEquipType;
-                if (kControllInfo.iEquipType == (int)eItemEquipType.eWeapon)
+                if (kControllInfo.iEquipType == (int)eEquipType.eWeapon)
                 {
                     kControllInfo.iIconAttribute = kItemData.m_iAttributeTypeList[0];
                 }
@@ -827,7 +827,7 @@ public class AfRaidLogic : MonoBehaviour
                 kControllInfo.kIconName = rPetData.m_kIconName;
                 kControllInfo.kIconBgName = rPetData.m_kIconBgName;
                 kControllInfo.iGreade = rPetData.m_iGradeType;
-                kControllInfo.iEquipType = (int)eItemEquipType.ePet;
+                kControllInfo.iEquipType = (int)eEquipType.ePet;
                 kControllInfo.iIconAttribute = rPetData.m_iAttributeTypeList[0];
                 kControllInfo.kItemName = rPetData.m_kName;
                 kControllInfo.iItemLv = iLv;
@@ -840,7 +840,7 @@ public class AfRaidLogic : MonoBehaviour
             {
                 kControllInfo.kIconName = kMaterialData.m_kIconName;
                 kControllInfo.kIconBgName = kMaterialData.m_kIconNameBG;
-                kControllInfo.iEquipType = (int)eItemEquipType.eMetarial;
+                kControllInfo.iEquipType = (int)eEquipType.eMaterials;
                 kControllInfo.kItemName = kMaterialData.m_kName;
             }
         }
@@ -854,7 +854,7 @@ public class AfRaidLogic : MonoBehaviour
 
                 kControllInfo.kIconBgName = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetIconBG2Name((int)eUtilityIconBG2Type.eEvolutionStone);
 
-                if (kEvolutionStoneData.iType == (int)eEvolutionStoneType.eWeapon)
+                if (kEvolutionStoneData.iType == (int)eEvolutionStoneType.eNormal)
                 {
                     kControllInfo.iGreade = (int)eItemGradeType.eRare;
                 }
@@ -863,7 +863,7 @@ public class AfRaidLogic : MonoBehaviour
                     kControllInfo.iGreade = (int)eItemGradeType.eEpic;
                 }
 
-                kControllInfo.iEquipType = (int)eItemEquipType.eEvolutionStone;
+                kControllInfo.iEquipType = (int)AfEquipTableInfo.eEquipType.eEvolutionStone;
                 kControllInfo.kItemName = kEvolutionStoneData.kName;
             }
         }
@@ -1288,7 +1288,7 @@ public class AfRaidLogic : MonoBehaviour
 
         m_kDialogItemList.RemoveAllItemInfo(true);
 
-        m_kDialogItemList.SetTitle(MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetEquipTypeName((int)eItemEquipType.ePet));
+        m_kDialogItemList.SetTitle(MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetEquipTypeName((int)eEquipType.ePet));
         SetPetListDelegates();
         SetPetList();
 
@@ -1332,7 +1332,7 @@ public class AfRaidLogic : MonoBehaviour
 
         m_kDialogItemList.SetSortBtnName(petSortName); // 정렬 버튼 이름
         m_kDialogItemList.SetTabBtnType(AfDialogItemList.eTabType.ePet, 0); // TAB 버튼 타입 설정
-        m_kDialogItemList.SetTabBtnName(0, MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetEquipTypeName((int)eItemEquipType.ePet)); // TAB 버튼 이름 설정
+        m_kDialogItemList.SetTabBtnName(0, MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetEquipTypeName((int)eEquipType.ePet)); // TAB 버튼 이름 설정
 
         // Only pets that are not equipped are listed, in the current sort order. OnPetListIconBtn
         // fetches the same list with the same sort index, so row indices match.
@@ -1387,7 +1387,7 @@ public class AfRaidLogic : MonoBehaviour
 
             kInfo.m_kIconName = kData.m_kIconName;
             kInfo.m_kIconBgName = kData.m_kIconBgName;
-            kInfo.m_iEquipType = (int)eItemEquipType.ePet;
+            kInfo.m_iEquipType = (int)eEquipType.ePet;
             kInfo.m_iGrade = kData.m_iGradeType;
             kInfo.m_bNew = kData.m_bNew;
             kInfo.m_bLike = kData.m_bFavor;
@@ -1631,7 +1631,7 @@ public class AfRaidLogic : MonoBehaviour
         string kPlusText = string.Empty;
         if ((int)kData.m_iPlusHp > 0)
         {
-            int iValue2 = (int)MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus((int)eItemEquipType.ePet, kData.m_iGradeType, ePlusType.eHP, (int)kData.m_iPlusHp);
+            int iValue2 = (int)MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus((int)eEquipType.ePet, kData.m_iGradeType, ePlusType.eHP, (int)kData.m_iPlusHp);
             kPlusText = iValue2.ToString();
             kPlusText = "+" + kPlusText;
         }
@@ -1641,7 +1641,7 @@ public class AfRaidLogic : MonoBehaviour
         kPlusText = string.Empty;
         if ((int)kData.m_iPlusAttack > 0)
         {
-            int iValue2 = (int)MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus((int)eItemEquipType.ePet, kData.m_iGradeType, ePlusType.eAttack, (int)kData.m_iPlusAttack);
+            int iValue2 = (int)MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus((int)eEquipType.ePet, kData.m_iGradeType, ePlusType.eAttack, (int)kData.m_iPlusAttack);
             kPlusText = iValue2.ToString();
             kPlusText = "+" + kPlusText;
         }
@@ -1651,7 +1651,7 @@ public class AfRaidLogic : MonoBehaviour
         kPlusText = string.Empty;
         if ((int)kData.m_iPlusCritcal > 0)
         {
-            float value2 = MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus((int)eItemEquipType.ePet, kData.m_iGradeType, ePlusType.eCritical, (int)kData.m_iPlusCritcal);
+            float value2 = MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus((int)eEquipType.ePet, kData.m_iGradeType, ePlusType.eCritical, (int)kData.m_iPlusCritcal);
             kPlusText = value2.ToString();
             kPlusText = "+" + kPlusText;
         }

@@ -239,9 +239,9 @@ public class AfSNSMsg : MonoSingletonPersistent<AfSNSMsg>
 
 		string kType = string.Empty;
 		// Any equip type other than pet or weapon is worded as armor.
-		if( (int)eEquipType.pet == a_iEquipType )
+		if( (int)eEquipType.ePet == a_iEquipType )
 			kType = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputWordTable.GetOutputWords(32);
-		else if( (int)eEquipType.weapon == a_iEquipType )
+		else if( (int)eEquipType.eWeapon == a_iEquipType )
 			kType = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputWordTable.GetOutputWords(28);
 		else
 			kType = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputWordTable.GetOutputWords(83);

@@ -60,7 +60,7 @@ public class AfSkinnedMeshCombiner : MonoBehaviour
 		
 		// The hue is stored before the bundle loads; the path is "Parts/Hair/" plus the item's
 		// object name.
-		_hairItemData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem(iEquipPage, (int)CostumePartsType.kHair);
+		_hairItemData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem(iEquipPage, (int)eEquipType.eHead);
 		if(_hairItemData != null) {
 			_mainHue.Add(ColorVariationType.PlayerHair, _hairItemData.m_iMainHue);
 			_maskHue.Add(ColorVariationType.PlayerHair, _hairItemData.m_iMaskHue);
@@ -71,7 +71,7 @@ public class AfSkinnedMeshCombiner : MonoBehaviour
 			yield return StartCoroutine (MonoSingletonPersistent<AfAssetBundleLoader>.Instance.Load (strBuilder.ToString (), SetPrefab_Hair));
 		}
 		
-		_bodyItemData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem(iEquipPage, (int)CostumePartsType.kBody);
+		_bodyItemData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem(iEquipPage, (int)eEquipType.eBody);
 		if(_bodyItemData != null) {
 			_mainHue.Add(ColorVariationType.PlayerBody, _bodyItemData.m_iMainHue);
 			_maskHue.Add(ColorVariationType.PlayerBody, _bodyItemData.m_iMaskHue);
@@ -82,7 +82,7 @@ public class AfSkinnedMeshCombiner : MonoBehaviour
 			yield return StartCoroutine (MonoSingletonPersistent<AfAssetBundleLoader>.Instance.Load( strBuilder.ToString(), SetPrefab_Body));
 		}
 		
-		_pantsItemData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem(iEquipPage, (int)CostumePartsType.kLeg);
+		_pantsItemData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem(iEquipPage, (int)eEquipType.ePants);
 		if(_pantsItemData != null) {
 			_mainHue.Add(ColorVariationType.PlayerPants, _pantsItemData.m_iMainHue);
 			_maskHue.Add(ColorVariationType.PlayerPants, _pantsItemData.m_iMaskHue);
@@ -95,7 +95,7 @@ public class AfSkinnedMeshCombiner : MonoBehaviour
 		
 		// The weapon stores no hue entry; AttachWeapon reads its hues directly from
 		// _weaponItemData.
-		_weaponItemData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem(iEquipPage, (int)CostumePartsType.kWeapon);
+		_weaponItemData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem(iEquipPage, (int)eEquipType.eWeapon);
 		if(_weaponItemData != null) {
 			strBuilder.Length = 0;
 			strBuilder.Append("Parts/Weapon/"); strBuilder.Append(_weaponItemData.m_kObjectName);

@@ -363,7 +363,7 @@ public class AfSoundManager : MonoSingletonPersistent<AfSoundManager>
 	/// <summary>
 	/// 사운드를 로드해서 재생하는 함수
 	/// </summary>
-	public void PlaySound(int a_iIndex, bool a_bLoop, float a_fDelay, float a_fFadeInLength)
+	public void PlaySound(int a_iIndex, bool a_bLoop = false, float a_fDelay = 0.0f, float a_fFadeInLength = 0.0f)
 	{
 		StartCoroutine( LoadAndPlaySound(a_iIndex, a_bLoop, a_fDelay, a_fFadeInLength) );
 	}

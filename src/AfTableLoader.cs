@@ -228,7 +228,7 @@ public class AfTableLoader : MonoBehaviour
 					try{
 	                    Jboy.JsonTree jTree = Jboy.JsonTree.ReadTree(www.text.Trim());
 	                    Jboy.JsonObject jObj = jTree.AsObject;
-	                    bool result = jObj["result"].AsBoolean.Value;
+	                    bool result = jObj["result"].AsBoolean;
 	                    if (result) {
 							_dbSuccess = true;
 	                    }
@@ -236,7 +236,7 @@ public class AfTableLoader : MonoBehaviour
 	                        // A false result may name the row the server rejected; the value is
 	                        // read but not shown.
 	                        if (jObj.Contains("line")) {
-	                            int line = (int)jObj["line"].AsNumber.Value;
+	                            int line = (int)jObj["line"].AsNumber;
 	                        }
 
 							_dbSuccess = false;

@@ -327,7 +327,7 @@ public class AfTutorialGacha : MonoBehaviour {
         Jboy.JsonObject Jobj = Jtree.AsObject;
 		
 		int iRet = (int)Jobj[ "ret" ].AsNumber;		
-		if( iRet == (int)eRET_TYPE.RET_OK )
+		if( iRet == (int)Protocall.RES_MSG.RES_OK )
 		{					
 			AfPremiumGachaInfo kGachaInfo	= new AfPremiumGachaInfo();
 			kGachaInfo.m_bHyPer				= Jobj[ "hyper" ].AsBoolean;
@@ -467,12 +467,12 @@ public class AfTutorialGacha : MonoBehaviour {
 		// and no step change.
 		if( m_bSelectOk )
 		{					
-			for( int i = 0; i < (int)eEquipType.eNum; i++ )
+			for( int i = 0; i < (int)eEquipType.eMax_EquipType; i++ )
 			{
 				List<long> kEquipList = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItemList( i );
 				// Slots 4 and 5 of every equip-type list are overwritten: slot 4 gets the guid of
 				// the character just received and slot 5 is cleared to 0. This runs for each type
-				// from 0 up to eEquipType.eNum, so every list must have at least 6 entries.
+				// from 0 up to eEquipType.eMax_EquipType, so every list must have at least 6 entries.
 				kEquipList[ 4 ] = m_lGetGuid;				
 				kEquipList[ 5 ] = 0;
 			}
@@ -490,7 +490,7 @@ public class AfTutorialGacha : MonoBehaviour {
         Jboy.JsonObject Jobj = Jtree.AsObject;
 		
 		int iRet = (int)Jobj[ "ret" ].AsNumber;		
-		if( iRet == (int)eRET_TYPE.RET_OK )
+		if( iRet == (int)Protocall.RES_MSG.RES_OK )
 		{
 			// 획득아이템을 보여줌		
 			long lGetGuid = 0;
@@ -524,7 +524,7 @@ public class AfTutorialGacha : MonoBehaviour {
 				kTempItem.m_bNew				= itemData[ "is_new" ].AsBoolean;
 				kTempItem.m_bFavor				= itemData[ "is_favor" ].AsBoolean;
 				
-				for( int i = 0; i < (int)eConst.MAX_SKILL_ONE_ITEM; i++ )
+				for( int i = 0; i < (int)eDefEnum.eMax_SkillCount; i++ )
 				{
 					// Only skills present on the template are updated. Extra entries in "skill"
 					// are ignored.
@@ -557,7 +557,7 @@ public class AfTutorialGacha : MonoBehaviour {
 				kTempPet.m_iPlusCritcal 	= (int)petData[ "critical_plus" ].AsNumber;
 				kTempPet.m_iFriendlyCount 	= (int)petData[ "friendly" ].AsNumber;
 				
-				for( int i = 0; i < (int)eConst.MAX_SKILL_ONE_ITEM; i++ )
+				for( int i = 0; i < (int)eDefEnum.eMax_SkillCount; i++ )
 				{
 					if( kTempPet.m_kSkillList.Count <= i ) { continue; }
 					kTempPet.m_kSkillList[ i ].iLv = (int)petData[ "skill" ].AsArray[ i ].AsNumber;
@@ -843,7 +843,7 @@ public class AfTutorialGacha : MonoBehaviour {
 		string strTemp2			= string.Empty;
 		if( 0 < a_kData.m_iPlusHp )
 		{
-			int iTempHp				= (int)MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus( (int)eEquipType.Pet, a_kData.m_iGradeType, ePlusType.eHP, (int)a_kData.m_iPlusHp );
+			int iTempHp				= (int)MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus( (int)eEquipType.ePet, a_kData.m_iGradeType, ePlusType.eHP, (int)a_kData.m_iPlusHp );
 			strTemp2				= iTempHp.ToString();
 			strTemp2				= "+" + strTemp2;
 		}
@@ -854,7 +854,7 @@ public class AfTutorialGacha : MonoBehaviour {
 		strTemp2				= string.Empty;
 		if( 0 < a_kData.m_iPlusAttack )
 		{
-			int iTempAttack			= (int)MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus( (int)eEquipType.Pet, a_kData.m_iGradeType, ePlusType.eAttack, (int)a_kData.m_iPlusAttack );
+			int iTempAttack			= (int)MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus( (int)eEquipType.ePet, a_kData.m_iGradeType, ePlusType.eAttack, (int)a_kData.m_iPlusAttack );
 			strTemp2				= iTempAttack.ToString();
 			strTemp2				= "+" + strTemp2;
 		}
@@ -865,7 +865,7 @@ public class AfTutorialGacha : MonoBehaviour {
 		strTemp2				= string.Empty;
 		if( 0 < a_kData.m_iPlusCritcal )
 		{
-			float fTempCritical	= MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus( (int)eEquipType.Pet, a_kData.m_iGradeType, ePlusType.eCritical, (int)a_kData.m_iPlusCritcal );
+			float fTempCritical	= MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus( (int)eEquipType.ePet, a_kData.m_iGradeType, ePlusType.eCritical, (int)a_kData.m_iPlusCritcal );
 			strTemp2			= fTempCritical.ToString();
 			strTemp2 			= "+" + strTemp2;
 		}
@@ -966,10 +966,10 @@ public class AfTutorialGacha : MonoBehaviour {
 		
 		// Each GetEquipItem result is dereferenced directly, so all four slots must already hold
 		// an item at this point.
-		int weapon					= MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem( (int)eEquipType.Weapon ).m_iIndex;
-		int head					= MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem( (int)eEquipType.Head ).m_iIndex;
-		int body					= MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem( (int)eEquipType.Body ).m_iIndex;
-		int pant					= MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem( (int)eEquipType.Pant ).m_iIndex;
+		int weapon					= MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem( (int)eEquipType.eWeapon ).m_iIndex;
+		int head					= MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem( (int)eEquipType.eHead ).m_iIndex;
+		int body					= MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem( (int)eEquipType.eBody ).m_iIndex;
+		int pant					= MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem( (int)eEquipType.ePants ).m_iIndex;
 		
 		AfPetData kPetData_1		= MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipPet_1();
 		int pet1					= 0;

@@ -73,7 +73,7 @@ public class AfTutorialIntro : MonoBehaviour
 		int iResult = (int) (obj["ret"].AsNumber);
 		// The loading UI and scene load run only on success; on any other result the player stays
 		// on the intro with nothing shown.
-		if( iResult == (int) eProtocallResult.eNet_Success )
+		if( iResult == (int)Protocall.RES_MSG.RES_OK )
 		{
 			MonoSingletonPersistent<AfGlobalUI>.Instance.ShowImgRunLoadingUI();
 			// The progress bar is reset to zero before the async load so it does not start from a

@@ -63,10 +63,10 @@ public class AfTutorialMain : MonoBehaviour
 		m_bStart = true;
 
 		// Mannequin Model
-		int iWeapon =  MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem( e_ListType.eWeapon ).m_iIndex;
-		int iHead = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem( e_ListType.eHead ).m_iIndex;
-		int iBody = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem( e_ListType.eBody ).m_iIndex;
-		int iLeg = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem( e_ListType.eLeg ).m_iIndex;
+		int iWeapon =  MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem( (int)eEquipType.eWeapon ).m_iIndex;
+		int iHead = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem( (int)eEquipType.eHead ).m_iIndex;
+		int iBody = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem( (int)eEquipType.eBody ).m_iIndex;
+		int iLeg = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItem( (int)eEquipType.ePants ).m_iIndex;
 
 		AfPetData kPet_1 = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipPet_1();
 		int iPetModelIndex_1 = 0;
@@ -390,7 +390,7 @@ public class AfTutorialMain : MonoBehaviour
 		Jboy.JsonObject obj = data.AsObject;
 		
 		int iResult = (int) (obj["ret"].AsNumber);
-		if( iResult == (int) eProtocallResult.eNet_Success )
+		if( iResult == (int)Protocall.RES_MSG.RES_OK )
 		{
 			// The tutorial end is reported only after the server accepts the name, so a failed
 			// rename never marks the tutorial done.
@@ -424,7 +424,7 @@ public class AfTutorialMain : MonoBehaviour
 		Jboy.JsonObject obj = data.AsObject;
 		
 		int iResult = (int) (obj["ret"].AsNumber);
-		if( iResult == (int) eProtocallResult.eNet_Success )
+		if( iResult == (int)Protocall.RES_MSG.RES_OK )
 		{
 			// Hiding the nickname dialog triggers OnFinishedHideAni, which changes scene; success
 			// is the only path out of the tutorial.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Jboy;
-using Protocall.Datas;
 
 /// <summary>
 /// 전투 승리 보상

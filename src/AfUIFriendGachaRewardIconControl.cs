@@ -1,6 +1,4 @@
 using UnityEngine;
-using Tooltip;
-using Equipment;
 
 /// <summary>
 /// A reward icon that picks its atlas by equip type, shows an attribute badge for weapons and pets,
@@ -48,17 +46,17 @@ public class AfUIFriendGachaRewardIconControl : MonoBehaviour
 		}
 
 		//아이콘 설정( EquipType : 0 - 무기 , 1,2,3 - 갑옷,  4,5 - 펫 , 7 - 베이스 )
-		if(iEquipType == (int)ACTIVET_EQUIP_CATEGORY.EQUIP_CATEGORY_PET || 
-		   iEquipType == (int)ACTIVET_EQUIP_CATEGORY.EQUIP_CATEGORY_PET_BADGE){
+		if(iEquipType == (int)eEquipType.ePet || 
+		   iEquipType == (int)eEquipType.ePet_2){
 
 			// Pets and pet badges share the pet atlas; every type not listed falls through to the
 			// armor atlas.
 			icon.atlas = (UIAtlas)Resources.Load("Prefabs/UI/Atlas/Icon/PetIconAtlas", typeof(UIAtlas));
 		}
-		else if(iEquipType == (int)ACTIVET_EQUIP_CATEGORY.EQUIP_CATEGORY_WEAPON){
+		else if(iEquipType == (int)eEquipType.eWeapon){
 			icon.atlas = (UIAtlas)Resources.Load("Prefabs/UI/Atlas/Icon/WeaponIconAtlas", typeof(UIAtlas));
 		}
-		else if(iEquipType == (int)ACTIVET_EQUIP_CATEGORY.EQUIP_CATEGORY_BASE){
+		else if(iEquipType == (int)eEquipType.eMaterials){
 			icon.atlas = (UIAtlas)Resources.Load("Prefabs/UI/Atlas/Icon/BaseIconAtlas", typeof(UIAtlas));
 		}
 		else{
@@ -71,9 +69,9 @@ public class AfUIFriendGachaRewardIconControl : MonoBehaviour
 		iconBg.spriteName = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetIconBGName ( iEquipType, a_iAttributeType );
 		// Only weapons and pets have an attribute badge; for other types the badge is hidden again
 		// after being turned on above.
-		if(iEquipType == (int)ACTIVET_EQUIP_CATEGORY.EQUIP_CATEGORY_WEAPON || 
-		   iEquipType == (int)ACTIVET_EQUIP_CATEGORY.EQUIP_CATEGORY_PET ||
-		   iEquipType == (int)ACTIVET_EQUIP_CATEGORY.EQUIP_CATEGORY_PET_BADGE)
+		if(iEquipType == (int)eEquipType.eWeapon || 
+		   iEquipType == (int)eEquipType.ePet ||
+		   iEquipType == (int)eEquipType.ePet_2)
 		{
 			IconAttribute.SetActive(true);
 			attribute.spriteName = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetAttributeIconName(a_iAttributeType);

@@ -9,6 +9,99 @@ using System;
 
 public class AfUtility
 {
+	// 장착 부위 (아이템 테이블의 번호, eEquipType과 같다). 아이콘 테두리와 진화 판정에 쓴다.
+	public enum eEquipType
+	{
+		eNone	= -1,
+		Weapon	= (int)global::eEquipType.eEquipType_Weapon,
+		Head	= (int)global::eEquipType.eEquipType_Head,
+		Body	= (int)global::eEquipType.eEquipType_Body,
+		Hand	= (int)global::eEquipType.eEquipType_Pant,
+		ePet	= (int)global::eEquipType.eEquipType_Pet1,
+		eGroup	= (int)global::eEquipType.eEquipType_Pet2,
+		eStone	= 6,									// 진화석
+		Othre	= (int)global::eEquipType.eMaterials,		// 강화 재료
+	}
+
+	public enum eItemEquipType
+	{
+		Weapon	= (int)global::eEquipType.eEquipType_Weapon,
+	}
+
+	// 아이템 목록 정렬 (eSortType의 번호)
+	public enum eSortType
+	{
+		AttackValue		= (int)global::eSortType.eSortType_Attack,
+		Favor			= (int)global::eSortType.eSortType_Like,
+		New				= (int)global::eSortType.eSortType_AcquireTime,
+		Level			= (int)global::eSortType.eSortType_Lv,
+		Grade			= (int)global::eSortType.eSortType_Grade,
+		Initial			= (int)global::eSortType.eSortType_Attribute,
+		ItemType		= (int)global::eSortType.eSortType_Type,
+		DefenseValue	= (int)global::eSortType.eSortType_Hp,
+		Price			= (int)global::eSortType.eSortType_PercentSell,
+		PetPower		= (int)global::eSortType.eSortType_Exp,
+		Limited			= (int)global::eSortType.eSortType_Evolve,
+	}
+
+	// 강화 재료 목록 정렬 (eEnhanceMaterialsSortType의 번호)
+	public enum eMateriaSortType
+	{
+		All			= (int)eEnhanceMaterialsSortType.eAcquireTime,
+		Favorite	= (int)eEnhanceMaterialsSortType.eType,
+		GiftGrade3	= (int)eEnhanceMaterialsSortType.eEnhanceType_Item2,
+		GiftGrade4	= (int)eEnhanceMaterialsSortType.eEnhanceType_Item4,
+		GiftGrade5	= (int)eEnhanceMaterialsSortType.eEnhanceType_Item6,
+		Material	= (int)eEnhanceMaterialsSortType.eEnhance,
+	}
+
+	public enum eMaterialType
+	{
+		Item,
+		Material,
+	}
+
+	// 강화 재료 인덱스 구간: Gift..Star 아이템 플러스, Star..Skill 펫 스킬, Skill 이상 아이템 스킬
+	public enum eMaterialsType
+	{
+		Gift	= (int)eItemValue.eIV_Item_Plus,
+		Star	= (int)eItemValue.eIV_Pet_ActiveSkill,
+		Skill	= (int)eItemValue.eIV_Item_Skill,
+	}
+
+	// 강화 결과 (서버의 성공 종류)
+	public enum eSynthesisSuccessType
+	{
+		Success = 1,
+		Great,
+		SuperGreat,
+	}
+
+	// 재료 목록을 나누는 등급 (펫 합성과 같이 0..2, 3..4, 5 이상)
+	public enum eItemGradeType
+	{
+		Gradetype4	= 3,
+		Gradetype6	= 5,
+	}
+
+	public enum eItemPlus
+	{
+		WeaponMax	= (int)eDefEnum.eMax_WeaponPlus,
+		DefenseMax	= (int)eDefEnum.eMax_DefensePlus,
+	}
+
+	public enum eItemEnhance
+	{
+		CountMax	= (int)eDefEnum.eMax_MateriaCount,
+	}
+
+	// 일괄 감정의 "kind": 무기, 방어구
+	public enum eIdentifyAllType
+	{
+		Equip	= 1,
+		Defense	= 2,
+	}
+
 	/// <summary>
 	/// Unit vector along the grey axis (1,1,1)/sqrt(3), used by HueShift as the rotation axis in
 	/// RGB space.
@@ -155,8 +248,8 @@ public class AfUtility
 	}
 
 	/// <summary>
-	/// Returns -1 when the guid is not in the inventory, eNone when the index has no evolution
-	/// entry, and otherwise eEvolution or eUnEvolution. Pet and group types look in pet data, and
+	/// Returns -1 when the guid is not in the inventory, eET_No when the index has no evolution
+	/// entry, and otherwise eET_Ok or eET_NoCondition. Pet and group types look in pet data, and
 	/// every other type looks in item data.
 	/// </summary>
 	public int GetEvolutionType(int a_iEquipType, long a_lGuid)
@@ -185,7 +278,7 @@ public class AfUtility
 
 		if (kEvolutionData == null)
 		{
-			iEvolutionType = (int)eEvolutionType.eNone;
+			iEvolutionType = (int)eEvolutionType.eET_No;
 		}
 		else
 		{
@@ -220,7 +313,7 @@ public class AfUtility
 				}
 			}
 
-			iEvolutionType = (bStone) ? (int)eEvolutionType.eEvolution : (int)eEvolutionType.eUnEvolution;
+			iEvolutionType = (bStone) ? (int)eEvolutionType.eET_Ok : (int)eEvolutionType.eET_NoCondition;
 		}
 		
 		return iEvolutionType;

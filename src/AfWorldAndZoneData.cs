@@ -537,7 +537,7 @@ public class AfDungeonData
             {
                 AfZoneData kZoneData = GetZoneData(kStageData.m_iZoneIndex);
                 // Multi zones chain by zone order alone, without checking sibling stages.
-                if (kZoneData.m_iWorlIndex == (int)eCategoryIndex.Multi)
+                if (kZoneData.m_iWorlIndex == (int)eWorld.eMultiWorld)
                 {
                     if (kZoneData.m_iNextIndex != 0)
                     {
@@ -676,7 +676,7 @@ public class AfDungeonData
     {
         for (int i = 0; i < m_kWorldDataList.Count; ++i)
         {
-            if (m_kWorldDataList[i].m_iIndex == (int)eCategoryIndex.Multi)
+            if (m_kWorldDataList[i].m_iIndex == (int)eWorld.eMultiWorld)
                 continue;
 
             List<AfZoneData> kZoneDataList = GetZoneList(m_kWorldDataList[i].m_iIndex);
@@ -717,7 +717,7 @@ public class AfDungeonData
     {
         for (int i = 0; i < m_kWorldDataList.Count; ++i)
         {
-            if (m_kWorldDataList[i].m_iIndex == (int)eCategoryIndex.Multi)
+            if (m_kWorldDataList[i].m_iIndex == (int)eWorld.eMultiWorld)
                 continue;
 
             List<AfZoneData> kZoneDataList = GetZoneList(m_kWorldDataList[i].m_iIndex);
@@ -825,10 +825,10 @@ public class AfDungeonData
 
     public void AllCloseEventZone()
     {
-        if (m_kZoneListMap.ContainsKey((int)eCategoryIndex.Event) == false)
+        if (m_kZoneListMap.ContainsKey((int)eWorld.eEventWorld) == false)
             return;
 
-        List<AfZoneData> kZoneDataList = m_kZoneListMap[(int)eCategoryIndex.Event];
+        List<AfZoneData> kZoneDataList = m_kZoneListMap[(int)eWorld.eEventWorld];
         for (int i = 0; i < kZoneDataList.Count; ++i)
         {
             AfZoneData kZoneData = kZoneDataList[i];

@@ -23,6 +23,9 @@ public class ClientSocketProcess : MonoSingletonPersistent<ClientSocketProcess>
 		eConnected,
 		eEnteredRoom,
 		eStartedGame,
+
+		// 접속하지 않은 상태
+		eNone = eInit,
 	}
 
 	/// <summary>

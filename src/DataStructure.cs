@@ -9,6 +9,10 @@ public enum eItemType : int
 	eIY_Evolution			= 1,
 	eIY_Synthesis			= 2,
 	eMax_ItemType,
+
+	// 장비 화면(AfEquip)에서 쓰는 이름: 임시 장착 아이템은 합성 재료
+	eItemType_Normal		= eIY_Nomal,
+	eItemType_Temporary		= eIY_Synthesis,
 }
 
 public enum eItemGradeType : int
@@ -24,6 +28,9 @@ public enum eItemGradeType : int
 	eGT_5					= 5,
 	eGT_6					= 6,
 	eMax_ItemGradeType,
+
+	eRare					= eGT_4,
+	eEpic					= eGT_6,
 }
 
 /// <summary>
@@ -74,7 +81,11 @@ public enum eHelperPetSortType : int
 	eLv						= 2,
 	eElement				= 3,
 	eHelperType				= 4,// 도우미 인지 용병 인지 확인용. 0 == 도우미, 1== 용병, 닉네임이 설정되어 있으면 도우미 아니면 용병.
-	eMaxHelperPetSortType
+	eMaxHelperPetSortType,
+
+	eAttribute				= eElement,
+	eFriend					= eHelperType,
+	eMax					= eMaxHelperPetSortType
 }
 
 /// <summary>
@@ -194,6 +205,19 @@ public enum eEquipType
 
 ,	PetStart			= 4
 ,	PetEnd				= 5
+
+	// 장비 화면(AfEquip)에서 쓰는 이름
+,	eWeapon				= eEquipType_Weapon
+,	eHead				= eEquipType_Head
+,	eBody				= eEquipType_Body
+,	ePants				= eEquipType_Pant
+,	ePet				= eEquipType_Pet1
+,	ePet_2				= eEquipType_Pet2
+,	eEquip_Max			= eMax_EquipType
+
+	// PlusTable의 장비 종류: 아이템 행, 펫 행
+,	eItem				= eEquipType_Weapon
+,	eTrain				= eEquipType_Pet2
 }
 
 /// <summary>
@@ -208,6 +232,9 @@ public enum eGMRewardType
 ,	ePet
 ,	eEvolutionStone
 ,	eEnhaceMaterials
+
+	// 아직 보상이 정해지지 않은 메일
+,	GM_REWARD_UNKNOWN = -1
 }
 
 /// <summary>
@@ -237,7 +264,14 @@ public enum eElementType
 	Earth,
 	Dark,
 	Holy,
-	Max
+	Max,
+
+	eFire	= Fire,
+	eWater	= Water,
+	eWind	= Wind,
+	eEarth	= Earth,
+	eDark	= Dark,
+	eLight	= Holy,
 };
 
 /// <summary>
@@ -952,6 +986,13 @@ public enum eRaidSortType
 ,	eStatus							= 1
 ,	eDifficulty						= 2
 ,	eMaxType						= 3
+
+	// 레이드 목록(AfRaidLogic)에서 쓰는 이름: 기본 정렬은 생성 순
+,	eNone							= eNew
+,	eCreateTime						= eNew
+,	eState							= eStatus
+,	eReiderLv						= eDifficulty
+,	eMax							= eMaxType
 }
 
 public enum eRaidType

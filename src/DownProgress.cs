@@ -1593,23 +1593,23 @@ public class DownProgress : UnityEngine.MonoBehaviour
                 string body = (string)jGachaObj["body_guid"].AsString;
                 string pant = (string)jGachaObj["pant_guid"].AsString;
 
-                MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(i, eEquipItemType.eWeapon,  long.Parse(weapon));
-                MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(i, eEquipItemType.eHead,  long.Parse(head));
-                MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(i, eEquipItemType.eBody, long.Parse(body));
+                MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(i, (int)eEquipType.eWeapon,  long.Parse(weapon));
+                MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(i, (int)eEquipType.eHead,  long.Parse(head));
+                MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(i, (int)eEquipType.eBody, long.Parse(body));
 
                 // A pant guid of 0 means no pant is equipped, so that slot is cleared instead of
                 // set.
                 if (long.Parse(pant) == 0)
                 {
-                    MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.UnEquipItem(i, eEquipItemType.ePant);
+                    MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.UnEquipItem(i, (int)eEquipType.ePants);
                 }
                 else
                 {
-                    MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(i, eEquipItemType.ePant, long.Parse(pant));
+                    MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(i, (int)eEquipType.ePants, long.Parse(pant));
                 }
 
-                MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(i,eEquipPetType.ePetLeader,  long.Parse(petguid1));
-                MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(i, eEquipPetType.ePetSup, long.Parse(petguid2));
+                MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(i,(int)eEquipType.ePet,  long.Parse(petguid1));
+                MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(i, (int)eEquipType.ePet_2, long.Parse(petguid2));
             }
 
             SendEvolutionStoneData();

@@ -335,10 +335,10 @@ public class Protocall : MonoBehaviour
 		SEND_ENHANCE_ITEM_TUTORIAL		= 6010,	// 튜토리얼 강화
 
 		// 에리아
-		SEND_ADD_AERIA_ACCOUNT		= 7000,	// Aeria 계정 연결
-		SEND_LINK_AERIA_ACCOUNT		= 7001, // Link Aeria 계정
+		SEND_ADD_GARREZA_ACCOUNT	= 7000,	// Aeria 계정 연결
+		SEND_LINK_GARREZA_ACCOUNT	= 7001, // Link Aeria 계정
 
-		SEND_AERIA_HELIUM_SYSTEM	= 7004, // Aeria , Helium System (날짜변경선및 점검)
+		SEND_GARREZA_HELIUM_SYSTEM	= 7004, // Aeria , Helium System (날짜변경선및 점검)
 
 		// 추천인 시스템
 		SEND_ADD_RECOMMEND			= 7200, // 추천인 등록
@@ -360,6 +360,15 @@ public class Protocall : MonoBehaviour
 		SEND_REQ_CLEAR_MULTI_PLAY		= 7310,	// 멀티 클리어, 실패
 		SEND_JOIN_MULTI_ROOM_CLIENT	= 7313,	// 방만들 때 참석 신청했을 때의 값을 던진다.
 		SEND_REQ_END_MULTI_PLAY		= 7399,
+	}
+
+	/// <summary>
+	/// Mailbox asked for by the mail list requests; the member name itself is sent as "type".
+	/// </summary>
+	public enum LOG_TAG_MAIL_USER_GM
+	{
+		USER,
+		GM,
 	}
 
 	/// <summary>

@@ -6,9 +6,19 @@ using UnityEngine;
 public enum UploadType
 {
 	/// <summary>
-	/// Explicit 0 makes ClientAndServer the default for an unset value.
+	/// Explicit 0 makes Both the default for an unset value.
 	/// </summary>
-	ClientAndServer = 0,		// 둘다
+	Both = 0,					// 둘다
 	Client,						// 클라이언트
 	Server,						// 캐쉬 서버
+}
+
+/// <summary>
+/// 테이블을 올릴 DB 서버
+/// </summary>
+public enum ServerType
+{
+	DevServer,
+	QAServer,
+	ReleaseServer,
 }

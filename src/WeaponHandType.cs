@@ -7,4 +7,8 @@ public enum WeaponHandType
     /// </summary>
     RightHand = 0,
     TwoHand,
+    /// <summary>
+    /// A one-handed weapon is held in the right hand.
+    /// </summary>
+    OneHand = RightHand,
 }

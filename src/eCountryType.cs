@@ -11,4 +11,11 @@ public enum eCountryType
 ,	eMax_CountryType	= 3
 
 ,	eCT_NotAssign		= 255
+
+,	KOREA				= eCT_Korea
+,	JAPAN				= eCT_Japan
+,	USA					= eCT_Usa
+,	CT_KOREA			= eCT_Korea
+,	CT_JAPAN			= eCT_Japan
+,	CT_WORLDWIDE		= eCT_Usa
 }

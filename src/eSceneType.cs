@@ -36,6 +36,11 @@ public enum eSkillType
     eTrait = 0,
     eAtcive,
     ePassive,
+
+    // 레벨이 오르지 않는 스킬 (아이템의 특성)
+    eNone = eTrait,
+    // 펫에 거는 아이템 스킬 (아이템의 패시브)
+    ePet = ePassive,
 }
 
 public enum eWorld
@@ -67,6 +72,9 @@ public enum eTutorialType
     eEnhance,
     eNickName,
     eEnd,
+
+    // 튜토리얼을 아직 시작하지 않음
+    eStart = eNone,
 }
 
 public enum eRewardIconType

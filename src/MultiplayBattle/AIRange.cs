@@ -17,5 +17,9 @@ namespace MultiplayBattle
         /// AI 範囲 外側
         /// </summary>
         Outer,
+        /// <summary>
+        /// 範囲を問わない（AI 範囲無効と同じ）
+        /// </summary>
+        Any = NotUse,
     };
 }

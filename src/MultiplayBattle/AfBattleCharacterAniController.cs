@@ -286,7 +286,7 @@ public class AfBattleCharacterAniController : MonoBehaviour
     /// Unlike IdleAni this ignores pending skills and attacks; a fade of 0 or less jumps to Idle at
     /// once.
     /// </summary>
-    public void ForceIdleAni(float fade)
+    public void ForceIdleAni(float fade = 0.0f)
     {
         var currState = _animator.GetCurrentAnimatorStateInfo(0);
 

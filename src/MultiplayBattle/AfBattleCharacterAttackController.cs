@@ -561,7 +561,7 @@ namespace MultiplayBattle
       }
       if (attackerType == CharacterType.Player)
       {
-        float addFever = AfFeverTable.GetFever(damageInfo.totalDamage);
+        float addFever = AfFeverTable.GetFever(damageInfo.totalDamage, 0, false);
         _feverController.AddFever(addFever, FeverHudPos.Player, true, gameObject);
 
         // A player's landed hit ends the rolling attack and its crit bonus early.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using MultiplayBattle;
 using System.Collections.Generic;
-using AB.Data;
 namespace MultiplayBattle
 {
 /// <summary>

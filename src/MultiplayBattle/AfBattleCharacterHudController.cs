@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using AB.Data;
 namespace MultiplayBattle
 {
 /// <summary>

@@ -1,9 +1,6 @@
 using UnityEngine;
 using PocketNet;
 using System.Collections;
-using Multiplay.Socket.UniModel;
-using ClientSideHelper;
-using AF_EGGNAME;
 
 namespace MultiplayBattle
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AF_EGGNAME;
 
 namespace MultiplayBattle
 {

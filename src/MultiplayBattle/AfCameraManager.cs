@@ -282,7 +282,7 @@ namespace MultiplayBattle
         /// <summary>
         /// カメラの再生
         /// </summary>
-        public void PlayPathCamera(int id, GameObject attachObject, GameObject targetObject, bool autoReset)
+        public void PlayPathCamera(int id, GameObject attachObject, GameObject targetObject = null, bool autoReset = true)
         {
             if (id <= 0)
             {

@@ -317,7 +317,7 @@ namespace MultiplayBattle
 			
 			return go;
 		}
-		public GameObject ShowEffect(int id, GameObject attachObject, Vector3 adjustPosition)
+		public GameObject ShowEffect(int id, GameObject attachObject, Vector3 adjustPosition = default(Vector3))
 		{
 			var info = GetInfo(id);
 			if (info == null) {
@@ -345,7 +345,7 @@ namespace MultiplayBattle
 			
 			return go;
 		}
-		public GameObject ShowTargetEffect(int id, GameObject attachObject, Vector3 adjustPosition)
+		public GameObject ShowTargetEffect(int id, GameObject attachObject, Vector3 adjustPosition = default(Vector3))
 		{
 			var info = GetInfo(id);
 			if (info == null) {

@@ -29,6 +29,10 @@ namespace MultiplayBattle
         /// 覚醒モンスター
         /// </summary>
         AwakenMonster,
+        /// <summary>
+        /// 覚醒モンスター（AwakenMonster と同じ）
+        /// </summary>
+        Awaken = AwakenMonster,
     }
 
 }

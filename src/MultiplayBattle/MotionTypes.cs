@@ -3,7 +3,7 @@ namespace MultiplayBattle
 	/// <summary>
 	/// アニメーション状態
 	/// </summary>
-	public enum AnimationActionState
+	public enum ActionStateType
 	{
 		/// <summary>
 		/// 待機モーション
@@ -49,7 +49,14 @@ namespace MultiplayBattle
 		/// フィーバータイム中のモーション
 		/// </summary>
 		Fever,
-		
+		/// <summary>
+		/// スタン
+		/// </summary>
+		Stun,
+		/// <summary>
+		/// イベントシーン（EventScene と同じ）
+		/// </summary>
+		Event = EventScene,
 	}
 
 	/// <summary>
@@ -78,6 +85,10 @@ namespace MultiplayBattle
 		/// </summary>
 		Stun,
 		/// <summary>
+		/// 終わりのモーションのみ
+		/// </summary>
+		OnlyEnd,
+		/// <summary>
 		/// 無し
 		/// </summary>
 		None = -1,
@@ -86,7 +97,7 @@ namespace MultiplayBattle
 	/// <summary>
 	/// イベントシーン
 	/// </summary>
-	public enum AnimationEventState
+	public enum EventStateType
 	{
 		/// <summary>
 		/// 出現

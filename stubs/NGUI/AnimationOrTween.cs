@@ -1,3 +1,4 @@
+// NGUI's own enums of the tweens (moved here from src/: the NGUI stand-in uses them).
 namespace AnimationOrTween
 {
     /// <summary>

@@ -1,0 +1,77 @@
+// The start: does the Unity player's part for the game's code and no more. It sets
+// persistentDataPath, registers for each scene name the code loads the scene's root objects
+// (each a GameObject carrying the project's MonoBehaviours of that scene), loads DataDownLoad
+// first and runs the player loop until the game quits or the frames given pass.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+static class Program
+{
+	// scene -> its root objects: "object name=Component,Component"
+	static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
+	{
+		{ "DataDownLoad", new[] { "DownProgress=DownProgress" } },
+		{ "Login", new[] { "AFLogin=AFLogin" } },
+		{ "Lobby", new[] { "UI_Lobby=", "LobbyLogic=AfLobbyLogic" } },
+		{ "Home", new[] { "AfHome=AfHome" } },
+		{ "Inventory", new[] { "AfInventoryLogic=AfInventoryLogic" } },
+		{ "DungeonList", new[] { "AfDungeonListLogic=AfDungeonListLogic" } },
+		{ "Gacha", new[] { "AfGachaLogic=AfGachaLogic" } },
+		{ "BattleReward", new[] { "AfBattleRewardLogic=AfBattleRewardLogic" } },
+		{ "MultiReward", new[] { "AfMultiRewardLogic=AfMultiRewardLogic" } },
+		{ "MultiplayBattle", new[] { "_Battle_Manager_=MultiplayBattle.AFBattleManager" } },
+		{ "TutorialIntro", new[] { "AfTutorialIntro=AfTutorialIntro" } },
+		{ "TutorialBattle", new[] { "_Battle_Manager_=MultiplayBattle.AFBattleManager", "AfTutorialBattle=AfTutorialBattle" } },
+		{ "TutorialEnhance", new[] { "AfTutorialEnhance=AfTutorialEnhance" } },
+	};
+
+	static int Main(string[] args)
+	{
+		int frames = int.MaxValue;
+		string data = Path.Combine(Path.GetTempPath(), "game-data");
+		string first = "DataDownLoad";
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			switch (args[i])
+			{
+				case "--frames": frames = int.Parse(args[i + 1]); break;
+				case "--data": data = args[i + 1]; break;
+				case "--scene": first = args[i + 1]; break;
+				default: Console.Error.WriteLine("usage: host [--frames N] [--data DIR] [--scene NAME]"); return 2;
+			}
+		}
+		Directory.CreateDirectory(data);
+		Player.DataPath = Path.GetFullPath(data);
+
+		foreach (var scene in Scenes)
+		{
+			string[] roots = scene.Value;
+			Player.RegisterScene(scene.Key, () => Build(roots));
+		}
+
+		Application.LoadLevel(first);
+		Player.Realtime = true;
+		int ran = Player.Run(frames);
+		Console.WriteLine("host: " + ran + " frames, scene " + Application.loadedLevelName);
+		return 0;
+	}
+
+	static void Build(string[] roots)
+	{
+		var game = typeof(MonoSingleton<>).Assembly;
+		foreach (string root in roots)
+		{
+			string[] parts = root.Split('=');
+			var types = new List<Type>();
+			foreach (string name in parts[1].Split(',', StringSplitOptions.RemoveEmptyEntries))
+			{
+				Type t = game.GetType(name);
+				if (t == null) Debug.LogError("host: " + name + " is not in the build");
+				else types.Add(t);
+			}
+			Player.Build(parts[0], types.ToArray());
+		}
+	}
+}

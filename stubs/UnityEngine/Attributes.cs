@@ -1,0 +1,31 @@
+// Stand-in for the Unity engine: the attributes scripts put on their classes and fields.
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1, m_Type2;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute { }
+
+	public sealed class HideInInspector : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class AddComponentMenu : Attribute
+	{
+		public AddComponentMenu(string menuName) { componentMenu = menuName; }
+		public AddComponentMenu(string menuName, int order) { componentMenu = menuName; componentOrder = order; }
+		public string componentMenu { get; private set; }
+		public int componentOrder { get; private set; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ExecuteInEditMode : Attribute { }
+}

@@ -1,0 +1,174 @@
+// Stand-in for the Unity engine: UnityEngine.GameObject (components, activation, tags, Find, messages).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> m_components = new List<Component>();
+		internal bool m_activeSelf = true;
+		// a prefab asset (Resources.Load): kept out of the scene and the loop, only instantiated
+		internal bool m_isTemplate;
+		Transform m_transform;
+		string m_tag = "Untagged";
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, false) { }
+		internal GameObject(string name, bool template)
+		{
+			this.name = name;
+			m_isTemplate = template;
+			m_transform = new Transform();
+			m_transform.m_gameObject = this;
+			m_transform.name = name;
+			m_components.Add(m_transform);
+			PlayerLoop.Register(this);
+		}
+
+		public GameObject gameObject { get { return this; } }
+		public Transform transform { get { return m_transform; } }
+		public int layer { get; set; }
+		public string tag { get { return m_tag; } set { m_tag = value ?? "Untagged"; } }
+		public bool CompareTag(string tag) { return m_tag == tag; }
+
+		// ---- activation ----
+		public bool activeSelf { get { return m_activeSelf; } }
+		public bool activeInHierarchy
+		{
+			get
+			{
+				if (m_destroyed || m_isTemplate || !m_activeSelf) return false;
+				Transform p = m_transform.m_parent;
+				return p == null || p.gameObject.activeInHierarchy;
+			}
+		}
+		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public void SetActive(bool value)
+		{
+			if (m_activeSelf == value) return;
+			bool before = activeInHierarchy;
+			m_activeSelf = value;
+			if (before != activeInHierarchy) PlayerLoop.HierarchyActiveChanged(this);
+		}
+		// ---- components ----
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(string className)
+		{
+			Type t = TypeFinder.Find(className, typeof(Component));
+			if (t == null) { Debug.LogError("AddComponent asking for invalid class name '" + className + "'"); return null; }
+			return AddComponent(t);
+		}
+		public Component AddComponent(Type componentType)
+		{
+			if (componentType == typeof(Transform)) return m_transform;
+			var c = (Component)Activator.CreateInstance(componentType, true);
+			c.m_gameObject = this;
+			c.name = name;
+			m_components.Add(c);
+			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+					if (r != null && GetComponent(r) == null) AddComponent(r);
+			PlayerLoop.ComponentAdded(c);
+			return c;
+		}
+
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in m_components)
+				if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
+			return null;
+		}
+		public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
+		internal Component[] GetComponents(Type type)
+		{
+			var list = new List<Component>();
+			foreach (Component c in m_components)
+				if (!c.m_destroyed && type.IsInstanceOfType(c)) list.Add(c);
+			return list.ToArray();
+		}
+
+		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
+		internal Component GetComponentInChildren(Type type)
+		{
+			return ActiveForQuery ? FindInChildren(type) : null;
+		}
+		Component FindInChildren(Type type)
+		{
+			if (!m_activeSelf) return null;
+			Component c = GetComponent(type);
+			if (c != null) return c;
+			foreach (Transform child in m_transform.m_children)
+			{
+				c = child.gameObject.FindInChildren(type);
+				if (c != null) return c;
+			}
+			return null;
+		}
+		// active up the hierarchy, counting a prefab template as active (its children are queried as in Unity)
+		bool ActiveForQuery
+		{
+			get
+			{
+				for (Transform t = m_transform; t != null; t = t.m_parent)
+					if (!t.gameObject.m_activeSelf) return false;
+				return true;
+			}
+		}
+		public T[] GetComponentsInChildren<T>()
+		{
+			var list = new List<Component>();
+			if (ActiveForQuery) CollectInChildren(typeof(T), list);
+			return Cast<T>(list.ToArray());
+		}
+		void CollectInChildren(Type type, List<Component> list)
+		{
+			if (!m_activeSelf) return;
+			foreach (Component c in m_components)
+				if (!c.m_destroyed && type.IsInstanceOfType(c)) list.Add(c);
+			foreach (Transform child in m_transform.m_children) child.gameObject.CollectInChildren(type, list);
+		}
+
+		static T[] Cast<T>(Component[] a)
+		{
+			var r = new T[a.Length];
+			for (int i = 0; i < a.Length; i++) r[i] = (T)(object)a[i];
+			return r;
+		}
+
+		// ---- finding ----
+		public static GameObject Find(string name)
+		{
+			if (name == null) return null;
+			if (name.Contains("/"))
+			{
+				bool fromRoot = name.StartsWith("/");
+				string path = name.TrimStart('/');
+				int slash = path.IndexOf('/');
+				string first = path.Substring(0, slash), rest = path.Substring(slash + 1);
+				foreach (GameObject go in PlayerLoop.SceneObjects())
+				{
+					if (!go.activeInHierarchy || go.name != first) continue;
+					if (fromRoot && go.m_transform.m_parent != null) continue;
+					Transform t = go.m_transform.Find(rest);
+					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				}
+				return null;
+			}
+			foreach (GameObject go in PlayerLoop.SceneObjects())
+				if (go.activeInHierarchy && go.name == name) return go;
+			return null;
+		}
+		// ---- messages ----
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			bool received = Messages.SendToObject(this, methodName, value, true);
+			if (!received && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+	}
+}

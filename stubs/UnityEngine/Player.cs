@@ -1,0 +1,86 @@
+// Stand-in for the Unity player itself (not an engine API): what the player and the scene files do,
+// for the host program and the tests: the scene registry, the frame loop, building scene objects.
+using System;
+using System.Diagnostics;
+
+namespace UnityEngine
+{
+	public static class Player
+	{
+		static readonly Stopwatch s_clock = Stopwatch.StartNew();
+
+		// game time per frame (Time.deltaTime is FrameTime * Time.timeScale)
+		public static float FrameTime = 1f / 60f;
+		// when true, Step sleeps so that a frame lasts at least FrameTime of wall time
+		public static bool Realtime;
+
+		// folder of Application.persistentDataPath (PlayerPrefs live there)
+		public static string DataPath
+		{
+			get { return Application.persistentDataPath; }
+			set { Application.persistentDataPath = value; }
+		}
+
+		// host: what building the scene of that name does (the scene's root objects)
+		public static void RegisterScene(string name, Action build)
+		{
+			for (int i = 0; i < Application.s_scenes.Count; i++)
+				if (Application.s_scenes[i].Key == name) { Application.s_scenes[i] = new System.Collections.Generic.KeyValuePair<string, Action>(name, build); return; }
+			Application.s_scenes.Add(new System.Collections.Generic.KeyValuePair<string, Action>(name, build));
+		}
+
+		// one frame: pending scene load, Start, FixedUpdate(s), Update, Invokes, coroutines, LateUpdate,
+		// end of frame (WaitForEndOfFrame, destroys)
+		public static void Step()
+		{
+			long start = s_clock.ElapsedTicks;
+			PlayerLoop.Step();
+			if (Realtime)
+			{
+				double left = FrameTime - (s_clock.ElapsedTicks - start) / (double)Stopwatch.Frequency;
+				if (left > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(left));
+			}
+		}
+
+		// frames until Application.Quit() is called or maxFrames pass; returns the frames run
+		public static int Run(int maxFrames)
+		{
+			int n = 0;
+			while (n < maxFrames && !Application.s_quit) { Step(); n++; }
+			return n;
+		}
+
+		public static bool RunUntil(Func<bool> done, int maxFrames)
+		{
+			for (int n = 0; n < maxFrames; n++)
+			{
+				if (done()) return true;
+				if (Application.s_quit) return false;
+				Step();
+			}
+			return done();
+		}
+
+		// a scene object: components added, fields filled as for a prefab, then Awake/OnEnable
+		public static GameObject Build(string name, params Type[] components)
+		{
+			var go = new GameObject(name);
+			go.m_activeSelf = false;
+			foreach (Type t in components) go.AddComponent(t);
+			Filler.Fill(go);
+			go.SetActive(true);
+			return go;
+		}
+
+		// tests: every object destroyed at once, time and frame count to 0, scene name cleared,
+		// quit flag cleared, PlayerPrefs reloaded; the scene registry is kept
+		public static void Reset()
+		{
+			PlayerLoop.Reset();
+			Resources.Reset();
+			Time.Reset();
+			Application.Reset();
+			PlayerPrefs.Reload();
+		}
+	}
+}
