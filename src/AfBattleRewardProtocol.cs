@@ -620,22 +620,22 @@ public class AfBattleRewardProtocol : MonoBehaviour
             if (iReason == 100024)
             {
                 sMsg = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputStringTable.GetOutputString(10199); //보유중인 친구입니다
-                MonoSingletonPersistent<AfGlobalUI>.Instance.ShowMsgBox(sMsg, null);
+                MonoSingletonPersistent<AfGlobalUI>.Instance.ShowMsgBox(sMsg, (AfDialogMsgBox.BtnFunc)null);
             }
             else if (iReason == 150200)
             {
                 sMsg = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputStringTable.GetOutputString(10002); //요청중인 친구입니다
-                MonoSingletonPersistent<AfGlobalUI>.Instance.ShowMsgBox(sMsg, null);
+                MonoSingletonPersistent<AfGlobalUI>.Instance.ShowMsgBox(sMsg, (AfDialogMsgBox.BtnFunc)null);
             }
             else if (iReason == 150201)
             {
                 sMsg = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputStringTable.GetOutputString(10198); //5분이내 초대할수 없습니다
-                MonoSingletonPersistent<AfGlobalUI>.Instance.ShowMsgBox(sMsg, null);
+                MonoSingletonPersistent<AfGlobalUI>.Instance.ShowMsgBox(sMsg, (AfDialogMsgBox.BtnFunc)null);
             }
             else if (iReason == 150203)
             {
                 sMsg = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputStringTable.GetOutputString(10000); //친구관리 여유공간이 부족합니다.
-                MonoSingletonPersistent<AfGlobalUI>.Instance.ShowMsgBox(sMsg, null);
+                MonoSingletonPersistent<AfGlobalUI>.Instance.ShowMsgBox(sMsg, (AfDialogMsgBox.BtnFunc)null);
             }
             else
             {

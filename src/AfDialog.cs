@@ -308,7 +308,7 @@ public class AfDialog : MonoBehaviour
 	/// </summary>
 	/// <param name="a_kObj">A object.</param>
 	/// <param name="a_bStart">If set to <c>true</c> a_b start.</param>
-	public void PlayControlAni( GameObject a_kObj, bool a_bStart )
+	public void PlayControlAni( GameObject a_kObj, bool a_bStart = true )
 	{
 		if( a_kObj == null )
 			return;

@@ -271,7 +271,7 @@ public class AfDialogBookList : AfDialog {
 	}
 
 	// 도감 아이콘을 제거한다.
-	public void RemoveAllBookInfo ( bool a_bDraggleRemove ) {
+	public void RemoveAllBookInfo ( bool a_bDraggleRemove = true ) {
 
 		m_kBookInfoList.RemoveAllBookInfo ();
 

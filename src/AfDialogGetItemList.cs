@@ -276,7 +276,7 @@ public class AfDialogGetItemList : AfDialog
     /// a_iIndex must be inside the ten icon slots. Evolution stones use a separate icon setup that
     /// takes no background name.
     /// </summary>
-    public void SetItemIconListInfo(int a_iIndex, AfGetItemInfo a_kInfo, bool a_bEvolutionStone)
+    public void SetItemIconListInfo(int a_iIndex, AfGetItemInfo a_kInfo, bool a_bEvolutionStone = false)
     {
         AfUIItemIconControl component = this.m_kIconList[a_iIndex].GetComponentInChildren<AfUIItemIconControl>();
         if (a_bEvolutionStone)
@@ -293,7 +293,7 @@ public class AfDialogGetItemList : AfDialog
     /// Priority is stone first, then coin, then ordinary item. A bonus counts as a coin reward only
     /// when m_iCoin is greater than zero.
     /// </summary>
-    public void SetBonusItemInfo(int a_iIndex, AfGetBonusItemInfo a_kInfo, bool a_bEvolutionStone)
+    public void SetBonusItemInfo(int a_iIndex, AfGetBonusItemInfo a_kInfo, bool a_bEvolutionStone = false)
     {
         AfBonusIconControl component = this.m_kBonusIconList[a_iIndex].GetComponent<AfBonusIconControl>();
         if (a_bEvolutionStone)

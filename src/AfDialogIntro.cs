@@ -72,11 +72,11 @@ public class AfDialogIntro : AfDialog
 
         // The scene text is chosen by country type, and any type other than JP or KR falls back to
         // the US column. m_iShowIndex must already point at the scene for this page.
-        if (AfGlobalData.Instance.m_kGlobalVar.m_iCountryType == (int)AfCSVLang.enType.JP)
+        if (AfGlobalData.Instance.m_kGlobalVar.m_iCountryType == (int)eCountryType.eCT_Japan)
         {
             _windowTargetText = m_kIntroDataList[m_iShowIndex].m_kDescJP;
         }
-        else if (AfGlobalData.Instance.m_kGlobalVar.m_iCountryType == (int)AfCSVLang.enType.KR)
+        else if (AfGlobalData.Instance.m_kGlobalVar.m_iCountryType == (int)eCountryType.eCT_Korea)
         {
             _windowTargetText = m_kIntroDataList[m_iShowIndex].m_kDescKR;
         }            
@@ -293,11 +293,11 @@ public class AfDialogIntro : AfDialog
         {
             string szImgName = string.Empty;
 
-            if (AfGlobalData.Instance.m_kGlobalVar.m_iCountryType == (int)AfCSVLang.enType.JP)
+            if (AfGlobalData.Instance.m_kGlobalVar.m_iCountryType == (int)eCountryType.eCT_Japan)
             {
                 szImgName = m_kIntroDataList[m_iShowIndex].m_kImgJP;
             }
-            else if (AfGlobalData.Instance.m_kGlobalVar.m_iCountryType == (int)AfCSVLang.enType.KR)
+            else if (AfGlobalData.Instance.m_kGlobalVar.m_iCountryType == (int)eCountryType.eCT_Korea)
             {
                 szImgName = m_kIntroDataList[m_iShowIndex].m_kImgKR;
             }

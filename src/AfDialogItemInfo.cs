@@ -251,7 +251,7 @@ public class AfDialogItemInfo : AfDialog
     this.ABtnLabel_UnLike.SetActive(false);
   }
 
-  public void SetItemName(string a_kName, int a_iPlusCount)
+  public void SetItemName(string a_kName, int a_iPlusCount = 0)
   {
     if (this.Label_ItemName == null)
       return;
@@ -341,7 +341,7 @@ public class AfDialogItemInfo : AfDialog
     componentInChildren.text = str;
   }
 
-  public void SetItemValue(int a_iIndex, string a_kValueName, int a_iValue, string a_kPlusValus)
+  public void SetItemValue(int a_iIndex, string a_kValueName, int a_iValue, string a_kPlusValus = null)
   {
     // An index past the two value slots is ignored here rather than thrown. The value and its name
     // are checked separately.

@@ -403,7 +403,7 @@ public class AfDialogPetInfo : AfDialog
 	}
 
 	// 애완동물 이름 설정
-	public void SetName(string a_kPetName, int a_iPlusCount)
+	public void SetName(string a_kPetName, int a_iPlusCount = 0)
 	{
 		if(null == Label_Name) return;
 		UILabel uiLabel = Label_Name.GetComponentInChildren<UILabel>();
@@ -533,7 +533,7 @@ public class AfDialogPetInfo : AfDialog
 
 	// 펫 상세 정보 -------------------------------------------------------
 	// 수치 정보
-	public void SetValue(int a_iIndex, string a_kName, int a_iValue, string a_kPlusValus)
+	public void SetValue(int a_iIndex, string a_kName, int a_iValue, string a_kPlusValus = null)
 	{
 		// An index out of range skips the value and its name without an error. A missing UILabel
 		// returns early, so the name is skipped too.
@@ -695,7 +695,7 @@ public class AfDialogPetInfo : AfDialog
 
 	// ------------------------------------------------------
 	// 친밀도, ProgressBar 표시
-	public void SetFriendly(string a_kLv, float a_fRatio, string a_kFriendCount, bool a_bFriend)
+	public void SetFriendly(string a_kLv, float a_fRatio, string a_kFriendCount, bool a_bFriend = false)
 	{
 		if(null != Label_FriendlyLv)
 		{

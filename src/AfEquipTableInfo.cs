@@ -1,13 +1,12 @@
 /// <summary>
-/// Equip types of a reward icon: weapon and pet as the item and pet tables number them, and the
-/// evolution stone.
+/// Equip types of a reward icon, numbered as the icons take them (AfUtility.eEquipType).
 /// </summary>
 public class AfEquipTableInfo
 {
 	public enum eEquipType
 	{
-		eWeapon			= 0,
-		ePet			= 4,
-		eEvolutionStone	= 8,
+		eWeapon			= (int)AfUtility.eEquipType.Weapon,
+		ePet			= (int)AfUtility.eEquipType.ePet,
+		eEvolutionStone	= (int)AfUtility.eEquipType.eStone,
 	}
 }

@@ -1,45 +1,42 @@
 /// <summary>
-/// Numbers of the item tables as the item screens use them: the equip type column, the list sort
-/// types (as AfInventoryManager keeps its sort lists) and the output words of the stat labels.
+/// Numbers of the item tables as the item screens use them: the equip type column (eEquipType),
+/// the list sort types (eSortType) and the output words of the stat labels (eOutputText).
 /// </summary>
 public class AfItemTable
 {
-	/// <summary>
-	/// Equip type column: weapon 0, armour 1-3, pet 4, second pet 5.
-	/// </summary>
 	public enum eTableType
 	{
-		eWeapon		= 0,
-		ePet		= 4,
-		eBackPet	= 5,
+		eWeapon		= (int)eEquipType.eEquipType_Weapon,
+		ePet		= (int)eEquipType.eEquipType_Pet1,
+		eBackPet	= (int)eEquipType.eEquipType_Pet2,
 	}
 
 	/// <summary>
-	/// Sort type of the item list, by the number of its sort list.
+	/// The sort type of the list, which decides the label of each entry.
 	/// </summary>
 	public enum eSortLabelType
 	{
-		eAttack				= 0,
-		eBlock				= 1,
-		eAcqTime			= 2,
-		eRemainExp			= 3,
-		eGrade				= 4,
-		eAcqDay				= 5,
-		eDefault			= 6,
-		eHp					= 7,
-		ePercentSellCoin	= 8,
-		eFoodExp			= 9,
-		eEvolution			= 10,
+		eAttack				= (int)eSortType.eSortType_Attack,
+		eBlock				= (int)eSortType.eSortType_Like,
+		eAcqTime			= (int)eSortType.eSortType_AcquireTime,
+		eRemainExp			= (int)eSortType.eSortType_Lv,
+		eGrade				= (int)eSortType.eSortType_Grade,
+		eAcqDay				= (int)eSortType.eSortType_Attribute,
+		eDefault			= (int)eSortType.eSortType_Type,
+		eHp					= (int)eSortType.eSortType_Hp,
+		ePercentSellCoin	= (int)eSortType.eSortType_PercentSell,
+		eFoodExp			= (int)eSortType.eSortType_Exp,
+		eEvolution			= (int)eSortType.eSortType_Evolve,
 	}
 
 	/// <summary>
-	/// Output word numbers of the stat names.
+	/// Output words of the stat names (eOutputText).
 	/// </summary>
 	public enum stOutputIndex
 	{
-		eHP			= 12,
-		eAttack		= 13,
-		eCritical	= 15,
-		eLevel		= 19,
+		eHP			= (int)eOutputText.eOT_Hp,
+		eAttack		= (int)eOutputText.eOT_Attack,
+		eCritical	= (int)eOutputText.eOT_Critcal,
+		eLevel		= (int)eOutputText.eOT_Lv,
 	}
 }

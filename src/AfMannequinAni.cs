@@ -47,7 +47,7 @@ public class AfMannequinAni : MonoBehaviour {
 		while(m_Mannequin != null) {
 			animator.SetInteger("actionState", (int)MultiplayBattle.ActionStateType.EventScene);
 			
-			animator.SetInteger("eventState", (int)AfEvent_S.AE_EVENT);
+			animator.SetInteger("eventState", (int)MultiplayBattle.EventStateType.Win);
 			
 			// Waits for the transition to begin before resetting to -1, otherwise the state change
 			// could be missed.

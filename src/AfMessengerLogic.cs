@@ -1192,7 +1192,7 @@ public class AfMessengerLogic : MonoBehaviour
 		AfPetData kPet_1 = m_kUserPlayerInfo.kPetData_1;
 		AfDialogSkillInfo.AfInfo tempInfo_1 = new AfDialogSkillInfo.AfInfo();
 		// The slot is picked by iEquipType, not by the order of SetSkillInfo calls.
-		tempInfo_1.iEquipType = (int)AfPlayerDataBase.eEquipType.eET_Pet_1;
+		tempInfo_1.iEquipType = (int)eEquipType.eEquipType_Pet1;
 
 		if(kPet_1 != null)
 		{
@@ -1245,7 +1245,7 @@ public class AfMessengerLogic : MonoBehaviour
 		// 펫2
 		AfPetData kPet_2 = m_kUserPlayerInfo.kPetData_2;
 		AfDialogSkillInfo.AfInfo tempInfo_2 = new AfDialogSkillInfo.AfInfo();
-		tempInfo_2.iEquipType = (int)AfPlayerDataBase.eEquipType.eET_Pet_2;
+		tempInfo_2.iEquipType = (int)eEquipType.eEquipType_Pet2;
 
 		if(kPet_2 != null)
 		{
@@ -1299,7 +1299,7 @@ public class AfMessengerLogic : MonoBehaviour
 		AfItemData kWeaponData = m_kUserPlayerInfo.kWeaponData;
 		bool bBaseItem = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUserBaseTable.IsBaseItem(kWeaponData.m_iIndex);	
 		AfDialogSkillInfo.AfInfo tempInfo_3 = new AfDialogSkillInfo.AfInfo();
-		tempInfo_3.iEquipType = (int)AfPlayerDataBase.eEquipType.eET_Weapon;
+		tempInfo_3.iEquipType = (int)eEquipType.eEquipType_Weapon;
 		
 		if(kWeaponData != null && bBaseItem == false)
 		{
@@ -1353,7 +1353,7 @@ public class AfMessengerLogic : MonoBehaviour
 		AfItemData kHeadData = m_kUserPlayerInfo.kHeadData;
 		bBaseItem = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUserBaseTable.IsBaseItem(kHeadData.m_iIndex);
 		AfDialogSkillInfo.AfInfo tempInfo_4 = new AfDialogSkillInfo.AfInfo();
-		tempInfo_4.iEquipType = (int)AfPlayerDataBase.eEquipType.eET_Head;
+		tempInfo_4.iEquipType = (int)eEquipType.eEquipType_Head;
 		
 		if(kHeadData != null && bBaseItem == false)
 		{
@@ -1407,7 +1407,7 @@ public class AfMessengerLogic : MonoBehaviour
 		AfItemData kBodyData = m_kUserPlayerInfo.kBodyData;
 		bBaseItem = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUserBaseTable.IsBaseItem(kBodyData.m_iIndex);
 		AfDialogSkillInfo.AfInfo tempInfo_5 = new AfDialogSkillInfo.AfInfo();
-		tempInfo_5.iEquipType = (int)AfPlayerDataBase.eEquipType.eET_Body;
+		tempInfo_5.iEquipType = (int)eEquipType.eEquipType_Body;
 		
 		if(kBodyData != null && bBaseItem == false)
 		{
@@ -1458,7 +1458,7 @@ public class AfMessengerLogic : MonoBehaviour
 		
 		// 바지		
 		AfDialogSkillInfo.AfInfo tempInfo_6 = new AfDialogSkillInfo.AfInfo();
-		tempInfo_6.iEquipType = (int)AfPlayerDataBase.eEquipType.eET_Pants;
+		tempInfo_6.iEquipType = (int)eEquipType.eEquipType_Pant;
 		
 		// 원피스
 		if(40000 <= kBodyData.m_iIndex && kBodyData.m_iIndex < 50000)

@@ -94,7 +94,7 @@ public class AfNGWordTable : MonoSingletonPersistent<AfNGWordTable>
 	/// Returns false if the text has a disallowed character (unless a_bSpecialString is true) or
 	/// contains any banned entry for the current country.
 	/// </summary>
-	public bool CheckNGWord(string kText, bool a_bSpecialString)
+	public bool CheckNGWord(string kText, bool a_bSpecialString = false)
 	{
 		bool bIsOK = true;
 		List<string> kAllList = null;

@@ -691,7 +691,7 @@ public class AfRaidLogic : MonoBehaviour
             {
                 kDataInfo.m_eHostRewardIconType = eRewardIconType.eEvolutionStone;
                 kDataInfo.m_kHostRewardIconName = kEvolutionStoneData.kIconName;
-                kDataInfo.m_kHostRewardIconBgName = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetIconBG2Name((int)eUtilityIconBG2Type.eEvolutionStone);
+                kDataInfo.m_kHostRewardIconBgName = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetIconBG2Name((int)eElementType.None);
 
                 // Stone grade is fixed by type: weapon stones show as rare, all others as epic.
                 if (kEvolutionStoneData.iType == (int)eEvolutionStoneType.eNormal)
@@ -852,7 +852,7 @@ public class AfRaidLogic : MonoBehaviour
                 kControllInfo.m_eRewardIconType = eRewardIconType.eEvolutionStone;
                 kControllInfo.kIconName = kEvolutionStoneData.kIconName;
 
-                kControllInfo.kIconBgName = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetIconBG2Name((int)eUtilityIconBG2Type.eEvolutionStone);
+                kControllInfo.kIconBgName = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetIconBG2Name((int)eElementType.None);
 
                 if (kEvolutionStoneData.iType == (int)eEvolutionStoneType.eNormal)
                 {

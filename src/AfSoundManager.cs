@@ -470,7 +470,7 @@ public class AfSoundManager : MonoSingletonPersistent<AfSoundManager>
 		a_kSound.volume = a_fVolume;
 	}
 
-	public void StopSound(int a_iIndex, float a_fFadeOutLength)
+	public void StopSound(int a_iIndex, float a_fFadeOutLength = 0.0f)
 	{
 		if(!m_kSoundMap.ContainsKey(a_iIndex))
 			return;
@@ -484,7 +484,7 @@ public class AfSoundManager : MonoSingletonPersistent<AfSoundManager>
 		}
 	}
 
-	public void StopSoundAll(float a_fFadeOutLength)
+	public void StopSoundAll(float a_fFadeOutLength = 0.0f)
 	{
 		for(int i = 0 ; i < m_kSoundMap.Count ; ++i)
 		{

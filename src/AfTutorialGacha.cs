@@ -467,12 +467,11 @@ public class AfTutorialGacha : MonoBehaviour {
 		// and no step change.
 		if( m_bSelectOk )
 		{					
-			for( int i = 0; i < (int)eEquipType.eMax_EquipType; i++ )
+			for( int i = 0; i < (int)eEquipPageType.eEquip_Max; i++ )
 			{
 				List<long> kEquipList = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEquipItemList( i );
-				// Slots 4 and 5 of every equip-type list are overwritten: slot 4 gets the guid of
-				// the character just received and slot 5 is cleared to 0. This runs for each type
-				// from 0 up to eEquipType.eMax_EquipType, so every list must have at least 6 entries.
+				// Slots 4 and 5 of every equip page are overwritten: slot 4 gets the guid of the
+				// character just received and slot 5 is cleared to 0.
 				kEquipList[ 4 ] = m_lGetGuid;				
 				kEquipList[ 5 ] = 0;
 			}

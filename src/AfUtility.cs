@@ -1132,7 +1132,7 @@ public class AfUtility
 	/// LoadImage resizes the texture to the image, so width and height only seed the texture.
 	/// Returns null and logs when the file is absent.
 	/// </summary>
-	public Texture2D LoadUITexture(string fileName, float width, float height)
+	public Texture2D LoadUITexture(string fileName, float iSetWidth, float iSetHeight)
 	{
 		Texture2D t = null;
 		string strFile = string.Format("{0}{1}.tsvp", AfGlobalData.Instance.g_kTexturePath, fileName);
@@ -1144,7 +1144,7 @@ public class AfUtility
 			string base64Encoded = m_StreamReader.ReadToEnd();
 			byte[] base64Raw = AfGlobalData.Instance.m_kUtility.ConvertBase64ToByte(base64Encoded, System.Text.Encoding.UTF8, true);
 			
-			t = new Texture2D((int)width, (int)height, TextureFormat.RGBA32, false);
+			t = new Texture2D((int)iSetWidth, (int)iSetHeight, TextureFormat.RGBA32, false);
 			t.LoadImage(base64Raw);
 			
 			m_StreamReader.Close();

@@ -106,7 +106,7 @@ namespace PocketNet
         }
 
         public byte ReadByte() { return m_kBody[m_iPos++]; }
-        public ushort ReadUShort() { ushort i = BinaryPrimitives.ReadUInt16BigEndian(Take(2)); return i; }
+        public ushort ReadUShort() { return BinaryPrimitives.ReadUInt16BigEndian(Take(2)); }
         public int ReadInt() { return BinaryPrimitives.ReadInt32BigEndian(Take(4)); }
 
         /// <summary>

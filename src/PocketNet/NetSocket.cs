@@ -79,10 +79,10 @@ namespace PocketNet
         /// </summary>
         public void Send(string a_kName, NetConnection a_kConnection, params object[] a_kArgs)
         {
-            Send(NetPacket.NO_VIEW, a_kName, a_kConnection, a_kArgs);
+            SendRpc(NetPacket.NO_VIEW, a_kName, a_kConnection, a_kArgs);
         }
 
-        internal static void Send(int a_iViewId, string a_kName, NetConnection a_kConnection, object[] a_kArgs)
+        internal static void SendRpc(int a_iViewId, string a_kName, NetConnection a_kConnection, object[] a_kArgs)
         {
             if (a_kConnection == null)
             {

@@ -46,7 +46,7 @@ namespace PocketNet
         {
             if (a_kConnection != null)
                 m_kConnection = a_kConnection;
-            NetSocket.Send(Id, a_kName, a_kConnection, a_kArgs);
+            NetSocket.SendRpc(Id, a_kName, a_kConnection, a_kArgs);
         }
     }
 }

@@ -104,13 +104,5 @@ namespace P31RestKit
 		{
 			s_kPaid[a_kPurchase.productId] = a_kPurchase;
 		}
-
-		/// <summary>For tests only: forgets every product and purchase set.</summary>
-		public static void TestReset()
-		{
-			s_kSkus.Clear();
-			s_kPaid.Clear();
-			s_kOwned.Clear();
-		}
 	}
 }

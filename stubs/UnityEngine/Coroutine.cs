@@ -98,7 +98,7 @@ namespace UnityEngine
 			if (routine == null) return null;
 			if (owner == null || !owner.gameObject.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + (owner != null ? owner.name : "") + "' is inactive!");
+				Debug.LogError("Coroutine couldn't be started because the game object '" + (owner != null ? owner.name : "") + "' is inactive!");
 				return null;
 			}
 			var co = new Coroutine(owner, routine, methodName);

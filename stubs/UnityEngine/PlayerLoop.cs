@@ -361,7 +361,8 @@ namespace UnityEngine
 			if (s_cache.TryGetValue((name, baseType), out Type found)) return found;
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				if (a.IsDynamic) continue;
+				string an = a.GetName().Name;
+				if (a.IsDynamic || an.StartsWith("System") || an.StartsWith("Microsoft")) continue;
 				Type[] types;
 				try { types = a.GetTypes(); }
 				catch (ReflectionTypeLoadException e) { types = e.Types; }
@@ -372,7 +373,7 @@ namespace UnityEngine
 					if (found == null || string.IsNullOrEmpty(t.Namespace)) found = t;
 				}
 			}
-			if (found != null) s_cache[(name, baseType)] = found;
+			s_cache[(name, baseType)] = found;
 			return found;
 		}
 	}
