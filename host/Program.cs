@@ -1,7 +1,9 @@
 // The start: does the Unity player's part for the game's code and no more. It sets
 // persistentDataPath, registers for each scene name the code loads the scene's root objects
 // (each a GameObject carrying the project's MonoBehaviours of that scene), loads DataDownLoad
-// first and runs the player loop until the game quits or the frames given pass.
+// first and runs the player loop until the game quits or the frames given pass. A user's taps are
+// given as --tap PATH (in order): once the object at that path is shown, it gets OnClick, as NGUI's
+// UICamera sends it to the object under the finger.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +34,7 @@ static class Program
 		int frames = int.MaxValue;
 		string data = Path.Combine(Path.GetTempPath(), "game-data");
 		string first = "DataDownLoad";
+		var taps = new List<string>();
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			switch (args[i])
@@ -39,7 +42,8 @@ static class Program
 				case "--frames": frames = int.Parse(args[i + 1]); break;
 				case "--data": data = args[i + 1]; break;
 				case "--scene": first = args[i + 1]; break;
-				default: Console.Error.WriteLine("usage: host [--frames N] [--data DIR] [--scene NAME]"); return 2;
+				case "--tap": taps.Add(args[i + 1]); break;
+				default: Console.Error.WriteLine("usage: host [--frames N] [--data DIR] [--scene NAME] [--tap PATH]..."); return 2;
 			}
 		}
 		Directory.CreateDirectory(data);
@@ -53,9 +57,23 @@ static class Program
 
 		Application.LoadLevel(first);
 		Player.Realtime = true;
-		int ran = Player.Run(frames);
-		Console.WriteLine("host: " + ran + " frames, scene " + Application.loadedLevelName);
+		foreach (string path in taps)
+		{
+			// the finger comes down on a shown object, a moment after it appears
+			int shown = 0;
+			if (!Player.RunUntil(() => Shown(path) && ++shown > 30, frames - Time.frameCount)) break;
+			Console.WriteLine("host: tap " + path);
+			GameObject.Find(path).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
+		Player.Run(frames - Time.frameCount);
+		Console.WriteLine("host: " + Time.frameCount + " frames, scene " + Application.loadedLevelName);
 		return 0;
+	}
+
+	static bool Shown(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		return go != null && go.activeInHierarchy;
 	}
 
 	static void Build(string[] roots)

@@ -144,7 +144,7 @@ public class LobbyTests
 		Assert.Equal(10102, kData.m_kGlobalVar.m_iStageIndex);
 		Assert.Equal(2, kData.m_kInventoryManager.GetEquipPage());
 		Assert.False(AfSaveBattleState.HasSavedBattle());
-		Assert.Null(kHome.GetComponent<AfContinueSavedBattle>());
+		Assert.Empty(kHome.GetComponents<AfContinueSavedBattle>());
 	}
 
 	// A cleared stage leaves nothing to take up, so the home goes straight on to its own screen.
@@ -226,9 +226,10 @@ public class LobbyTests
 			AfTutorialMain kMain = new GameObject("TutorialMain").AddComponent<AfTutorialMain>();
 			kMain.enabled = false;
 			AfDialogNickName kDialog = Player.Build("DialogNickName", typeof(AfDialogNickName)).GetComponent<AfDialogNickName>();
-			UIInput kInput = kDialog.EditBox_NickName.AddComponent<UIInput>();
+			UIInput kInput = kDialog.EditBox_NickName.GetComponent<UIInput>();
 			kMain.m_kDialogNickName = kDialog;
 			kMain.SendMessage("OnFinishedTutorialEnd");
+			Player.Run(60);
 
 			kInput.text = string.Empty;
 			kDialog.SendMessage("OnOkBtn");

@@ -51,12 +51,6 @@ namespace MultiplayBattle
 
 			_timeController.onTimeOver += OnTimeOver;
 
-			// 플레이어 상태 UI
-			_ui.playerStatus.InitHp(myStatus.hp, (int)myStatus.maxHp);
-			myStatus.onUpdateHp += _ui.playerStatus.SetHp;
-			_ui.playerStatus.SetWeaponElement(myStatus.elementType);
-			myUnit.player.GetComponent<AfBattlePlayerUnitSkillController>().SetupSkillButtonUI();
-
 			// 카메라, 정령 연출
 			MonoSingleton<AfCameraManager>.Instance.SetMainCameraTarget(myUnit.player.GetComponent<AfBattleCharacterMoveController>().moveTransform);
 			AfSpiritEffect spiritEffect = MonoSingleton<AfSpiritEffect>.Instance;
@@ -91,7 +85,15 @@ namespace MultiplayBattle
 				_ui.userStatus.Show();
 			}
 
+			// 플레이어 상태 UI (보이는 동안만 위젯을 찾는다)
+			AfBattlePlayerUnitObject myUnit = _characters.GetMyPlayerUnit();
+			AfBattleCharacterStatus myStatus = myUnit.player.GetComponent<AfBattleCharacterData>().status;
 			_ui.playerStatus.Show();
+			_ui.playerStatus.InitHp(myStatus.hp, (int)myStatus.maxHp);
+			myStatus.onUpdateHp += _ui.playerStatus.SetHp;
+			_ui.playerStatus.SetWeaponElement(myStatus.elementType);
+			myUnit.player.GetComponent<AfBattlePlayerUnitSkillController>().SetupSkillButtonUI();
+
 			yield return StartCoroutine(StartBattle());
 		}
 		#endregion

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine: UnityEngine.Component and UnityEngine.Behaviour.
 using System;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -16,9 +18,12 @@ namespace UnityEngine
 		// Unity 4's shortcut to the object's Renderer
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
-		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public T GetComponent<T>() { return (T)(object)m_gameObject.Get(typeof(T), Assembly.GetCallingAssembly()); }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Component GetComponent(Type type) { return m_gameObject.Get(type, Assembly.GetCallingAssembly()); }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public T GetComponentInChildren<T>() { return (T)(object)m_gameObject.GetInChildren(typeof(T), Assembly.GetCallingAssembly()); }
 		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
 

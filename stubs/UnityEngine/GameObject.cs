@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine: UnityEngine.GameObject (components, activation, tags, Find, messages).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -10,6 +12,9 @@ namespace UnityEngine
 		internal bool m_activeSelf = true;
 		// a prefab asset (Resources.Load): kept out of the scene and the loop, only instantiated
 		internal bool m_isTemplate;
+		// made in place of missing scene or prefab data: it carries, on demand, the components that
+		// the game's code asks of it (the plainest view that the code binds)
+		internal bool m_placeholder;
 		Transform m_transform;
 		string m_tag = "Untagged";
 
@@ -73,12 +78,22 @@ namespace UnityEngine
 			return c;
 		}
 
-		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(Type type)
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public T GetComponent<T>() { return (T)(object)Get(typeof(T), Assembly.GetCallingAssembly()); }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Component GetComponent(Type type) { return Get(type, Assembly.GetCallingAssembly()); }
+		internal Component Get(Type type, Assembly caller)
 		{
 			foreach (Component c in m_components)
 				if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
-			return null;
+			return OnDemand(type, caller);
+		}
+		Component OnDemand(Type type, Assembly caller)
+		{
+			if (!m_placeholder || m_destroyed || caller == typeof(GameObject).Assembly || type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) return null;
+			Component c = AddComponent(type);
+			Filler.Fill(this);
+			return c;
 		}
 		public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
 		internal Component[] GetComponents(Type type)
@@ -89,10 +104,12 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-		internal Component GetComponentInChildren(Type type)
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public T GetComponentInChildren<T>() { return (T)(object)GetInChildren(typeof(T), Assembly.GetCallingAssembly()); }
+		internal Component GetComponentInChildren(Type type) { return GetInChildren(type, typeof(GameObject).Assembly); }
+		internal Component GetInChildren(Type type, Assembly caller)
 		{
-			return ActiveForQuery ? FindInChildren(type) : null;
+			return ActiveForQuery ? FindInChildren(type) ?? OnDemand(type, caller) : null;
 		}
 		Component FindInChildren(Type type)
 		{

@@ -72,6 +72,7 @@ namespace UnityEngine
 			var dst = new GameObject(src.name);
 			dst.m_activeSelf = parent == null ? false : src.m_activeSelf;
 			dst.tag = src.tag;
+			dst.m_placeholder = src.m_placeholder;
 			dst.layer = src.layer;
 			map[src] = dst;
 			Transform st = src.transform, dt = dst.transform;
@@ -162,7 +163,7 @@ namespace UnityEngine
 				{
 					if (depth >= MaxDepth || path.Contains(ft) || ft.IsAbstract || ft.ContainsGenericParameters) continue;
 					if (f.IsDefined(typeof(HideInInspector), true)) continue;
-					var child = new GameObject(f.Name);
+					var child = new GameObject(f.Name) { m_placeholder = true };
 					child.transform.SetParent(owner.transform, false);
 					if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
 					f.SetValue(target, child.AddComponent(ft));

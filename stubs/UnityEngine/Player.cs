@@ -61,10 +61,11 @@ namespace UnityEngine
 			return done();
 		}
 
-		// a scene object: components added, fields filled as for a prefab, then Awake/OnEnable
+		// a scene object: components added, fields filled as for a prefab, then Awake/OnEnable; as the
+		// scene's data is missing, it carries on demand what the code asks of it
 		public static GameObject Build(string name, params Type[] components)
 		{
-			var go = new GameObject(name);
+			var go = new GameObject(name) { m_placeholder = true };
 			go.m_activeSelf = false;
 			foreach (Type t in components) go.AddComponent(t);
 			Filler.Fill(go);

@@ -118,7 +118,7 @@ namespace UnityEngine
 
 		static GameObject Prefab(string name)
 		{
-			var go = new GameObject(name, true);
+			var go = new GameObject(name, true) { m_placeholder = true };
 			Type script = TypeFinder.Find(name, typeof(MonoBehaviour));
 			if (script != null) go.AddComponent(script);
 			Filler.Fill(go);
@@ -147,7 +147,7 @@ namespace UnityEngine
 			get
 			{
 				if (m_destroyed) return null;
-				if (m_mainAsset == null) m_mainAsset = new GameObject(name, true);
+				if (m_mainAsset == null) m_mainAsset = new GameObject(name, true) { m_placeholder = true };
 				return m_mainAsset;
 			}
 		}
