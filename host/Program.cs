@@ -11,10 +11,15 @@ using UnityEngine;
 
 static class Program
 {
-	// scene -> its root objects: "object name=Component,Component"
+	// scene -> its root objects: "object name=Component,Component", then what it sets on them (Wire)
 	static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
 	{
-		{ "DataDownLoad", new[] { "DownProgress=DownProgress" } },
+		{ "DataDownLoad", new[] { "DownProgress=DownProgress", "AfGlobalUI=AfGlobalUI",
+			"DownProgress/m_kStartImg=UIButtonMessage>DownProgress.OnStartImgBtn", "DownProgress/m_kDialogMain=TweenAlpha",
+			"DownProgress/m_kDialogMsgBox=TweenScale>DownProgress/m_kDialogMsgBox.OnFinishedHideAni",
+			"DownProgress/m_kDialogMsgBox/ABtnLabel_Ok=UIButtonMessage>DownProgress/m_kDialogMsgBox.OnOkBtn",
+			"DownProgress/m_kDialogDataDownLoad=TweenScale>DownProgress/m_kDialogDataDownLoad.OnFinishedShowAni",
+			"DownProgress/m_kDialogDataDownLoad:m_kTabel_JP=LoadingTalk_JP" } },
 		{ "Login", new[] { "AFLogin=AFLogin" } },
 		{ "Lobby", new[] { "UI_Lobby=", "LobbyLogic=AfLobbyLogic" } },
 		{ "Home", new[] { "AfHome=AfHome" } },
@@ -23,9 +28,9 @@ static class Program
 		{ "Gacha", new[] { "AfGachaLogic=AfGachaLogic" } },
 		{ "BattleReward", new[] { "AfBattleRewardLogic=AfBattleRewardLogic" } },
 		{ "MultiReward", new[] { "AfMultiRewardLogic=AfMultiRewardLogic" } },
-		{ "MultiplayBattle", new[] { "_Battle_Manager_=MultiplayBattle.AFBattleManager" } },
+		{ "MultiplayBattle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager" } },
 		{ "TutorialIntro", new[] { "AfTutorialIntro=AfTutorialIntro" } },
-		{ "TutorialBattle", new[] { "_Battle_Manager_=MultiplayBattle.AFBattleManager", "AfTutorialBattle=AfTutorialBattle" } },
+		{ "TutorialBattle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager", "AfTutorialBattle=AfTutorialBattle" } },
 		{ "TutorialEnhance", new[] { "AfTutorialEnhance=AfTutorialEnhance" } },
 	};
 
@@ -82,6 +87,7 @@ static class Program
 		foreach (string root in roots)
 		{
 			string[] parts = root.Split('=');
+			if (parts[0].Contains('/') || parts[0].Contains(':')) { Wire(parts[0], parts[1]); continue; }
 			var types = new List<Type>();
 			foreach (string name in parts[1].Split(',', StringSplitOptions.RemoveEmptyEntries))
 			{
@@ -91,5 +97,26 @@ static class Program
 			}
 			Player.Build(parts[0], types.ToArray());
 		}
+	}
+
+	// What the scene sets on an object it holds: "path=Tween>receiver.Function" an idle tween that
+	// tells the receiver its end, "path=UIButtonMessage>target.Function" a button,
+	// "path:field=asset" a field holding an asset (Resources path)
+	static void Wire(string path, string value)
+	{
+		string[] field = path.Split(':');
+		GameObject go = GameObject.Find(field[0]);
+		if (field.Length == 2)
+		{
+			foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
+				b.GetType().GetField(field[1])?.SetValue(b, Resources.Load(value, b.GetType().GetField(field[1]).FieldType));
+			return;
+		}
+		string[] message = value.Split('>');
+		Component c = go.AddComponent(typeof(UITweener).Assembly.GetType(message[0]));
+		GameObject receiver = message.Length == 2 ? GameObject.Find(message[1].Substring(0, message[1].LastIndexOf('.'))) : null;
+		string function = message.Length == 2 ? message[1].Substring(message[1].LastIndexOf('.') + 1) : null;
+		if (c is UIButtonMessage button) { button.target = receiver; button.functionName = function; }
+		else if (c is UITweener tween) { tween.enabled = false; tween.eventReceiver = receiver; tween.callWhenFinished = function; }
 	}
 }

@@ -134,6 +134,8 @@ public class AfMessengerProtocol : MonoBehaviour
 
 			// Sorted once after all entries are added, rather than per insert.
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.SortFriendList();
+			// The slots in use, as the full-list checks and the friend slot shop read them.
+			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iFriendCount = count;
 		}
 		else
 		{
@@ -482,6 +484,7 @@ public class AfMessengerProtocol : MonoBehaviour
 			// the lobby badges are refreshed.
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.RemoveFriendRequest( long.Parse(cate) );
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.AddFriend( friendData );
+			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iFriendCount++;
 			
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.SortFriendList();
 			MonoSingletonPersistent<AfGlobalData>.Instance.UpdataLobbyMenuUI();

@@ -266,8 +266,7 @@ public class AfTableLoader : MonoBehaviour
 			return false;
 		}
 
-		// The path is built with a backslash, which matches Windows path rules.
-		using (StreamWriter outfile = System.IO.File.CreateText(clientPath + "\\" + GetTableFilename()))
+		using (StreamWriter outfile = System.IO.File.CreateText(Path.Combine(clientPath, GetTableFilename())))
 		{
 			outfile.Write(ConvertStringToBase64(remakeTable, System.Text.Encoding.UTF8, true));
 			outfile.Close();

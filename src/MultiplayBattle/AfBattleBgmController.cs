@@ -16,7 +16,7 @@ namespace MultiplayBattle
 			PlayStageBgm();
 		}
 
-		public void PlayStageBgm()
+		private void PlayStageBgm()
 		{
 			Play(MonoSingleton<AfBattleManager>.Instance.GetData<AfBattleResourceData>().bgm);
 		}

@@ -15,14 +15,15 @@ namespace MultiplayBattle
 		private List<AfFeverCutInPortraitMaker> _makers = new List<AfFeverCutInPortraitMaker>();
 
 		/// <summary>
-		/// Runs once the characters exist. A maker already on a model is kept.
+		/// Runs once the characters exist: each model gets a maker from the portrait maker prefab.
 		/// </summary>
 		public void Setup()
 		{
 			_makers.Clear();
 
 			AfBattlePlayerUnitObject unit = MonoSingleton<AfBattleCharacterManager>.Instance.GetMyPlayerUnit();
-			if (unit == null)
+			GameObject prefab = Resources.Load(PORTRAIT_MAKER_PATH, typeof(GameObject)) as GameObject;
+			if (unit == null || prefab == null)
 				return;
 
 			List<GameObject> characters = new List<GameObject>();
@@ -33,18 +34,9 @@ namespace MultiplayBattle
 			for (int i = 0; i < count; ++i)
 			{
 				GameObject model = characters[i].GetComponent<AfBattleCharacterModelController>().modelObject;
-				AfFeverCutInPortraitMaker maker = model.GetComponentInChildren<AfFeverCutInPortraitMaker>();
-				if (maker == null)
-				{
-					GameObject prefab = Resources.Load(PORTRAIT_MAKER_PATH, typeof(GameObject)) as GameObject;
-					if (prefab == null)
-						continue;
-					GameObject go = Instantiate(prefab) as GameObject;
-					go.transform.parent = model.transform;
-					maker = go.GetComponent<AfFeverCutInPortraitMaker>();
-					if (maker == null)
-						maker = go.AddComponent<AfFeverCutInPortraitMaker>();
-				}
+				GameObject go = Instantiate(prefab) as GameObject;
+				go.transform.parent = model.transform;
+				AfFeverCutInPortraitMaker maker = go.GetComponent<AfFeverCutInPortraitMaker>();
 				maker.id = i;
 				_makers.Add(maker);
 			}

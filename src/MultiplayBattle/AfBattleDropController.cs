@@ -9,8 +9,8 @@ namespace MultiplayBattle
 	/// </summary>
 	public class AfBattleDropController : MonoBehaviour
 	{
-		public int boxCount = 0;
-		public int eggCount = 0;
+		private int boxCount = 0;
+		private int eggCount = 0;
 
 		public void Drop(GameObject monster)
 		{

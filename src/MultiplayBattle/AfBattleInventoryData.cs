@@ -77,7 +77,7 @@ namespace MultiplayBattle
 			return owners;
 		}
 
-		public OwnerInfo GetOwner(long uid)
+		private OwnerInfo GetOwner(long uid)
 		{
 			OwnerInfo owner;
 			_owners.TryGetValue(uid, out owner);
@@ -88,12 +88,6 @@ namespace MultiplayBattle
 		{
 			OwnerInfo owner = GetOwner(uid);
 			return owner == null ? null : owner.items[(int)type];
-		}
-
-		public AfPetData GetPet(long uid, eEquipType type)
-		{
-			OwnerInfo owner = GetOwner(uid);
-			return owner == null ? null : owner.pets[(int)type - (int)eEquipType.eEquipType_Pet1];
 		}
 
 		private OwnerInfo GetOrAddOwner(long uid)

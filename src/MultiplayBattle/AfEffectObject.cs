@@ -17,7 +17,7 @@ namespace MultiplayBattle
 		private Transform _followNode;
 		private Vector3 _adjustPosition;
 
-		public int effectID
+		private int effectID
 		{
 			get { return _info == null ? 0 : _info.id; }
 		}

@@ -27,10 +27,10 @@ namespace MultiplayBattle
 		/// Attached effects follow the node; the others are left in the world where it was. skillID is
 		/// the skill the effect belongs to, for the log.
 		/// </summary>
-		public GameObject ShowEffect(EffectInfo info, GameObject attachObject, bool attach, int skillID)
+		public void ShowEffect(EffectInfo info, GameObject attachObject, bool attach, int skillID)
 		{
 			if (info == null || info.prefab == null || attachObject == null)
-				return null;
+				return;
 
 			Transform node = attachObject.transform;
 			if (!string.IsNullOrEmpty(info.attachNodeName))
@@ -48,7 +48,6 @@ namespace MultiplayBattle
 				Destroy(effect, info.length);
 
 			Debug.Log(string.Format("AfEffectTest: {0} on {1} (skill {2})", info.prefab.name, node.name, skillID));
-			return effect;
 		}
 	}
 }

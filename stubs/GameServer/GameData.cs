@@ -23,6 +23,8 @@ namespace GameServer
 
 		const string TexturePath = "ClientTextures/";
 		const string LoadingTexturePath = "ClientTextures/Loading/";
+		// The table tool's spreadsheets (Sheets/ID/GID.tsv): read by the tool, not downloaded by the game.
+		const string SheetPath = "Sheets";
 
 		readonly Dictionary<string, byte[]> m_kFiles = new Dictionary<string, byte[]>();
 		readonly Dictionary<string, List<string[]>> m_kTables = new Dictionary<string, List<string[]>>();
@@ -34,7 +36,7 @@ namespace GameServer
 			foreach (string kFile in Directory.GetFiles(a_kRoot, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
 			{
 				string kRel = Path.GetRelativePath(a_kRoot, kFile).Replace('\\', '/');
-				if (!kRel.Contains('/'))
+				if (!kRel.Contains('/') || kRel.StartsWith(SheetPath, StringComparison.Ordinal))
 					continue;
 				string kName = Path.GetFileName(kRel);
 				byte[] kBytes = File.ReadAllBytes(kFile);
@@ -80,6 +82,16 @@ namespace GameServer
 		{
 			byte[] kBytes;
 			return m_kFiles.TryGetValue(a_kRel, out kBytes) ? kBytes : null;
+		}
+
+		/// <summary>
+		/// A tab of a spreadsheet as its TSV export gives it: the rows, no line break after the last;
+		/// null when there is no such tab.
+		/// </summary>
+		public string Sheet(string a_kId, string a_kGid)
+		{
+			string kFile = Path.Combine(Root, SheetPath, a_kId, a_kGid + ".tsv");
+			return File.Exists(kFile) ? File.ReadAllText(kFile).Replace("\r", string.Empty).TrimEnd('\n') : null;
 		}
 
 		/// <summary>

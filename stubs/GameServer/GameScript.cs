@@ -59,6 +59,9 @@ namespace GameServer
 		const int ERR_FRIEND_UID = 100024;
 		const int ERR_STAGE_ID = 100028;
 		const int ERR_FRIEND_POINT_NOT_ENOUGH = 100032;
+		const int ERR_INVITE_FULL = 150200;
+		const int ERR_INVITE_DUPLICATE = 150201;
+		const int ERR_PRODUCT_DATA = 170501;
 		const int ERR_DEVICE_ID_NOT_FOUND = 100100;
 		const int ERR_ACCOUNT_EXIST = 100200;
 		const int ERR_NAME_EXIST = 100201;
@@ -181,7 +184,7 @@ namespace GameServer
 				[1503] = r => Answer(r, true),
 				[1504] = r => Answer(r, false),
 				[1505] = DeleteFriend,
-				[1516] = r => m_kAccounts.ByUid(r.L("friend_uid")) != null ? Ok().With("friend_data", UserJson(r.L("friend_uid"))) : Fail(150600),
+				[1516] = r => m_kAccounts.ByUid(r.L("friend_uid")) != null ? Ok().With("friend_data", UserJson(r.L("friend_uid"))) : Fail(ERR_FRIEND_UID),
 				[1517] = r => { foreach (long[] f in r.Me.Friends.Values) f[0] = 0; return Ok(); },
 				[1518] = r => { foreach (long[] f in r.Me.Invites.Values) f[0] = 0; return Ok(); },
 				[1507] = r => Ok().With("count", r.Me.Mails.Count).With("mail_data", Array(r.Me.Mails, UserMailJson)),
@@ -214,8 +217,9 @@ namespace GameServer
 				[1710] = r => Fail(0),
 				[1711] = r => Ok(0).With("reason", "not paid"),
 				[1701] = BuyStamina,
-				[1702] = r => Pay(r, JewelPrice(3)) ? Ok().With("jewel", r.Me.Jewel).With("friend", r.Me.MaxFriend += JewelPrice(4)) : Fail(ERR_JEWEL_NOT_ENOUGH),
-				[1703] = r => Pay(r, JewelPrice(1)) ? Ok().With("jewel", r.Me.Jewel).With("inventory", r.Me.MaxInventory += JewelPrice(2)) : Fail(ERR_JEWEL_NOT_ENOUGH),
+				// slots: a refused purchase answers the product error, as AfBuyFriend and AfBuyInventory read it
+				[1702] = r => Pay(r, JewelPrice(3)) ? Ok().With("jewel", r.Me.Jewel).With("friend", r.Me.MaxFriend += JewelPrice(4)) : Fail(ERR_PRODUCT_DATA),
+				[1703] = r => Pay(r, JewelPrice(1)) ? Ok().With("jewel", r.Me.Jewel).With("inventory", r.Me.MaxInventory += JewelPrice(2)) : Fail(ERR_PRODUCT_DATA),
 
 				// notices: this server has none
 				[1800] = r => Ok().With("count", 0).With("notice_list", new JsonArray()),
@@ -247,7 +251,7 @@ namespace GameServer
 				[4000] = r => Ok().With("count", Missions(r.Me.AccumMissions, "AccumMissionTable.tsv").Count).With("mission_data", Array(r.Me.AccumMissions, m => new JsonObject { ["mission_guid"] = m.Key, ["achieve_id"] = m.Value[0], ["curr_count"] = m.Value[3], ["is_success"] = m.Value[1] != 0, ["is_reward"] = m.Value[2] != 0 })),
 				[3001] = r => Fail(300102),
 				[4001] = r => Fail(400003),
-				[5000] = r => Fail(r.Me.PetCommunityRewarded ? 500003 : 500005),
+				[5000] = PetCommunityReward,
 				[5001] = r => Ok().With("is_reward", r.Me.PetCommunityRewarded),
 
 				// recommendation
@@ -730,13 +734,15 @@ namespace GameServer
 
 		JsonObject InviteFriend(Req r)
 		{
+			// The reasons AfMessengerProtocol.RetInviteFriend tells apart: no such player, the asker
+			// can't (already friends, own list full), the other can't (already asked, list full).
 			Account f = m_kAccounts.ByUid(r.L("friend_uid"));
 			if (f == null || f == r.Me)
-				return Fail(150600);
-			if (r.Me.Friends.ContainsKey(f.Uid))
-				return Fail(150202);
+				return Fail(ERR_FRIEND_UID);
+			if (r.Me.Friends.ContainsKey(f.Uid) || r.Me.Friends.Count >= r.Me.MaxFriend)
+				return Fail(ERR_INVITE_FULL);
 			if (f.Invites.ContainsKey(r.Me.Uid) || f.Friends.Count >= f.MaxFriend)
-				return Fail(150201);
+				return Fail(ERR_INVITE_DUPLICATE);
 			f.Invites[r.Me.Uid] = new long[] { 1, Now() };
 			return Ok();
 		}
@@ -749,7 +755,7 @@ namespace GameServer
 			if (a_bAccept)
 			{
 				if (r.Me.Friends.Count >= r.Me.MaxFriend)
-					return Fail(150300);
+					return Fail(ERR_INVITE_FULL);
 				r.Me.Friends[f.Uid] = new long[] { 1, 0 };
 				f.Friends[r.Me.Uid] = new long[] { 1, 0 };
 			}
@@ -792,26 +798,57 @@ namespace GameServer
 				return Fail(151000);
 			if (m.Received)
 				return Fail(151001);
+			JsonObject kResult = Grant(r.Me, m.AttachKind, m.AttachValue);
+			if (kResult == null)
+				return Fail(ERR_ITEM_ID);
 			m.Received = true;
 			m.New = false;
+			return Ok().With("attach_result", kResult);
+		}
+
+		/// <summary>
+		/// Touching the pet of the day (AfHome's pet community) pays once a row of
+		/// PetCommunityRewardTable (kind, amount or id), answered as AfHomeProtocol reads it.
+		/// </summary>
+		JsonObject PetCommunityReward(Req r)
+		{
+			if (r.Me.PetCommunityRewarded)
+				return Fail(500003);
+			List<string[]> kRows = m_kData.Rows("PetCommunityRewardTable.tsv");
+			if (kRows.Count == 0)
+				return Fail(500000);
+			string[] kRow = kRows[Random.Shared.Next(kRows.Count)];
+			JsonObject kResult = Grant(r.Me, kRow[0], int.Parse(kRow[1]));
+			if (kResult == null)
+				return Fail(ERR_ITEM_ID);
+			r.Me.PetCommunityRewarded = true;
+			return Ok().With("reward_result", kResult);
+		}
+
+		/// <summary>
+		/// Gives a reward of a mail attachment's kinds to the account: the new total (coin, jewel,
+		/// friend_point) or what was given; null when the id is in no table.
+		/// </summary>
+		JsonObject Grant(Account a, string a_kKind, int a_iValue)
+		{
 			JsonObject kResult = new JsonObject();
-			switch (m.AttachKind)
+			switch (a_kKind)
 			{
-				case "coin": kResult["coin"] = r.Me.Coin += m.AttachValue; break;
-				case "jewel": kResult["jewel"] = r.Me.Jewel += m.AttachValue; break;
-				case "friend_point": kResult["friend_point"] = r.Me.FriendPoint += m.AttachValue; break;
-				case "stone_id": kResult["stone_data"] = StoneJson(m.AttachValue, AddStone(r.Me, m.AttachValue, 1), false); break;
+				case "coin": kResult["coin"] = a.Coin += a_iValue; break;
+				case "jewel": kResult["jewel"] = a.Jewel += a_iValue; break;
+				case "friend_point": kResult["friend_point"] = a.FriendPoint += a_iValue; break;
+				case "stone_id": kResult["stone_data"] = StoneJson(a_iValue, AddStone(a, a_iValue, 1), false); break;
 				case "material_id":
 				case "item_pet":
-					Thing t = Give(r.Me, m.AttachValue);
+					Thing t = Give(a, a_iValue);
 					if (t == null)
-						return Fail(ERR_ITEM_ID);
-					if (r.Me.Materials.Contains(t)) kResult["material_data"] = MaterialJson(t);
-					else if (r.Me.Pets.Contains(t)) kResult["pet_data"] = PetJson(t, false);
+						return null;
+					if (a.Materials.Contains(t)) kResult["material_data"] = MaterialJson(t);
+					else if (a.Pets.Contains(t)) kResult["pet_data"] = PetJson(t, false);
 					else kResult["item_data"] = ItemJson(t, false);
 					break;
 			}
-			return Ok().With("attach_result", kResult);
+			return kResult;
 		}
 
 		#endregion

@@ -110,6 +110,23 @@ namespace GameServer
 				a_kCtx.Response.ContentLength64 = kBytes.Length;
 				a_kCtx.Response.OutputStream.Write(kBytes, 0, kBytes.Length);
 			}
+			else if (kLast == "export")
+			{
+				// The table tool's sheet (AfPetSkillTableLoader): the spreadsheet's TSV export of the tab "gid".
+				Dictionary<string, string> kForm = ReadForm(a_kCtx.Request);
+				string kId, kGid;
+				string kSheet = kForm.TryGetValue("id", out kId) && kForm.TryGetValue("gid", out kGid) ? a_kData.Sheet(kId, kGid) : null;
+				Console.WriteLine("GET " + kPath + a_kCtx.Request.Url.Query + (kSheet == null ? " (not found)" : " " + kSheet.Length + " chars"));
+				if (kSheet == null)
+				{
+					a_kCtx.Response.StatusCode = 404;
+					return;
+				}
+				byte[] kBytes = Encoding.UTF8.GetBytes(kSheet);
+				a_kCtx.Response.ContentType = "text/tab-separated-values; charset=utf-8";
+				a_kCtx.Response.ContentLength64 = kBytes.Length;
+				a_kCtx.Response.OutputStream.Write(kBytes, 0, kBytes.Length);
+			}
 			else if (kLast == "AfTableUploader.php")
 			{
 				// The table tool's upload (AfTableLoader): registered when "cmd" names one of its upload commands.

@@ -35,7 +35,9 @@ namespace UnityEngine
 				PlayerPrefs.Reload();
 			}
 		}
-		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
+		// as in the editor, where the project's tools run: the project's Assets folder, the project
+		// being the folder above (persistentDataPath), so what the code keeps beside it lands there
+		public static string dataPath { get { return Path.Combine(persistentDataPath, "Assets"); } }
 
 		public static void Quit() { s_quit = true; }
 

@@ -64,7 +64,9 @@ namespace UnityEngine
 			if (t == null) { Debug.LogError("AddComponent asking for invalid class name '" + className + "'"); return null; }
 			return AddComponent(t);
 		}
-		public Component AddComponent(Type componentType)
+		public Component AddComponent(Type componentType) { return Add(componentType, false); }
+		// fill: the fields a prefab would set are filled before it wakes (a component on demand)
+		Component Add(Type componentType, bool fill)
 		{
 			if (componentType == typeof(Transform)) return m_transform;
 			var c = (Component)Activator.CreateInstance(componentType, true);
@@ -74,6 +76,7 @@ namespace UnityEngine
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
 					if (r != null && GetComponent(r) == null) AddComponent(r);
+			if (fill) Filler.Fill(this);
 			PlayerLoop.ComponentAdded(c);
 			return c;
 		}
@@ -91,9 +94,7 @@ namespace UnityEngine
 		Component OnDemand(Type type, Assembly caller)
 		{
 			if (!m_placeholder || m_destroyed || caller == typeof(GameObject).Assembly || type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) return null;
-			Component c = AddComponent(type);
-			Filler.Fill(this);
-			return c;
+			return Add(type, true);
 		}
 		public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
 		internal Component[] GetComponents(Type type)

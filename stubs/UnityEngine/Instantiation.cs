@@ -162,7 +162,6 @@ namespace UnityEngine
 				else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 				{
 					if (depth >= MaxDepth || path.Contains(ft) || ft.IsAbstract || ft.ContainsGenericParameters) continue;
-					if (f.IsDefined(typeof(HideInInspector), true)) continue;
 					var child = new GameObject(f.Name) { m_placeholder = true };
 					child.transform.SetParent(owner.transform, false);
 					if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }

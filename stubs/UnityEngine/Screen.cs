@@ -6,9 +6,9 @@ namespace UnityEngine
 {
 	public static class Screen
 	{
-		// a landscape phone screen
-		public static int width { get { return 1280; } }
-		public static int height { get { return 720; } }
+		// a phone screen of the size the game's layout is made for (640 x 1136, AfDialog.ReSize)
+		public static int width { get { return 640; } }
+		public static int height { get { return 1136; } }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 	}
 
