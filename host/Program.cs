@@ -29,9 +29,11 @@ static class Program
 		{ "BattleReward", new[] { "AfBattleRewardLogic=AfBattleRewardLogic" } },
 		{ "MultiReward", new[] { "AfMultiRewardLogic=AfMultiRewardLogic" } },
 		{ "MultiplayBattle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager" } },
+		{ "Battle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager" } },
 		{ "TutorialIntro", new[] { "AfTutorialIntro=AfTutorialIntro" } },
 		{ "TutorialBattle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager", "AfTutorialBattle=AfTutorialBattle" } },
 		{ "TutorialEnhance", new[] { "AfTutorialEnhance=AfTutorialEnhance" } },
+		{ "AfMainLogic", new[] { "AfMainLogic=AfMainLogic" } },
 	};
 
 	static int Main(string[] args)
@@ -57,7 +59,8 @@ static class Program
 		foreach (var scene in Scenes)
 		{
 			string[] roots = scene.Value;
-			Player.RegisterScene(scene.Key, () => Build(roots));
+			string name = scene.Key;
+			Player.RegisterScene(name, () => { Console.WriteLine("host: scene " + name); Build(roots); });
 		}
 
 		Application.LoadLevel(first);
@@ -72,6 +75,9 @@ static class Program
 		}
 		Player.Run(frames - Time.frameCount);
 		Console.WriteLine("host: " + Time.frameCount + " frames, scene " + Application.loadedLevelName);
+		// what the screen shows at the end: the texts of the shown labels
+		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
+			if (label.text.Length > 0) Console.WriteLine("host: shown " + label.name + ": " + label.text.Replace("\n", " "));
 		return 0;
 	}
 
@@ -113,7 +119,7 @@ static class Program
 			return;
 		}
 		string[] message = value.Split('>');
-		Component c = go.AddComponent(typeof(UITweener).Assembly.GetType(message[0]));
+		Component c = go.GetComponent(typeof(UITweener).Assembly.GetType(message[0]));
 		GameObject receiver = message.Length == 2 ? GameObject.Find(message[1].Substring(0, message[1].LastIndexOf('.'))) : null;
 		string function = message.Length == 2 ? message[1].Substring(message[1].LastIndexOf('.') + 1) : null;
 		if (c is UIButtonMessage button) { button.target = receiver; button.functionName = function; }

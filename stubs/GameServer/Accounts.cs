@@ -112,6 +112,9 @@ namespace GameServer
 		public readonly string Path;
 		public List<Account> List = new List<Account>();
 		public long NextMailId = 1;
+		// --tutorial-done: new accounts start past the tutorial, with a nickname (a test switch)
+		[JsonIgnore]
+		public bool TutorialDone;
 
 		static readonly JsonSerializerOptions s_kOptions = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
 
@@ -153,6 +156,11 @@ namespace GameServer
 			kAccount.Uid = 100001 + List.Count;
 			kAccount.Did = a_kDid;
 			kAccount.Ticket = Guid.NewGuid().ToString("N");
+			if (TutorialDone)
+			{
+				kAccount.Step = "END";
+				kAccount.Nickname = "User" + kAccount.Uid;
+			}
 			List.Add(kAccount);
 			return kAccount;
 		}

@@ -36,7 +36,7 @@ namespace GameServer
 			foreach (string kFile in Directory.GetFiles(a_kRoot, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
 			{
 				string kRel = Path.GetRelativePath(a_kRoot, kFile).Replace('\\', '/');
-				if (!kRel.Contains('/') || kRel.StartsWith(SheetPath, StringComparison.Ordinal))
+				if (!kRel.Contains('/') || kRel.StartsWith(SheetPath + "/", StringComparison.Ordinal))
 					continue;
 				string kName = Path.GetFileName(kRel);
 				byte[] kBytes = File.ReadAllBytes(kFile);

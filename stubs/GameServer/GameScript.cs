@@ -96,8 +96,8 @@ namespace GameServer
 			SocketAddress = a_kSocketAddress;
 
 			// Column numbers are those the client's loaders read (see the '#' header of each table).
-			AddEntries(m_kItems, "WeaponItemTable.tsv", 1, 4, 16, 17);
-			AddEntries(m_kItems, "ArmorItemTable.tsv", 1, 4, 11, 12);
+			AddEntries(m_kItems, "WeaponItemTable.tsv", 1, 4, 30, 17);
+			AddEntries(m_kItems, "ArmorItemTable.tsv", 1, 4, 20, 12);
 			AddEntries(m_kPets, "PetTable.tsv", 1, 5, 42, 20);
 			AddEntries(m_kMaterials, "EnhanceMaterialsTable.tsv", 1, -1, 8, -1);
 			AddEntries(m_kStones, "EvolutionStoneTable.tsv", 1, 3, -1, -1);
@@ -467,7 +467,8 @@ namespace GameServer
 			if (t == null || IsEquipped(r.Me, t.Guid))
 				return Fail(t == null ? ERR_ITEM_ID : 100016);
 			Entry e;
-			r.Me.Coin += a_kTable.TryGetValue(t.Id, out e) ? e.Price : 0;
+			// a pet sells for its table price per level (AfPetDataTable.SetPetLv)
+			r.Me.Coin += a_kTable.TryGetValue(t.Id, out e) ? e.Price * (a_kList == r.Me.Pets ? t.Level : 1) : 0;
 			a_kList.Remove(t);
 			return Ok().With(a_kField, t.Guid.ToString()).With("coin", r.Me.Coin);
 		}

@@ -1,10 +1,11 @@
 // Stands in for the game's server: a plain console program on 127.0.0.1 that answers what the
 // client posts (Maintenance.php, the game script with its "cmd" numbers), serves the data
-// files the download step asks for, and runs the multiplay socket at the HTTP port + 1
-// (MultiplaySocket.cs). The client's URLs keep their paths; the Unity stand-in's WWW
-// sends them here (UNITY_WWW_HOST), so any prefix is accepted and the last path part decides.
+// files the download step asks for and the table tool's sheets (data/Sheets), and runs the
+// multiplay socket at the HTTP port + 1 (MultiplaySocket.cs). The client's URLs keep their
+// paths; the Unity stand-in's WWW sends them here (UNITY_WWW_HOST), so any prefix is accepted
+// and the last path part decides.
 //
-//   dotnet run --project stubs/GameServer -- --port 8080 [--maintenance] [--data DIR]
+//   dotnet run --project stubs/GameServer -- --port 8080 [--maintenance] [--tutorial-done] [--data DIR]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,13 +21,15 @@ namespace GameServer
 		{
 			int iPort = 8080;
 			bool bMaintenance = false;
+			bool bTutorialDone = false;
 			string kAccountDir = null;
 			for (int i = 0; i < args.Length; ++i)
 			{
 				if (args[i] == "--port" && i + 1 < args.Length) iPort = int.Parse(args[++i]);
 				else if (args[i] == "--maintenance") bMaintenance = true;
+				else if (args[i] == "--tutorial-done") bTutorialDone = true;
 				else if (args[i] == "--data" && i + 1 < args.Length) kAccountDir = args[++i];
-				else { Console.Error.WriteLine("usage: GameServer [--port N] [--maintenance] [--data DIR]"); return 2; }
+				else { Console.Error.WriteLine("usage: GameServer [--port N] [--maintenance] [--tutorial-done] [--data DIR]"); return 2; }
 			}
 
 			string kRoot = FindRoot();
@@ -35,7 +38,7 @@ namespace GameServer
 
 			string kBase = "http://127.0.0.1:" + iPort + "/";
 			GameData kData = new GameData(Path.Combine(kRoot, "data"));
-			Accounts kAccounts = new Accounts(Path.Combine(kAccountDir, "accounts.json"));
+			Accounts kAccounts = new Accounts(Path.Combine(kAccountDir, "accounts.json")) { TutorialDone = bTutorialDone };
 			GameScript kScript = new GameScript(kData, kAccounts, "127.0.0.1:" + (iPort + 1));
 
 			new MultiplaySocket(kData, kAccounts, kScript).Start(iPort + 1);

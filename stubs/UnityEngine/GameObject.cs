@@ -93,7 +93,17 @@ namespace UnityEngine
 		}
 		Component OnDemand(Type type, Assembly caller)
 		{
-			if (!m_placeholder || m_destroyed || caller == typeof(GameObject).Assembly || type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) return null;
+			if (!m_placeholder || m_destroyed || caller == typeof(GameObject).Assembly || !typeof(Component).IsAssignableFrom(type)) return null;
+			// an abstract kind (NGUI's UITweener): the first of its library's kinds by name stands for
+			// the one the prefab had
+			if (type.IsAbstract)
+			{
+				Type kind = null;
+				foreach (Type t in type.Assembly.GetTypes())
+					if (!t.IsAbstract && !t.ContainsGenericParameters && type.IsAssignableFrom(t) && (kind == null || string.CompareOrdinal(t.Name, kind.Name) < 0)) kind = t;
+				if (kind == null) return null;
+				type = kind;
+			}
 			return Add(type, true);
 		}
 		public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }

@@ -2,6 +2,8 @@
 // scale composed through the parents).
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -42,8 +44,11 @@ namespace UnityEngine
 		internal Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
-		// name, or a path "a/b/c" below this transform; inactive children are found too
-		public Transform Find(string name)
+		// name, or a path "a/b/c" below this transform; inactive children are found too. A
+		// placeholder (missing prefab data) has, when the game's code asks, the child it names.
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Transform Find(string name) { return Find(name, Assembly.GetCallingAssembly()); }
+		Transform Find(string name, Assembly caller)
 		{
 			if (name == null) return null;
 			Transform t = this;
@@ -53,12 +58,18 @@ namespace UnityEngine
 				Transform found = null;
 				foreach (Transform c in t.m_children)
 					if (!c.m_destroyed && c.gameObject.name == part) { found = c; break; }
+				if (found == null && t.gameObject.m_placeholder && !t.m_destroyed && caller != typeof(Transform).Assembly)
+				{
+					found = new GameObject(part) { m_placeholder = true }.transform;
+					found.SetParent(t, false);
+				}
 				if (found == null) return null;
 				t = found;
 			}
 			return t;
 		}
-		public Transform FindChild(string name) { return Find(name); }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Transform FindChild(string name) { return Find(name, Assembly.GetCallingAssembly()); }
 
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
