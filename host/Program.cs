@@ -19,19 +19,94 @@ static class Program
 			"DownProgress/m_kDialogMsgBox=TweenScale>DownProgress/m_kDialogMsgBox.OnFinishedHideAni",
 			"DownProgress/m_kDialogMsgBox/ABtnLabel_Ok=UIButtonMessage>DownProgress/m_kDialogMsgBox.OnOkBtn",
 			"DownProgress/m_kDialogDataDownLoad=TweenScale>DownProgress/m_kDialogDataDownLoad.OnFinishedShowAni",
-			"DownProgress/m_kDialogDataDownLoad:m_kTabel_JP=LoadingTalk_JP" } },
+			"DownProgress/m_kDialogDataDownLoad:m_kTabel_JP=LoadingTalk_JP",
+			"AfGlobalUI/m_kDialogMsgBox=TweenScale>AfGlobalUI/m_kDialogMsgBox.OnFinishedhideAni",
+			"AfGlobalUI/m_kDialogMsgBox/ABtnLabel_SingleOk=UIButtonMessage>AfGlobalUI/m_kDialogMsgBox.OnSingleOkBtn" } },
 		{ "Login", new[] { "AFLogin=AFLogin" } },
 		{ "Lobby", new[] { "UI_Lobby=", "LobbyLogic=AfLobbyLogic" } },
-		{ "Home", new[] { "AfHome=AfHome" } },
+		{ "Home", new[] { "AfHome=AfHome", "3D_PetObject=",
+			"AfHome/m_kDialogHomeMain=TweenScale>AfHome/m_kDialogHomeMain.OnFinishedDialogAni#0.3",
+			"AfHome/m_kDialogHomeMain/ABtn_Notice=UIButtonMessage>AfHome/m_kDialogHomeMain.OnNoticeBtn",
+			"AfHome/m_kDialogHomeMain/ABtn_RewardBox=UIButtonMessage>AfHome/m_kDialogHomeMain.OnRewardBoxBtn",
+			"AfHome/m_kDialogHomeMain/ABtnLabel_Mission=UIButtonMessage>AfHome/m_kDialogHomeMain.OnMissionBtn",
+			"AfHome/m_kDialogHomeMain/ABtnLabel_NormalWorld=UIButtonMessage>AfHome/m_kDialogHomeMain.OnNormalWorldBtn",
+			"AfHome/m_kLoginRequital/m_kDialogContinuationLogin=TweenScale>AfHome/m_kLoginRequital/m_kDialogContinuationLogin.OnFinishedAni#0.3",
+			"AfHome/m_kLoginRequital/m_kDialogContinuationLogin/ABtnLabel_Ok=UIButtonMessage>AfHome/m_kLoginRequital/m_kDialogContinuationLogin.OnOkBtn",
+			"AfHome/m_kLoginRequital/m_kDialogAccrueLogin=TweenScale>AfHome/m_kLoginRequital/m_kDialogAccrueLogin.OnFinishedAni#0.3",
+			"AfHome/m_kLoginRequital/m_kDialogAccrueLogin/ABtnLabel_Ok=UIButtonMessage>AfHome/m_kLoginRequital/m_kDialogAccrueLogin.OnOkBtn",
+			"AfHome/m_kDialogMissionList/AniGroup1=TweenPosition>AfHome/m_kDialogMissionList.OnFinishedHideAni",
+			"AfHome/m_kDialogMissionList/ABtn_Back=UIButtonMessage>AfHome/m_kDialogMissionList.OnBack",
+			"AfHome/m_kDialogMissionList/ABtnLabel_OneDay=UIButtonMessage>AfHome/m_kDialogMissionList.OnOneDayBtn",
+			"AfHome/m_kDialogMissionList/ABtnLabel_Accumlate=UIButtonMessage>AfHome/m_kDialogMissionList.OnAccumulateBtn",
+			"AfHome/m_kDialogMissionList/ABtnLabel_AllGet=UIButtonMessage>AfHome/m_kDialogMissionList.OnAllGetBtn",
+			"AfHome/m_kDialogMailList/ABtn_Back=UIButtonMessage>AfHome/m_kDialogMailList.OnBackBtn",
+			"AfHome/m_kDialogMailList/ABtnLabel_AllGet=UIButtonMessage>AfHome/m_kDialogMailList.OnGetAllBtn",
+			"AfHome/m_kDialogNoticeList/AniGroupNoticeList=TweenPosition>AfHome/m_kDialogNoticeList.OnFinishedAni",
+			"AfHome/m_kDialogNoticeList/_btnBack=UIButtonMessage>AfHome/m_kDialogNoticeList.OnBackBtn",
+			"AfHome/m_kDialogNoticeList/_next=UIButtonMessage>AfHome/m_kNotice.OnClickNext",
+			"AfHome/m_kDialogNoticeList/_befor=UIButtonMessage>AfHome/m_kNotice.OnClickPrev",
+			"AfHome/m_kDialogNoticeList:_afhome=AfHome/m_kNotice",
+			"AfHome/m_kDialogNotice/AniGroupText=TweenPosition>AfHome/m_kDialogNotice.OnFinishedAni",
+			"AfHome/m_kDialogNotice/_btnBack=UIButtonMessage>AfHome/m_kDialogNotice.OnBackBtn" } },
+		{ "Option", new[] { "OptionLogic=AfOptionLogic",
+			"OptionLogic/m_kDialogOptionMenu/AniGroup1=TweenPosition>OptionLogic/m_kDialogOptionMenu.OnFinishedAniGroup",
+			"OptionLogic/m_kDialogOptionMenu/ABtnLabel_GameOption=AfUIButtonMessage_Index>OptionLogic/m_kDialogOptionMenu.OnMenuBtn#0",
+			"OptionLogic/m_kDialogOptionMenu/ABtnLabel_Book=AfUIButtonMessage_Index>OptionLogic/m_kDialogOptionMenu.OnMenuBtn#1",
+			"OptionLogic/m_kDialogOptionMenu/ABtnLabel_Help=AfUIButtonMessage_Index>OptionLogic/m_kDialogOptionMenu.OnMenuBtn#2",
+			"OptionLogic/m_kDialogOptionMenu/ABtnLabel_UserInfo=AfUIButtonMessage_Index>OptionLogic/m_kDialogOptionMenu.OnMenuBtn#3",
+			"OptionLogic/m_kDialogOption/AniGroup1=TweenPosition>OptionLogic/m_kDialogOption.OnFinishedHideAni",
+			"OptionLogic/m_kDialogOption/ABtn_Back=UIButtonMessage>OptionLogic/m_kDialogOption.OnBackBtn",
+			"OptionLogic/m_kDialogOption/ABtn_BGMOff=UIButtonMessage>OptionLogic/m_kDialogOption.OnBGMClick",
+			"OptionLogic/m_kDialogOption/ABtn_FXOff=UIButtonMessage>OptionLogic/m_kDialogOption.OnFxClick",
+			"OptionLogic/m_kDialogOption/ABtn_PushOff=UIButtonMessage>OptionLogic/m_kDialogOption.OnPushClick" } },
 		{ "Inventory", new[] { "AfInventoryLogic=AfInventoryLogic" } },
 		{ "DungeonList", new[] { "AfDungeonListLogic=AfDungeonListLogic" } },
-		{ "Gacha", new[] { "AfGachaLogic=AfGachaLogic" } },
+		{ "Gacha", new[] { "AfGachaLogic=AfGachaLogic", "3D_PetObject=",
+			"AfGachaLogic/m_kDialogGachaMenu/AniGroup1=TweenPosition>AfGachaLogic/m_kDialogGachaMenu.OnFinishedHideAni",
+			"AfGachaLogic/m_kDialogGachaMenu/ABtn_Premium_BG=AfUIButtonMessage_Index>AfGachaLogic/m_kDialogGachaMenu.OnMenuBtn#1",
+			"AfGachaLogic/m_kDialogGachaMenu/ABtn_Friend=AfUIButtonMessage_Index>AfGachaLogic/m_kDialogGachaMenu.OnMenuBtn#2",
+			"AfGachaLogic/m_kDialogPremiumGacha=TweenScale>AfGachaLogic/m_kDialogPremiumGacha.OnFinishedHideAni",
+			"AfGachaLogic/m_kDialogPremiumGacha/ABtnLabel_Back=UIButtonMessage>AfGachaLogic/m_kDialogPremiumGacha.OnBackBtn",
+			"AfGachaLogic/m_kDialogPremiumGacha/Icon_0=AfUIButtonMessage_Index>AfGachaLogic/m_kDialogPremiumGacha.OnIconGroupBtn#0",
+			"AfGachaLogic/m_kDialogPremiumGacha/Icon_1=AfUIButtonMessage_Index>AfGachaLogic/m_kDialogPremiumGacha.OnIconGroupBtn#1",
+			"AfGachaLogic/m_kDialogPremiumGacha/Icon_2=AfUIButtonMessage_Index>AfGachaLogic/m_kDialogPremiumGacha.OnIconGroupBtn#2",
+			"AfGachaLogic/m_kDialogFriendGachaMsg=TweenScale>AfGachaLogic/m_kDialogFriendGachaMsg.FinishedHideAni",
+			"AfGachaLogic/m_kDialogFriendGachaMsg/ABtnLabel_Ok=UIButtonMessage>AfGachaLogic/m_kDialogFriendGachaMsg.OnOkBtn",
+			"AfGachaLogic/m_kDialogFriendGachaMsg/ABtnLabel_Cancel=UIButtonMessage>AfGachaLogic/m_kDialogFriendGachaMsg.OnCancelBtn",
+			"AfGachaLogic/m_kDialogFriendGacha=TweenScale>AfGachaLogic/m_kDialogFriendGacha.OnFinishedHideAni",
+			"AfGachaLogic/m_kDialogFriendGacha/Group_Icon0=UIButtonMessage>AfGachaLogic/m_kDialogFriendGacha.OnIconGroupBtn",
+			"AfGachaLogic/m_kDialogFriendGacha/ABtnLabel_Back=UIButtonMessage>AfGachaLogic/m_kDialogFriendGacha.OnBackBtn",
+			"AfGachaLogic/m_kDialogFriendGachaReward/AniGroup1=TweenPosition>AfGachaLogic/m_kDialogFriendGachaReward.OnFinishedHideAni",
+			"AfGachaLogic/m_kDialogFriendGachaReward/ABtnLabel_Ok=UIButtonMessage>AfGachaLogic/m_kDialogFriendGachaReward.OnOkBtn",
+			"AfGlobalUI/m_kDialogJewelMsgBox=TweenScale>AfGlobalUI/m_kDialogJewelMsgBox.OnFinishedhideAni",
+			"AfGlobalUI/m_kDialogJewelMsgBox/ABtnLabel_Ok=UIButtonMessage>AfGlobalUI/m_kDialogJewelMsgBox.OnOkBtn",
+			"AfGlobalUI/m_kDialogJewelMsgBox/ABtnLabel_Cancel=UIButtonMessage>AfGlobalUI/m_kDialogJewelMsgBox.OnCancelBtn" } },
+		{ "Shop", new[] { "AfShop=AfShop",
+			"AfShop/_dialogShopMenu/_aniTitleGroup=TweenPosition>AfShop/_dialogShopMenu.OnFinishedAniGroup",
+			"AfShop/_dialogShopMenu/_buyJewel=AfUIButtonMessage_Index>AfShop/_dialogShopMenu.OnMenuBtn#0",
+			"AfShop/_dialogShopMenu/_buyStamina=AfUIButtonMessage_Index>AfShop/_dialogShopMenu.OnMenuBtn#1",
+			"AfShop/_dialogShopMenu/_buyInventory=AfUIButtonMessage_Index>AfShop/_dialogShopMenu.OnMenuBtn#2",
+			"AfShop/_dialogShopMenu/_buyFriend=AfUIButtonMessage_Index>AfShop/_dialogShopMenu.OnMenuBtn#3",
+			"AfGlobalUI/m_kDialogMsgBox/ABtnLabel_Ok=UIButtonMessage>AfGlobalUI/m_kDialogMsgBox.OnDoubleOkBtn",
+			"AfGlobalUI/m_kDialogMsgBox/ABtnLabel_Cancel=UIButtonMessage>AfGlobalUI/m_kDialogMsgBox.OnDoubleCancelBtn" } },
+		{ "Messenger", new[] { "AfMessengerLogic=AfMessengerLogic", "3D_PetObject=",
+			"AfMessengerLogic/m_kDialogMenu/AniGroup1=TweenPosition>AfMessengerLogic/m_kDialogMenu.OnFinishedAniGroup",
+			"AfMessengerLogic/m_kDialogMenu/ABtnLabel_FriendList=AfUIButtonMessage_Index>AfMessengerLogic/m_kDialogMenu.OnMenuBtn#0",
+			"AfMessengerLogic/m_kDialogMenu/ABtnLabel_FriendRequest=AfUIButtonMessage_Index>AfMessengerLogic/m_kDialogMenu.OnMenuBtn#1",
+			"AfMessengerLogic/m_kDialogMenu/ABtnLabel_FindFriend=AfUIButtonMessage_Index>AfMessengerLogic/m_kDialogMenu.OnMenuBtn#2",
+			"AfMessengerLogic/m_kDialogMenu/ABtnLabel_NoteList=AfUIButtonMessage_Index>AfMessengerLogic/m_kDialogMenu.OnMenuBtn#3",
+			"AfMessengerLogic/m_kDialogFindFriend/AniGroup1=TweenPosition>AfMessengerLogic/m_kDialogFindFriend.OnFinishedHideAni",
+			"AfMessengerLogic/m_kDialogFindFriend/ABtn_Back=UIButtonMessage>AfMessengerLogic/m_kDialogFindFriend.OnBackBtn",
+			"AfMessengerLogic/m_kDialogFindFriend/ABtnLabel_SurchBtn=UIButtonMessage>AfMessengerLogic/m_kDialogFindFriend.OnSurchBtn",
+			"AfMessengerLogic/m_kDialogFindFriend/ABtnLabel_CopyBtn=UIButtonMessage>AfMessengerLogic/m_kDialogFindFriend.OnCopyBtn" } },
 		{ "BattleReward", new[] { "AfBattleRewardLogic=AfBattleRewardLogic" } },
 		{ "MultiReward", new[] { "AfMultiRewardLogic=AfMultiRewardLogic" } },
 		{ "MultiplayBattle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager" } },
-		{ "Battle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager" } },
-		{ "TutorialIntro", new[] { "AfTutorialIntro=AfTutorialIntro" } },
+		{ "Battle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager", "Battle_UI=MultiplayBattle.AfBattleUIManager", "AfHudManager=AfHudManager", "AfCameraManager=MultiplayBattle.AfCameraManager" } },
+		{ "TutorialIntro", new[] { "AfTutorialIntro=AfTutorialIntro", "AfTutorialIntro/_intro=TweenAlpha>AfTutorialIntro/_intro.OnFinishedHideAni",
+			"AfTutorialIntro/_intro/Desc=TweenAlpha>AfTutorialIntro/_intro.OnFinishedDescAni" } },
 		{ "TutorialBattle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager", "AfTutorialBattle=AfTutorialBattle" } },
+		{ "TutorialReward", new[] { "AfTutorialReward=AfTutorialReward" } },
 		{ "TutorialEnhance", new[] { "AfTutorialEnhance=AfTutorialEnhance" } },
 		{ "AfMainLogic", new[] { "AfMainLogic=AfMainLogic" } },
 	};
@@ -105,24 +180,35 @@ static class Program
 		}
 	}
 
-	// What the scene sets on an object it holds: "path=Tween>receiver.Function" an idle tween that
-	// tells the receiver its end, "path=UIButtonMessage>target.Function" a button,
-	// "path:field=asset" a field holding an asset (Resources path)
+	// An object the scene holds, shown or hidden (its Awake may have hidden it): the root by name,
+	// then the path below it, as the scene file names it
+	static GameObject Held(string path)
+	{
+		int slash = path.IndexOf('/');
+		GameObject root = GameObject.Find(slash < 0 ? path : path.Substring(0, slash));
+		return slash < 0 || root == null ? root : root.transform.Find(path.Substring(slash + 1))?.gameObject;
+	}
+
+	// What the scene sets on an object it holds: "path=Tween>receiver.Function[#seconds]" an idle
+	// tween (of that duration) that tells the receiver its end, "path=UIButtonMessage>target.Function" a button,
+	// "path=AfUIButtonMessage_Index>target.Function#N" a button sending its index N,
+	// "path:field=asset" a field holding an asset (Resources path) or an object the scene holds
 	static void Wire(string path, string value)
 	{
 		string[] field = path.Split(':');
-		GameObject go = GameObject.Find(field[0]);
+		GameObject go = Held(field[0]);
 		if (field.Length == 2)
 		{
 			foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
-				b.GetType().GetField(field[1])?.SetValue(b, Resources.Load(value, b.GetType().GetField(field[1]).FieldType));
+				b.GetType().GetField(field[1])?.SetValue(b, (object)Held(value) ?? Resources.Load(value, b.GetType().GetField(field[1]).FieldType));
 			return;
 		}
-		string[] message = value.Split('>');
-		Component c = go.GetComponent(typeof(UITweener).Assembly.GetType(message[0]));
-		GameObject receiver = message.Length == 2 ? GameObject.Find(message[1].Substring(0, message[1].LastIndexOf('.'))) : null;
-		string function = message.Length == 2 ? message[1].Substring(message[1].LastIndexOf('.') + 1) : null;
+		string[] message = value.Split('>', '#');
+		Component c = go.GetComponent(typeof(UITweener).Assembly.GetType(message[0]) ?? typeof(MonoSingleton<>).Assembly.GetType(message[0]));
+		GameObject receiver = message.Length >= 2 ? Held(message[1].Substring(0, message[1].LastIndexOf('.'))) : null;
+		string function = message.Length >= 2 ? message[1].Substring(message[1].LastIndexOf('.') + 1) : null;
 		if (c is UIButtonMessage button) { button.target = receiver; button.functionName = function; }
-		else if (c is UITweener tween) { tween.enabled = false; tween.eventReceiver = receiver; tween.callWhenFinished = function; }
+		else if (c is AfUIButtonMessage_Index indexed) { indexed.target = receiver; indexed.functionName = function; indexed.m_iIndex = int.Parse(message[2]); }
+		else if (c is UITweener tween) { tween.enabled = false; tween.eventReceiver = receiver; tween.callWhenFinished = function; if (message.Length > 2) tween.duration = float.Parse(message[2], System.Globalization.CultureInfo.InvariantCulture); }
 	}
 }

@@ -193,7 +193,6 @@ sealed class JobServer : IDisposable
 	readonly string m_kUrl;
 	readonly string m_kOldHost = Environment.GetEnvironmentVariable("UNITY_WWW_HOST");
 	readonly HttpClient m_kHttp = new HttpClient();
-	readonly Dictionary<long, string> m_kTickets = new Dictionary<long, string>();
 	readonly List<string> m_kPosts = new List<string>();
 
 	/// <summary>
@@ -208,11 +207,7 @@ sealed class JobServer : IDisposable
 			.OrderByDescending(File.GetLastWriteTimeUtc).First();
 		m_kDataDir = Directory.CreateTempSubdirectory("job-server").FullName;
 		if (a_kAccount != null)
-		{
 			File.WriteAllText(Path.Combine(m_kDataDir, "accounts.json"), "{\"List\":[" + a_kAccount + "]}");
-			JsonObject kAccount = JsonNode.Parse(a_kAccount).AsObject();
-			m_kTickets[(long)kAccount["Uid"]] = (string)kAccount["Ticket"];
-		}
 
 		TcpListener kPort = new TcpListener(IPAddress.Loopback, 0);
 		kPort.Start();
@@ -222,7 +217,8 @@ sealed class JobServer : IDisposable
 		foreach (string kArg in new[] { kServer, "--port", iPort.ToString(), "--data", m_kDataDir })
 			kStart.ArgumentList.Add(kArg);
 		m_kProcess = Process.Start(kStart);
-		m_kProcess.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.StartsWith("POST ")) lock (m_kPosts) m_kPosts.Add(e.Data); };
+		// the server logs each post and, on the next line, its reply
+		m_kProcess.OutputDataReceived += (s, e) => { if (e.Data != null && (e.Data.StartsWith("POST ") || e.Data.StartsWith("  -> "))) lock (m_kPosts) m_kPosts.Add(e.Data); };
 		m_kProcess.ErrorDataReceived += (s, e) => { };
 		m_kProcess.BeginOutputReadLine();
 		m_kProcess.BeginErrorReadLine();
@@ -254,8 +250,9 @@ sealed class JobServer : IDisposable
 	}
 
 	/// <summary>
-	/// A fresh device logged in as a_lUid: the global data with every served table in its table
-	/// folder and loaded, the global UI and the lobby (its UI root, anchor and logic).
+	/// A fresh device logging in as a_lUid: the served tables and asset bundles where the download
+	/// step puts them, the tables loaded, the global UI, and the login (AFLogin) up to the lobby it
+	/// loads (its UI root, anchor and logic).
 	/// </summary>
 	public AfGlobalData Start(long a_lUid)
 	{
@@ -263,22 +260,29 @@ sealed class JobServer : IDisposable
 		Player.DataPath = Path.Combine(m_kDataDir, "device");
 		AfGlobalData kData = MonoSingletonPersistent<AfGlobalData>.Instance;
 		kData.g_svGameServer = kData.g_svServerUrl + kData.g_svGamePhp;
-		Directory.CreateDirectory(kData.g_kTablePath);
-		foreach (string kFile in Directory.GetFiles(Path.Combine(m_kRoot, "data", "Tables"), "*.tsv"))
+		foreach (string kFolder in new[] { "Tables", "AssetBundles" })
 		{
-			string kName = Path.GetFileName(kFile);
-			File.WriteAllBytes(kData.g_kTablePath + kName, m_kHttp.GetByteArrayAsync(m_kUrl + "/data/Tables/" + kName).Result);
+			foreach (string kFile in Directory.GetFiles(Path.Combine(m_kRoot, "data", kFolder), "*.tsv", SearchOption.AllDirectories))
+			{
+				string kRel = Path.GetRelativePath(Path.Combine(m_kRoot, "data"), kFile).Replace('\\', '/');
+				Directory.CreateDirectory(Path.GetDirectoryName(kData.g_kDataPath + kRel));
+				File.WriteAllBytes(kData.g_kDataPath + kRel, m_kHttp.GetByteArrayAsync(m_kUrl + "/data/" + kRel).Result);
+			}
 		}
 		kData.LoadTable();
-		LoginAs(a_lUid);
-		MonoSingletonPersistent<AfSNSMsg>.Instance.LoadGlobalPushMsgBaseTable();
+		kData.m_kCharInfo.m_UID = a_lUid;
 
+		// the login's requests, then the lobby it loads
 		Player.Build("AfGlobalUI", typeof(AfGlobalUI));
-		GameObject kRoot = Player.Build("UI_Lobby");
-		GameObject kCamera = new GameObject("Camera");
-		kCamera.transform.parent = kRoot.transform;
-		new GameObject("Anchor_Center").transform.parent = kCamera.transform;
-		Player.Build("LobbyLogic", typeof(AfLobbyLogic));
+		Player.RegisterScene("Lobby", () =>
+		{
+			GameObject kCamera = new GameObject("Camera");
+			kCamera.transform.parent = Player.Build("UI_Lobby").transform;
+			new GameObject("Anchor_Center").transform.parent = kCamera.transform;
+			Player.Build("LobbyLogic", typeof(AfLobbyLogic));
+		});
+		Player.Build("AFLogin", typeof(AFLogin));
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Lobby"));
 		Player.Run(30);
 		return kData;
 	}
@@ -313,11 +317,17 @@ sealed class JobServer : IDisposable
 	}
 
 	/// <summary>
-	/// Loads a scene with the root object the host gives it (named after its component).
+	/// Loads a scene with the root objects the host gives it: one named after its component and the
+	/// scene's plain objects (a_kObjects).
 	/// </summary>
-	public static T LoadScene<T>(string a_kName) where T : Component
+	public static T LoadScene<T>(string a_kName, params string[] a_kObjects) where T : Component
 	{
-		Player.RegisterScene(a_kName, () => Player.Build(typeof(T).Name, typeof(T)));
+		Player.RegisterScene(a_kName, () =>
+		{
+			Player.Build(typeof(T).Name, typeof(T));
+			foreach (string kObject in a_kObjects)
+				Player.Build(kObject);
+		});
 		Application.LoadLevel(a_kName);
 		Player.Step();
 		return GameObject.Find(typeof(T).Name).GetComponent<T>();
@@ -330,30 +340,9 @@ sealed class JobServer : IDisposable
 	{
 		JsonObject kReply = Post(0, "cmd", "1006", "did", Guid.NewGuid().ToString("N"), "platform", "Android");
 		long lUid = long.Parse((string)kReply["uid"]);
-		m_kTickets[lUid] = (string)kReply["ticket"];
 		Post(lUid, "cmd", "1007", "nickname", a_kNickname);
 		Post(lUid, "cmd", "6001", "step", "BATTLE");
 		return lUid;
-	}
-
-	/// <summary>
-	/// The game logged in as that account: its ticket and what the user data and stamina say.
-	/// </summary>
-	public void LoginAs(long a_lUid)
-	{
-		AfCharInfo kInfo = MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo;
-		JsonObject kUser = Post(a_lUid, "cmd", "1010")["user_data"].AsObject();
-		JsonObject kStamina = Post(a_lUid, "cmd", "1020")["stamina_data"].AsObject();
-		kInfo.m_UID = a_lUid;
-		kInfo.ticket = m_kTickets[a_lUid];
-		kInfo.m_iName = (string)kUser["nickname"];
-		kInfo.m_iJewel = (int)kUser["jewel"];
-		kInfo.m_iCoin = (int)kUser["coin"];
-		kInfo.m_iMaxFriendCount = (int)kUser["max_friend"];
-		kInfo.m_iMaxInventoryCount = (int)kUser["max_inventory"];
-		kInfo.m_iFriendPoint = (int)kUser["friend_point"];
-		kInfo.m_iStamina = (int)kStamina["curr_stamina"];
-		kInfo.m_iMaxStamina = (int)kStamina["max_stamina"];
 	}
 
 	/// <summary>
@@ -392,16 +381,46 @@ sealed class JobServer : IDisposable
 	/// </summary>
 	public Dictionary<string, string> LastForm(string a_kCmd)
 	{
+		int i = Last(a_kCmd);
+		return i < 0 ? null : Form(i);
+	}
+
+	/// <summary>
+	/// The server's reply to the last post with that cmd.
+	/// </summary>
+	public JsonObject LastReply(string a_kCmd)
+	{
+		int i = Last(a_kCmd);
+		lock (m_kPosts)
+			return JsonNode.Parse(m_kPosts[i + 1].Substring(5)).AsObject();
+	}
+
+	/// <summary>
+	/// How many posts with that cmd came.
+	/// </summary>
+	public int Posts(string a_kCmd)
+	{
+		lock (m_kPosts)
+			return Enumerable.Range(0, m_kPosts.Count).Count(i => Form(i).TryGetValue("cmd", out string kCmd) && kCmd == a_kCmd);
+	}
+
+	int Last(string a_kCmd)
+	{
 		lock (m_kPosts)
 		{
 			for (int i = m_kPosts.Count - 1; i >= 0; --i)
 			{
-				Dictionary<string, string> kForm = m_kPosts[i].Split(' ').Skip(2).Select(f => f.Split('=', 2)).Where(f => f.Length == 2).ToDictionary(f => f[0], f => f[1]);
-				if (kForm.TryGetValue("cmd", out string kCmd) && kCmd == a_kCmd)
-					return kForm;
+				if (Form(i).TryGetValue("cmd", out string kCmd) && kCmd == a_kCmd)
+					return i;
 			}
 		}
-		return null;
+		return -1;
+	}
+
+	Dictionary<string, string> Form(int a_iPost)
+	{
+		lock (m_kPosts)
+			return m_kPosts[a_iPost].Split(' ').Skip(2).Select(f => f.Split('=', 2)).Where(f => f.Length == 2).GroupBy(f => f[0]).ToDictionary(f => f.Key, f => f.Last()[1]);
 	}
 
 	/// <summary>

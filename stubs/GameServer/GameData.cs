@@ -1,6 +1,7 @@
 // Stands in for the game's server: the data side. It serves the files under the checkout's data/
-// folder as the download step (DownProgress) reads them: the tables under Tables/ as Base64 text
-// (each UTF-8 byte shifted by 99, as AfUtility.ConvertBase64ToString undoes it), one zip per
+// folder as the download step (DownProgress) reads them: the tables under Tables/ and the asset
+// bundles under AssetBundles/ (.tsv: a bundle's bytes in Base64) as Base64 text (each UTF-8 byte
+// shifted by 99, as AfUtility.ConvertBase64ToString undoes it), one zip per
 // folder, the FileHashTable*.xml lists (SHA-1 of each served file, upper-case hex) and VerInfo.xml.
 // The table sources stay plain tab-separated text; lines starting with '#' are notes and are not
 // served.
@@ -40,7 +41,7 @@ namespace GameServer
 					continue;
 				string kName = Path.GetFileName(kRel);
 				byte[] kBytes = File.ReadAllBytes(kFile);
-				if (kRel.StartsWith("Tables/", StringComparison.Ordinal) && kName.EndsWith(".tsv", StringComparison.Ordinal))
+				if ((kRel.StartsWith("Tables/", StringComparison.Ordinal) || kRel.StartsWith("AssetBundles/", StringComparison.Ordinal)) && kName.EndsWith(".tsv", StringComparison.Ordinal))
 				{
 					List<string> kLines = Encoding.UTF8.GetString(kBytes).Replace("\r", string.Empty).Split('\n')
 						.Where(l => l.Length > 0 && !l.StartsWith("#", StringComparison.Ordinal)).ToList();

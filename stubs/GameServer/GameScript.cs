@@ -77,6 +77,8 @@ namespace GameServer
 		readonly GameData m_kData;
 		readonly Accounts m_kAccounts;
 		public readonly string SocketAddress;
+		// --event-popup: SEND_REQ_TODAY_EVENT_POPUP answers the popup of EventPopupTable.tsv
+		public bool EventPopupOn;
 		readonly Dictionary<int, Func<Req, JsonObject>> m_kHandlers;
 		readonly Dictionary<int, Entry> m_kItems = new Dictionary<int, Entry>();
 		readonly Dictionary<int, Entry> m_kPets = new Dictionary<int, Entry>();
@@ -86,6 +88,9 @@ namespace GameServer
 		readonly Dictionary<int, RaidRoomData> m_kRaidRooms = new Dictionary<int, RaidRoomData>();
 		readonly Dictionary<int, List<long>> m_kMultiRooms = new Dictionary<int, List<long>>();
 		readonly Dictionary<int, int> m_kMultiStages = new Dictionary<int, int>();
+		// the players of each room whose game has begun, and those of them who took its reward
+		readonly Dictionary<int, List<long>> m_kMultiPlayers = new Dictionary<int, List<long>>();
+		readonly Dictionary<int, HashSet<long>> m_kMultiCleared = new Dictionary<int, HashSet<long>>();
 		readonly List<JsonObject> m_kGachaLog = new List<JsonObject>();
 		int m_iNextRoom = 1;
 
@@ -150,7 +155,8 @@ namespace GameServer
 				[1209] = r => { r.Me.PetBook[r.I("pet_id")] = false; return Ok(); },
 				[1213] = r => { foreach (Thing t in r.Me.Pets) t.New = false; return Ok(); },
 				[1214] = r => { foreach (int i in r.Me.PetBook.Keys.ToList()) r.Me.PetBook[i] = false; return Ok(); },
-				[1210] = r => Ok().With("count", r.Me.Stones.Count).With("stone_data", Array(r.Me.Stones, s => StoneJson(s.Key, s.Value, true))),
+				// every stone of the table, none held counting 0: AfUtility.GetEvolutionType looks up each evolution's stones
+				[1210] = r => Ok().With("count", m_kStones.Count).With("stone_data", Array(m_kStones.Keys, i => StoneJson(i, r.Me.Stones.TryGetValue(i, out int[] c) ? c : new int[2], true))),
 				[1212] = r => { foreach (int[] s in r.Me.Stones.Values) s[1] = 0; return Ok(); },
 				[2200] = r => Ok().With("count", r.Me.Materials.Count).With("material_data", Array(r.Me.Materials, MaterialJson)),
 				[2201] = r => Remove(r, r.Me.Materials, r.L("material_guid")) ? Ok() : Fail(ERR_ITEM_ID),
@@ -221,15 +227,15 @@ namespace GameServer
 				[1702] = r => Pay(r, JewelPrice(3)) ? Ok().With("jewel", r.Me.Jewel).With("friend", r.Me.MaxFriend += JewelPrice(4)) : Fail(ERR_PRODUCT_DATA),
 				[1703] = r => Pay(r, JewelPrice(1)) ? Ok().With("jewel", r.Me.Jewel).With("inventory", r.Me.MaxInventory += JewelPrice(2)) : Fail(ERR_PRODUCT_DATA),
 
-				// notices: this server has none
-				[1800] = r => Ok().With("count", 0).With("notice_list", new JsonArray()),
-				[1801] = r => Ok().With("count", 0).With("notice_list", new JsonArray()),
-				[1802] = r => Fail(100030),
-				[1803] = r => Ok().With("count", 0),
-				[1804] = r => Ok().With("count", 0).With("notice_list", new JsonArray()),
+				// notices (NoticeTable.tsv) and the event popup of the day (EventPopupTable.tsv, with --event-popup)
+				[1800] = r => Notices(0, int.MaxValue),
+				[1801] = r => Notices(0, int.MaxValue),
+				[1802] = NoticeData,
+				[1803] = r => Ok().With("count", m_kData.Rows("NoticeTable.tsv").Count),
+				[1804] = r => Notices(r.I("startIndex"), r.I("count")),
 				[1805] = r => Ok().With("count", 0).With("banner_list", new JsonArray()),
 				[1806] = r => Fail(100031),
-				[1807] = r => Fail(180700),
+				[1807] = EventPopup,
 
 				// push
 				[1903] = r => Ok(),
@@ -248,7 +254,7 @@ namespace GameServer
 
 				// missions and pet book
 				[3000] = r => Ok().With("count", Missions(r.Me.OneDayMissions, "OneDayMissionTable.tsv").Count).With("mission_data", Array(r.Me.OneDayMissions, m => new JsonObject { ["mission_guid"] = m.Key, ["mission_id"] = m.Value[0], ["is_success"] = m.Value[1] != 0, ["is_reward"] = m.Value[2] != 0, ["expire_day"] = 1 })),
-				[4000] = r => Ok().With("count", Missions(r.Me.AccumMissions, "AccumMissionTable.tsv").Count).With("mission_data", Array(r.Me.AccumMissions, m => new JsonObject { ["mission_guid"] = m.Key, ["achieve_id"] = m.Value[0], ["curr_count"] = m.Value[3], ["is_success"] = m.Value[1] != 0, ["is_reward"] = m.Value[2] != 0 })),
+				[4000] = r => Ok().With("count", Missions(r.Me.AccumMissions, "AccumMissionAchieveTable.tsv").Count).With("mission_data", Array(r.Me.AccumMissions, m => new JsonObject { ["mission_guid"] = m.Key, ["achieve_id"] = m.Value[0], ["curr_count"] = m.Value[3], ["is_success"] = m.Value[1] != 0, ["is_reward"] = m.Value[2] != 0 })),
 				[3001] = r => Fail(300102),
 				[4001] = r => Fail(400003),
 				[5000] = PetCommunityReward,
@@ -380,9 +386,41 @@ namespace GameServer
 				a.ContinueDays = a.LastLoginDay == kNow.AddDays(-1).ToString("yyyy-MM-dd") ? a.ContinueDays + 1 : 1;
 				a.AccumDays += 1;
 				a.LastLoginDay = kToday;
+				// the rewards the home's login dialogs show for these days arrive in the reward box
+				LoginReward(a, "LoginBonusContTable.tsv", a.ContinueDays);
+				LoginReward(a, "LoginBonusAccumTable.tsv", a.AccumDays);
 			}
 			a.LastLogin = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			return Ok().With("login_date", new JsonObject { ["new_day"] = bNewDay, ["continue_days"] = a.ContinueDays, ["accum_days"] = a.AccumDays });
+		}
+
+		/// <summary>
+		/// A GM mail carrying the RewardTable row that the bonus table names for the day, if any.
+		/// </summary>
+		void LoginReward(Account a, string a_kTable, int a_iDay)
+		{
+			string[] kDay = m_kData.Rows(a_kTable).FirstOrDefault(x => x[0] == a_iDay.ToString());
+			if (kDay != null)
+				RewardMail(a, kDay[1], "Login reward", "Day " + a_iDay);
+		}
+
+		/// <summary>
+		/// A GM mail carrying a RewardTable row, if there is one of that id.
+		/// </summary>
+		void RewardMail(Account a, string a_kReward, string a_kSubject, string a_kContents)
+		{
+			string[] kReward = m_kData.Rows("RewardTable.tsv").FirstOrDefault(x => x[0] == a_kReward);
+			if (kReward == null)
+				return;
+			Mail m = new Mail { Id = m_kAccounts.NextMailId++, Type = "GM", Subject = a_kSubject, Contents = a_kContents, SendDate = Now() };
+			int iId = IdByName(m_kItems, kReward[4]) + IdByName(m_kPets, kReward[4]);
+			if (int.Parse(kReward[1]) > 0) { m.AttachKind = "coin"; m.AttachValue = int.Parse(kReward[1]); }
+			else if (int.Parse(kReward[2]) > 0) { m.AttachKind = "friend_point"; m.AttachValue = int.Parse(kReward[2]); }
+			else if (int.Parse(kReward[3]) > 0) { m.AttachKind = "jewel"; m.AttachValue = int.Parse(kReward[3]); }
+			else if (iId > 0) { m.AttachKind = "item_pet"; m.AttachValue = iId; }
+			else if (IdByName(m_kStones, kReward[4]) > 0) { m.AttachKind = "stone_id"; m.AttachValue = IdByName(m_kStones, kReward[4]); }
+			else if (IdByName(m_kMaterials, kReward[4]) > 0) { m.AttachKind = "material_id"; m.AttachValue = IdByName(m_kMaterials, kReward[4]); }
+			a.GmMails.Add(m);
 		}
 
 		JsonObject UserData(Req r)
@@ -871,7 +909,8 @@ namespace GameServer
 
 		JsonObject SelectGacha(Req r, int a_iPrice)
 		{
-			int iBox = r.I("box_index");
+			// the client counts the boxes from 1 (AFNetWork.SendSelectGacha)
+			int iBox = r.I("box_index") - 1;
 			if (iBox < 0 || iBox >= r.Me.GachaBoard.Count)
 				return Fail(100029);
 			if (!Pay(r, a_iPrice))
@@ -946,34 +985,71 @@ namespace GameServer
 
 		#region Raid
 
-		// A raid room while the server runs; its battle is not run here.
+		// A raid room while the server runs. Its times come from the raid's table row (RaidRow): it
+		// takes members until the join time ends, then plays until the play time ends or jewels end
+		// it. It is fought only with the row's least members, else it ends cancelled; a fought raid
+		// is won (its battle is not simulated here).
 		class RaidRoomData
 		{
 			public int Id;
 			public int RaidId;
 			public long Master;
 			public long InDate;
+			public long FinishDate;
 			public List<long> Users = new List<long>();
 			public List<long> Pets = new List<long>();
 			public List<bool> Jewel = new List<bool>();
+			public HashSet<long> Rewarded = new HashSet<long>();
 		}
 
+		// RaidTable.tsv columns
+		const int RAID_LV_LIMITS = 10, RAID_MIN_USER = 11, RAID_MAX_USER = 12, RAID_JOIN_TIME = 13, RAID_PLAY_TIME = 14, RAID_USE_JEWEL = 15;
+
+		string[] RaidRow(int a_iRaid)
+		{
+			return m_kData.Rows("RaidTable.tsv").FirstOrDefault(x => x[0] == a_iRaid.ToString());
+		}
+
+		long JoinEnd(RaidRoomData a_kRoom)
+		{
+			return a_kRoom.InDate + (long)TimeSpan.Parse(RaidRow(a_kRoom.RaidId)[RAID_JOIN_TIME]).TotalSeconds;
+		}
+
+		long PlayEnd(RaidRoomData a_kRoom)
+		{
+			return a_kRoom.FinishDate > 0 ? a_kRoom.FinishDate : JoinEnd(a_kRoom) + (long)TimeSpan.Parse(RaidRow(a_kRoom.RaidId)[RAID_PLAY_TIME]).TotalSeconds;
+		}
+
+		bool Fought(RaidRoomData a_kRoom)
+		{
+			return a_kRoom.Users.Count >= int.Parse(RaidRow(a_kRoom.RaidId)[RAID_MIN_USER]);
+		}
+
+		string RaidStatus(RaidRoomData a_kRoom)
+		{
+			long lNow = Now();
+			return lNow < JoinEnd(a_kRoom) ? "READY" : lNow < PlayEnd(a_kRoom) && Fought(a_kRoom) ? "PLAY" : "FINISH";
+		}
+
+		/// <summary>
+		/// The rooms the account is in or its friends made, but those whose reward it took.
+		/// </summary>
 		List<RaidRoomData> RoomsOf(Account a)
 		{
-			return m_kRaidRooms.Values.Where(x => x.Users.Contains(a.Uid) || a.Friends.ContainsKey(x.Master)).ToList();
+			return m_kRaidRooms.Values.Where(x => (x.Users.Contains(a.Uid) || a.Friends.ContainsKey(x.Master)) && !x.Rewarded.Contains(a.Uid)).ToList();
 		}
 
 		JsonObject RaidListJson(RaidRoomData a_kRoom, Account a)
 		{
 			return new JsonObject
 			{
-				["status"] = "READY",
+				["status"] = RaidStatus(a_kRoom),
 				["room_id"] = a_kRoom.Id,
 				["raid_id"] = a_kRoom.RaidId,
 				["nickname"] = m_kAccounts.ByUid(a_kRoom.Master).Nickname,
 				["is_join"] = a_kRoom.Users.Contains(a.Uid),
 				["is_master"] = a_kRoom.Master == a.Uid,
-				["is_reward"] = false,
+				["is_reward"] = a_kRoom.Rewarded.Contains(a.Uid),
 				["in_date"] = a_kRoom.InDate,
 			};
 		}
@@ -981,8 +1057,13 @@ namespace GameServer
 		JsonObject CreateRaid(Req r)
 		{
 			int iRaid = r.I("raid_id");
-			if (!m_kData.Column("RaidTable.tsv", 0).Contains(iRaid))
+			string[] kRaid = RaidRow(iRaid);
+			if (kRaid == null)
 				return Fail(200000);
+			if (r.Me.Rank < int.Parse(kRaid[RAID_LV_LIMITS]))
+				return Fail(200014);
+			if (m_kRaidRooms.Values.Any(x => x.Master == r.Me.Uid && RaidStatus(x) != "FINISH"))
+				return Fail(200300);
 			if (r.Me.Pets.All(t => t.Guid != r.L("pet_guid")))
 				return Fail(200010);
 			RaidRoomData kRoom = new RaidRoomData { Id = m_iNextRoom++, RaidId = iRaid, Master = r.Me.Uid, InDate = Now() };
@@ -990,7 +1071,7 @@ namespace GameServer
 			kRoom.Pets.Add(r.L("pet_guid"));
 			kRoom.Jewel.Add(false);
 			m_kRaidRooms[kRoom.Id] = kRoom;
-			return Ok().With("status", "READY").With("room_id", kRoom.Id).With("raid_id", iRaid).With("is_join", true).With("is_master", true);
+			return Ok().With("status", RaidStatus(kRoom)).With("room_id", kRoom.Id).With("raid_id", iRaid).With("is_join", true).With("is_master", true);
 		}
 
 		JsonObject JoinRaid(Req r)
@@ -998,14 +1079,23 @@ namespace GameServer
 			RaidRoomData kRoom;
 			if (!m_kRaidRooms.TryGetValue(r.I("room_id"), out kRoom))
 				return Fail(200016);
+			string[] kRaid = RaidRow(kRoom.RaidId);
 			if (kRoom.Users.Contains(r.Me.Uid))
 				return Fail(200006);
+			if (RaidStatus(kRoom) == "FINISH")
+				return Fail(200201);
+			if (RaidStatus(kRoom) == "PLAY")
+				return Fail(200007);
+			if (kRoom.Users.Count >= int.Parse(kRaid[RAID_MAX_USER]))
+				return Fail(200100);
+			if (r.Me.Rank < int.Parse(kRaid[RAID_LV_LIMITS]))
+				return Fail(200014);
 			if (r.Me.Pets.All(t => t.Guid != r.L("pet_guid")))
 				return Fail(200010);
 			kRoom.Users.Add(r.Me.Uid);
 			kRoom.Pets.Add(r.L("pet_guid"));
 			kRoom.Jewel.Add(false);
-			return Ok().With("room_id", kRoom.Id).With("remain_readytime", 0).With("remain_playtime", 0);
+			return Ok().With("room_id", kRoom.Id).With("remain_readytime", JoinEnd(kRoom) - Now()).With("remain_playtime", PlayEnd(kRoom) - Now());
 		}
 
 		JsonObject RaidRoom(Req r)
@@ -1027,16 +1117,43 @@ namespace GameServer
 					["pet_data"] = kPet == null ? new JsonObject { ["pet_id"] = 0 } : PetJson(kPet, false),
 				});
 			}
+			string kStatus = RaidStatus(kRoom);
+			long lRemain = kStatus == "READY" ? JoinEnd(kRoom) - Now() : kStatus == "PLAY" ? PlayEnd(kRoom) - Now() : 0;
+			string kResult = kStatus != "FINISH" ? "NONE" : Fought(kRoom) ? "SUCCESS" : "FAILED";
 			return Ok().With("room_id", kRoom.Id).With("raid_id", kRoom.RaidId).With("is_jewel", kRoom.Jewel.Contains(true))
-				.With("remain_time", 0).With("result", "NONE").With("user_count", kUsers.Count).With("user_data", kUsers);
+				.With("remain_time", lRemain).With("result", kResult).With("user_count", kUsers.Count).With("user_data", kUsers);
 		}
 
+		/// <summary>
+		/// A finished raid's rewards (RaidRewardTable.tsv) come as GM mails: the base one, and for a
+		/// won raid the success one and, to its master, the master one.
+		/// </summary>
 		JsonObject RaidReward(Req r)
 		{
-			// The raid never ends here (its battle is not run by this server): nothing to collect yet.
-			return m_kRaidRooms.ContainsKey(r.I("room_id")) ? Fail(200701) : Fail(200016);
+			RaidRoomData kRoom;
+			if (!m_kRaidRooms.TryGetValue(r.I("room_id"), out kRoom))
+				return Fail(200016);
+			if (!kRoom.Users.Contains(r.Me.Uid))
+				return Fail(200015);
+			if (RaidStatus(kRoom) != "FINISH")
+				return Fail(200701);
+			if (!kRoom.Rewarded.Add(r.Me.Uid))
+				return Fail(200702);
+			string[] kRewards = m_kData.Rows("RaidRewardTable.tsv").First(x => x[0] == kRoom.RaidId.ToString());
+			int iMails = r.Me.GmMails.Count;
+			RewardMail(r.Me, kRewards[1], "Raid reward", string.Empty);
+			if (Fought(kRoom))
+			{
+				RewardMail(r.Me, kRewards[2], "Raid clear reward", string.Empty);
+				if (kRoom.Master == r.Me.Uid)
+					RewardMail(r.Me, kRewards[3], "Raid master reward", string.Empty);
+			}
+			return Ok().With("mail_count", r.Me.GmMails.Count - iMails);
 		}
 
+		/// <summary>
+		/// Jewels end a playing raid at once.
+		/// </summary>
 		JsonObject UseRaidJewel(Req r)
 		{
 			RaidRoomData kRoom;
@@ -1045,11 +1162,45 @@ namespace GameServer
 			int iUser = kRoom.Users.IndexOf(r.Me.Uid);
 			if (iUser < 0)
 				return Fail(200015);
-			string[] kRaid = m_kData.Rows("RaidTable.tsv").First(x => x[0] == kRoom.RaidId.ToString());
-			if (!Pay(r, int.Parse(kRaid[15])))
+			if (RaidStatus(kRoom) == "READY")
+				return Fail(200017);
+			if (RaidStatus(kRoom) == "FINISH")
+				return Fail(200501);
+			if (!Pay(r, int.Parse(RaidRow(kRoom.RaidId)[RAID_USE_JEWEL])))
 				return Fail(ERR_JEWEL_NOT_ENOUGH);
 			kRoom.Jewel[iUser] = true;
+			kRoom.FinishDate = Now();
 			return Ok().With("jewel", r.Me.Jewel).With("room_id", kRoom.Id);
+		}
+
+		#endregion
+
+		#region Notices and event popup
+
+		// NoticeTable.tsv rows from a_iStart, at most a_iCount
+		JsonObject Notices(int a_iStart, int a_iCount)
+		{
+			List<string[]> kRows = m_kData.Rows("NoticeTable.tsv").Skip(a_iStart).Take(a_iCount).ToList();
+			return Ok().With("count", kRows.Count).With("notice_list", Array(kRows, n => new JsonObject
+			{
+				["notice_id"] = int.Parse(n[0]), ["type"] = "NORMAL", ["subject"] = n[2], ["date"] = n[1],
+			}));
+		}
+
+		JsonObject NoticeData(Req r)
+		{
+			string[] n = m_kData.Rows("NoticeTable.tsv").FirstOrDefault(x => x[0] == r.S("notice_id"));
+			return n == null ? Fail(100030) : Ok().With("subject", n[2]).With("contents", n[3]);
+		}
+
+		// the first row of EventPopupTable.tsv, when the server was started with --event-popup
+		JsonObject EventPopup(Req r)
+		{
+			string[] e = EventPopupOn ? m_kData.Rows("EventPopupTable.tsv").FirstOrDefault() : null;
+			if (e == null)
+				return Fail(180700);
+			return Ok().With("event_popup_id", int.Parse(e[0])).With("type", int.Parse(e[1])).With("shop_group_id", int.Parse(e[2]))
+				.With("title", e[3]).With("subject", e[4]).With("gacha_level", int.Parse(e[5])).With("gacha_lucky", e[6] == "1").With("image", e[7]);
 		}
 
 		#endregion
@@ -1061,10 +1212,12 @@ namespace GameServer
 		/// </summary>
 		Dictionary<int, int[]> Missions(Dictionary<int, int[]> a_kMissions, string a_kTable)
 		{
-			foreach (int iId in m_kData.Column(a_kTable, 0))
+			// an accumulated mission is a series of steps (ids of one hundred): the account holds its first step
+			bool bSeries = a_kTable == "AccumMissionAchieveTable.tsv";
+			foreach (IGrouping<int, int> kMission in m_kData.Column(a_kTable, 0).GroupBy(i => bSeries ? i / 100 : i))
 			{
-				if (a_kMissions.Values.All(m => m[0] != iId))
-					a_kMissions[a_kMissions.Count + 1] = new[] { iId, 0, 0, 0 };
+				if (a_kMissions.Values.All(m => (bSeries ? m[0] / 100 : m[0]) != kMission.Key))
+					a_kMissions[a_kMissions.Count + 1] = new[] { kMission.Min(), 0, 0, 0 };
 			}
 			return a_kMissions;
 		}
@@ -1107,9 +1260,41 @@ namespace GameServer
 			List<long> kRoom = Room(r);
 			if (kRoom == null)
 				return Fail(730201);
+			if (m_kMultiPlayers.ContainsKey(r.I("room_id")))
+				return Fail(730011);
 			if (!kRoom.Contains(r.Me.Uid))
 				kRoom.Add(r.Me.Uid);
 			return Ok().With("stage_id", m_kMultiStages[r.I("room_id")]).With("server", SocketAddress);
+		}
+
+		/// <summary>
+		/// The socket side's game start (ReqStartGame by the room's master): the master pays the
+		/// stage's stamina, as EntranceStage does, and the room takes no one new. 0, or the reason
+		/// it can't start.
+		/// </summary>
+		public int StartMulti(Account a, int a_iRoom, List<long> a_kPlayers)
+		{
+			int iStage;
+			if (!m_kMultiStages.TryGetValue(a_iRoom, out iStage) || m_kMultiPlayers.ContainsKey(a_iRoom))
+				return 730305;
+			int iStamina = int.Parse(m_kData.Rows("StageTable.tsv").First(x => x[0] == iStage.ToString())[5]);
+			if (a.Stamina < iStamina)
+				return ERR_STAMINA_NOT_ENOUGH;
+			a.Stamina -= iStamina;
+			m_kMultiPlayers[a_iRoom] = a_kPlayers;
+			m_kMultiCleared[a_iRoom] = new HashSet<long>();
+			m_kAccounts.Save();
+			return 0;
+		}
+
+		/// <summary>
+		/// The socket side's room left by its master, or by all, before its game began: no one
+		/// joins it any more.
+		/// </summary>
+		public void CloseMulti(int a_iRoom)
+		{
+			if (!m_kMultiPlayers.ContainsKey(a_iRoom))
+				m_kMultiRooms.Remove(a_iRoom);
 		}
 
 		/// <summary>
@@ -1124,11 +1309,13 @@ namespace GameServer
 
 		JsonObject ClearMulti(Req r)
 		{
-			List<long> kRoom = Room(r);
-			if (kRoom == null || !kRoom.Contains(r.Me.Uid))
+			// once each, by those who played the room's game
+			List<long> kPlayers;
+			if (!m_kMultiPlayers.TryGetValue(r.I("room_id"), out kPlayers) || !kPlayers.Contains(r.Me.Uid) || m_kMultiCleared[r.I("room_id")].Contains(r.Me.Uid))
 				return Fail(730016);
+			m_kMultiCleared[r.I("room_id")].Add(r.Me.Uid);
 			JsonObject kReply = StageReward(r.Me, m_kMultiStages[r.I("room_id")]);
-			List<long> kStrangers = kRoom.Where(u => u != r.Me.Uid && !r.Me.Friends.ContainsKey(u)).ToList();
+			List<long> kStrangers = kPlayers.Where(u => u != r.Me.Uid && !r.Me.Friends.ContainsKey(u)).ToList();
 			return kReply.With("master_bonus_data", null)
 				.With("invite", new JsonObject { ["count"] = kStrangers.Count, ["uid"] = new JsonArray(kStrangers.Select(u => (JsonNode)u.ToString()).ToArray()) });
 		}

@@ -195,16 +195,24 @@ namespace GameServer
 				Leave(p);
 				break;
 			case "ReqStartGame":
-				// The stage's waves, as EntranceStage gives them: the monsters of MonsterTable.
+				// Only the master starts the game, paying its stamina (GameScript.StartMulti).
 				if (p.Room == null)
 					break;
+				int iReason = p.Slot == 0 ? m_kScript.StartMulti(p.Me, p.Room.Id, p.Room.Members.Values.Select(o => o.Me.Uid).ToList()) : 730304;
+				if (iReason != 0)
+				{
+					Call(p, "FailToStartGame", NO_VIEW, iReason);
+					break;
+				}
+				// The stage's waves, as EntranceStage gives them: the monsters of MonsterTable.
 				int[] kMonsters = m_kData.Column("MonsterTable.tsv", 0).ToArray();
 				int n = kMonsters.Length;
 				foreach (Peer o in p.Room.Members.Values)
 					Call(o, "StartLoading", NO_VIEW, (short)n, false, new int[n], kMonsters, Enumerable.Repeat((short)1, n).ToArray(), new short[n], new short[n], new short[n], new short[n]);
 				break;
 			case "FinishLoading":
-				// The battle starts once every member has loaded.
+			case "SendBattleReady":
+				// The battle, and each next one, starts once every member has loaded or is ready.
 				p.Loaded = true;
 				if (p.Room != null && p.Room.Members.Values.All(o => o.Loaded))
 				{
@@ -247,7 +255,7 @@ namespace GameServer
 
 		/// <summary>
 		/// Every member (the leaver too) hears LeftUser; when the master (slot 0) leaves, the rest
-		/// hear RoomMasterIsOut. An empty room is gone.
+		/// hear RoomMasterIsOut. An empty room is gone. Either way no one joins it any more.
 		/// </summary>
 		void Leave(Peer p)
 		{
@@ -257,6 +265,8 @@ namespace GameServer
 			foreach (Peer o in kRoom.Members.Values)
 				Send(o, Packet(LEFT_USER, p.Slot));
 			kRoom.Members.Remove(p.Slot);
+			if (kRoom.Members.Count == 0 || p.Slot == 0)
+				m_kScript.CloseMulti(kRoom.Id);
 			if (kRoom.Members.Count == 0)
 				m_kRooms.Remove(kRoom.Id);
 			else if (p.Slot == 0)

@@ -5,7 +5,7 @@
 // paths; the Unity stand-in's WWW sends them here (UNITY_WWW_HOST), so any prefix is accepted
 // and the last path part decides.
 //
-//   dotnet run --project stubs/GameServer -- --port 8080 [--maintenance] [--tutorial-done] [--data DIR]
+//   dotnet run --project stubs/GameServer -- --port 8080 [--maintenance] [--tutorial-done] [--event-popup] [--data DIR]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,14 +22,16 @@ namespace GameServer
 			int iPort = 8080;
 			bool bMaintenance = false;
 			bool bTutorialDone = false;
+			bool bEventPopup = false;
 			string kAccountDir = null;
 			for (int i = 0; i < args.Length; ++i)
 			{
 				if (args[i] == "--port" && i + 1 < args.Length) iPort = int.Parse(args[++i]);
 				else if (args[i] == "--maintenance") bMaintenance = true;
 				else if (args[i] == "--tutorial-done") bTutorialDone = true;
+				else if (args[i] == "--event-popup") bEventPopup = true;
 				else if (args[i] == "--data" && i + 1 < args.Length) kAccountDir = args[++i];
-				else { Console.Error.WriteLine("usage: GameServer [--port N] [--maintenance] [--tutorial-done] [--data DIR]"); return 2; }
+				else { Console.Error.WriteLine("usage: GameServer [--port N] [--maintenance] [--tutorial-done] [--event-popup] [--data DIR]"); return 2; }
 			}
 
 			string kRoot = FindRoot();
@@ -39,7 +41,7 @@ namespace GameServer
 			string kBase = "http://127.0.0.1:" + iPort + "/";
 			GameData kData = new GameData(Path.Combine(kRoot, "data"));
 			Accounts kAccounts = new Accounts(Path.Combine(kAccountDir, "accounts.json")) { TutorialDone = bTutorialDone };
-			GameScript kScript = new GameScript(kData, kAccounts, "127.0.0.1:" + (iPort + 1));
+			GameScript kScript = new GameScript(kData, kAccounts, "127.0.0.1:" + (iPort + 1)) { EventPopupOn = bEventPopup };
 
 			new MultiplaySocket(kData, kAccounts, kScript).Start(iPort + 1);
 

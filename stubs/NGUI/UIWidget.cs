@@ -67,7 +67,12 @@ public class UILabel : UIWidget
 	UIFont mFont;
 	string mText = "";
 
-	public UIFont font { get { return mFont; } set { mFont = value; } }
+	// a label of missing prefab data (a placeholder) has the font its prefab gave it; the art is not here
+	public UIFont font
+	{
+		get { if (mFont == null && gameObject.m_placeholder) mFont = (UIFont)Resources.Load("Font", typeof(UIFont)); return mFont; }
+		set { mFont = value; }
+	}
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 	public int lineWidth;
 	public int lineHeight;

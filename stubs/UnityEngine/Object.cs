@@ -21,6 +21,10 @@ namespace UnityEngine
 		}
 		public HideFlags hideFlags { get; set; }
 
+		// An asset loaded from a bundle reads the bundle's text (its bytes as UTF-8), if it is made
+		// of text.
+		internal virtual void ReadBundle(string text) { }
+
 		internal Object CloneAsset()
 		{
 			var o = (Object)MemberwiseClone();

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: UnityEngine.Resources, TextAsset, AssetBundle and their requests.
 // A text file under the Resources folder loads as a TextAsset; a prefab path gives a template
 // GameObject named after the path's last part, carrying the project's MonoBehaviour of that name
-// where one exists (else an empty placeholder: the art is not here); other asset types are blank.
+// where one exists (else an empty placeholder: the art is not here); other asset types are blank,
+// but for those made of text (an animator controller) that a bundle's bytes spell out.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -129,9 +130,10 @@ namespace UnityEngine
 	public sealed class AssetBundle : Object
 	{
 		readonly Dictionary<string, Object> m_loaded = new Dictionary<string, Object>();
+		readonly string m_text;
 		GameObject m_mainAsset;
 
-		internal AssetBundle(byte[] binary) { }
+		internal AssetBundle(byte[] binary) { m_text = System.Text.Encoding.UTF8.GetString(binary ?? new byte[0]); }
 
 		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary)
 		{
@@ -151,7 +153,13 @@ namespace UnityEngine
 				return m_mainAsset;
 			}
 		}
-		public Object Load(string name, Type type) { return m_destroyed ? null : Assets.Make("bundle:", name, type, m_loaded); }
+		public Object Load(string name, Type type)
+		{
+			if (m_destroyed) return null;
+			Object asset = Assets.Make("bundle:", name, type, m_loaded);
+			if (asset != null) asset.ReadBundle(m_text);
+			return asset;
+		}
 		public AssetBundleRequest LoadAsync(string name, Type type)
 		{
 			var request = new AssetBundleRequest { m_asset = Load(name, type) };

@@ -1,15 +1,26 @@
-// Stand-in for the Unity engine: Animation, AnimationState, AnimationClip, Animator and its state
-// info, RuntimeAnimatorController and Avatar. They keep the values they are given and animate
-// nothing; a clip loaded here is blank (length 0), so what waits on one goes on at once.
+// Stand-in for the Unity engine: Animation, AnimationState, AnimationClip, AnimationEvent, Animator
+// and its state info, RuntimeAnimatorController and Avatar. Nothing is drawn or moved; what the code
+// waits on runs in time: a played clip ends once its length has passed, sending its events, and an
+// animator walks the states of its controller. A clip loaded here is blank (length 0).
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public sealed class AnimationClip : Object
 	{
+		internal readonly List<AnimationEvent> m_kEvents = new List<AnimationEvent>();
+
 		public AnimationClip() { }
 
 		public float length { get; set; }
+
+		public void AddEvent(AnimationEvent evt) { m_kEvents.Add(evt); }
+	}
+
+	public sealed class AnimationEvent
+	{
+		public string functionName { get; set; }
+		public float time { get; set; }
 	}
 
 	public sealed class AnimationState
@@ -23,8 +34,10 @@ namespace UnityEngine
 	public sealed class Animation : Behaviour
 	{
 		// Stands for the animation of a prefab that is not here: it holds every clip the code names,
-		// each blank.
+		// each blank unless one was given.
 		readonly Dictionary<string, AnimationState> m_kStates = new Dictionary<string, AnimationState>();
+		AnimationClip m_kPlaying;
+		float m_fTime;
 
 		public AnimationClip clip { get; set; }
 
@@ -45,18 +58,93 @@ namespace UnityEngine
 		}
 
 		// Plays the default clip; without one nothing plays.
-		public bool Play() { return clip != null; }
+		public bool Play()
+		{
+			if (clip == null) return false;
+			Start(clip);
+			return true;
+		}
 
 		public bool Play(string animation)
 		{
-			State(animation);
+			Start(State(animation).clip);
 			return true;
+		}
+
+		void Start(AnimationClip played)
+		{
+			m_kPlaying = played;
+			m_fTime = -1f;
+		}
+
+		// The clip's events are sent to this object as its time passes them (from the frame after
+		// Play); it stops at its end.
+		void Update()
+		{
+			if (m_kPlaying == null) return;
+			float from = m_fTime;
+			m_fTime = from < 0f ? 0f : from + Time.deltaTime;
+			AnimationClip played = m_kPlaying;
+			if (m_fTime >= played.length) m_kPlaying = null;
+			foreach (AnimationEvent evt in played.m_kEvents.ToArray())
+				if (evt.time > from && evt.time <= m_fTime)
+					gameObject.SendMessage(evt.functionName, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
 	public class RuntimeAnimatorController : Object
 	{
+		// The controller asset: its states, read from the text of the bundle that holds it, one a line
+		// (tab-separated): path, tag, length in seconds, what enters it from any state
+		// (alternatives split by '|', each "parameter=value,..." or a trigger's name), the state it
+		// goes on to once its length has passed (none: it stays). The first is the entry state. A
+		// controller loaded without that text (its asset is missing) has none.
+		internal readonly List<AnimatorState> m_kStates = new List<AnimatorState>();
+
 		public RuntimeAnimatorController() { }
+
+		internal override void ReadBundle(string text)
+		{
+			m_kStates.Clear();
+			foreach (string line in text.Replace("\r", "").Split('\n'))
+			{
+				string[] cells = line.Split('\t');
+				if (line.StartsWith("#") || cells.Length < 3) continue;
+				var state = new AnimatorState(cells[0], cells[1], float.Parse(cells[2], System.Globalization.CultureInfo.InvariantCulture));
+				if (cells.Length > 3 && cells[3].Length > 0)
+					foreach (string alternative in cells[3].Split('|')) state.m_kWhen.Add(alternative.Split(','));
+				state.m_strThen = cells.Length > 4 && cells[4].Length > 0 ? cells[4] : null;
+				m_kStates.Add(state);
+			}
+		}
+
+		internal AnimatorState Find(int hash)
+		{
+			foreach (AnimatorState s in m_kStates)
+				if (s.m_iFullPathHash == hash || s.m_iShortNameHash == hash) return s;
+			return null;
+		}
+	}
+
+	internal sealed class AnimatorState
+	{
+		internal readonly int m_iFullPathHash, m_iShortNameHash, m_iTagHash;
+		internal readonly float m_fLength;
+		internal readonly List<string[]> m_kWhen = new List<string[]>();
+		internal string m_strThen;
+
+		internal AnimatorState(string path, string tag, float length)
+			: this(Animator.StringToHash(path), Animator.StringToHash(path.Substring(path.LastIndexOf('.') + 1)), Animator.StringToHash(tag), length)
+		{
+		}
+
+		internal AnimatorState(int fullPathHash, int shortNameHash, int tagHash, float length)
+		{
+			m_iFullPathHash = fullPathHash;
+			m_iShortNameHash = shortNameHash;
+			m_iTagHash = tagHash;
+			m_fLength = length;
+		}
 	}
 
 	public sealed class Avatar : Object
@@ -91,18 +179,29 @@ namespace UnityEngine
 
 	public sealed class Animator : Behaviour
 	{
-		// The state machine lives in the controller asset, which is not here: the animator keeps its
-		// parameters and the state that a controller's start or Play/CrossFade last entered. States
-		// are blank (length 0), so an entered state is at its end; nothing is in transition.
+		// A transition from one state to the next takes this long unless a CrossFade gives its own.
+		const float TRANSITION = 0.1f;
+
+		// The state machine of the controller, moved on once a frame by the scaled time and speed: a
+		// state whose entry holds is crossed to, and a state whose length has passed goes on to the
+		// next. A state the code plays by a name that the controller does not list (its asset is
+		// missing) is tagged with its sub-machine's name, or with its own at the top, and lasts no
+		// time.
 		readonly Dictionary<int, object> m_kParameters = new Dictionary<int, object>();
+		readonly Dictionary<int, AnimatorState> m_kNamed = new Dictionary<int, AnimatorState>();
 		RuntimeAnimatorController m_kController;
-		int m_iStateHash, m_iStateShortHash;
-		bool m_bInState;
+		AnimatorState m_kState, m_kNext;
+		float m_fTime, m_fNextTime, m_fFade;
 
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
 			get { return m_kController; }
-			set { m_kController = value; if (value != null) Enter(0, 0); }
+			set
+			{
+				m_kController = value;
+				if (value == null) return;
+				Enter(value.m_kStates.Count > 0 ? value.m_kStates[0] : Named("", ""));
+			}
 		}
 		public Avatar avatar { get; set; }
 		public bool applyRootMotion { get; set; }
@@ -125,34 +224,110 @@ namespace UnityEngine
 			return m_kParameters.TryGetValue(id, out value) && value is T ? (T)value : fallback;
 		}
 
-		public void Play(string stateName)
+		public void Play(string stateName) { Enter(Find(stateName)); }
+
+		public void CrossFade(string stateName, float transitionDuration) { Cross(Find(stateName), transitionDuration); }
+		public void CrossFade(int stateNameHash, float transitionDuration)
 		{
-			int dot = stateName.LastIndexOf('.');
-			Enter(StringToHash(stateName), StringToHash(dot >= 0 ? stateName.Substring(dot + 1) : stateName));
+			AnimatorState state = m_kController != null ? m_kController.Find(stateNameHash) : null;
+			Cross(state ?? Named(stateNameHash), transitionDuration);
 		}
 
-		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
-		public void CrossFade(int stateNameHash, float transitionDuration) { Enter(stateNameHash, stateNameHash); }
-
-		void Enter(int fullHash, int shortHash)
+		AnimatorState Find(string stateName)
 		{
-			m_iStateHash = fullHash;
-			m_iStateShortHash = shortHash;
-			m_bInState = true;
+			AnimatorState state = m_kController != null ? m_kController.Find(StringToHash(stateName)) : null;
+			if (state != null) return state;
+			string path = stateName.StartsWith("Base Layer.") ? stateName.Substring("Base Layer.".Length) : stateName;
+			return Named(stateName, path.Contains('.') ? path.Substring(0, path.IndexOf('.')) : path);
 		}
 
-		public bool IsInTransition(int layerIndex) { return false; }
+		AnimatorState Named(string path, string tag)
+		{
+			AnimatorState state;
+			if (!m_kNamed.TryGetValue(StringToHash(path), out state)) m_kNamed[StringToHash(path)] = state = new AnimatorState(path, tag, 0f);
+			return state;
+		}
 
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		AnimatorState Named(int hash)
+		{
+			AnimatorState state;
+			if (!m_kNamed.TryGetValue(hash, out state)) m_kNamed[hash] = state = new AnimatorState(hash, hash, hash, 0f);
+			return state;
+		}
+
+		void Enter(AnimatorState state)
+		{
+			m_kState = state;
+			m_kNext = null;
+			m_fTime = 0f;
+		}
+
+		void Cross(AnimatorState state, float duration)
+		{
+			m_kNext = state;
+			m_fNextTime = 0f;
+			m_fFade = duration;
+		}
+
+		bool Holds(string[] conditions)
+		{
+			foreach (string condition in conditions)
+			{
+				string[] pair = condition.Split('=');
+				object value;
+				m_kParameters.TryGetValue(StringToHash(pair[0]), out value);
+				if (pair.Length == 1 ? !(value is bool && (bool)value) : value == null || value.ToString() != pair[1]) return false;
+			}
+			// a trigger is used up by the transition it starts
+			foreach (string condition in conditions)
+				if (!condition.Contains('=')) m_kParameters[StringToHash(condition)] = false;
+			return true;
+		}
+
+		void Update()
+		{
+			if (m_kState == null) return;
+			float step = Time.deltaTime * speed;
+			m_fTime += step;
+			if (m_kNext != null)
+			{
+				m_fNextTime += step;
+				m_fFade -= step;
+				if (m_fFade <= 0f && step > 0f)
+				{
+					m_kState = m_kNext;
+					m_fTime = m_fNextTime;
+					m_kNext = null;
+				}
+				return;
+			}
+			if (m_kController != null)
+				foreach (AnimatorState state in m_kController.m_kStates)
+					if (state != m_kState)
+						foreach (string[] when in state.m_kWhen)
+							if (Holds(when)) { Cross(state, TRANSITION); return; }
+			if (m_kState.m_strThen != null && m_fTime >= m_kState.m_fLength)
+				Cross(Find(m_kState.m_strThen), TRANSITION);
+		}
+
+		public bool IsInTransition(int layerIndex) { return m_kNext != null; }
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(m_kState, m_fTime); }
+
+		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return Info(m_kNext, m_fNextTime); }
+
+		// A state of no length is at its end once any time has passed in it.
+		static AnimatorStateInfo Info(AnimatorState state, float time)
 		{
 			AnimatorStateInfo info = new AnimatorStateInfo();
-			info.m_iFullPathHash = m_iStateHash;
-			info.m_iShortNameHash = m_iStateShortHash;
-			info.m_fNormalizedTime = m_bInState ? 1f : 0f;
+			if (state == null) return info;
+			info.m_iFullPathHash = state.m_iFullPathHash;
+			info.m_iShortNameHash = state.m_iShortNameHash;
+			info.m_iTagHash = state.m_iTagHash;
+			info.m_fLength = state.m_fLength;
+			info.m_fNormalizedTime = state.m_fLength > 0f ? time / state.m_fLength : time > 0f ? 1f : 0f;
 			return info;
 		}
-
-		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
 	}
 
 	internal static class Crc32
