@@ -24,7 +24,7 @@ static class Program
 			"AfGlobalUI/m_kDialogMsgBox/ABtnLabel_SingleOk=UIButtonMessage>AfGlobalUI/m_kDialogMsgBox.OnSingleOkBtn" } },
 		{ "Login", new[] { "AFLogin=AFLogin" } },
 		{ "Lobby", new[] { "UI_Lobby=", "LobbyLogic=AfLobbyLogic" } },
-		{ "Home", new[] { "AfHome=AfHome", "3D_PetObject=",
+		{ "Home", new[] { "AfHome=AfHome", "3D_PetObject=", "P1=", "P2=", "P3=",
 			"AfHome/m_kDialogHomeMain=TweenScale>AfHome/m_kDialogHomeMain.OnFinishedDialogAni#0.3",
 			"AfHome/m_kDialogHomeMain/ABtn_Notice=UIButtonMessage>AfHome/m_kDialogHomeMain.OnNoticeBtn",
 			"AfHome/m_kDialogHomeMain/ABtn_RewardBox=UIButtonMessage>AfHome/m_kDialogHomeMain.OnRewardBoxBtn",
@@ -102,7 +102,10 @@ static class Program
 		{ "BattleReward", new[] { "AfBattleRewardLogic=AfBattleRewardLogic" } },
 		{ "MultiReward", new[] { "AfMultiRewardLogic=AfMultiRewardLogic" } },
 		{ "MultiplayBattle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager" } },
-		{ "Battle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager", "Battle_UI=MultiplayBattle.AfBattleUIManager", "AfHudManager=AfHudManager", "AfCameraManager=MultiplayBattle.AfCameraManager" } },
+		{ "Battle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager", "Battle_UI=MultiplayBattle.AfBattleUIManager", "AfHudManager=AfHudManager", "AfCameraManager=MultiplayBattle.AfCameraManager",
+			"Battle_UI/monsterInfoIntro=UnityEngine.Animation>Battle_UI/monsterInfoIntro.DoFunction",
+			"Battle_UI/bossMonsterIntro=UnityEngine.Animation>Battle_UI/bossMonsterIntro.DoFunction",
+			"Battle_UI/battleClear=UnityEngine.Animation>Battle_UI/battleClear.DoFunction" } },
 		{ "TutorialIntro", new[] { "AfTutorialIntro=AfTutorialIntro", "AfTutorialIntro/_intro=TweenAlpha>AfTutorialIntro/_intro.OnFinishedHideAni",
 			"AfTutorialIntro/_intro/Desc=TweenAlpha>AfTutorialIntro/_intro.OnFinishedDescAni" } },
 		{ "TutorialBattle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager", "AfTutorialBattle=AfTutorialBattle" } },
@@ -142,9 +145,9 @@ static class Program
 		Player.Realtime = true;
 		foreach (string path in taps)
 		{
-			// the finger comes down on a shown object, a moment after it appears
+			// the finger comes down on a shown object, a second after it appears (a dialog's animation has ended by then)
 			int shown = 0;
-			if (!Player.RunUntil(() => Shown(path) && ++shown > 30, frames - Time.frameCount)) break;
+			if (!Player.RunUntil(() => Shown(path) && ++shown > 60, frames - Time.frameCount)) break;
 			Console.WriteLine("host: tap " + path);
 			GameObject.Find(path).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
@@ -192,6 +195,7 @@ static class Program
 	// What the scene sets on an object it holds: "path=Tween>receiver.Function[#seconds]" an idle
 	// tween (of that duration) that tells the receiver its end, "path=UIButtonMessage>target.Function" a button,
 	// "path=AfUIButtonMessage_Index>target.Function#N" a button sending its index N,
+	// "path=UnityEngine.Animation>path.Function" an animation whose clip calls the function at its end,
 	// "path:field=asset" a field holding an asset (Resources path) or an object the scene holds
 	static void Wire(string path, string value)
 	{
@@ -209,6 +213,7 @@ static class Program
 		string function = message.Length >= 2 ? message[1].Substring(message[1].LastIndexOf('.') + 1) : null;
 		if (c is UIButtonMessage button) { button.target = receiver; button.functionName = function; }
 		else if (c is AfUIButtonMessage_Index indexed) { indexed.target = receiver; indexed.functionName = function; indexed.m_iIndex = int.Parse(message[2]); }
+		else if (c is Animation animation) { animation.clip = new AnimationClip(); animation.clip.AddEvent(new AnimationEvent { functionName = function }); }
 		else if (c is UITweener tween) { tween.enabled = false; tween.eventReceiver = receiver; tween.callWhenFinished = function; if (message.Length > 2) tween.duration = float.Parse(message[2], System.Globalization.CultureInfo.InvariantCulture); }
 	}
 }

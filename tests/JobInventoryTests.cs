@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -69,7 +70,7 @@ public sealed class InventoryStage : IDisposable
 		m_kServer.BeginErrorReadLine();
 		Environment.SetEnvironmentVariable("UNITY_WWW_HOST", "http://127.0.0.1:" + iPort);
 		kData.g_svGameServer = kData.g_svServerUrl + kData.g_svGamePhp;
-		for (int i = 0; i < 100 && !Listening(iPort); ++i)
+		for (Stopwatch kClock = Stopwatch.StartNew(); !Listening(iPort) && kClock.Elapsed < TimeSpan.FromSeconds(20); )
 			Thread.Sleep(50);
 
 		kData.m_kCharInfo.m_UID = UID;
@@ -86,15 +87,10 @@ public sealed class InventoryStage : IDisposable
 		// and, as the login goes on, the players' news table
 		MonoSingletonPersistent<AfSNSMsg>.Instance.LoadGlobalPushMsgBaseTable();
 
-		// the art's data that the code indexes into (the art is not here): the enhance
-		// production's five material slots
-		GameObject kEnforce = (GameObject)Resources.Load("Prefabs/UI/AfUIControls/ENFORCE", typeof(GameObject));
-		for (int i = 0; i < (int)AfUtility.eItemEnhance.CountMax; ++i)
-		{
-			GameObject kSlot = Player.Build("Mat" + i);
-			kSlot.transform.parent = kEnforce.transform;
-			kEnforce.GetComponent<AfSynthesisProductionControl>().m_kMatList.Add(kSlot);
-		}
+		// the art's data that the code indexes into (the art is not here): the material slots of
+		// the enhance and the evolution productions
+		Slots("ENFORCE", g => g.GetComponent<AfSynthesisProductionControl>().m_kMatList);
+		Slots("FX_EVOLUTION_SKY", g => g.GetComponent<AfEvolutionProductionControl>().m_kMatList);
 
 		// the lobby around the scenes, its objects as the host builds them; the menu's inventory
 		// button loads the Inventory scene (host/Program.cs: its root objects)
@@ -102,16 +98,22 @@ public sealed class InventoryStage : IDisposable
 		m_kLobby = Player.Build("LobbyLogic", typeof(AfLobbyLogic)).GetComponent<AfLobbyLogic>();
 		Player.RegisterScene("Inventory", () =>
 		{
-			Player.Build("AfInventoryLogic", typeof(AfInventoryLogic));
+			AfInventoryLogic kLogic = Player.Build("AfInventoryLogic", typeof(AfInventoryLogic)).GetComponent<AfInventoryLogic>();
 			Player.Build("3D_Object");
 			Player.Build("3D_PetObject");
+			// and the scene's data that the code walks: each stone icon's parts
+			foreach (System.Reflection.FieldInfo f in typeof(AfDialogEvolutionStone).GetFields().Where(f => f.Name.StartsWith("AImg_NormalIcon_") || f.Name.StartsWith("AImg_ElementIcon_")))
+			{
+				foreach (string kPart in new[] { "Icon", "Name", "Count", "AddCount" })
+					Player.Build(kPart).transform.parent = ((GameObject)f.GetValue(kLogic.m_kDialogEvolutionStone)).transform;
+			}
 		});
 	}
 
 	/// <summary>
 	/// The base set (worn on every page, with the first fox), two iron swords (the second at level 3),
-	/// a steel sword at level 2, a second fox at level 2, a friendship treat and two fire stones; a_kChange edits
-	/// the JSON of the account's things before it is written.
+	/// a steel sword at level 2, a second fox at level 2, a friendship treat, two fire stones and
+	/// 1000 coins; a_kChange edits the account's JSON before it is written.
 	/// </summary>
 	public static string Account(Func<string, string> a_kChange = null)
 	{
@@ -122,8 +124,9 @@ public sealed class InventoryStage : IDisposable
 			+ "\"Materials\":[" + Thing(TREAT, 70001) + "],"
 			+ "\"Stones\":{\"60001\":[2,2]},"
 			+ "\"Equip\":[" + string.Join(",", Enumerable.Repeat(kPage, 5)) + "]";
-		return "{\"Uid\":" + UID + ",\"Nickname\":\"Tester\",\"Step\":\"END\",\"BattleDone\":true,\"MultiplayDone\":true,\"RaidDone\":true,"
-			+ "\"Coin\":1000,\"MaxCost\":500,\"MaxInventory\":50,\"NextGuid\":100," + (a_kChange == null ? kThings : a_kChange(kThings)) + "}";
+		string kAccount = "{\"Uid\":" + UID + ",\"Nickname\":\"Tester\",\"Step\":\"END\",\"BattleDone\":true,\"MultiplayDone\":true,\"RaidDone\":true,"
+			+ "\"Coin\":1000,\"MaxCost\":500,\"MaxInventory\":50,\"NextGuid\":100," + kThings + "}";
+		return a_kChange == null ? kAccount : a_kChange(kAccount);
 	}
 
 	/// <summary>
@@ -140,6 +143,17 @@ public sealed class InventoryStage : IDisposable
 	}
 
 	public string Log { get { return m_kLog.ToString(); } }
+
+	static void Slots(string a_kPrefab, Func<GameObject, List<GameObject>> a_kList)
+	{
+		GameObject kPrefab = (GameObject)Resources.Load("Prefabs/UI/AfUIControls/" + a_kPrefab, typeof(GameObject));
+		for (int i = 0; i < (int)AfUtility.eItemEnhance.CountMax; ++i)
+		{
+			GameObject kSlot = Player.Build("Mat" + i);
+			kSlot.transform.parent = kPrefab.transform;
+			a_kList(kPrefab).Add(kSlot);
+		}
+	}
 
 	/// <summary>
 	/// Runs the player loop (on the clock, as the network needs) until the condition holds.
@@ -261,17 +275,15 @@ public sealed class InventoryStage : IDisposable
 		return iPort;
 	}
 
+	// The server answers its data files once it has read them.
 	static bool Listening(int a_iPort)
 	{
 		try
 		{
-			using (TcpClient kClient = new TcpClient())
-			{
-				kClient.Connect(IPAddress.Loopback, a_iPort);
-				return true;
-			}
+			using (HttpClient kClient = new HttpClient())
+				return kClient.GetAsync("http://127.0.0.1:" + a_iPort + "/data/VerInfo.xml").Result.IsSuccessStatusCode;
 		}
-		catch (SocketException)
+		catch (AggregateException)
 		{
 			return false;
 		}

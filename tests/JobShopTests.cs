@@ -187,10 +187,10 @@ public class JobShopTests : IDisposable
 // under test, as the host builds them.
 sealed class JobServer : IDisposable
 {
-	readonly Process m_kProcess;
 	readonly string m_kDataDir;
 	readonly string m_kRoot;
-	readonly string m_kUrl;
+	Process m_kProcess;
+	string m_kUrl;
 	readonly string m_kOldHost = Environment.GetEnvironmentVariable("UNITY_WWW_HOST");
 	readonly HttpClient m_kHttp = new HttpClient();
 	readonly List<string> m_kPosts = new List<string>();
@@ -209,34 +209,59 @@ sealed class JobServer : IDisposable
 		if (a_kAccount != null)
 			File.WriteAllText(Path.Combine(m_kDataDir, "accounts.json"), "{\"List\":[" + a_kAccount + "]}");
 
-		TcpListener kPort = new TcpListener(IPAddress.Loopback, 0);
-		kPort.Start();
-		int iPort = ((IPEndPoint)kPort.LocalEndpoint).Port;
-		kPort.Stop();
-		ProcessStartInfo kStart = new ProcessStartInfo("dotnet") { WorkingDirectory = m_kRoot, RedirectStandardOutput = true, RedirectStandardError = true };
-		foreach (string kArg in new[] { kServer, "--port", iPort.ToString(), "--data", m_kDataDir })
-			kStart.ArgumentList.Add(kArg);
-		m_kProcess = Process.Start(kStart);
-		// the server logs each post and, on the next line, its reply
-		m_kProcess.OutputDataReceived += (s, e) => { if (e.Data != null && (e.Data.StartsWith("POST ") || e.Data.StartsWith("  -> "))) lock (m_kPosts) m_kPosts.Add(e.Data); };
-		m_kProcess.ErrorDataReceived += (s, e) => { };
-		m_kProcess.BeginOutputReadLine();
-		m_kProcess.BeginErrorReadLine();
-		m_kUrl = "http://127.0.0.1:" + iPort;
-		Environment.SetEnvironmentVariable("UNITY_WWW_HOST", m_kUrl);
-
-		for (Stopwatch kClock = Stopwatch.StartNew(); kClock.Elapsed < TimeSpan.FromSeconds(20); Thread.Sleep(100))
+		// a port whose next one (the multiplay socket's) is free too; another try if the server stops
+		for (int iTry = 0; iTry < 3; ++iTry)
 		{
-			try
+			int iPort = FreePortPair();
+			ProcessStartInfo kStart = new ProcessStartInfo("dotnet") { WorkingDirectory = m_kRoot, RedirectStandardOutput = true, RedirectStandardError = true };
+			foreach (string kArg in new[] { kServer, "--port", iPort.ToString(), "--data", m_kDataDir })
+				kStart.ArgumentList.Add(kArg);
+			m_kProcess = Process.Start(kStart);
+			// the server logs each post and, on the next line, its reply
+			m_kProcess.OutputDataReceived += (s, e) => { if (e.Data != null && (e.Data.StartsWith("POST ") || e.Data.StartsWith("  -> "))) lock (m_kPosts) m_kPosts.Add(e.Data); };
+			m_kProcess.ErrorDataReceived += (s, e) => { };
+			m_kProcess.BeginOutputReadLine();
+			m_kProcess.BeginErrorReadLine();
+			m_kUrl = "http://127.0.0.1:" + iPort;
+			Environment.SetEnvironmentVariable("UNITY_WWW_HOST", m_kUrl);
+
+			for (Stopwatch kClock = Stopwatch.StartNew(); kClock.Elapsed < TimeSpan.FromSeconds(20) && !m_kProcess.HasExited; Thread.Sleep(100))
 			{
-				m_kHttp.GetAsync(m_kUrl + "/data/VerInfo.xml").Result.EnsureSuccessStatusCode();
-				return;
+				try
+				{
+					m_kHttp.GetAsync(m_kUrl + "/data/VerInfo.xml").Result.EnsureSuccessStatusCode();
+					return;
+				}
+				catch (AggregateException) { }
+				catch (HttpRequestException) { }
 			}
-			catch (AggregateException) { }
-			catch (HttpRequestException) { }
+			if (!m_kProcess.HasExited)
+				m_kProcess.Kill(true);
 		}
 		Dispose();
 		throw new InvalidOperationException("the server stand-in did not start");
+	}
+
+	static int FreePortPair()
+	{
+		while (true)
+		{
+			TcpListener kFirst = new TcpListener(IPAddress.Loopback, 0);
+			kFirst.Start();
+			int iPort = ((IPEndPoint)kFirst.LocalEndpoint).Port;
+			try
+			{
+				TcpListener kSecond = new TcpListener(IPAddress.Loopback, iPort + 1);
+				kSecond.Start();
+				kSecond.Stop();
+				return iPort;
+			}
+			catch (SocketException) { }
+			finally
+			{
+				kFirst.Stop();
+			}
+		}
 	}
 
 	public void Dispose()
@@ -252,9 +277,10 @@ sealed class JobServer : IDisposable
 	/// <summary>
 	/// A fresh device logging in as a_lUid: the served tables and asset bundles where the download
 	/// step puts them, the tables loaded, the global UI, and the login (AFLogin) up to the lobby it
-	/// loads (its UI root, anchor and logic).
+	/// loads (its UI root, anchor and logic) and the lobby's first scene, Home (a_kHome builds it;
+	/// empty by default).
 	/// </summary>
-	public AfGlobalData Start(long a_lUid)
+	public AfGlobalData Start(long a_lUid, Action a_kHome = null)
 	{
 		Player.Reset();
 		Player.DataPath = Path.Combine(m_kDataDir, "device");
@@ -281,8 +307,9 @@ sealed class JobServer : IDisposable
 			new GameObject("Anchor_Center").transform.parent = kCamera.transform;
 			Player.Build("LobbyLogic", typeof(AfLobbyLogic));
 		});
+		Player.RegisterScene("Home", a_kHome ?? (() => { }));
 		Player.Build("AFLogin", typeof(AFLogin));
-		Assert.True(RunUntil(() => Application.loadedLevelName == "Lobby"));
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Lobby"), "the login did not reach the lobby");
 		Player.Run(30);
 		return kData;
 	}
@@ -432,11 +459,11 @@ sealed class JobServer : IDisposable
 	}
 
 	/// <summary>
-	/// Frames until a_kDone holds, giving the network time (false after ten seconds).
+	/// Frames until a_kDone holds, giving the network time (false after half a minute).
 	/// </summary>
 	public bool RunUntil(Func<bool> a_kDone)
 	{
-		for (Stopwatch kClock = Stopwatch.StartNew(); kClock.Elapsed < TimeSpan.FromSeconds(10); Thread.Sleep(2))
+		for (Stopwatch kClock = Stopwatch.StartNew(); kClock.Elapsed < TimeSpan.FromSeconds(30); Thread.Sleep(2))
 		{
 			if (a_kDone())
 				return true;

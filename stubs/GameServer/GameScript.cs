@@ -521,17 +521,21 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The materials go; the base gains a level per material up to its maximum.
+		/// The materials (of the base's kind, or enhance materials) go; the base gains a level per
+		/// material up to its maximum.
 		/// </summary>
 		JsonObject Enhance(Req r, List<Thing> a_kList, string a_kBaseField, string a_kSrcField)
 		{
 			Thing kBase = a_kList.FirstOrDefault(x => x.Guid == r.L(a_kBaseField));
-			List<Thing> kSrc = Numbered(r, a_kSrcField).Select(g => a_kList.FirstOrDefault(x => x.Guid == g)).ToList();
+			List<Thing> kSrc = Numbered(r, a_kSrcField).Select(g => a_kList.Concat(r.Me.Materials).FirstOrDefault(x => x.Guid == g)).ToList();
 			if (kBase == null || kSrc.Count == 0 || kSrc.Any(x => x == null || x == kBase || IsEquipped(r.Me, x.Guid)))
 				return Fail(ERR_ITEM_ID);
 
 			foreach (Thing t in kSrc)
+			{
 				a_kList.Remove(t);
+				r.Me.Materials.Remove(t);
+			}
 			int iBefore = kBase.Level;
 			kBase.Level = Math.Min(kBase.MaxLevel, kBase.Level + kSrc.Count);
 

@@ -91,6 +91,27 @@ namespace UnityEngine
 				if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
 			return OnDemand(type, caller);
 		}
+		// A prefab of a bundle has the child objects that the bundle's text lists, one a line:
+		// "path=Component,Component" (a renderer with a material of its own).
+		internal override void ReadBundle(string text)
+		{
+			foreach (string line in text.Replace("\r", "").Split('\n'))
+			{
+				string[] parts = line.Split('=');
+				if (parts.Length != 2 || line.Contains('\t')) continue;
+				Transform t = m_transform;
+				foreach (string part in parts[0].Split('/'))
+				{
+					Transform child = null;
+					foreach (Transform c in t.m_children)
+						if (c.gameObject.name == part) child = c;
+					if (child == null) (child = new GameObject(part) { m_placeholder = true }.transform).SetParent(t, false);
+					t = child;
+				}
+				foreach (string type in parts[1].Split(',', StringSplitOptions.RemoveEmptyEntries))
+					if (t.gameObject.AddComponent(TypeFinder.Find(type, typeof(Component))) is Renderer renderer) renderer.material = new Material(Shader.Find("Diffuse"));
+			}
+		}
 		Component OnDemand(Type type, Assembly caller)
 		{
 			if (!m_placeholder || m_destroyed || caller == typeof(GameObject).Assembly || !typeof(Component).IsAssignableFrom(type)) return null;
@@ -104,7 +125,10 @@ namespace UnityEngine
 				if (kind == null) return null;
 				type = kind;
 			}
-			return Add(type, true);
+			Component c = Add(type, true);
+			// a renderer of the missing art draws with a material of its own (Unity's default, Diffuse)
+			if (c is Renderer renderer) renderer.material = new Material(Shader.Find("Diffuse"));
+			return c;
 		}
 		public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
 		internal Component[] GetComponents(Type type)

@@ -156,8 +156,9 @@ namespace UnityEngine
 		public Object Load(string name, Type type)
 		{
 			if (m_destroyed) return null;
+			int count = m_loaded.Count;
 			Object asset = Assets.Make("bundle:", name, type, m_loaded);
-			if (asset != null) asset.ReadBundle(m_text);
+			if (m_loaded.Count > count) (asset is Component c ? c.gameObject : asset).ReadBundle(m_text);
 			return asset;
 		}
 		public AssetBundleRequest LoadAsync(string name, Type type)
