@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 static class Program
@@ -23,7 +24,15 @@ static class Program
 			"AfGlobalUI/m_kDialogMsgBox=TweenScale>AfGlobalUI/m_kDialogMsgBox.OnFinishedhideAni",
 			"AfGlobalUI/m_kDialogMsgBox/ABtnLabel_SingleOk=UIButtonMessage>AfGlobalUI/m_kDialogMsgBox.OnSingleOkBtn" } },
 		{ "Login", new[] { "AFLogin=AFLogin" } },
-		{ "Lobby", new[] { "UI_Lobby=", "LobbyLogic=AfLobbyLogic" } },
+		{ "Lobby", new[] { "UI_Lobby=", "LobbyLogic=AfLobbyLogic",
+			"LobbyLogic/m_kDialogCharInfo/ABtn_Option=UIButtonMessage>LobbyLogic/m_kDialogCharInfo.OnOptionBtn",
+			"LobbyLogic/m_kDialogLobbyMenu/Btn/ABtn_Home=AfUIButtonMessage_Index>LobbyLogic/m_kDialogLobbyMenu.OnBtnClick#0",
+			"LobbyLogic/m_kDialogLobbyMenu/Btn/ABtn_Dungeon=AfUIButtonMessage_Index>LobbyLogic/m_kDialogLobbyMenu.OnBtnClick#1",
+			"LobbyLogic/m_kDialogLobbyMenu/Btn/ABtn_Shop=AfUIButtonMessage_Index>LobbyLogic/m_kDialogLobbyMenu.OnBtnClick#3",
+			"LobbyLogic/m_kDialogLobbyMenu/Btn/ABtn_Gacha=AfUIButtonMessage_Index>LobbyLogic/m_kDialogLobbyMenu.OnBtnClick#4",
+			"LobbyLogic/m_kDialogLobbyMenu/Btn/ABtn_Messenger=AfUIButtonMessage_Index>LobbyLogic/m_kDialogLobbyMenu.OnBtnClick#5",
+			"UI_Lobby/Camera/Anchor_Center=UIAnchor",
+			"LobbyLogic/m_kDialogCharInfo/ProgressBar_Stamina=AfUIProgressBarAniContorl>LobbyLogic/m_kDialogCharInfo.FinishedStaminaProgressAni" } },
 		{ "Home", new[] { "AfHome=AfHome", "3D_PetObject=", "P1=", "P2=", "P3=",
 			"AfHome/m_kDialogHomeMain=TweenScale>AfHome/m_kDialogHomeMain.OnFinishedDialogAni#0.3",
 			"AfHome/m_kDialogHomeMain/ABtn_Notice=UIButtonMessage>AfHome/m_kDialogHomeMain.OnNoticeBtn",
@@ -54,13 +63,91 @@ static class Program
 			"OptionLogic/m_kDialogOptionMenu/ABtnLabel_Book=AfUIButtonMessage_Index>OptionLogic/m_kDialogOptionMenu.OnMenuBtn#1",
 			"OptionLogic/m_kDialogOptionMenu/ABtnLabel_Help=AfUIButtonMessage_Index>OptionLogic/m_kDialogOptionMenu.OnMenuBtn#2",
 			"OptionLogic/m_kDialogOptionMenu/ABtnLabel_UserInfo=AfUIButtonMessage_Index>OptionLogic/m_kDialogOptionMenu.OnMenuBtn#3",
+			"OptionLogic/m_kDialogOptionAccountMenu/AniGroup1=TweenPosition>OptionLogic/m_kDialogOptionAccountMenu.OnFinishedAniGroup",
+			"OptionLogic/m_kDialogOptionAccountMenu/ABtn_Back=UIButtonMessage>OptionLogic/m_kDialogOptionAccountMenu.OnBackBtn",
+			"OptionLogic/m_kDialogOptionAccountMenu/ABtnLabel_UserInfo=AfUIButtonMessage_Index>OptionLogic/m_kDialogOptionAccountMenu.OnMenuBtn#0",
+			"OptionLogic/m_kDialogOptionAccountMenu/ABtnLabel_RegisterAccount=AfUIButtonMessage_Index>OptionLogic/m_kDialogOptionAccountMenu.OnMenuBtn#1",
+			"OptionLogic/m_kDialogUserInfo/AniGroup1=TweenPosition>OptionLogic/m_kDialogUserInfo.OnFinishedHideAni",
+			"OptionLogic/m_kDialogUserInfo/ABtn_Back=UIButtonMessage>OptionLogic/m_kDialogUserInfo.OnBackBtn",
+			"OptionLogic/m_kDialogUserInfo/ABtnLabel_NickNameBtn=UIButtonMessage>OptionLogic/m_kDialogUserInfo.OnChangeNickNameBtn",
 			"OptionLogic/m_kDialogOption/AniGroup1=TweenPosition>OptionLogic/m_kDialogOption.OnFinishedHideAni",
 			"OptionLogic/m_kDialogOption/ABtn_Back=UIButtonMessage>OptionLogic/m_kDialogOption.OnBackBtn",
+			"OptionLogic/m_kDialogOption/ABtn_BGMOn=UIButtonMessage>OptionLogic/m_kDialogOption.OnBGMClick",
 			"OptionLogic/m_kDialogOption/ABtn_BGMOff=UIButtonMessage>OptionLogic/m_kDialogOption.OnBGMClick",
+			"OptionLogic/m_kDialogOption/ABtn_FXOn=UIButtonMessage>OptionLogic/m_kDialogOption.OnFxClick",
 			"OptionLogic/m_kDialogOption/ABtn_FXOff=UIButtonMessage>OptionLogic/m_kDialogOption.OnFxClick",
+			"OptionLogic/m_kDialogOption/ABtn_PushOn=UIButtonMessage>OptionLogic/m_kDialogOption.OnPushClick",
 			"OptionLogic/m_kDialogOption/ABtn_PushOff=UIButtonMessage>OptionLogic/m_kDialogOption.OnPushClick" } },
-		{ "Inventory", new[] { "AfInventoryLogic=AfInventoryLogic" } },
-		{ "DungeonList", new[] { "AfDungeonListLogic=AfDungeonListLogic" } },
+		{ "Inventory", new[] { "AfInventoryLogic=AfInventoryLogic", "3D_Object=", "3D_PetObject=", "AfInventoryLogic/m_kEquip/m_kDialogCharacterZoom=",
+			"AfInventoryLogic/m_kDialogMenu/AniGroup1=TweenPosition>AfInventoryLogic/m_kDialogMenu.OnFinishedAniGroup",
+			"AfInventoryLogic/m_kDialogMenu/ABtnLabel_Equip=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMenu.OnMenuBtn#0",
+			"AfInventoryLogic/m_kDialogMenu/ABtnLabel_Inventory=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMenu.OnMenuBtn#1",
+			"AfInventoryLogic/m_kDialogMenu/ABtnLabel_ItemSynthesis=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMenu.OnMenuBtn#2",
+			"AfInventoryLogic/m_kDialogMenu/ABtnLabel_PetSynthesis=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMenu.OnMenuBtn#4",
+			"AfInventoryLogic/m_kDialogMenu/ABtnLabel_PetEvolution=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMenu.OnMenuBtn#5",
+			"AfInventoryLogic/m_kDialogMenu/ABtnLabel_EvolutionStone=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMenu.OnMenuBtn#6",
+			"AfInventoryLogic/m_kDialogInventory/AniGroup2=TweenPosition>AfInventoryLogic/m_kDialogInventory.FinishedAniGroup2",
+			"AfInventoryLogic/m_kDialogInventory/ABtn_Back=UIButtonMessage>AfInventoryLogic/m_kDialogInventory.OnBackBtn",
+			"AfInventoryLogic/m_kDialogInventory/ABtnLabel_Sort=UIButtonMessage>AfInventoryLogic/m_kDialogInventory.OnSortBtn",
+			"AfInventoryLogic/m_kDialogInventory/ABtnLabel_Tab0=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogInventory.OnTabBtn#0",
+			"AfInventoryLogic/m_kDialogInventory/ABtnLabel_Tab1=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogInventory.OnTabBtn#1",
+			"AfInventoryLogic/m_kDialogInventory/ABtnLabel_Tab2=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogInventory.OnTabBtn#2",
+			"AfInventoryLogic/m_kDialogInventory/ABtnLabel_Tab3=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogInventory.OnTabBtn#3",
+			"AfInventoryLogic/m_kDialogInventory/ABtnLabel_Sell=UIButtonMessage>AfInventoryLogic/m_kDialogInventory.OnSellOkBtn",
+			"AfInventoryLogic/m_kDialogInventory/ABtnLabel_Cancel=UIButtonMessage>AfInventoryLogic/m_kDialogInventory.OnSellCancelBtn",
+			"AfInventoryLogic/m_kDialogInventory/DraggablePanel/cellPrefab/Btn=UIButtonMessage>AfInventoryLogic/m_kDialogInventory/DraggablePanel/cellPrefab.OnBtnClickIndex",
+			"AfInventoryLogic/m_kDialogSell=TweenScale>AfInventoryLogic/m_kDialogSell.OnFinishedhideAni",
+			"AfInventoryLogic/m_kDialogSell/ABtnLabel_OK=UIButtonMessage>AfInventoryLogic/m_kDialogSell.OnOkBtn",
+			"AfInventoryLogic/m_kDialogSell/ABtnLabel_Cancel=UIButtonMessage>AfInventoryLogic/m_kDialogSell.OnCancelBtn",
+			"AfInventoryLogic/m_kDialogItemList/AniGroup2=TweenPosition>AfInventoryLogic/m_kDialogItemList.FinishedAniGroup2",
+			"AfInventoryLogic/m_kDialogItemList/ABtn_Back=UIButtonMessage>AfInventoryLogic/m_kDialogItemList.OnBackBtnClick",
+			"AfInventoryLogic/m_kDialogItemList/DraggablePanel/cellPrefab/Btn=UIButtonMessage>AfInventoryLogic/m_kDialogItemList/DraggablePanel/cellPrefab.OnBtnClickIndex",
+			"AfInventoryLogic/m_kDialogSynthesis/AniGroup1=TweenPosition>AfInventoryLogic/m_kDialogSynthesis.FinishedAni",
+			"AfInventoryLogic/m_kDialogSynthesis/ABtn_Back=UIButtonMessage>AfInventoryLogic/m_kDialogSynthesis.OnBackBtnClick",
+			"AfInventoryLogic/m_kDialogSynthesis/AImg_ItemIcon0=UIButtonMessage>AfInventoryLogic/m_kDialogSynthesis.OnMateriaIconClick",
+			"AfInventoryLogic/m_kDialogSynthesis/ABtn_Synthesis=UIButtonMessage>AfInventoryLogic/m_kDialogSynthesis.OnSynthesisBtnClick",
+			"AfInventoryLogic/m_kDialogMateriaList/AniGroup2=TweenPosition>AfInventoryLogic/m_kDialogMateriaList.FinishedAniGroup2",
+			"AfInventoryLogic/m_kDialogMateriaList/ABtnLabel_Ok=UIButtonMessage>AfInventoryLogic/m_kDialogMateriaList.OnOkBtnClick",
+			"AfInventoryLogic/m_kDialogMateriaList/ABtnLabel_Tab0=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMateriaList.OnTabBtnClick#0",
+			"AfInventoryLogic/m_kDialogMateriaList/ABtnLabel_Tab1=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMateriaList.OnTabBtnClick#1",
+			"AfInventoryLogic/m_kDialogMateriaList/DraggablePanel/cellPrefab/Btn=UIButtonMessage>AfInventoryLogic/m_kDialogMateriaList/DraggablePanel/cellPrefab.OnBtnClickGameObject",
+			"AfInventoryLogic/m_kDialogEvolution/AniGroup2=TweenPosition>AfInventoryLogic/m_kDialogEvolution.FinishedAniGroup2",
+			"AfInventoryLogic/m_kDialogEvolution/ABtnLabel_Evolution=UIButtonMessage>AfInventoryLogic/m_kDialogEvolution.OnEvolutionBtnClick",
+			"AfInventoryLogic/m_kDialogEvolutionStone/AniGroup2=TweenPosition>AfInventoryLogic/m_kDialogEvolutionStone.FinishedHideAni",
+			"AfInventoryLogic/m_kDialogEvolutionStone/ABtn_Back=UIButtonMessage>AfInventoryLogic/m_kDialogEvolutionStone.OnBackBtn",
+			"AfInventoryLogic/m_kDialogEvolutionStone/AImg_NormalIcon_0/Icon=", "AfInventoryLogic/m_kDialogEvolutionStone/AImg_NormalIcon_0/Name=",
+			"AfInventoryLogic/m_kDialogEvolutionStone/AImg_NormalIcon_0/Count=", "AfInventoryLogic/m_kDialogEvolutionStone/AImg_NormalIcon_0/AddCount=" } },
+		{ "DungeonList", new[] { "AfDungeonListLogic=AfDungeonListLogic", "3D_PetObject=", "3D_Object=",
+			"AfDungeonListLogic/m_kDialogDungeon/AniGroup1=TweenPosition>AfDungeonListLogic/m_kDialogDungeon.FinishedAni",
+			"AfDungeonListLogic/m_kDialogDungeon/AImg_NormalBG1=UIButtonMessage>AfDungeonListLogic/m_kDialogDungeon.OnNormalWorld",
+			"AfDungeonListLogic/m_kDialogNormalZoneList:m_kZonePageList=3",
+			"AfDungeonListLogic/m_kDialogNormalZoneList:m_kZoneList=8",
+			"AfDungeonListLogic/m_kDialogNormalZoneList/m_kZoneList/0/ALabel_ZoneBG=UIButtonMessage_Index>AfDungeonListLogic/m_kDialogNormalZoneList.OnZoneBtn",
+			"AfDungeonListLogic/m_kDialogNormalZoneList/AniGroup1=TweenPosition>AfDungeonListLogic/m_kDialogNormalZoneList.OnFinishedAni",
+			"AfDungeonListLogic/m_kDialogStageList/DraggablePanel/cellPrefab/Btn=UIButtonMessage>AfDungeonListLogic/m_kDialogStageList/DraggablePanel/cellPrefab.OnBtnClick",
+			"AfDungeonListLogic/m_kDialogHelpPetList/DraggablePanel/cellPrefab/Btn=UIButtonMessage>AfDungeonListLogic/m_kDialogHelpPetList/DraggablePanel/cellPrefab.OnBtnClick",
+			"AfDungeonListLogic/m_kDialogBattleEquip/AniGroup1=TweenPosition>AfDungeonListLogic/m_kDialogBattleEquip.OnFinishedHideAni",
+			"AfDungeonListLogic/m_kDialogBattleEquip/ABtnLabel_BattleStart=UIButtonMessage>AfDungeonListLogic/m_kDialogBattleEquip.OnBattleStartBtn",
+			"AfDungeonListLogic/m_kDialogDungeon/AImg_MultiBG1=UIButtonMessage>AfDungeonListLogic/m_kDialogDungeon.OnMultiWorld",
+			"AfDungeonListLogic/m_kDialogDungeon/AImg_RaidBG1=UIButtonMessage>AfDungeonListLogic/m_kDialogDungeon.OnRaidWorld",
+			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu/AniGroup1=TweenPosition>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu.OnFinishedAniGroup",
+			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu/ABtn_MultiCreat=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu.OnMultiMakeBtn",
+			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu/ABtn_MultiSignUp=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu.OnMultiJoinBtn",
+			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidMenu/AniGroup1=TweenPosition>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidMenu.OnFinishedAniGroup",
+			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidMenu/ABtn_RaidCreat=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidMenu.OnRaidMakeBtn",
+			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidMenu/ABtn_RaidSignUp=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidMenu.OnRaidJoinBtn",
+			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidList/m_kDragglePanel/cellPrefab/ABtnLabel_Creat=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidList/m_kDragglePanel/cellPrefab.OnCreatBtn",
+			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidList/m_kDragglePanel/cellPrefab/ABtnLabel_Join=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidList/m_kDragglePanel/cellPrefab.OnJoinBtn",
+			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidList/m_kDragglePanel/cellPrefab/ABtnLabel_Recruitment=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidList/m_kDragglePanel/cellPrefab.OnRecruitmentBtn",
+			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidList/ABtn_Back=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidList.OnBackBtn",
+			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidInfo/AniGroup1=TweenPosition>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidInfo.OnFinishedAniGroup",
+			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidInfo/ABtnLabel_Blue=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidInfo.OnBase",
+			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidInfo/ABtn_Back=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidInfo.OnBackBtn",
+			"AfDungeonListLogic/m_kRaidLogic/m_kDialogItemList/AniGroup2=TweenPosition>AfDungeonListLogic/m_kRaidLogic/m_kDialogItemList.FinishedAniGroup2",
+			"AfDungeonListLogic/m_kRaidLogic/m_kDialogItemList/DraggablePanel/cellPrefab/Btn=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogItemList/DraggablePanel/cellPrefab.OnBtnClickIndex",
+			"AfDungeonListLogic/m_kRaidLogic/m_kDialogPetInfo/AniGroup1=TweenPosition>AfDungeonListLogic/m_kRaidLogic/m_kDialogPetInfo.FinishedShowAni",
+			"AfDungeonListLogic/m_kRaidLogic/m_kDialogPetInfo/ABtnLabel_RaidCreate=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogPetInfo.OnRaidCreatBtnClick",
+			"AfDungeonListLogic/m_kRaidLogic/m_kDialogPetInfo/ABtnLabel_RaidJoin=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogPetInfo.OnRaidJoinBtnClick" } },
 		{ "Gacha", new[] { "AfGachaLogic=AfGachaLogic", "3D_PetObject=",
 			"AfGachaLogic/m_kDialogGachaMenu/AniGroup1=TweenPosition>AfGachaLogic/m_kDialogGachaMenu.OnFinishedHideAni",
 			"AfGachaLogic/m_kDialogGachaMenu/ABtn_Premium_BG=AfUIButtonMessage_Index>AfGachaLogic/m_kDialogGachaMenu.OnMenuBtn#1",
@@ -108,9 +195,35 @@ static class Program
 			"Battle_UI/battleClear=UnityEngine.Animation>Battle_UI/battleClear.DoFunction" } },
 		{ "TutorialIntro", new[] { "AfTutorialIntro=AfTutorialIntro", "AfTutorialIntro/_intro=TweenAlpha>AfTutorialIntro/_intro.OnFinishedHideAni",
 			"AfTutorialIntro/_intro/Desc=TweenAlpha>AfTutorialIntro/_intro.OnFinishedDescAni" } },
-		{ "TutorialBattle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager", "AfTutorialBattle=AfTutorialBattle" } },
-		{ "TutorialReward", new[] { "AfTutorialReward=AfTutorialReward" } },
-		{ "TutorialEnhance", new[] { "AfTutorialEnhance=AfTutorialEnhance" } },
+		{ "TutorialBattle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager", "Battle_UI=MultiplayBattle.AfBattleUIManager", "AfHudManager=AfHudManager", "AfCameraManager=MultiplayBattle.AfCameraManager",
+			"Battle_UI/monsterInfoIntro=UnityEngine.Animation>Battle_UI/monsterInfoIntro.DoFunction",
+			"Battle_UI/bossMonsterIntro=UnityEngine.Animation>Battle_UI/bossMonsterIntro.DoFunction",
+			"Battle_UI/battleClear=UnityEngine.Animation>Battle_UI/battleClear.DoFunction",
+			"_Battle_Manager_:isTutorialMode=true", "AfTutorialBattle=AfTutorialBattle", "AfTutorialBattle:_dialogGuide=Battle_UI/tutorialGuide",
+			"Battle_UI/tutorialGuide:_battleStep=5", "Battle_UI/dialoguer/Tutorail_Camera/Anchor_Center/AfDialogTalk=" } },
+		{ "TutorialReward", new[] { "AfTutorialReward=AfTutorialReward", "3D_PetObject=", "AfDialoguerGui=AfDialoguerGui", "AfDialoguerGui/Tutorail_Camera/Anchor_Center/AfDialogTalk=",
+			"AfTutorialReward/_dialogGetItemList=TweenScale>AfTutorialReward/_dialogGetItemList.OnFinishedAni" } },
+		{ "TutorialEnhance", new[] { "AfTutorialGacha=AfTutorialGacha", "AfTutorialEnhance=AfTutorialEnhance", "AfTutorialMain=AfTutorialMain",
+			"AfTutorialMain:m_kGachaLogic=AfTutorialGacha", "AfTutorialMain:m_kEnhanceLogic=AfTutorialEnhance", "3D_PetObject=", "P1=", "P2=", "P3=",
+			"AfTutorialMain/m_kDialogTutorialGuide:_gachaStep=3", "AfTutorialMain/m_kDialogTutorialGuide:_enhanceStep=10", "AfTutorialMain/m_kDialogTutorialGuide/_gachaStep/2=",
+			"AfTutorialMain/m_kDialogHomeMain=TweenScale>AfTutorialMain/m_kDialogHomeMain.OnFinishedDialogAni#0.3",
+			"AfTutorialMain:m_kMenuBtn_Gacha=AfTutorialMain/m_kDialogLobbyMenu/m_kBtn_Gacha",
+			"AfTutorialMain/m_kDialogLobbyMenu/m_kBtn_Gacha=AfUIButtonMessage_Index>AfTutorialMain/m_kDialogLobbyMenu.OnBtnClick#4",
+			"AfTutorialMain:m_kMenuBtn_Inventory=AfTutorialMain/m_kDialogLobbyMenu/m_kBtn_Inventory",
+			"AfTutorialMain/m_kDialogLobbyMenu/m_kBtn_Inventory=AfUIButtonMessage_Index>AfTutorialMain/m_kDialogLobbyMenu.OnBtnClick#2",
+			"AfTutorialGacha/m_kDialogGachaMenu=", "AfTutorialGacha/m_kDialogGachaMenu/AniGroup1=TweenPosition>AfTutorialGacha/m_kDialogGachaMenu.OnFinishedHideAni",
+			"AfTutorialGacha/m_kDialogGachaMenu/ABtn_Premium_BG=AfUIButtonMessage_Index>AfTutorialGacha/m_kDialogGachaMenu.OnMenuBtn#1",
+			"AfTutorialGacha/m_kDialogPremiumGacha=", "AfTutorialGacha/m_kDialogPremiumGacha=TweenScale>AfTutorialGacha/m_kDialogPremiumGacha.OnFinishedHideAni",
+			"AfTutorialGacha/m_kDialogPremiumGacha/AImg_Star1=TweenPosition>AfTutorialGacha/m_kDialogPremiumGacha.OnFinishedStarPosAni",
+			"AfTutorialGacha/m_kStar=UIButtonMessage>AfTutorialGacha/m_kDialogPremiumGacha.OnStarClick",
+			"AfTutorialGacha/m_kDialogPremiumGacha/Icon_0=AfUIButtonMessage_Index>AfTutorialGacha/m_kDialogPremiumGacha.OnIconGroupBtn#0",
+			"AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList=9", "AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_1=1", "AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_2=2",
+			"AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_3=3", "AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_4=4", "AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_5=5",
+			"AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_6=6", "AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_7=7", "AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_8=8",
+			"AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_9=9",
+			"AfGlobalUI/m_kDialogMsgBox/ABtnLabel_Ok=UIButtonMessage>AfGlobalUI/m_kDialogMsgBox.OnDoubleOkBtn",
+			"AfGlobalUI/m_kDialogMsgBox/ABtnLabel_Cancel=UIButtonMessage>AfGlobalUI/m_kDialogMsgBox.OnDoubleCancelBtn",
+			"AfDialoguerGui=AfDialoguerGui", "AfDialoguerGui/Tutorail_Camera/Anchor_Center/AfDialogTalk=" } },
 		{ "AfMainLogic", new[] { "AfMainLogic=AfMainLogic" } },
 	};
 
@@ -150,6 +263,7 @@ static class Program
 			if (!Player.RunUntil(() => Shown(path) && ++shown > 60, frames - Time.frameCount)) break;
 			Console.WriteLine("host: tap " + path);
 			GameObject.Find(path).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			Player.Press();
 		}
 		Player.Run(frames - Time.frameCount);
 		Console.WriteLine("host: " + Time.frameCount + " frames, scene " + Application.loadedLevelName);
@@ -195,16 +309,39 @@ static class Program
 	// What the scene sets on an object it holds: "path=Tween>receiver.Function[#seconds]" an idle
 	// tween (of that duration) that tells the receiver its end, "path=UIButtonMessage>target.Function" a button,
 	// "path=AfUIButtonMessage_Index>target.Function#N" a button sending its index N,
+	// "path=UIButtonMessage_Index>target.Function" a button sending the index the code gives it,
+	// "path=AfUIProgressBarAniContorl>receiver.Function" a bar's animation that tells the receiver its end,
 	// "path=UnityEngine.Animation>path.Function" an animation whose clip calls the function at its end,
-	// "path:field=asset" a field holding an asset (Resources path) or an object the scene holds
+	// "path:field=asset" a field holding an asset (Resources path), an object the scene holds, a
+	// value (a number, true/false) or N objects (an array or list: children field/0 .. field/N-1),
+	// "path=" an object the scene holds hidden
 	static void Wire(string path, string value)
 	{
 		string[] field = path.Split(':');
 		GameObject go = Held(field[0]);
+		if (value.Length == 0) { go.SetActive(false); return; }
 		if (field.Length == 2)
 		{
 			foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
-				b.GetType().GetField(field[1])?.SetValue(b, (object)Held(value) ?? Resources.Load(value, b.GetType().GetField(field[1]).FieldType));
+			{
+				System.Reflection.FieldInfo f = b.GetType().GetField(field[1]);
+				if (f == null) continue;
+				if (f.FieldType.IsPrimitive) f.SetValue(b, Convert.ChangeType(value, f.FieldType));
+				else if (f.FieldType == typeof(GameObject[]) || f.FieldType == typeof(List<GameObject>))
+				{
+					GameObject[] kHeld = Enumerable.Range(0, int.Parse(value)).Select(i => Held(field[0] + "/" + f.Name + "/" + i)).ToArray();
+					f.SetValue(b, f.FieldType.IsArray ? kHeld : kHeld.ToList());
+				}
+				else if (f.FieldType == typeof(List<GameObject>)) f.SetValue(b, Enumerable.Range(0, int.Parse(value)).Select(i => Held(field[0] + "/" + f.Name + "/" + i)).ToList());
+				else if (Held(value) is GameObject held)
+				{
+					// the scene's object stands there, not a child filled in for the field
+					GameObject filled = f.GetValue(b) is Component kFilled ? kFilled.gameObject : f.GetValue(b) as GameObject;
+					if (filled != null && filled != held && filled.name == f.Name) UnityEngine.Object.DestroyImmediate(filled);
+					f.SetValue(b, f.FieldType == typeof(GameObject) ? held : held.GetComponent(f.FieldType));
+				}
+				else f.SetValue(b, Resources.Load(value, f.FieldType));
+			}
 			return;
 		}
 		string[] message = value.Split('>', '#');
@@ -213,6 +350,8 @@ static class Program
 		string function = message.Length >= 2 ? message[1].Substring(message[1].LastIndexOf('.') + 1) : null;
 		if (c is UIButtonMessage button) { button.target = receiver; button.functionName = function; }
 		else if (c is AfUIButtonMessage_Index indexed) { indexed.target = receiver; indexed.functionName = function; indexed.m_iIndex = int.Parse(message[2]); }
+		else if (c is UIButtonMessage_Index indexButton) { indexButton.target = receiver; indexButton.functionName = function; }
+		else if (c is AfUIProgressBarAniContorl bar) { bar.eventReceiver = receiver; bar.callWhenFinished = function; }
 		else if (c is Animation animation) { animation.clip = new AnimationClip(); animation.clip.AddEvent(new AnimationEvent { functionName = function }); }
 		else if (c is UITweener tween) { tween.enabled = false; tween.eventReceiver = receiver; tween.callWhenFinished = function; if (message.Length > 2) tween.duration = float.Parse(message[2], System.Globalization.CultureInfo.InvariantCulture); }
 	}

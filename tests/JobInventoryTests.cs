@@ -29,7 +29,7 @@ public sealed class InventoryStage : IDisposable
 	readonly StringWriter m_kLog = new StringWriter();
 	readonly TextWriter m_kOldOut = Console.Out;
 	public readonly string AccountsFile;
-	readonly AfLobbyLogic m_kLobby;
+	public readonly AfLobbyLogic Lobby;
 
 	public InventoryStage(Func<string, string> a_kChange = null)
 	{
@@ -70,8 +70,11 @@ public sealed class InventoryStage : IDisposable
 		m_kServer.BeginErrorReadLine();
 		Environment.SetEnvironmentVariable("UNITY_WWW_HOST", "http://127.0.0.1:" + iPort);
 		kData.g_svGameServer = kData.g_svServerUrl + kData.g_svGamePhp;
-		for (Stopwatch kClock = Stopwatch.StartNew(); !Listening(iPort) && kClock.Elapsed < TimeSpan.FromSeconds(20); )
-			Thread.Sleep(50);
+		for (Stopwatch kClock = Stopwatch.StartNew(); !Listening(iPort); Thread.Sleep(50))
+		{
+			if (kClock.Elapsed > TimeSpan.FromSeconds(30))
+				throw new InvalidOperationException("the server stand-in did not start");
+		}
 
 		kData.m_kCharInfo.m_UID = UID;
 		// a player past the tutorials, as DownProgress notes it (SEND_REQ_TUTORIAL_IS_DONE)
@@ -94,14 +97,23 @@ public sealed class InventoryStage : IDisposable
 
 		// the lobby around the scenes, its objects as the host builds them; the menu's inventory
 		// button loads the Inventory scene (host/Program.cs: its root objects)
-		Player.Build("UI_Lobby");
-		m_kLobby = Player.Build("LobbyLogic", typeof(AfLobbyLogic)).GetComponent<AfLobbyLogic>();
+		GameObject kCamera = new GameObject("Camera");
+		kCamera.transform.parent = Player.Build("UI_Lobby").transform;
+		new GameObject("Anchor_Center").transform.parent = kCamera.transform;
+		Lobby = Player.Build("LobbyLogic", typeof(AfLobbyLogic)).GetComponent<AfLobbyLogic>();
 		Player.RegisterScene("Inventory", () =>
 		{
 			AfInventoryLogic kLogic = Player.Build("AfInventoryLogic", typeof(AfInventoryLogic)).GetComponent<AfInventoryLogic>();
 			Player.Build("3D_Object");
 			Player.Build("3D_PetObject");
-			// and the scene's data that the code walks: each stone icon's parts
+			// and the scene's data that the code indexes and walks: the five equip pages' cameras
+			// and quads, and each stone icon's parts
+			for (int i = 0; i < 5; ++i)
+			{
+				foreach (List<GameObject> kList in new[] { kLogic.m_kEquip.m_kPlayerCameraList, kLogic.m_kEquip.m_kPlayerCameraQuadList, kLogic.m_kEquip.m_kPlayerCameraZoomList, kLogic.m_kEquip.m_kPlayerCameraZoomQuadList })
+					kList.Add(Player.Build("Page" + i));
+				kLogic.m_kEquip.m_kDialogCharacterZoom.m_kCameraZoomList.Add(Player.Build("ZoomCamera" + i, typeof(Camera)).GetComponent<Camera>());
+			}
 			foreach (System.Reflection.FieldInfo f in typeof(AfDialogEvolutionStone).GetFields().Where(f => f.Name.StartsWith("AImg_NormalIcon_") || f.Name.StartsWith("AImg_ElementIcon_")))
 			{
 				foreach (string kPart in new[] { "Icon", "Name", "Count", "AddCount" })
@@ -115,7 +127,7 @@ public sealed class InventoryStage : IDisposable
 	/// a steel sword at level 2, a second fox at level 2, a friendship treat, two fire stones and
 	/// 1000 coins; a_kChange edits the account's JSON before it is written.
 	/// </summary>
-	public static string Account(Func<string, string> a_kChange = null)
+	static string Account(Func<string, string> a_kChange)
 	{
 		string Thing(long g, int id, int lv = 1) => "{\"Guid\":" + g + ",\"Id\":" + id + ",\"Level\":" + lv + ",\"MaxLevel\":10}";
 		string kPage = "[" + SWORD + "," + CAP + "," + ARMOR + "," + BOOTS + "," + FOX + ",0]";
@@ -144,6 +156,7 @@ public sealed class InventoryStage : IDisposable
 
 	public string Log { get { return m_kLog.ToString(); } }
 
+	// five material slots in a production prefab's list
 	static void Slots(string a_kPrefab, Func<GameObject, List<GameObject>> a_kList)
 	{
 		GameObject kPrefab = (GameObject)Resources.Load("Prefabs/UI/AfUIControls/" + a_kPrefab, typeof(GameObject));
@@ -174,7 +187,7 @@ public sealed class InventoryStage : IDisposable
 	{
 		// as the lobby's ChangeScene leaves it once the home has handed over
 		Application.LoadLevel("Inventory");
-		m_kLobby.m_iCurrScenes = 4;
+		Lobby.m_iCurrScenes = 4;
 		AfInventoryLogic kLogic = null;
 		Assert.True(Pump(() => (kLogic = GameObject.Find("AfInventoryLogic")?.GetComponent<AfInventoryLogic>()) != null && kLogic.m_kDialogMenu.gameObject.activeSelf
 			&& !kLogic.m_kDialogInventory.gameObject.activeSelf), Log);
@@ -257,7 +270,6 @@ public sealed class InventoryStage : IDisposable
 
 	public void Dispose()
 	{
-		File.AppendAllText("/tmp/inv-log.txt", Log); // DEBUG
 		Console.SetOut(m_kOldOut);
 		m_kServer.Kill(true);
 		m_kServer.WaitForExit();
@@ -387,6 +399,110 @@ public class JobInventoryTests
 			Assert.True(InventoryStage.Pump(() => Data.m_kInventoryManager.GetPetData(InventoryStage.FOX_2) == null), s.Log);
 			Assert.Equal(iCoin, Data.m_kCharInfo.m_iCoin);
 			Assert.Equal(iCoin, (int)s.Server()["Coin"]);
+		}
+	}
+
+	// A long press shows the steel sword's info; its like button makes it a favourite on the
+	// server and on the device, where the favourite order then starts with it; unlike undoes both.
+	[Fact]
+	public void LikeFromTheItemInfoMakesAFavouriteOnBothSides()
+	{
+		using (InventoryStage s = new InventoryStage())
+		{
+			AfDialogInventory kDialog = s.Inventory(1);
+			AfDialogItemInfo kInfo = GameObject.Find("AfInventoryLogic").GetComponent<AfInventoryLogic>().m_kDialogItemInfo;
+			kDialog.SendMessage("OnIconPressIndex", 0);
+			InventoryStage.Finish(kDialog, "FinishedAniGroup2");
+			Assert.True(InventoryStage.Pump(() => kInfo.gameObject.activeSelf), s.Log);
+			InventoryStage.Finish(kInfo, "FinshedDialogAni");
+			bool Favourite() => (bool)s.Server()["Items"].AsArray().First(t => (long)t["Guid"] == InventoryStage.STEEL)["Favor"];
+
+			kInfo.SendMessage("OnLikeBtn");
+			Assert.True(InventoryStage.Pump(Favourite), s.Log);
+			Assert.True(InventoryStage.Pump(() => Data.m_kInventoryManager.GetItemData(InventoryStage.STEEL).m_bFavor), s.Log);
+			Assert.Equal(InventoryStage.STEEL, Data.m_kInventoryManager.GetSortList(0, (int)eSortType.eSortType_Like)[0]);
+
+			kInfo.SendMessage("OnUnLikeBtn");
+			Assert.True(InventoryStage.Pump(() => !Favourite()), s.Log);
+			Assert.True(InventoryStage.Pump(() => !Data.m_kInventoryManager.GetItemData(InventoryStage.STEEL).m_bFavor), s.Log);
+		}
+	}
+
+	// The equip view pages right; leaving the inventory for the home (the lobby's menu) saves the
+	// page on the server.
+	[Fact]
+	public void EquipPageChosenInTheViewIsSavedOnLeaving()
+	{
+		using (InventoryStage s = new InventoryStage())
+		{
+			AfInventoryLogic kLogic = s.Open();
+			InventoryStage.Select(kLogic, (int)AfInventoryLogic.eInventoryType.IT_Equip);
+			AfDialogEquip kEquip = kLogic.m_kDialogEquip;
+			InventoryStage.Finish(kEquip, "OnFinishedHideAni");
+			kEquip.SendMessage("OnRightBtn");
+			Player.Run(150);
+			Assert.Equal(1, Data.m_kInventoryManager.GetEquipPage());
+			Assert.Equal("2 / 5", InventoryStage.Label(kEquip.Label_EquipPage));
+			Assert.Equal(0, (int)s.Server()["EquipPage"]);
+
+			s.Lobby.SendMessage("OnMenuBtn", 0);
+			Assert.True(InventoryStage.Pump(() => (int)s.Server()["EquipPage"] == 1), s.Log);
+		}
+	}
+
+	// The item book (in the options) lists the table's weapons but the base one: those the
+	// server's book holds with their icons, the others as question marks; opening it tells the
+	// server they were seen.
+	[Fact]
+	public void ItemBookShowsTheCollectedWeaponsAndMarksThemSeen()
+	{
+		using (InventoryStage s = new InventoryStage(a => a.Replace("\"Stones\":", "\"ItemBook\":{\"1002\":true},\"Stones\":")))
+		{
+			// the Option scene (its root object), loaded from the lobby
+			Player.RegisterScene("Option", () => Player.Build("OptionLogic", typeof(AfOptionLogic)));
+			Application.LoadLevel("Option");
+			s.Lobby.m_iCurrScenes = 7;
+			AfOptionLogic kOption = null;
+			Assert.True(InventoryStage.Pump(() => (kOption = GameObject.Find("OptionLogic")?.GetComponent<AfOptionLogic>()) != null), s.Log);
+			InventoryStage.Finish(kOption.m_kDialogOptionMenu);
+			kOption.m_kDialogOptionMenu.SendMessage("OnMenuBtn", 1);
+			InventoryStage.Finish(kOption.m_kDialogOptionMenu);
+			InventoryStage.Finish(kOption.m_kDialogOptionBookMenu);
+			kOption.m_kDialogOptionBookMenu.SendMessage("OnMenuBtn", 1);
+			InventoryStage.Finish(kOption.m_kDialogOptionBookMenu);
+
+			AfDialogBookList kBook = kOption.m_kDialogBookList;
+			Assert.True(InventoryStage.Pump(() => kBook.GetBookInfo(1) != null), s.Log);
+			Assert.Equal("icon_sword_02", kBook.GetBookInfo(0).m_kIconName);
+			Assert.True(kBook.GetBookInfo(0).m_bNew);
+			Assert.True(kBook.GetBookInfo(1).m_bQuestionMark);
+			Assert.Null(kBook.GetBookInfo(2));
+			Assert.Equal("Collected 1 / 2", InventoryStage.Label(kBook.AImgLabel_Count));
+			Assert.True(InventoryStage.Pump(() => !(bool)s.Server()["ItemBook"]["1002"]), s.Log);
+			Assert.True(InventoryStage.Pump(() => !Data.m_kInventoryManager.IsTakeItemNew(1002)), s.Log);
+		}
+	}
+
+	// With more things than slots, the lobby's dungeon button brings up the full-inventory dialog
+	// instead; its sell choice turns the inventory to its item view.
+	[Fact]
+	public void FullInventoryOffersToSellInsteadOfLeaving()
+	{
+		using (InventoryStage s = new InventoryStage(a => a.Replace("\"MaxInventory\":50,", "\"MaxInventory\":5,")))
+		{
+			AfInventoryLogic kLogic = s.Open();
+			InventoryStage.Finish(kLogic.m_kDialogMenu);
+			s.Lobby.SendMessage("OnMenuBtn", 1);
+			AfDialogBuyInventory kFull = MonoSingletonPersistent<AfBuyInventory>.Instance.m_kDialogBuyInventory;
+			Assert.True(kFull.gameObject.activeSelf, s.Log);
+			InventoryStage.Finish(kFull);
+			kFull.SendMessage("OnSellBtn");
+			InventoryStage.Finish(kFull);
+			InventoryStage.Finish(kLogic.m_kDialogMenu);
+
+			Assert.Equal("Inventory", Application.loadedLevelName);
+			Assert.Equal((int)AfInventoryLogic.eInventoryType.IT_Inventory, kLogic.m_iInventorySceneType);
+			Assert.True(kLogic.m_kDialogInventory.gameObject.activeSelf);
 		}
 	}
 }

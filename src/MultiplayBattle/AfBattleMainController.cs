@@ -232,7 +232,8 @@ namespace MultiplayBattle
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_bBattleClear = true;
 
 			AfSceneStateManager.SetSceneState(eSceneState.eSS_Reward);
-			_manager.LoadScene(1.0f, "Lobby");
+			// the tutorial's reward has its own scene (AfTutorialReward), outside the lobby
+			_manager.LoadScene(1.0f, _manager.isTutorialMode ? "TutorialReward" : "Lobby");
 		}
 
 		private IEnumerator PlayerDefeat(GameObject player)

@@ -139,7 +139,7 @@ namespace GameServer
 				[1105] = r => Flag(r, r.Me.Items, "item_guid", t => t.New = false),
 				[1106] = r => Flag(r, r.Me.Items, "item_guid", t => t.Favor = r.S("set") == "1"),
 				[1107] = r => Enhance(r, r.Me.Items, "base_item_guid", "src_item_guid"),
-				[6010] = r => Enhance(r, r.Me.Items, "base_item_guid", "src_item_guid"),
+				[6010] = r => Step(r, Enhance(r, r.Me.Items, "base_item_guid", "src_item_guid"), "NICKNAME"),
 				[1108] = EvolutionItem,
 				[1109] = r => { r.Me.ItemBook[r.I("item_id")] = false; return Ok(); },
 				[1110] = r => { foreach (Thing t in r.Me.Items.Where(t => Kind(t.Id) == r.I("kind"))) t.New = false; return Ok(); },
@@ -205,9 +205,10 @@ namespace GameServer
 				[1600] = r => NewBoard(r, 1, false),
 				[1605] = r => NewBoard(r, Math.Max(1, r.I("level")), r.S("islucky") == "1" || r.S("islucky") == "True"),
 				[1602] = r => NewBoard(r, 1, false),
-				[6003] = r => NewBoard(r, 1, false),
+				// the tutorial's board holds eggs: its prize goes to the first pet slot (AfTutorialGacha)
+				[6003] = r => NewBoard(r, 1, false, true),
 				[1601] = r => SelectGacha(r, JewelPrice(6)),
-				[6009] = r => SelectGacha(r, 0),
+				[6009] = r => Step(r, SelectGacha(r, 0), "INHANCE"),
 				[1603] = r => { r.Me.GachaBoard.Clear(); return Ok(); },
 				[1604] = FriendGacha,
 				[1607] = r => Ok().With("count", m_kGachaLog.Count).With("gacha_list", Array(m_kGachaLog, g => (JsonObject)g.DeepClone())),
@@ -361,6 +362,9 @@ namespace GameServer
 			}
 			for (int i = 0; i < EQUIP_PAGES; ++i)
 				a.Equip.Add((long[])kPage.Clone());
+			// an account that starts past the tutorial (--tutorial-done) holds what its battle gave
+			if (a.Step == "END")
+				GiveTutorialBattleRewards(a);
 			return Ok().With("uid", a.Uid.ToString()).With("ticket", a.Ticket);
 		}
 
@@ -383,7 +387,9 @@ namespace GameServer
 			bool bNewDay = a.LastLoginDay != kToday;
 			if (bNewDay)
 			{
-				a.ContinueDays = a.LastLoginDay == kNow.AddDays(-1).ToString("yyyy-MM-dd") ? a.ContinueDays + 1 : 1;
+				// the streak runs through the days of its table (the dialog's seven), then starts again
+				int iStreakDays = Math.Max(1, m_kData.Rows("LoginBonusContTable.tsv").Count());
+				a.ContinueDays = a.LastLoginDay == kNow.AddDays(-1).ToString("yyyy-MM-dd") ? a.ContinueDays % iStreakDays + 1 : 1;
 				a.AccumDays += 1;
 				a.LastLoginDay = kToday;
 				// the rewards the home's login dialogs show for these days arrive in the reward box
@@ -452,17 +458,29 @@ namespace GameServer
 			// Entering the battle step hands out what the tutorial battle rewards (UserBaseTable:
 			// the base item, two materials and the bonus pet, which leads where no pet does).
 			if (kStep == "BATTLE" && r.Me.Step != "BATTLE")
-			{
-				string[] kBase = m_kData.Rows("UserBaseTable.tsv").LastOrDefault();
-				for (int i = 5; kBase != null && i <= 8; ++i)
-				{
-					Thing t = Give(r.Me, int.Parse(kBase[i]));
-					foreach (long[] kPage in r.Me.Equip.Where(p => t != null && r.Me.Pets.Contains(t) && p[4] == 0))
-						kPage[4] = t.Guid;
-				}
-			}
+				GiveTutorialBattleRewards(r.Me);
 			r.Me.Step = kStep;
 			return Ok();
+		}
+
+		void GiveTutorialBattleRewards(Account a)
+		{
+			string[] kBase = m_kData.Rows("UserBaseTable.tsv").LastOrDefault();
+			for (int i = 5; kBase != null && i <= 8; ++i)
+			{
+				Thing t = Give(a, int.Parse(kBase[i]));
+				foreach (long[] kPage in a.Equip.Where(p => t != null && a.Pets.Contains(t) && p[4] == 0))
+					kPage[4] = t.Guid;
+			}
+		}
+
+		// The tutorial's draw and enhance, once done, move the account on to the step the client
+		// goes on to (AfTutorialGacha, AfTutorialEnhance).
+		static JsonObject Step(Req r, JsonObject a_kReply, string a_kStep)
+		{
+			if ((int)a_kReply["ret"] == 1)
+				r.Me.Step = a_kStep;
+			return a_kReply;
 		}
 
 		JsonObject AddLinkAccount(Req r)
@@ -684,9 +702,14 @@ namespace GameServer
 			string[] kStage = m_kData.Rows("StageTable.tsv").FirstOrDefault(x => x[0] == iStage.ToString());
 			if (kStage == null)
 				return Fail(ERR_STAGE_ID);
+			// The refusals AfDungeonProtocol.RetEntranceStage tells apart: too little stamina, a stage
+			// whose previous stage is not cleared yet.
 			int iStamina = int.Parse(kStage[5]);
 			if (r.Me.Stamina < iStamina)
-				return Fail(ERR_STAMINA_NOT_ENOUGH);
+				return Fail(140400);
+			bool[] kPrev;
+			if (kStage[2] != "0" && !(r.Me.Clears.TryGetValue(int.Parse(kStage[2]), out kPrev) && kPrev[0]))
+				return Fail(140401);
 			if (!SetPage(r.Me, r.I("equip_page")))
 				return Fail(100022);
 			r.Me.Stamina -= iStamina;
@@ -696,11 +719,11 @@ namespace GameServer
 			if (kHelper != null && kHelper != r.Me)
 				kHelper.HelpCount += 1;
 
-			// The stage's waves: the monsters of MonsterTable, one after another.
+			// The stage's waves (its battle count): the monsters of MonsterTable in turn, three minutes each.
 			List<int> kMonsters = m_kData.Column("MonsterTable.tsv", 0);
 			JsonArray kList = new JsonArray();
-			for (int i = 0; i < kMonsters.Count; ++i)
-				kList.Add(new JsonObject { ["type"] = 0, ["id"] = kMonsters[i], ["level"] = 1, ["skill1"] = 0, ["skill2"] = 0, ["time"] = 0, ["drop_type"] = 0 });
+			for (int i = 0; i < int.Parse(kStage[7]); ++i)
+				kList.Add(new JsonObject { ["type"] = 0, ["id"] = kMonsters[i % kMonsters.Count], ["level"] = 1, ["skill1"] = 0, ["skill2"] = 0, ["time"] = 180, ["drop_type"] = 0 });
 			bool[] kClear;
 			r.Me.Clears.TryGetValue(iStage, out kClear);
 			return Ok()
@@ -901,9 +924,9 @@ namespace GameServer
 		/// <summary>
 		/// A fresh board: each slot a box (1, an item) or an egg (2, a pet) from the tables.
 		/// </summary>
-		JsonObject NewBoard(Req r, int a_iLevel, bool a_bLucky)
+		JsonObject NewBoard(Req r, int a_iLevel, bool a_bLucky, bool a_bEggs = false)
 		{
-			List<int[]> kPrizes = m_kItems.Keys.Select(i => new[] { 1, i }).Concat(m_kPets.Keys.Select(i => new[] { 2, i })).OrderBy(x => Random.Shared.Next()).Take(9).ToList();
+			List<int[]> kPrizes = m_kItems.Keys.Where(i => !a_bEggs).Select(i => new[] { 1, i }).Concat(m_kPets.Keys.Select(i => new[] { 2, i })).OrderBy(x => Random.Shared.Next()).Take(9).ToList();
 			if (kPrizes.Count == 0)
 				return Fail(ERR_ITEM_ID);
 			r.Me.GachaBoard = kPrizes;

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.Input and its Touch, TouchPhase and KeyCode.
-// Nothing is pressed or touched: the player here has no screen, mouse or keyboard.
+// The player here has no screen, mouse or keyboard: a finger's tap (Player.Press) is the button
+// going down for one frame, as Unity reports the first touch as the mouse's; nothing else is pressed.
 namespace UnityEngine
 {
 	public static class Input
@@ -9,7 +10,8 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
+		internal static int s_pressFrame = -1;
+		public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == s_pressFrame; }
 		public static bool GetMouseButtonUp(int button) { return false; }
 		public static bool GetKey(KeyCode key) { return false; }
 		public static bool GetKeyDown(KeyCode key) { return false; }

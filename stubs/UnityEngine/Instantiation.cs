@@ -162,10 +162,12 @@ namespace UnityEngine
 				else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 				{
 					if (depth >= MaxDepth || path.Contains(ft) || ft.IsAbstract || ft.ContainsGenericParameters) continue;
-					var child = new GameObject(f.Name) { m_placeholder = true };
-					child.transform.SetParent(owner.transform, false);
+					// the child of that name when the scene already holds one
+					Transform held = owner.transform.Find(f.Name);
+					GameObject child = held != null ? held.gameObject : new GameObject(f.Name) { m_placeholder = true };
+					if (held == null) child.transform.SetParent(owner.transform, false);
 					if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
-					f.SetValue(target, child.AddComponent(ft));
+					f.SetValue(target, child.GetComponent(ft) ?? child.AddComponent(ft));
 					path.Add(ft);
 					FillObject(child, depth + 1, path);
 					path.RemoveAt(path.Count - 1);

@@ -73,7 +73,10 @@ namespace UnityEngine
 			return go;
 		}
 
-		// tests: every object destroyed at once, time and frame count to 0, scene name cleared,
+		// a finger taps the screen: the next frame sees the mouse button go down
+		public static void Press() { Input.s_pressFrame = Time.frameCount + 1; }
+
+		// tests: every object destroyed at once, time and frame count to 0, scene name cleared, no finger down,
 		// quit flag cleared, PlayerPrefs reloaded; the scene registry is kept
 		public static void Reset()
 		{
@@ -82,6 +85,7 @@ namespace UnityEngine
 			Time.Reset();
 			Application.Reset();
 			PlayerPrefs.Reload();
+			Input.s_pressFrame = -1;
 		}
 	}
 }

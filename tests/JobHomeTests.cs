@@ -1,0 +1,261 @@
+using System;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+// What the home, mission and option tests share: the game's global objects under a fresh data
+// path, tables as the download step leaves them, the message box's text.
+static class JobHomeSetup
+{
+	public static AfGlobalData NewGlobalData()
+	{
+		Player.Reset();
+		Player.DataPath = Path.Combine(Path.GetTempPath(), "job-home-tests-" + Guid.NewGuid().ToString("N"));
+		AfGlobalData kData = MonoSingletonPersistent<AfGlobalData>.Instance;
+		Directory.CreateDirectory(kData.g_kTablePath);
+		return kData;
+	}
+
+	// rows of tab-separated cells, each UTF-8 byte raised by 99, then Base64
+	public static void WriteTable(AfGlobalData a_kData, string a_kName, params string[] a_kRows)
+	{
+		byte[] kBytes = Encoding.UTF8.GetBytes(string.Join("\n", a_kRows));
+		for (int i = 0; i < kBytes.Length; ++i)
+			kBytes[i] = (byte)(kBytes[i] + 99);
+		File.WriteAllText(a_kData.g_kTablePath + a_kName, Convert.ToBase64String(kBytes));
+	}
+
+	public static void Strings(AfGlobalData a_kData, params string[] a_kRows)
+	{
+		WriteTable(a_kData, "OutPutStringTable.tsv", a_kRows);
+		a_kData.m_kOutputStringTable.LoadTable();
+	}
+
+	public static void Words(AfGlobalData a_kData, params string[] a_kRows)
+	{
+		WriteTable(a_kData, "OutPutWordTable.tsv", a_kRows);
+		a_kData.m_kOutputWordTable.LoadTable();
+	}
+
+	public static AfGlobalUI NewGlobalUI()
+	{
+		return Player.Build("AfGlobalUI", typeof(AfGlobalUI)).GetComponent<AfGlobalUI>();
+	}
+
+	// the text of the message box, null while it is hidden
+	public static string Message(AfGlobalUI a_kUI)
+	{
+		AfDialogMsgBox kBox = a_kUI.m_kDialogMsgBox;
+		return kBox.gameObject.activeSelf ? kBox.Label_Desc.GetComponentInChildren<UILabel>().text : null;
+	}
+
+	// the tween a dialog's prefab carries, telling the receiver its end
+	public static void Tween<T>(GameObject a_kObject, Component a_kReceiver, string a_kFunction) where T : UITweener
+	{
+		T kTween = a_kObject.AddComponent<T>();
+		kTween.enabled = false;
+		kTween.duration = 0.1f;
+		kTween.eventReceiver = a_kReceiver.gameObject;
+		kTween.callWhenFinished = a_kFunction;
+	}
+
+	// the home scene's root as the host builds it, without its start (no server here)
+	public static AfHome NewHome()
+	{
+		new GameObject("LobbyLogic");
+		AfHome kHome = Player.Build("AfHome", typeof(AfHome)).GetComponent<AfHome>();
+		kHome.enabled = false;
+		return kHome;
+	}
+}
+
+public class JobHomeTests
+{
+	// The login rewards of the day: the streak day's reward, then the total day's, each from the
+	// reward table through the bonus tables; a total day without a reward skips its dialog; then
+	// the home goes on to its main screen.
+	[Fact]
+	public void LoginRewardsShowTheStreakDayThenTheTotalDayAndHandBackToTheHome()
+	{
+		foreach (int iAccumDays in new[] { 7, 3 })
+		{
+			AfGlobalData kData = JobHomeSetup.NewGlobalData();
+			JobHomeSetup.WriteTable(kData, "RewardTable.tsv", "3\t0\t0\t3\t-\t1", "4\t100\t0\t0\t-\t1");
+			JobHomeSetup.WriteTable(kData, "LoginBonusContTable.tsv", "1\t3", "2\t4");
+			JobHomeSetup.WriteTable(kData, "LoginBonusAccumTable.tsv", "1\t3", "7\t3");
+			kData.m_kBounusCont.LoadTable();
+			kData.m_kBounusAccum.LoadTable();
+			JobHomeSetup.Strings(kData, "10083\tDay 1%", "10084\t1% points", "10085\t1% coins", "10086\t1% jewels", "10087\tThanks", "10088\tDay 1% in all");
+			JobHomeSetup.NewGlobalUI();
+			AfHome kHome = JobHomeSetup.NewHome();
+			AfDialogContinuationLogin kStreak = kHome.m_kLoginRequital.m_kDialogContinuationLogin;
+			AfDialogAccrueLogin kTotal = kHome.m_kLoginRequital.m_kDialogAccrueLogin;
+			JobHomeSetup.Tween<TweenScale>(kStreak.gameObject, kStreak, "OnFinishedAni");
+			JobHomeSetup.Tween<TweenScale>(kTotal.gameObject, kTotal, "OnFinishedAni");
+			kData.m_kLoginData.m_iContinueDays = 2;
+			kData.m_kLoginData.m_iAccumDays = iAccumDays;
+
+			kHome.m_kLoginRequital.StartCoroutine(kHome.m_kLoginRequital.ShowUI());
+			Player.Run(60);
+			Assert.True(kStreak.gameObject.activeSelf);
+			Assert.Equal("Day 2", kStreak.Label_DayDesc.GetComponentInChildren<UILabel>().text);
+			Assert.Equal("100 coins", kStreak.Label_GetDesc.GetComponentInChildren<UILabel>().text);
+
+			kStreak.SendMessage("OnOkBtn");
+			Player.Run(30);
+			Assert.False(kStreak.gameObject.activeSelf);
+			Assert.Equal(iAccumDays == 7, kTotal.gameObject.activeSelf);
+			if (iAccumDays == 7)
+			{
+				Assert.Equal("3 jewels", kTotal.Label_GetDesc.GetComponentInChildren<UILabel>().text);
+				kTotal.SendMessage("OnOkBtn");
+				Player.Run(30);
+			}
+			Assert.True(kHome.m_kDialogHomeMain.gameObject.activeSelf);
+		}
+	}
+
+	// The reward box: a claim that would pass the friend point limit is refused before it is sent;
+	// a coin claim takes the server's new total and marks the mail received.
+	[Fact]
+	public void RewardBoxRefusesAClaimOverTheFriendPointLimitAndTakesTheNewTotal()
+	{
+		AfGlobalData kData = JobHomeSetup.NewGlobalData();
+		JobHomeSetup.Strings(kData, "10011\tToo many points", "10104\tYou got 1% coins");
+		JobHomeSetup.Words(kData, "163\t1% coins", "165\t1% points");
+		AfGlobalUI kUI = JobHomeSetup.NewGlobalUI();
+		AfHome kHome = JobHomeSetup.NewHome();
+		kHome.m_kHomeProtocol.SendMessage("RetGMMailList", "{\"ret\":1,\"count\":2,\"mail_data\":["
+			+ "{\"id\":5,\"is_new\":true,\"is_recv\":false,\"subject\":\"s\",\"contents\":\"c\",\"friend_point\":10},"
+			+ "{\"id\":6,\"is_new\":false,\"is_recv\":false,\"subject\":\"s\",\"contents\":\"c\",\"coin\":300}]}");
+		Assert.Equal(1, kData.m_kHomeData.GetNewMailCount());
+		Assert.True(kHome.GetNewGMMail());
+		// the box opens (the server already knows the mails are seen)
+		kHome.SetNewGmMail(false);
+		kHome.m_kMail.ShowUI();
+		Assert.Equal(0, kData.m_kHomeData.GetNewMailCount());
+
+		kData.m_kCharInfo.m_iFriendPoint = 90;
+		kData.m_kCharInfo.m_iMaxFriendPoint = 100;
+		kData.m_kCharInfo.m_iCoin = 1200;
+		kHome.m_kMail.SendMessage("OnGetBtn", 0);
+		Assert.Equal("Too many points", JobHomeSetup.Message(kUI));
+		Assert.False(kHome.m_kMail.m_bSend);
+
+		kHome.m_kMail.SendMessage("OnGetBtn", 1);
+		Assert.True(kHome.m_kMail.m_bSend);
+		kHome.m_kHomeProtocol.SendMessage("RetGetGMMail", "{\"ret\":1,\"attach_result\":{\"coin\":1500}}");
+
+		Assert.False(kHome.m_kMail.m_bSend);
+		Assert.Equal(1500, kData.m_kCharInfo.m_iCoin);
+		Assert.True(kData.m_kHomeData.GetMailData(6).m_bGetReward);
+		Assert.False(kData.m_kHomeData.GetMailData(5).m_bGetReward);
+		Assert.Equal("You got 300 coins", JobHomeSetup.Message(kUI));
+	}
+
+	// A notice page fills the list's rows in order with the date and subject, each row's button
+	// carrying its notice id to the notice logic.
+	[Fact]
+	public void NoticePageFillsTheListRowsWithTheirNoticeIds()
+	{
+		AfGlobalData kData = JobHomeSetup.NewGlobalData();
+		JobHomeSetup.NewGlobalUI();
+		AfHome kHome = JobHomeSetup.NewHome();
+		kHome.m_kDialogNoticeList._afhome = kHome.m_kNotice.gameObject;
+		kHome.m_kHomeProtocol.SendMessage("RetAllNoticeList", "{\"ret\":1,\"count\":2,\"notice_list\":["
+			+ "{\"notice_id\":9,\"subject\":\"Welcome\",\"date\":\"2015-03-07\"},{\"notice_id\":4,\"subject\":\"Update\",\"date\":\"2015-02-20\"}]}");
+		kHome.m_kNotice.ShowUI();
+
+		Transform kItems = kHome.m_kDialogNoticeList._items.transform;
+		Assert.Equal("2015.3.7  Welcome", kItems.Find("0 Item Notice").GetComponentInChildren<UILabel>().text);
+		AfUIButtonMessage_Index kSecond = kItems.Find("1 Item Notice").GetComponent<AfUIButtonMessage_Index>();
+		Assert.Equal(4, kSecond.m_iIndex);
+		Assert.Same(kHome.m_kNotice.gameObject, kSecond.target);
+		Assert.Equal(AfHome.eHomoType.eNoticeList, kHome.m_eType);
+	}
+
+	// The event popup of the day as the login left it: a gacha event names its level in its text,
+	// and its OK marks the gacha as entered from the event; an unknown popup shows nothing.
+	[Fact]
+	public void GachaEventPopupNamesItsLevelAndItsOkEntersTheEventGacha()
+	{
+		AfGlobalData kData = JobHomeSetup.NewGlobalData();
+		JobHomeSetup.NewGlobalUI();
+		Transform kAnchor = new GameObject("Anchor_Center").transform;
+		kAnchor.parent = new GameObject("Camera").transform;
+		kAnchor.parent.parent = new GameObject("UI_Lobby").transform;
+		MonoSingletonPersistent<AfEventPopupDataTable>.Instance.AddData(5, 2, 0, "Gacha\\nday", "Lv 1% gacha", 30, true, "e.png");
+		AfEventPopup kPopup = MonoSingletonPersistent<AfEventPopup>.Instance;
+		AfDialogEventPopup kDialog = kAnchor.GetChild(0).GetComponent<AfDialogEventPopup>();
+		JobHomeSetup.Tween<TweenScale>(kDialog.gameObject, kDialog, "FinishedHideAni");
+
+		kPopup.StartCoroutine(kPopup.ShowEventPopup(99, false));
+		Player.Run(5);
+		Assert.False(kDialog.gameObject.activeSelf);
+
+		kPopup.StartCoroutine(kPopup.ShowEventPopup(5, false));
+		Player.Run(20);
+		Assert.True(kDialog.gameObject.activeSelf);
+		Assert.Equal("Gacha\nday", kDialog.Label_Title.GetComponentInChildren<UILabel>().text);
+		Assert.Equal("Lv 30 gacha", kDialog.Label_Desc.GetComponentInChildren<UILabel>().text);
+
+		kDialog.SendMessage("OnOkBtn");
+		Player.Run(40);
+		Assert.True(kData.m_kGlobalVar.m_bEventGacha);
+		Assert.False(kDialog.gameObject.activeSelf);
+	}
+
+	// The gacha news between screens: the player's own draw first, then the server's draws (each
+	// once, also when a later list repeats it), then the fixed messages in turn.
+	[Fact]
+	public void SnsMessagesShowOwnDrawsThenTheServersThenTheFixedOnesInTurn()
+	{
+		AfGlobalData kData = JobHomeSetup.NewGlobalData();
+		kData.m_kGlobalVar.m_iCountryType = (int)eCountryType.eCT_Usa;
+		kData.m_kCharInfo.m_iName = "Me";
+		JobHomeSetup.Strings(kData, "10175\t1% got 4%");
+		JobHomeSetup.WriteTable(kData, "SNSBaseTable.tsv", "k1\tj1\tFirst", "k2\tj2\tSecond");
+		AfSNSMsg kSns = new GameObject("AfSNSMsg").AddComponent<AfSNSMsg>();
+		kSns.LoadGlobalPushMsgBaseTable();
+		string kList = "{\"ret\":1,\"count\":1,\"gacha_list\":[{\"gid\":7,\"nickname\":\"Ann\",\"gacha_name\":\"Fox Cub\",\"gacha_rare\":3,\"gacha_type\":\"PET\",\"gacha_pos\":\"FRIEND\"}]}";
+		kSns.SendMessage("RetSNSList", kList);
+		kSns.SetMySNS("Iron Sword", 2, (int)eEquipType.eWeapon, true);
+
+		Assert.Equal("Me got Iron Sword", kSns.GetSNSMsg());
+		Assert.Equal("Ann got Fox Cub", kSns.GetSNSMsg());
+		kSns.SendMessage("RetSNSList", kList);
+		Assert.Equal("First", kSns.GetSNSMsg());
+		Assert.Equal("Second", kSns.GetSNSMsg());
+		Assert.Equal("First", kSns.GetSNSMsg());
+	}
+
+	// A note to a friend is checked before it is sent: empty, too long or with a banned word it is
+	// refused with its message; a good one starts the send.
+	[Fact]
+	public void NoteIsRefusedEmptyTooLongOrWithABannedWordAndSentOtherwise()
+	{
+		AfGlobalData kData = JobHomeSetup.NewGlobalData();
+		kData.m_kGlobalVar.m_iCountryType = (int)eCountryType.eCT_Usa;
+		JobHomeSetup.Strings(kData, "10007\tEmpty", "10186\tBanned", "10247\tToo long");
+		JobHomeSetup.WriteTable(kData, "NGWordTable.tsv", "\t\t\t\tbad\tbad");
+		AfGlobalUI kUI = JobHomeSetup.NewGlobalUI();
+		GameObject go = new GameObject("Messenger");
+		AfMessengerLogic kLogic = go.AddComponent<AfMessengerLogic>();
+		AfNote kNote = go.AddComponent<AfNote>();
+		kNote.SetLogic(kLogic);
+		kNote.SetProtocol(go.AddComponent<AfMessengerProtocol>());
+
+		foreach (string[] kCase in new[] { new[] { "", "Empty" }, new[] { new string('a', 251), "Too long" }, new[] { "so bad", "Banned" } })
+		{
+			kUI.m_kDialogMsgBox.SetActive(false);
+			kNote.SendMessage("OnWriteNoteSendBtn", kCase[0]);
+			Assert.Equal(kCase[1], JobHomeSetup.Message(kUI));
+			Assert.False(kNote.m_bSend);
+		}
+		kUI.m_kDialogMsgBox.SetActive(false);
+		kNote.SendMessage("OnWriteNoteSendBtn", new string('a', 250));
+		Assert.Null(JobHomeSetup.Message(kUI));
+		Assert.True(kNote.m_bSend);
+	}
+}

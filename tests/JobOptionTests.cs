@@ -1,0 +1,110 @@
+using UnityEngine;
+using Xunit;
+
+public class JobOptionTests
+{
+	static AfOptionLogic NewOption()
+	{
+		JobHomeSetup.NewGlobalUI();
+		new GameObject("LobbyLogic");
+		AfOptionLogic kLogic = Player.Build("OptionLogic", typeof(AfOptionLogic)).GetComponent<AfOptionLogic>();
+		AfDialogOptionMenu kMenu = kLogic.m_kDialogOptionMenu;
+		JobHomeSetup.Tween<TweenPosition>(kMenu.AniGroup1, kMenu, "OnFinishedAniGroup");
+		JobHomeSetup.Tween<TweenPosition>(kLogic.m_kDialogOption.AniGroup1, kLogic.m_kDialogOption, "OnFinishedHideAni");
+		return kLogic;
+	}
+
+	// The options scene: its menu's first button opens the game options with the saved switches;
+	// a switch tapped is saved, and a new start of the game reads it back.
+	[Fact]
+	public void GameOptionsShowTheSavedSwitchesAndKeepTheTappedOnes()
+	{
+		JobHomeSetup.NewGlobalData();
+		string kDataPath = Player.DataPath;
+		PlayerPrefsManager.SetInt("Option_BGM", 0);
+		PlayerPrefsManager.SetInt("Option_Push", 1);
+		AfOptionLogic kLogic = NewOption();
+		Player.Run(20);
+
+		kLogic.m_kDialogOptionMenu.SendMessage("OnMenuBtn", 0);
+		Player.Run(20);
+		AfDialogOption kOption = kLogic.m_kDialogOption;
+		Assert.False(kLogic.m_kDialogOptionMenu.gameObject.activeSelf);
+		Assert.True(kOption.gameObject.activeSelf);
+		Assert.True(kOption.ABtn_BGMOff.activeSelf);
+		Assert.False(kOption.ABtn_BGMOn.activeSelf);
+		Assert.True(kOption.ABtn_PushOn.activeSelf);
+
+		kOption.SendMessage("OnBGMClick");
+		kOption.SendMessage("OnPushClick");
+		Assert.True(kOption.ABtn_BGMOn.activeSelf);
+		Assert.True(kOption.ABtn_PushOff.activeSelf);
+
+		// the game is closed and started again
+		Player.Reset();
+		Player.DataPath = kDataPath;
+		Assert.Equal(1, PlayerPrefsManager.GetInt("Option_BGM"));
+		Assert.Equal(0, PlayerPrefsManager.GetInt("Option_Push"));
+	}
+
+	// The account's nickname: empty, longer than eight letters or unchanged it is refused with its
+	// message; a new one asks first, and only the server's acceptance renames the player.
+	[Fact]
+	public void NicknameChangeIsCheckedAndTakesEffectOnTheServersAcceptance()
+	{
+		AfGlobalData kData = JobHomeSetup.NewGlobalData();
+		kData.m_kGlobalVar.m_iCountryType = (int)eCountryType.eCT_Usa;
+		kData.m_kCharInfo.m_iName = "Hero";
+		JobHomeSetup.Strings(kData, "10231\tChange?", "10234\tEmpty", "10235\tRefused", "10237\tToo long", "10239\tSame", "10232\tChanged");
+		AfOptionLogic kLogic = NewOption();
+		AfGlobalUI kUI = MonoSingletonPersistent<AfGlobalUI>.Instance;
+
+		foreach (string[] kCase in new[] { new[] { "", "Empty" }, new[] { "NineChars", "Too long" }, new[] { "Hero", "Same" } })
+		{
+			kLogic.SendMessage("onUserInfoChangeNickNameBtn", kCase[0]);
+			Assert.Equal(kCase[1], JobHomeSetup.Message(kUI));
+			Assert.False(kLogic.m_bSend);
+		}
+
+		kLogic.SendMessage("onUserInfoChangeNickNameBtn", "Mira");
+		Assert.Equal("Change?", JobHomeSetup.Message(kUI));
+		Assert.True(kLogic.m_bSend);
+		kLogic.m_kProtocol.SendMessage("RetChangeNickName", "{\"ret\":0,\"reason\":100201}");
+		Assert.Equal("Refused", JobHomeSetup.Message(kUI));
+		Assert.False(kLogic.m_bSend);
+		Assert.Equal("Hero", kData.m_kCharInfo.m_iName);
+
+		kLogic.SendMessage("onUserInfoChangeNickNameBtn", "Mira");
+		kLogic.m_kProtocol.SendMessage("RetChangeNickName", "{\"ret\":1}");
+		Assert.Equal("Mira", kData.m_kCharInfo.m_iName);
+		Assert.Equal("Changed", JobHomeSetup.Message(kUI));
+	}
+
+	// The recommendation code: the player's own code is refused; an accepted one shows the reward
+	// mails it brings in the reward box and is kept, so no second code is sent.
+	[Fact]
+	public void RecommendCodeRefusesTheOwnCodeAndIsTakenOnlyOnce()
+	{
+		AfGlobalData kData = JobHomeSetup.NewGlobalData();
+		kData.m_kGlobalVar.m_iCountryType = (int)eCountryType.eCT_Usa;
+		kData.m_kCharInfo.m_UID = 100001;
+		JobHomeSetup.Strings(kData, "10236\tOwn code", "10178\tRegistered");
+		AfOptionLogic kLogic = NewOption();
+		AfGlobalUI kUI = MonoSingletonPersistent<AfGlobalUI>.Instance;
+
+		kLogic.SendMessage("onUserInfoSendCodeOkBtn", "100001");
+		Assert.Equal("Own code", JobHomeSetup.Message(kUI));
+		Assert.False(kLogic.m_bSend);
+
+		kLogic.SendMessage("onUserInfoSendCodeOkBtn", "100002");
+		Assert.True(kLogic.m_bSend);
+		kLogic.m_kProtocol.SendMessage("RetAddRecommend", "{\"ret\":1,\"count\":2}");
+		Assert.False(kLogic.m_bSend);
+		Assert.Equal("Registered", JobHomeSetup.Message(kUI));
+		Assert.Equal(2, kData.m_kHomeData.GetNewMailCount());
+		Assert.Equal(1, PlayerPrefsManager.GetInt("Recommended"));
+
+		kLogic.SendMessage("onUserInfoSendCodeOkBtn", "100003");
+		Assert.False(kLogic.m_bSend);
+	}
+}

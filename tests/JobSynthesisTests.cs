@@ -1,0 +1,209 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Enhance and evolution of items and pets, and the evolution stones, in the Inventory scene against
+// the server stand-in (InventoryStage in JobInventoryTests.cs).
+public class JobSynthesisTests
+{
+	static AfGlobalData Data { get { return MonoSingletonPersistent<AfGlobalData>.Instance; } }
+
+	// The item enhance view with its base (at a_iBase of the level order) and materials (at
+	// a_kMaterials of the food order) picked; the materials' cost as the list shows it.
+	static string ItemEnhance(InventoryStage s, AfInventoryLogic kLogic, int a_iBase, params int[] a_kMaterials)
+	{
+		InventoryStage.Select(kLogic, (int)AfInventoryLogic.eInventoryType.IT_ItemSynthesis);
+		AfDialogItemList kList = kLogic.m_kDialogItemList;
+		Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kList)?.Count == 3), s.Log);
+		InventoryStage.Finish(kList, "FinishedAniGroup2");
+		InventoryStage.TapIcon(kList, a_iBase);
+		InventoryStage.Finish(kList, "FinishedAniGroup2");
+
+		AfDialogSynthesis kSynthesis = kLogic.m_kDialogSynthesis;
+		InventoryStage.Finish(kSynthesis, "FinishedAni");
+		kSynthesis.SendMessage("OnMateriaIconClick");
+		InventoryStage.Finish(kSynthesis, "FinishedAni");
+		AfDialogMateriaList kMateria = kLogic.m_kDialogMateriaList;
+		Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kMateria)?.Count == 3), s.Log);
+		InventoryStage.Finish(kMateria, "FinishedAniGroup2");
+		foreach (int i in a_kMaterials)
+			InventoryStage.TapIcon(kMateria, i);
+		string kCost = InventoryStage.Label(kMateria.Label_NeedCoin);
+		kMateria.SendMessage("OnOkBtnClick");
+		InventoryStage.Finish(kMateria, "FinishedAniGroup2");
+		InventoryStage.Finish(kSynthesis, "FinishedAni");
+		return kCost;
+	}
+
+	// The steel sword (level order: iron 3, steel 2, iron 1) eats the level-1 iron sword (food
+	// order: iron 3, steel, iron 1): the server takes the material and raises the base, and after
+	// the production the client holds the same.
+	[Fact]
+	public void ItemEnhanceSpendsTheMaterialAndRaisesTheBase()
+	{
+		using (InventoryStage s = new InventoryStage())
+		{
+			AfInventoryLogic kLogic = s.Open();
+			Assert.Equal("Coin : 500", ItemEnhance(s, kLogic, 1, 2));
+			kLogic.m_kDialogSynthesis.SendMessage("OnSynthesisBtnClick");
+			Assert.True(InventoryStage.Pump(() => !InventoryStage.Has(s.Server(), "Items", InventoryStage.IRON)), s.Log);
+			InventoryStage.Finish(kLogic.m_kDialogSynthesis, "FinishedAni");
+			Player.Run(600);
+
+			Assert.Null(Data.m_kInventoryManager.GetItemData(InventoryStage.IRON));
+			Assert.Equal(3, (int)Data.m_kInventoryManager.GetItemData(InventoryStage.STEEL).m_iLv);
+			Assert.Equal(3, (int)s.Server()["Items"].AsArray().First(t => (long)t["Guid"] == InventoryStage.STEEL)["Level"]);
+			Assert.True(kLogic.m_kDialogSynthesisReward.gameObject.activeSelf);
+		}
+	}
+
+	// Two materials on the level-3 iron sword (600 each, and 100 for the plus step of the other
+	// iron sword) cost more than the 1000 coins held: the enhance is refused with its message and
+	// nothing reaches the server.
+	[Fact]
+	public void ItemEnhanceCostingMoreThanTheCoinsIsRefused()
+	{
+		using (InventoryStage s = new InventoryStage())
+		{
+			AfInventoryLogic kLogic = s.Open();
+			Assert.Equal("Coin : 1300", ItemEnhance(s, kLogic, 0, 1, 2));
+			kLogic.m_kDialogSynthesis.SendMessage("OnSynthesisBtnClick");
+			AfDialogMsgBox kBox = MonoSingletonPersistent<AfGlobalUI>.Instance.m_kDialogMsgBox;
+			Assert.Equal(Data.m_kOutputStringTable.GetOutputString(10028), InventoryStage.Label(kBox.Label_Desc));
+			InventoryStage.Pump(() => false, 30);
+			Assert.True(InventoryStage.Has(s.Server(), "Items", InventoryStage.STEEL));
+			Assert.True(InventoryStage.Has(s.Server(), "Items", InventoryStage.IRON));
+		}
+	}
+
+	// The second fox eats the friendship treat (the materials tab): the server takes the treat and
+	// raises the fox, as the client then holds it.
+	[Fact]
+	public void PetEnhanceSpendsATreatAndRaisesThePet()
+	{
+		using (InventoryStage s = new InventoryStage())
+		{
+			AfInventoryLogic kLogic = s.Open();
+			InventoryStage.Select(kLogic, (int)AfInventoryLogic.eInventoryType.IT_PetSynthesis);
+			AfDialogItemList kList = kLogic.m_kDialogItemList;
+			Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kList)?.Count == 2), s.Log);
+			InventoryStage.Finish(kList, "FinishedAniGroup2");
+			InventoryStage.TapIcon(kList, 1);
+			InventoryStage.Finish(kList, "FinishedAniGroup2");
+
+			AfDialogSynthesis kSynthesis = kLogic.m_kDialogSynthesis;
+			InventoryStage.Finish(kSynthesis, "FinishedAni");
+			kSynthesis.SendMessage("OnMateriaIconClick");
+			InventoryStage.Finish(kSynthesis, "FinishedAni");
+			AfDialogMateriaList kMateria = kLogic.m_kDialogMateriaList;
+			Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kMateria) != null), s.Log);
+			InventoryStage.Finish(kMateria, "FinishedAniGroup2");
+			s.Refreshed(kMateria, () => kMateria.SendMessage("OnTabBtnClick", 1));
+			Assert.Equal(new[] { "icon_mat_01" }, InventoryStage.Shown(kMateria));
+			InventoryStage.Finish(kMateria, "FinishedAniGroup2");
+			InventoryStage.TapIcon(kMateria, 0);
+			kMateria.SendMessage("OnOkBtnClick");
+			InventoryStage.Finish(kMateria, "FinishedAniGroup2");
+			InventoryStage.Finish(kSynthesis, "FinishedAni");
+			kSynthesis.SendMessage("OnSynthesisBtnClick");
+			Assert.True(InventoryStage.Pump(() => !InventoryStage.Has(s.Server(), "Materials", InventoryStage.TREAT)), s.Log);
+			InventoryStage.Finish(kSynthesis, "FinishedAni");
+			Player.Run(600);
+
+			Assert.Null(Data.m_kInventoryManager.GetEnhanceMaterialsData(InventoryStage.TREAT));
+			Assert.Equal(3, (int)Data.m_kInventoryManager.GetPetData(InventoryStage.FOX_2).m_iLv);
+			Assert.Equal(3, (int)s.Server()["Pets"].AsArray().First(t => (long)t["Guid"] == InventoryStage.FOX_2)["Level"]);
+			Assert.True(kLogic.m_kDialogSynthesisReward.gameObject.activeSelf);
+		}
+	}
+
+	// The second fox, at its top level, with 5000 coins.
+	static string TopFox(string a_kAccount)
+	{
+		return a_kAccount.Replace("{\"Guid\":8,\"Id\":50001,\"Level\":2,", "{\"Guid\":8,\"Id\":50001,\"Level\":10,").Replace("\"Coin\":1000,", "\"Coin\":5000,");
+	}
+
+	// The pet evolution view, its base picked: the second fox.
+	static AfDialogEvolution PetEvolution(InventoryStage s, AfInventoryLogic kLogic)
+	{
+		InventoryStage.Select(kLogic, (int)AfInventoryLogic.eInventoryType.IT_PetEvolution);
+		AfDialogItemList kList = kLogic.m_kDialogItemList;
+		Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kList)?.Count == 2), s.Log);
+		InventoryStage.Finish(kList, "FinishedAniGroup2");
+		InventoryStage.TapIcon(kList, 1);
+		InventoryStage.Finish(kList, "FinishedAniGroup2");
+		InventoryStage.Finish(kLogic.m_kDialogEvolution, "FinishedAniGroup2");
+		return kLogic.m_kDialogEvolution;
+	}
+
+	// The top-level fox evolves into the fire fox: the server spends its fire stone and hands
+	// back a new pet for the old one, the client then holds the fire fox and one stone.
+	[Fact]
+	public void PetEvolutionSpendsTheStoneForTheNextPet()
+	{
+		using (InventoryStage s = new InventoryStage(TopFox))
+		{
+			AfInventoryLogic kLogic = s.Open();
+			AfDialogEvolution kEvolution = PetEvolution(s, kLogic);
+			kEvolution.SendMessage("OnEvolutionBtnClick");
+			Assert.True(InventoryStage.Pump(() => !InventoryStage.Has(s.Server(), "Pets", InventoryStage.FOX_2)), s.Log);
+			Assert.True(InventoryStage.Pump(() => Data.m_kInventoryManager.GetEvolutionStoneData(60001).iCount == 1), s.Log);
+			InventoryStage.Finish(kEvolution, "FinishedAniGroup2");
+			Player.Run(400);
+
+			Assert.Null(Data.m_kInventoryManager.GetPetData(InventoryStage.FOX_2));
+			AfPetData kFireFox = Data.m_kInventoryManager.m_kInventoryPetMap.Values.Single(p => p.m_iIndex == 50002);
+			Assert.True(InventoryStage.Has(s.Server(), "Pets", kFireFox.m_lGuid));
+			Assert.Equal(1, (int)s.Server()["Stones"]["60001"][0]);
+			Assert.True(kLogic.m_kDialogPetInfo.gameObject.activeSelf);
+		}
+	}
+
+	// Without its stones, or below its top level, the evolution is refused on the device with its
+	// message and nothing is sent.
+	[Fact]
+	public void PetEvolutionNeedsItsStonesAndTheTopLevel()
+	{
+		using (InventoryStage s = new InventoryStage(a => TopFox(a).Replace("\"Stones\":{\"60001\":[2,2]}", "\"Stones\":{\"60001\":[0,0]}")))
+		{
+			AfInventoryLogic kLogic = s.Open();
+			AfDialogEvolution kEvolution = PetEvolution(s, kLogic);
+			kEvolution.SendMessage("OnEvolutionBtnClick");
+			AfDialogMsgBox kBox = MonoSingletonPersistent<AfGlobalUI>.Instance.m_kDialogMsgBox;
+			Assert.Equal(Data.m_kOutputStringTable.GetOutputString(10040), InventoryStage.Label(kBox.Label_Desc));
+			InventoryStage.Pump(() => false, 30);
+			Assert.True(InventoryStage.Has(s.Server(), "Pets", InventoryStage.FOX_2));
+		}
+		using (InventoryStage s = new InventoryStage(a => a.Replace("\"Coin\":1000,", "\"Coin\":5000,")))
+		{
+			AfInventoryLogic kLogic = s.Open();
+			AfDialogEvolution kEvolution = PetEvolution(s, kLogic);
+			kEvolution.SendMessage("OnEvolutionBtnClick");
+			AfDialogMsgBox kBox = MonoSingletonPersistent<AfGlobalUI>.Instance.m_kDialogMsgBox;
+			Assert.Equal(Data.m_kOutputStringTable.GetOutputString(10033), InventoryStage.Label(kBox.Label_Desc));
+		}
+	}
+
+	// The menu counts the two new fire stones; the stones view shows them, tells the server they
+	// were seen, and back on the menu the count is gone.
+	[Fact]
+	public void StonesViewShowsTheStonesAndClearsTheirNewCount()
+	{
+		using (InventoryStage s = new InventoryStage())
+		{
+			AfInventoryLogic kLogic = s.Open();
+			Assert.Equal("2", InventoryStage.Label(kLogic.m_kDialogMenu.AImgLabel_EvolutionStoneCount));
+			InventoryStage.Select(kLogic, (int)AfInventoryLogic.eInventoryType.IT_EvolutionStone);
+			AfDialogEvolutionStone kStones = kLogic.m_kDialogEvolutionStone;
+			Assert.Equal("2", InventoryStage.Label(kStones.AImg_NormalIcon_0.transform.Find("Count").gameObject));
+			Assert.True(InventoryStage.Pump(() => (int)s.Server()["Stones"]["60001"][1] == 0), s.Log);
+			Assert.True(InventoryStage.Pump(() => Data.m_kInventoryManager.GetEvolutionStoneCount() == 0), s.Log);
+
+			InventoryStage.Finish(kStones, "FinishedHideAni");
+			kStones.SendMessage("OnBackBtn");
+			InventoryStage.Finish(kStones, "FinishedHideAni");
+			Assert.True(kLogic.m_kDialogMenu.gameObject.activeSelf);
+			Assert.False(kLogic.m_kDialogMenu.AImgLabel_EvolutionStoneCount.activeSelf);
+		}
+	}
+}
