@@ -28,6 +28,7 @@ static class Program
 			"LobbyLogic/m_kDialogCharInfo/ABtn_Option=UIButtonMessage>LobbyLogic/m_kDialogCharInfo.OnOptionBtn",
 			"LobbyLogic/m_kDialogLobbyMenu/Btn/ABtn_Home=AfUIButtonMessage_Index>LobbyLogic/m_kDialogLobbyMenu.OnBtnClick#0",
 			"LobbyLogic/m_kDialogLobbyMenu/Btn/ABtn_Dungeon=AfUIButtonMessage_Index>LobbyLogic/m_kDialogLobbyMenu.OnBtnClick#1",
+			"LobbyLogic/m_kDialogLobbyMenu/Btn/ABtn_Inventory=AfUIButtonMessage_Index>LobbyLogic/m_kDialogLobbyMenu.OnBtnClick#2",
 			"LobbyLogic/m_kDialogLobbyMenu/Btn/ABtn_Shop=AfUIButtonMessage_Index>LobbyLogic/m_kDialogLobbyMenu.OnBtnClick#3",
 			"LobbyLogic/m_kDialogLobbyMenu/Btn/ABtn_Gacha=AfUIButtonMessage_Index>LobbyLogic/m_kDialogLobbyMenu.OnBtnClick#4",
 			"LobbyLogic/m_kDialogLobbyMenu/Btn/ABtn_Messenger=AfUIButtonMessage_Index>LobbyLogic/m_kDialogLobbyMenu.OnBtnClick#5",
@@ -78,7 +79,9 @@ static class Program
 			"OptionLogic/m_kDialogOption/ABtn_FXOff=UIButtonMessage>OptionLogic/m_kDialogOption.OnFxClick",
 			"OptionLogic/m_kDialogOption/ABtn_PushOn=UIButtonMessage>OptionLogic/m_kDialogOption.OnPushClick",
 			"OptionLogic/m_kDialogOption/ABtn_PushOff=UIButtonMessage>OptionLogic/m_kDialogOption.OnPushClick" } },
-		{ "Inventory", new[] { "AfInventoryLogic=AfInventoryLogic", "3D_Object=", "3D_PetObject=", "AfInventoryLogic/m_kEquip/m_kDialogCharacterZoom=",
+		{ "Inventory", new[] { "AfInventoryLogic=AfInventoryLogic", "AfDialoguerGui=AfDialoguerGui", "AfDialoguerGui/Tutorail_Camera/Anchor_Center/AfDialogTalk=", "3D_Object=", "3D_PetObject=", "AfInventoryLogic/m_kEquip/m_kDialogCharacterZoom=",
+			"AfInventoryLogic/m_kEquip:m_kPlayerCameraList=5", "AfInventoryLogic/m_kEquip:m_kPlayerCameraQuadList=5",
+			"AfInventoryLogic/m_kEquip:m_kPlayerCameraZoomList=5", "AfInventoryLogic/m_kEquip:m_kPlayerCameraZoomQuadList=5",
 			"AfInventoryLogic/m_kDialogMenu/AniGroup1=TweenPosition>AfInventoryLogic/m_kDialogMenu.OnFinishedAniGroup",
 			"AfInventoryLogic/m_kDialogMenu/ABtnLabel_Equip=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMenu.OnMenuBtn#0",
 			"AfInventoryLogic/m_kDialogMenu/ABtnLabel_Inventory=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMenu.OnMenuBtn#1",
@@ -110,15 +113,19 @@ static class Program
 			"AfInventoryLogic/m_kDialogMateriaList/ABtnLabel_Ok=UIButtonMessage>AfInventoryLogic/m_kDialogMateriaList.OnOkBtnClick",
 			"AfInventoryLogic/m_kDialogMateriaList/ABtnLabel_Tab0=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMateriaList.OnTabBtnClick#0",
 			"AfInventoryLogic/m_kDialogMateriaList/ABtnLabel_Tab1=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMateriaList.OnTabBtnClick#1",
-			"AfInventoryLogic/m_kDialogMateriaList/DraggablePanel/cellPrefab/Btn=UIButtonMessage>AfInventoryLogic/m_kDialogMateriaList/DraggablePanel/cellPrefab.OnBtnClickGameObject",
+			"AfInventoryLogic/m_kDialogMateriaList/DraggablePanel/UIGrid/0_cellPrefab/Btn=UIButtonMessage>AfInventoryLogic/m_kDialogMateriaList/DraggablePanel/UIGrid/0_cellPrefab.OnBtnClickGameObject",
+			"AfInventoryLogic/m_kDialogMateriaList/DraggablePanel/UIGrid/1_cellPrefab/Btn=UIButtonMessage>AfInventoryLogic/m_kDialogMateriaList/DraggablePanel/UIGrid/1_cellPrefab.OnBtnClickGameObject",
+			"AfInventoryLogic/m_kDialogMateriaList/DraggablePanel/UIGrid/2_cellPrefab/Btn=UIButtonMessage>AfInventoryLogic/m_kDialogMateriaList/DraggablePanel/UIGrid/2_cellPrefab.OnBtnClickGameObject",
+			"AfInventoryLogic/m_kDialogMateriaList/DraggablePanel/UIGrid/3_cellPrefab/Btn=UIButtonMessage>AfInventoryLogic/m_kDialogMateriaList/DraggablePanel/UIGrid/3_cellPrefab.OnBtnClickGameObject",
 			"AfInventoryLogic/m_kDialogEvolution/AniGroup2=TweenPosition>AfInventoryLogic/m_kDialogEvolution.FinishedAniGroup2",
 			"AfInventoryLogic/m_kDialogEvolution/ABtnLabel_Evolution=UIButtonMessage>AfInventoryLogic/m_kDialogEvolution.OnEvolutionBtnClick",
 			"AfInventoryLogic/m_kDialogEvolutionStone/AniGroup2=TweenPosition>AfInventoryLogic/m_kDialogEvolutionStone.FinishedHideAni",
 			"AfInventoryLogic/m_kDialogEvolutionStone/ABtn_Back=UIButtonMessage>AfInventoryLogic/m_kDialogEvolutionStone.OnBackBtn",
 			"AfInventoryLogic/m_kDialogEvolutionStone/AImg_NormalIcon_0/Icon=", "AfInventoryLogic/m_kDialogEvolutionStone/AImg_NormalIcon_0/Name=",
 			"AfInventoryLogic/m_kDialogEvolutionStone/AImg_NormalIcon_0/Count=", "AfInventoryLogic/m_kDialogEvolutionStone/AImg_NormalIcon_0/AddCount=" } },
-		{ "DungeonList", new[] { "AfDungeonListLogic=AfDungeonListLogic", "3D_PetObject=", "3D_Object=",
+		{ "DungeonList", new[] { "AfDungeonListLogic=AfDungeonListLogic", "AfDialoguerGui=AfDialoguerGui", "AfDialoguerGui/Tutorail_Camera/Anchor_Center/AfDialogTalk=", "3D_PetObject=", "3D_Object=",
 			"AfDungeonListLogic/m_kDialogDungeon/AniGroup1=TweenPosition>AfDungeonListLogic/m_kDialogDungeon.FinishedAni",
+			"AfDungeonListLogic/m_kDialogItemInfo=",
 			"AfDungeonListLogic/m_kDialogDungeon/AImg_NormalBG1=UIButtonMessage>AfDungeonListLogic/m_kDialogDungeon.OnNormalWorld",
 			"AfDungeonListLogic/m_kDialogNormalZoneList:m_kZonePageList=3",
 			"AfDungeonListLogic/m_kDialogNormalZoneList:m_kZoneList=8",
@@ -133,6 +140,17 @@ static class Program
 			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu/AniGroup1=TweenPosition>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu.OnFinishedAniGroup",
 			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu/ABtn_MultiCreat=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu.OnMultiMakeBtn",
 			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu/ABtn_MultiSignUp=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu.OnMultiJoinBtn",
+			"AfDungeonListLogic/m_kDialogEventZoneList/DraggablePanel/cellPrefab/AImg_BG=UIButtonMessage>AfDungeonListLogic/m_kDialogEventZoneList/DraggablePanel/cellPrefab.OnBtnClick",
+			"AfDungeonListLogic/m_kDialogStageList/DraggablePanel/cellPrefab/AImg_BG=UIButtonMessage>AfDungeonListLogic/m_kDialogStageList/DraggablePanel/cellPrefab.OnBtnClick",
+			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiEquip/AniGroup1=TweenPosition>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiEquip.OnFinishedHideAni",
+			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiEquip/ABtnLabel_Create=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiEquip.OnCreateBtn",
+			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiEquip/ABtnLabel_Join=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiEquip.OnJoinBtn",
+			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoomSearch/AniGroup1=TweenPosition>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoomSearch.FinishedHideAni",
+			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoomSearch/ABtnLabel_Ok=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoomSearch.OnOkBtn",
+			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom/AniGroup1=TweenPosition>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom.FinishedHideAni",
+			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom/ABtnLabel_Start=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom.OnStartBtn",
+			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom/ABtnLabel_Out=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom.OnOutBtn",
+			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom/ABtnLabel_SoloOut=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom.OnOutBtn",
 			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidMenu/AniGroup1=TweenPosition>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidMenu.OnFinishedAniGroup",
 			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidMenu/ABtn_RaidCreat=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidMenu.OnRaidMakeBtn",
 			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidMenu/ABtn_RaidSignUp=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidMenu.OnRaidJoinBtn",
@@ -165,6 +183,10 @@ static class Program
 			"AfGachaLogic/m_kDialogFriendGacha/ABtnLabel_Back=UIButtonMessage>AfGachaLogic/m_kDialogFriendGacha.OnBackBtn",
 			"AfGachaLogic/m_kDialogFriendGachaReward/AniGroup1=TweenPosition>AfGachaLogic/m_kDialogFriendGachaReward.OnFinishedHideAni",
 			"AfGachaLogic/m_kDialogFriendGachaReward/ABtnLabel_Ok=UIButtonMessage>AfGachaLogic/m_kDialogFriendGachaReward.OnOkBtn",
+			"AfGachaLogic/m_kDialogItemInfo/AniGroup1=TweenPosition>AfGachaLogic/m_kDialogItemInfo.FinshedDialogAni",
+			"AfGachaLogic/m_kDialogItemInfo/ABtnLabel_SokoOK=UIButtonMessage>AfGachaLogic/m_kDialogItemInfo.OnOkBtn",
+			"AfGachaLogic/m_kDialogPetInfo=TweenAlpha>AfGachaLogic/m_kDialogPetInfo.FinishedShowAni",
+			"AfGachaLogic/m_kDialogPetInfo/ABtnLabel_OK=UIButtonMessage>AfGachaLogic/m_kDialogPetInfo.OnOkBtnClick",
 			"AfGlobalUI/m_kDialogJewelMsgBox=TweenScale>AfGlobalUI/m_kDialogJewelMsgBox.OnFinishedhideAni",
 			"AfGlobalUI/m_kDialogJewelMsgBox/ABtnLabel_Ok=UIButtonMessage>AfGlobalUI/m_kDialogJewelMsgBox.OnOkBtn",
 			"AfGlobalUI/m_kDialogJewelMsgBox/ABtnLabel_Cancel=UIButtonMessage>AfGlobalUI/m_kDialogJewelMsgBox.OnCancelBtn" } },
@@ -186,10 +208,34 @@ static class Program
 			"AfMessengerLogic/m_kDialogFindFriend/ABtn_Back=UIButtonMessage>AfMessengerLogic/m_kDialogFindFriend.OnBackBtn",
 			"AfMessengerLogic/m_kDialogFindFriend/ABtnLabel_SurchBtn=UIButtonMessage>AfMessengerLogic/m_kDialogFindFriend.OnSurchBtn",
 			"AfMessengerLogic/m_kDialogFindFriend/ABtnLabel_CopyBtn=UIButtonMessage>AfMessengerLogic/m_kDialogFindFriend.OnCopyBtn" } },
-		{ "BattleReward", new[] { "AfBattleRewardLogic=AfBattleRewardLogic" } },
-		{ "MultiReward", new[] { "AfMultiRewardLogic=AfMultiRewardLogic" } },
-		{ "MultiplayBattle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager" } },
+		{ "BattleReward", new[] { "AfBattleRewardLogic=AfBattleRewardLogic",
+			"AfBattleRewardLogic/m_kDialogGetItemList=TweenScale>AfBattleRewardLogic/m_kDialogGetItemList.OnFinishedAni#0.3",
+			"AfBattleRewardLogic/m_kDialogGetItemList/Img_NotIcon=TweenScale>AfBattleRewardLogic/m_kDialogGetItemList.OnFinishNotItem#0.3",
+			"AfBattleRewardLogic/m_kDialogGetItemList/Base=TweenPosition>AfBattleRewardLogic/m_kDialogGetItemList.OnFinishedMoveAni#0.3",
+			"AfBattleRewardLogic/m_kDialogGetItemList/AImg_BoundsBox0=TweenScale>AfBattleRewardLogic/m_kDialogGetItemList.OnFinishedShowBonusAni#0.3",
+			"AfBattleRewardLogic/m_kDialogGetItemList/AImg_BoundsItemIcon0=TweenPosition>AfBattleRewardLogic/m_kDialogGetItemList.OnFinishedMoveBonusItemAni#0.3",
+			"AfBattleRewardLogic/m_kDialogGetItemList/AImg_BoundsBox0=TweenPosition>AfBattleRewardLogic/m_kDialogGetItemList.OnFinishedMoveBonusBoxAni#0.3",
+			"AfBattleRewardLogic/m_kDialogGetItemList/AImg_BoundsBox0=AfUIButtonMessage_Index>AfBattleRewardLogic/m_kDialogGetItemList.OnBonusBoxBtn#0",
+			"AfBattleRewardLogic/m_kDialogGetItemList/AImg_BoundsBox1=AfUIButtonMessage_Index>AfBattleRewardLogic/m_kDialogGetItemList.OnBonusBoxBtn#1",
+			"AfBattleRewardLogic/m_kDialogGetItemList/AImg_BoundsBox2=AfUIButtonMessage_Index>AfBattleRewardLogic/m_kDialogGetItemList.OnBonusBoxBtn#2",
+			"AfBattleRewardLogic/m_kDialogGetItemList/ABtnLabel_Ok=UIButtonMessage>AfBattleRewardLogic/m_kDialogGetItemList.OnEndBtn",
+			"AfBattleRewardLogic/m_kDialogBase=TweenScale>AfBattleRewardLogic/m_kDialogBase.Finished#0.3",
+			"AfBattleRewardLogic/m_kDialogRewardInfo/Img_BG=TweenAlpha>AfBattleRewardLogic/m_kDialogRewardInfo.PlayGetCoinAni#0.3",
+			"AfBattleRewardLogic/m_kDialogRewardInfo/Label_NextUp=TweenAlpha>AfBattleRewardLogic/m_kDialogRewardInfo.FinishRewardInfo#0.3",
+			"AfBattleRewardLogic/m_kDialogStageClear/Img_BG=TweenAlpha>AfBattleRewardLogic/m_kDialogStageClear.FinishedBgAni#0.3",
+			"AfBattleRewardLogic/m_kDialogStageClear/AImg_ItemIcon=TweenScale>AfBattleRewardLogic/m_kDialogStageClear.FinishedIconAni#0.3",
+			"AfBattleRewardLogic/m_kDialogStageClear/Label_Desc=TweenAlpha>AfBattleRewardLogic/m_kDialogStageClear.FinishedDescAni#0.3",
+			"AfBattleRewardLogic/m_kDialogFriendRequest=TweenScale>AfBattleRewardLogic/m_kDialogFriendRequest.FinshedDialogAni#0.3",
+			"AfBattleRewardLogic/m_kDialogFriendRequest/Btn_Ok=UIButtonMessage>AfBattleRewardLogic/m_kDialogFriendRequest.OnOkBtn",
+			"AfBattleRewardLogic/m_kDialogFriendRequest/Btn_Cancel=UIButtonMessage>AfBattleRewardLogic/m_kDialogFriendRequest.OnCancelBtn" } },
+		{ "MultiReward", new[] { "AfMultiRewardLogic=AfMultiRewardLogic", "3D_PetObject=" } },
+		{ "MultiplayBattle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager", "_Battle_Manager_:isMultiplay=true", "Battle_UI=MultiplayBattle.AfBattleUIManager", "AfHudManager=AfHudManager", "AfCameraManager=MultiplayBattle.AfCameraManager",
+			"Battle_UI/UICamera/MainUI/Anchor_Center=UnityEngine.Transform",
+			"Battle_UI/monsterInfoIntro=UnityEngine.Animation>Battle_UI/monsterInfoIntro.DoFunction",
+			"Battle_UI/bossMonsterIntro=UnityEngine.Animation>Battle_UI/bossMonsterIntro.DoFunction",
+			"Battle_UI/battleClear=UnityEngine.Animation>Battle_UI/battleClear.DoFunction" } },
 		{ "Battle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager", "Battle_UI=MultiplayBattle.AfBattleUIManager", "AfHudManager=AfHudManager", "AfCameraManager=MultiplayBattle.AfCameraManager",
+			"Battle_UI/UICamera/MainUI/Anchor_Center=UnityEngine.Transform",
 			"Battle_UI/monsterInfoIntro=UnityEngine.Animation>Battle_UI/monsterInfoIntro.DoFunction",
 			"Battle_UI/bossMonsterIntro=UnityEngine.Animation>Battle_UI/bossMonsterIntro.DoFunction",
 			"Battle_UI/battleClear=UnityEngine.Animation>Battle_UI/battleClear.DoFunction" } },
@@ -223,9 +269,46 @@ static class Program
 			"AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_9=9",
 			"AfGlobalUI/m_kDialogMsgBox/ABtnLabel_Ok=UIButtonMessage>AfGlobalUI/m_kDialogMsgBox.OnDoubleOkBtn",
 			"AfGlobalUI/m_kDialogMsgBox/ABtnLabel_Cancel=UIButtonMessage>AfGlobalUI/m_kDialogMsgBox.OnDoubleCancelBtn",
+			"AfTutorialEnhance/m_kDialogInventoryMenu=", "AfTutorialEnhance/m_kDialogItemList=", "AfTutorialEnhance/m_kDialogSynthesis=", "AfTutorialEnhance/m_kDialogMateriaList=",
+			"AfTutorialEnhance/m_kDialogInventoryMenu/AniGroup1=TweenPosition>AfTutorialEnhance/m_kDialogInventoryMenu.OnFinishedAniGroup",
+			"AfTutorialEnhance/m_kItemEnhanceBtn=AfUIButtonMessage_Index>AfTutorialEnhance/m_kDialogInventoryMenu.OnMenuBtn#2",
+			"AfTutorialEnhance/m_kDialogItemList/AniGroup2=TweenPosition>AfTutorialEnhance/m_kDialogItemList.FinishedAniGroup2",
+			"AfTutorialEnhance/m_kItemListIcon_1=UIButtonMessage>AfTutorialEnhance/m_kItemListIcon_1.OnBtnClick",
+			"AfTutorialEnhance/m_kMatListIcon_0=UIButtonMessage>AfTutorialEnhance/m_kMatListIcon_0.OnBtnClick",
+			"AfTutorialEnhance/m_kMatListIcon_2=UIButtonMessage>AfTutorialEnhance/m_kMatListIcon_2.OnBtnClick",
+			"AfTutorialEnhance/m_kDialogSynthesis/AniGroup2=TweenPosition>AfTutorialEnhance/m_kDialogSynthesis.FinishedAni",
+			"AfTutorialEnhance/m_kMatIcon_0=UIButtonMessage>AfTutorialEnhance/m_kDialogSynthesis.OnMateriaIconClick",
+			"AfTutorialEnhance/m_kEnhanceBtn=UIButtonMessage>AfTutorialEnhance/m_kDialogSynthesis.OnSynthesisBtnClick",
+			"AfTutorialEnhance/m_kDialogMateriaList/AniGroup2=TweenPosition>AfTutorialEnhance/m_kDialogMateriaList.FinishedAniGroup2",
+			"AfTutorialEnhance/m_kMatOk_1=UIButtonMessage>AfTutorialEnhance/m_kDialogMateriaList.OnOkBtnClick",
 			"AfDialoguerGui=AfDialoguerGui", "AfDialoguerGui/Tutorail_Camera/Anchor_Center/AfDialogTalk=" } },
 		{ "AfMainLogic", new[] { "AfMainLogic=AfMainLogic" } },
 	};
+
+	// prefab (Resources path) -> what its file sets on the template (Wire, its root named as the path's last part)
+	static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
+	{
+		{ "Prefabs/UI/Shop/AfDialogStamina", new[] { "AfDialogStamina/_aniGroup=TweenScale>AfDialogStamina.OnFinishedAniGroup",
+			"AfDialogStamina/_btnOk=UIButtonMessage>AfDialogStamina.OnOkBtn", "AfDialogStamina/_btnCancel=UIButtonMessage>AfDialogStamina.OnCancelBtn" } },
+		{ "Prefabs/UI/Shop/AfDialogInventory", new[] { "AfDialogInventory/_aniGroup=TweenScale>AfDialogInventory.OnFinishedAniGroup",
+			"AfDialogInventory/_btnOk=UIButtonMessage>AfDialogInventory.OnOkBtn", "AfDialogInventory/_btnCancel=UIButtonMessage>AfDialogInventory.OnCancelBtn",
+			"AfDialogInventory/_btnExpansion=UIButtonMessage>AfDialogInventory.OnExpansionBtn", "AfDialogInventory/_btnSell=UIButtonMessage>AfDialogInventory.OnSellBtn",
+			"AfDialogInventory/_btnSynthesis=UIButtonMessage>AfDialogInventory.OnSynthesisBtn" } },
+		{ "Prefabs/UI/Shop/AfDialogFriend", new[] { "AfDialogFriend/_aniGroup=TweenScale>AfDialogFriend.OnFinishedAniGroup",
+			"AfDialogFriend/_btnOk=UIButtonMessage>AfDialogFriend.OnOkBtn", "AfDialogFriend/_btnCancel=UIButtonMessage>AfDialogFriend.OnCancelBtn" } },
+		{ "Prefabs/UI/Shop/AfDialogJewel", new[] { "AfDialogJewel/ABtn_Back=UIButtonMessage>AfDialogJewel.OnBackBtn" } },
+		{ "Prefabs/UI/Shop/AfDialogPopupBuyJewel", new[] { "AfDialogPopupBuyJewel=TweenScale>AfDialogPopupBuyJewel.FinishedHideAni",
+			"AfDialogPopupBuyJewel/ABtnLabel_Ok=UIButtonMessage>AfDialogPopupBuyJewel.OnOkBtn" } },
+		{ "Prefabs/UI/Shop/AfDialogBuyJewel", new[] { "AfDialogBuyJewel=TweenScale>AfDialogBuyJewel.OnFinishedAniGroup",
+			"AfDialogBuyJewel/_btnOk=UIButtonMessage>AfDialogBuyJewel.OnOkBtn", "AfDialogBuyJewel/_btnCancel=UIButtonMessage>AfDialogBuyJewel.OnCancelBtn" } },
+		{ "Prefabs/UI/AfUIControls/ENFORCE", new[] { "ENFORCE=UnityEngine.Animation>ENFORCE.ShowEnforce#1.5",
+			"ENFORCE=AfSynthesisProductionControl", "ENFORCE:m_kMatList=5" } },
+		{ "Prefabs/UI/AfUIControls/FX_EVOLUTION_SKY", new[] { "FX_EVOLUTION_SKY=AfEvolutionProductionControl", "FX_EVOLUTION_SKY:m_kMatList=5" } },
+		{ "Prefabs/UI/AfUIControls/Gacha_BG_3D", new[] { "Gacha_BG_3D=UnityEngine.Animation>Gacha_BG_3D.ShowEnforce#2",
+			"Gacha_BG_3D=UnityEngine.Animation>Gacha_BG_3D.OnFinishedSynthesisProduction#4" } },
+	};
+	// the prefab whose template is being wired, else null (the scene's objects)
+	static GameObject s_kPrefab;
 
 	static int Main(string[] args)
 	{
@@ -253,6 +336,13 @@ static class Program
 			string name = scene.Key;
 			Player.RegisterScene(name, () => { Console.WriteLine("host: scene " + name); Build(roots); });
 		}
+		Player.PrefabBuilt = (path, template) =>
+		{
+			if (!Prefabs.TryGetValue(path, out string[] lines)) return;
+			s_kPrefab = template;
+			foreach (string line in lines) { string[] parts = line.Split('='); Wire(parts[0], parts[1]); }
+			s_kPrefab = null;
+		};
 
 		Application.LoadLevel(first);
 		Player.Realtime = true;
@@ -262,8 +352,11 @@ static class Program
 			int shown = 0;
 			if (!Player.RunUntil(() => Shown(path) && ++shown > 60, frames - Time.frameCount)) break;
 			Console.WriteLine("host: tap " + path);
-			GameObject.Find(path).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			// the finger goes down (a frame sees the button down), then lifts: NGUI's OnClick
+			GameObject tapped = GameObject.Find(path);
 			Player.Press();
+			Player.Step();
+			tapped.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
 		Player.Run(frames - Time.frameCount);
 		Console.WriteLine("host: " + Time.frameCount + " frames, scene " + Application.loadedLevelName);
@@ -297,12 +390,13 @@ static class Program
 		}
 	}
 
-	// An object the scene holds, shown or hidden (its Awake may have hidden it): the root by name,
-	// then the path below it, as the scene file names it
+	// An object the scene (or the prefab being wired) holds, shown or hidden (its Awake may have hidden
+	// it): the root by name, then the path below it, as the scene file names it
 	static GameObject Held(string path)
 	{
 		int slash = path.IndexOf('/');
-		GameObject root = GameObject.Find(slash < 0 ? path : path.Substring(0, slash));
+		string name = slash < 0 ? path : path.Substring(0, slash);
+		GameObject root = s_kPrefab == null ? GameObject.Find(name) : s_kPrefab.name == name ? s_kPrefab : null;
 		return slash < 0 || root == null ? root : root.transform.Find(path.Substring(slash + 1))?.gameObject;
 	}
 
@@ -311,10 +405,11 @@ static class Program
 	// "path=AfUIButtonMessage_Index>target.Function#N" a button sending its index N,
 	// "path=UIButtonMessage_Index>target.Function" a button sending the index the code gives it,
 	// "path=AfUIProgressBarAniContorl>receiver.Function" a bar's animation that tells the receiver its end,
-	// "path=UnityEngine.Animation>path.Function" an animation whose clip calls the function at its end,
+	// "path=UnityEngine.Animation>path.Function[#seconds]" an animation whose default clip sends the function at
+	// that time (one line an event; the clip ends at its last),
 	// "path:field=asset" a field holding an asset (Resources path), an object the scene holds, a
 	// value (a number, true/false) or N objects (an array or list: children field/0 .. field/N-1),
-	// "path=" an object the scene holds hidden
+	// "path=" an object the scene holds hidden, "path=UnityEngine.Transform" one it holds shown
 	static void Wire(string path, string value)
 	{
 		string[] field = path.Split(':');
@@ -352,7 +447,13 @@ static class Program
 		else if (c is AfUIButtonMessage_Index indexed) { indexed.target = receiver; indexed.functionName = function; indexed.m_iIndex = int.Parse(message[2]); }
 		else if (c is UIButtonMessage_Index indexButton) { indexButton.target = receiver; indexButton.functionName = function; }
 		else if (c is AfUIProgressBarAniContorl bar) { bar.eventReceiver = receiver; bar.callWhenFinished = function; }
-		else if (c is Animation animation) { animation.clip = new AnimationClip(); animation.clip.AddEvent(new AnimationEvent { functionName = function }); }
+		else if (c is Animation animation)
+		{
+			float time = message.Length > 2 ? float.Parse(message[2], System.Globalization.CultureInfo.InvariantCulture) : 0f;
+			animation.clip ??= new AnimationClip();
+			animation.clip.AddEvent(new AnimationEvent { functionName = function, time = time });
+			animation.clip.length = Math.Max(animation.clip.length, time);
+		}
 		else if (c is UITweener tween) { tween.enabled = false; tween.eventReceiver = receiver; tween.callWhenFinished = function; if (message.Length > 2) tween.duration = float.Parse(message[2], System.Globalization.CultureInfo.InvariantCulture); }
 	}
 }

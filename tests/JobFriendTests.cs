@@ -169,7 +169,7 @@ public class JobFriendTests : IDisposable
 		AfHome kHome = GameObject.Find("AfHome").GetComponent<AfHome>();
 		// the home's set-up, up to its mail list (the login asked for it first)
 		Assert.True(m_kServer.RunUntil(() => m_kServer.Posts("1512") > 1));
-		Player.Run(60);
+		TestSupport.Settle(60);
 
 		kHome.SendMessage("OnPetBonusBtn");
 		AfDialogPetCommunity kPet = kHome.m_kDialogPetCommunity;
@@ -182,7 +182,7 @@ public class JobFriendTests : IDisposable
 		Assert.Equal(iPoints, m_kData.m_kCharInfo.m_iFriendPoint);
 		Assert.Equal(m_kData.m_kOutputStringTable.GetOutputString(10156), kPet.ALabel_Desc.GetComponentInChildren<UILabel>().text);
 
-		Player.Run(60);
+		TestSupport.Settle(60);
 		Assert.Equal(1, m_kServer.Posts("5000"));
 		Assert.Equal(500003, m_kServer.Post(ME, "cmd", "5000")["reason"].GetValue<int>());
 		Assert.Equal(iPoints, m_kServer.User(ME)["friend_point"].GetValue<int>());

@@ -21,7 +21,7 @@ public class JobGachaTests : IDisposable
 	{
 		m_kData = m_kServer.Start(UID);
 		m_kGacha = JobServer.LoadScene<AfGachaLogic>("Gacha", "3D_PetObject");
-		Player.Run(60);
+		TestSupport.Settle(60);
 		JobServer.Shown(m_kGacha.m_kDialogGachaMenu, "OnFinishedHideAni");
 	}
 
@@ -106,8 +106,7 @@ public class JobGachaTests : IDisposable
 		kDialog.SendMessage("OnIconGroupBtn", 2);
 		Assert.False(AfGlobalUI.Instance.m_kDialogJewelMsgBox.gameObject.activeSelf);
 		Assert.Equal(m_kData.m_kOutputStringTable.GetOutputString(10059), JobServer.Message());
-		Player.Run(30);
-		Assert.Equal("2", m_kServer.LastForm("1601")["box_index"]);
+		Assert.True(m_kServer.RunUntil(() => m_kServer.LastForm("1601")["box_index"] == "2"));
 	}
 
 	// A friend draw takes the table's points and shows the prize in the reward list, whose OK leads

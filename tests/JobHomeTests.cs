@@ -1,53 +1,26 @@
-using System;
-using System.IO;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
-// What the home, mission and option tests share: the game's global objects under a fresh data
-// path, tables as the download step leaves them, the message box's text.
+// What the home, mission and option tests share: the tables of strings and words, the global UI,
+// the dialogs' tweens and the home (TestSupport: the global data, the tables, JobServer.Message:
+// the message box's text).
 static class JobHomeSetup
 {
-	public static AfGlobalData NewGlobalData()
-	{
-		Player.Reset();
-		Player.DataPath = Path.Combine(Path.GetTempPath(), "job-home-tests-" + Guid.NewGuid().ToString("N"));
-		AfGlobalData kData = MonoSingletonPersistent<AfGlobalData>.Instance;
-		Directory.CreateDirectory(kData.g_kTablePath);
-		return kData;
-	}
-
-	// rows of tab-separated cells, each UTF-8 byte raised by 99, then Base64
-	public static void WriteTable(AfGlobalData a_kData, string a_kName, params string[] a_kRows)
-	{
-		byte[] kBytes = Encoding.UTF8.GetBytes(string.Join("\n", a_kRows));
-		for (int i = 0; i < kBytes.Length; ++i)
-			kBytes[i] = (byte)(kBytes[i] + 99);
-		File.WriteAllText(a_kData.g_kTablePath + a_kName, Convert.ToBase64String(kBytes));
-	}
-
 	public static void Strings(AfGlobalData a_kData, params string[] a_kRows)
 	{
-		WriteTable(a_kData, "OutPutStringTable.tsv", a_kRows);
+		TestSupport.WriteTable(a_kData, "OutPutStringTable.tsv", a_kRows);
 		a_kData.m_kOutputStringTable.LoadTable();
 	}
 
 	public static void Words(AfGlobalData a_kData, params string[] a_kRows)
 	{
-		WriteTable(a_kData, "OutPutWordTable.tsv", a_kRows);
+		TestSupport.WriteTable(a_kData, "OutPutWordTable.tsv", a_kRows);
 		a_kData.m_kOutputWordTable.LoadTable();
 	}
 
 	public static AfGlobalUI NewGlobalUI()
 	{
 		return Player.Build("AfGlobalUI", typeof(AfGlobalUI)).GetComponent<AfGlobalUI>();
-	}
-
-	// the text of the message box, null while it is hidden
-	public static string Message(AfGlobalUI a_kUI)
-	{
-		AfDialogMsgBox kBox = a_kUI.m_kDialogMsgBox;
-		return kBox.gameObject.activeSelf ? kBox.Label_Desc.GetComponentInChildren<UILabel>().text : null;
 	}
 
 	// the tween a dialog's prefab carries, telling the receiver its end
@@ -80,10 +53,10 @@ public class JobHomeTests
 	{
 		foreach (int iAccumDays in new[] { 7, 3 })
 		{
-			AfGlobalData kData = JobHomeSetup.NewGlobalData();
-			JobHomeSetup.WriteTable(kData, "RewardTable.tsv", "3\t0\t0\t3\t-\t1", "4\t100\t0\t0\t-\t1");
-			JobHomeSetup.WriteTable(kData, "LoginBonusContTable.tsv", "1\t3", "2\t4");
-			JobHomeSetup.WriteTable(kData, "LoginBonusAccumTable.tsv", "1\t3", "7\t3");
+			AfGlobalData kData = TestSupport.NewGlobalData();
+			TestSupport.WriteTable(kData, "RewardTable.tsv", "3\t0\t0\t3\t-\t1", "4\t100\t0\t0\t-\t1");
+			TestSupport.WriteTable(kData, "LoginBonusContTable.tsv", "1\t3", "2\t4");
+			TestSupport.WriteTable(kData, "LoginBonusAccumTable.tsv", "1\t3", "7\t3");
 			kData.m_kBounusCont.LoadTable();
 			kData.m_kBounusAccum.LoadTable();
 			JobHomeSetup.Strings(kData, "10083\tDay 1%", "10084\t1% points", "10085\t1% coins", "10086\t1% jewels", "10087\tThanks", "10088\tDay 1% in all");
@@ -121,10 +94,10 @@ public class JobHomeTests
 	[Fact]
 	public void RewardBoxRefusesAClaimOverTheFriendPointLimitAndTakesTheNewTotal()
 	{
-		AfGlobalData kData = JobHomeSetup.NewGlobalData();
+		AfGlobalData kData = TestSupport.NewGlobalData();
 		JobHomeSetup.Strings(kData, "10011\tToo many points", "10104\tYou got 1% coins");
 		JobHomeSetup.Words(kData, "163\t1% coins", "165\t1% points");
-		AfGlobalUI kUI = JobHomeSetup.NewGlobalUI();
+		JobHomeSetup.NewGlobalUI();
 		AfHome kHome = JobHomeSetup.NewHome();
 		kHome.m_kHomeProtocol.SendMessage("RetGMMailList", "{\"ret\":1,\"count\":2,\"mail_data\":["
 			+ "{\"id\":5,\"is_new\":true,\"is_recv\":false,\"subject\":\"s\",\"contents\":\"c\",\"friend_point\":10},"
@@ -140,7 +113,7 @@ public class JobHomeTests
 		kData.m_kCharInfo.m_iMaxFriendPoint = 100;
 		kData.m_kCharInfo.m_iCoin = 1200;
 		kHome.m_kMail.SendMessage("OnGetBtn", 0);
-		Assert.Equal("Too many points", JobHomeSetup.Message(kUI));
+		Assert.Equal("Too many points", JobServer.Message());
 		Assert.False(kHome.m_kMail.m_bSend);
 
 		kHome.m_kMail.SendMessage("OnGetBtn", 1);
@@ -151,7 +124,7 @@ public class JobHomeTests
 		Assert.Equal(1500, kData.m_kCharInfo.m_iCoin);
 		Assert.True(kData.m_kHomeData.GetMailData(6).m_bGetReward);
 		Assert.False(kData.m_kHomeData.GetMailData(5).m_bGetReward);
-		Assert.Equal("You got 300 coins", JobHomeSetup.Message(kUI));
+		Assert.Equal("You got 300 coins", JobServer.Message());
 	}
 
 	// A notice page fills the list's rows in order with the date and subject, each row's button
@@ -159,7 +132,7 @@ public class JobHomeTests
 	[Fact]
 	public void NoticePageFillsTheListRowsWithTheirNoticeIds()
 	{
-		AfGlobalData kData = JobHomeSetup.NewGlobalData();
+		AfGlobalData kData = TestSupport.NewGlobalData();
 		JobHomeSetup.NewGlobalUI();
 		AfHome kHome = JobHomeSetup.NewHome();
 		kHome.m_kDialogNoticeList._afhome = kHome.m_kNotice.gameObject;
@@ -180,7 +153,7 @@ public class JobHomeTests
 	[Fact]
 	public void GachaEventPopupNamesItsLevelAndItsOkEntersTheEventGacha()
 	{
-		AfGlobalData kData = JobHomeSetup.NewGlobalData();
+		AfGlobalData kData = TestSupport.NewGlobalData();
 		JobHomeSetup.NewGlobalUI();
 		Transform kAnchor = new GameObject("Anchor_Center").transform;
 		kAnchor.parent = new GameObject("Camera").transform;
@@ -194,9 +167,9 @@ public class JobHomeTests
 		Player.Run(5);
 		Assert.False(kDialog.gameObject.activeSelf);
 
+		// the popup's picture is read (WWW) before it shows; OK is taken once its show tween has ended
 		kPopup.StartCoroutine(kPopup.ShowEventPopup(5, false));
-		Player.Run(20);
-		Assert.True(kDialog.gameObject.activeSelf);
+		Assert.True(TestSupport.RunUntil(() => kDialog.gameObject.activeSelf && !kDialog.GetComponent<TweenScale>().enabled));
 		Assert.Equal("Gacha\nday", kDialog.Label_Title.GetComponentInChildren<UILabel>().text);
 		Assert.Equal("Lv 30 gacha", kDialog.Label_Desc.GetComponentInChildren<UILabel>().text);
 
@@ -211,11 +184,11 @@ public class JobHomeTests
 	[Fact]
 	public void SnsMessagesShowOwnDrawsThenTheServersThenTheFixedOnesInTurn()
 	{
-		AfGlobalData kData = JobHomeSetup.NewGlobalData();
+		AfGlobalData kData = TestSupport.NewGlobalData();
 		kData.m_kGlobalVar.m_iCountryType = (int)eCountryType.eCT_Usa;
 		kData.m_kCharInfo.m_iName = "Me";
 		JobHomeSetup.Strings(kData, "10175\t1% got 4%");
-		JobHomeSetup.WriteTable(kData, "SNSBaseTable.tsv", "k1\tj1\tFirst", "k2\tj2\tSecond");
+		TestSupport.WriteTable(kData, "SNSBaseTable.tsv", "k1\tj1\tFirst", "k2\tj2\tSecond");
 		AfSNSMsg kSns = new GameObject("AfSNSMsg").AddComponent<AfSNSMsg>();
 		kSns.LoadGlobalPushMsgBaseTable();
 		string kList = "{\"ret\":1,\"count\":1,\"gacha_list\":[{\"gid\":7,\"nickname\":\"Ann\",\"gacha_name\":\"Fox Cub\",\"gacha_rare\":3,\"gacha_type\":\"PET\",\"gacha_pos\":\"FRIEND\"}]}";
@@ -235,10 +208,10 @@ public class JobHomeTests
 	[Fact]
 	public void NoteIsRefusedEmptyTooLongOrWithABannedWordAndSentOtherwise()
 	{
-		AfGlobalData kData = JobHomeSetup.NewGlobalData();
+		AfGlobalData kData = TestSupport.NewGlobalData();
 		kData.m_kGlobalVar.m_iCountryType = (int)eCountryType.eCT_Usa;
 		JobHomeSetup.Strings(kData, "10007\tEmpty", "10186\tBanned", "10247\tToo long");
-		JobHomeSetup.WriteTable(kData, "NGWordTable.tsv", "\t\t\t\tbad\tbad");
+		TestSupport.WriteTable(kData, "NGWordTable.tsv", "\t\t\t\tbad\tbad");
 		AfGlobalUI kUI = JobHomeSetup.NewGlobalUI();
 		GameObject go = new GameObject("Messenger");
 		AfMessengerLogic kLogic = go.AddComponent<AfMessengerLogic>();
@@ -250,12 +223,12 @@ public class JobHomeTests
 		{
 			kUI.m_kDialogMsgBox.SetActive(false);
 			kNote.SendMessage("OnWriteNoteSendBtn", kCase[0]);
-			Assert.Equal(kCase[1], JobHomeSetup.Message(kUI));
+			Assert.Equal(kCase[1], JobServer.Message());
 			Assert.False(kNote.m_bSend);
 		}
 		kUI.m_kDialogMsgBox.SetActive(false);
 		kNote.SendMessage("OnWriteNoteSendBtn", new string('a', 250));
-		Assert.Null(JobHomeSetup.Message(kUI));
+		Assert.Null(JobServer.Message());
 		Assert.True(kNote.m_bSend);
 	}
 }

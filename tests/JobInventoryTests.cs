@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
-using System.Net.Sockets;
-using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
 using UnityEngine;
@@ -23,9 +18,8 @@ public sealed class InventoryStage : IDisposable
 	// the account's things, by guid
 	public const long SWORD = 1, IRON = 2, IRON_2 = 3, CAP = 4, ARMOR = 5, BOOTS = 6, FOX = 7, FOX_2 = 8, TREAT = 9, STEEL = 10;
 
-	readonly Process m_kServer;
+	readonly ServerProcess m_kServer;
 	readonly string m_kDir;
-	readonly string m_kOldHost = Environment.GetEnvironmentVariable("UNITY_WWW_HOST");
 	readonly StringWriter m_kLog = new StringWriter();
 	readonly TextWriter m_kOldOut = Console.Out;
 	public readonly string AccountsFile;
@@ -39,42 +33,15 @@ public sealed class InventoryStage : IDisposable
 		Player.DataPath = Path.Combine(m_kDir, "device");
 		AfGlobalData kData = MonoSingletonPersistent<AfGlobalData>.Instance;
 
-		string kRoot = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(kRoot, "Game.slnx")))
-			kRoot = Path.GetDirectoryName(kRoot.TrimEnd(Path.DirectorySeparatorChar));
-
 		// the tables as DownProgress stores them: '#' lines dropped, each UTF-8 byte raised by 99, Base64
-		Directory.CreateDirectory(kData.g_kTablePath);
-		foreach (string kFile in Directory.GetFiles(Path.Combine(kRoot, "data", "Tables"), "*.tsv"))
-		{
-			string kText = string.Join("\n", File.ReadAllLines(kFile).Where(l => l.Length > 0 && !l.StartsWith("#")));
-			byte[] kBytes = Encoding.UTF8.GetBytes(kText);
-			for (int i = 0; i < kBytes.Length; ++i)
-				kBytes[i] = (byte)(kBytes[i] + 99);
-			File.WriteAllText(kData.g_kTablePath + Path.GetFileName(kFile), Convert.ToBase64String(kBytes));
-		}
+		foreach (string kFile in Directory.GetFiles(Path.Combine(TestSupport.Root, "data", "Tables"), "*.tsv"))
+			TestSupport.WriteTable(kData, Path.GetFileName(kFile), File.ReadAllLines(kFile).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray());
 		kData.LoadTable();
 
 		AccountsFile = Path.Combine(m_kDir, "accounts.json");
 		File.WriteAllText(AccountsFile, "{\"List\":[" + Account(a_kChange) + "]}");
-		int iPort = FreePort();
-		string kServer = Directory.GetFiles(Path.Combine(kRoot, "stubs", "GameServer", "bin"), "GameServer.dll", SearchOption.AllDirectories)
-			.OrderByDescending(File.GetLastWriteTimeUtc).First();
-		ProcessStartInfo kStart = new ProcessStartInfo("dotnet") { WorkingDirectory = kRoot, RedirectStandardOutput = true, RedirectStandardError = true };
-		foreach (string kArg in new[] { kServer, "--port", iPort.ToString(), "--data", m_kDir })
-			kStart.ArgumentList.Add(kArg);
-		m_kServer = Process.Start(kStart);
-		m_kServer.OutputDataReceived += (s, e) => { };
-		m_kServer.ErrorDataReceived += (s, e) => { };
-		m_kServer.BeginOutputReadLine();
-		m_kServer.BeginErrorReadLine();
-		Environment.SetEnvironmentVariable("UNITY_WWW_HOST", "http://127.0.0.1:" + iPort);
+		m_kServer = new ServerProcess(m_kDir);
 		kData.g_svGameServer = kData.g_svServerUrl + kData.g_svGamePhp;
-		for (Stopwatch kClock = Stopwatch.StartNew(); !Listening(iPort); Thread.Sleep(50))
-		{
-			if (kClock.Elapsed > TimeSpan.FromSeconds(30))
-				throw new InvalidOperationException("the server stand-in did not start");
-		}
 
 		kData.m_kCharInfo.m_UID = UID;
 		// a player past the tutorials, as DownProgress notes it (SEND_REQ_TUTORIAL_IS_DONE)
@@ -146,7 +113,18 @@ public sealed class InventoryStage : IDisposable
 	/// </summary>
 	public JsonObject Server()
 	{
-		return JsonNode.Parse(File.ReadAllText(AccountsFile))["List"][0].AsObject();
+		for (int i = 0; ; ++i)
+		{
+			try
+			{
+				return JsonNode.Parse(File.ReadAllText(AccountsFile))["List"][0].AsObject();
+			}
+			catch (System.Text.Json.JsonException) when (i < 50)
+			{
+				// caught while the server writes it
+				Thread.Sleep(20);
+			}
+		}
 	}
 
 	public static bool Has(JsonObject a_kAccount, string a_kList, long a_lGuid)
@@ -171,7 +149,7 @@ public sealed class InventoryStage : IDisposable
 	/// <summary>
 	/// Runs the player loop (on the clock, as the network needs) until the condition holds.
 	/// </summary>
-	public static bool Pump(Func<bool> a_kDone, int a_iFrames = 600)
+	public static bool Pump(Func<bool> a_kDone, int a_iFrames = 1800)
 	{
 		Player.Realtime = true;
 		for (int i = 0; i < a_iFrames && !a_kDone(); ++i)
@@ -199,8 +177,7 @@ public sealed class InventoryStage : IDisposable
 	/// </summary>
 	public static void Finish(Component a_kDialog, string a_kHandler = "OnFinishedAniGroup")
 	{
-		Player.Run(30);
-		a_kDialog.SendMessage(a_kHandler);
+		JobServer.Shown(a_kDialog, a_kHandler);
 	}
 
 	/// <summary>
@@ -271,34 +248,9 @@ public sealed class InventoryStage : IDisposable
 	public void Dispose()
 	{
 		Console.SetOut(m_kOldOut);
-		m_kServer.Kill(true);
-		m_kServer.WaitForExit();
-		Environment.SetEnvironmentVariable("UNITY_WWW_HOST", m_kOldHost);
+		m_kServer.Dispose();
 		Player.Reset();
 		Directory.Delete(m_kDir, true);
-	}
-
-	static int FreePort()
-	{
-		TcpListener kPort = new TcpListener(IPAddress.Loopback, 0);
-		kPort.Start();
-		int iPort = ((IPEndPoint)kPort.LocalEndpoint).Port;
-		kPort.Stop();
-		return iPort;
-	}
-
-	// The server answers its data files once it has read them.
-	static bool Listening(int a_iPort)
-	{
-		try
-		{
-			using (HttpClient kClient = new HttpClient())
-				return kClient.GetAsync("http://127.0.0.1:" + a_iPort + "/data/VerInfo.xml").Result.IsSuccessStatusCode;
-		}
-		catch (AggregateException)
-		{
-			return false;
-		}
 	}
 }
 
@@ -379,7 +331,7 @@ public class JobInventoryTests
 			Assert.Equal(Data.m_kOutputStringTable.GetOutputString(10032), InventoryStage.Label(kBox.Label_Desc));
 			kBox.SendMessage("OnDoubleCancelBtn");
 			InventoryStage.Finish(kBox, "OnFinishedhideAni");
-			InventoryStage.Pump(() => false, 30);
+			TestSupport.Settle();
 			Assert.True(InventoryStage.Has(s.Server(), "Items", InventoryStage.IRON_2));
 
 			kLogic.m_kDialogSell.SendMessage("OnOkBtn");

@@ -9,10 +9,10 @@ public class JobMissionTests
 	static AfHome NewMissions(AfGlobalData kData)
 	{
 		kData.m_kGlobalVar.m_iCountryType = (int)eCountryType.eCT_Usa;
-		JobHomeSetup.WriteTable(kData, "RewardTable.tsv", "1\t0\t0\t5\t-\t1", "4\t100\t0\t0\t-\t1", "5\t0\t10\t0\t-\t1");
-		JobHomeSetup.WriteTable(kData, "OneDayMissionTable.tsv", "101\t4\tk\tj\tClear a stage.", "102\t5\tk\tj\tHelp a friend.");
-		JobHomeSetup.WriteTable(kData, "AccumMissionTable.tsv", "1200\tk\tj\tClear 1% stages.");
-		JobHomeSetup.WriteTable(kData, "AccumMissionAchieveTable.tsv", "1201\t10\t4", "1202\t30\t1");
+		TestSupport.WriteTable(kData, "RewardTable.tsv", "1\t0\t0\t5\t-\t1", "4\t100\t0\t0\t-\t1", "5\t0\t10\t0\t-\t1");
+		TestSupport.WriteTable(kData, "OneDayMissionTable.tsv", "101\t4\tk\tj\tClear a stage.", "102\t5\tk\tj\tHelp a friend.");
+		TestSupport.WriteTable(kData, "AccumMissionTable.tsv", "1200\tk\tj\tClear 1% stages.");
+		TestSupport.WriteTable(kData, "AccumMissionAchieveTable.tsv", "1201\t10\t4", "1202\t30\t1");
 		JobHomeSetup.Strings(kData, "10011\tToo many points", "10104\tGot 1% coins", "10105\tGot 1% jewels", "10106\tGot 1% points", "10152\tDone, 1% days", "10162\tReceived");
 		JobHomeSetup.Words(kData, "163\t1% coins", "164\t1% jewels", "165\t1% points", "191\tGet");
 		JobHomeSetup.NewGlobalUI();
@@ -31,7 +31,7 @@ public class JobMissionTests
 	[Fact]
 	public void MissionListShowsEachMissionsRewardTextAndState()
 	{
-		AfGlobalData kData = JobHomeSetup.NewGlobalData();
+		AfGlobalData kData = TestSupport.NewGlobalData();
 		AfHome kHome = NewMissions(kData);
 		AfDialogMissionList kUI = kHome.m_kDialogMissionList;
 
@@ -59,14 +59,14 @@ public class JobMissionTests
 	[Fact]
 	public void ClaimsRespectTheFriendPointLimitAndMoveAccumulatedMissionsStepByStep()
 	{
-		AfGlobalData kData = JobHomeSetup.NewGlobalData();
+		AfGlobalData kData = TestSupport.NewGlobalData();
 		AfHome kHome = NewMissions(kData);
 		AfGlobalUI kUI = MonoSingletonPersistent<AfGlobalUI>.Instance;
 		kData.m_kCharInfo.m_iMaxFriendPoint = 100;
 		kData.m_kCharInfo.m_iFriendPoint = 95;
 
 		kHome.m_kMission.SendMessage("OnOneDayMissionListBtn", 2);
-		Assert.Equal("Too many points", JobHomeSetup.Message(kUI));
+		Assert.Equal("Too many points", JobServer.Message());
 		kUI.m_kDialogMsgBox.SetActive(false);
 
 		kData.m_kCharInfo.m_iFriendPoint = 40;

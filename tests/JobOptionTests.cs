@@ -19,7 +19,7 @@ public class JobOptionTests
 	[Fact]
 	public void GameOptionsShowTheSavedSwitchesAndKeepTheTappedOnes()
 	{
-		JobHomeSetup.NewGlobalData();
+		TestSupport.NewGlobalData();
 		string kDataPath = Player.DataPath;
 		PlayerPrefsManager.SetInt("Option_BGM", 0);
 		PlayerPrefsManager.SetInt("Option_Push", 1);
@@ -52,32 +52,31 @@ public class JobOptionTests
 	[Fact]
 	public void NicknameChangeIsCheckedAndTakesEffectOnTheServersAcceptance()
 	{
-		AfGlobalData kData = JobHomeSetup.NewGlobalData();
+		AfGlobalData kData = TestSupport.NewGlobalData();
 		kData.m_kGlobalVar.m_iCountryType = (int)eCountryType.eCT_Usa;
 		kData.m_kCharInfo.m_iName = "Hero";
 		JobHomeSetup.Strings(kData, "10231\tChange?", "10234\tEmpty", "10235\tRefused", "10237\tToo long", "10239\tSame", "10232\tChanged");
 		AfOptionLogic kLogic = NewOption();
-		AfGlobalUI kUI = MonoSingletonPersistent<AfGlobalUI>.Instance;
 
 		foreach (string[] kCase in new[] { new[] { "", "Empty" }, new[] { "NineChars", "Too long" }, new[] { "Hero", "Same" } })
 		{
 			kLogic.SendMessage("onUserInfoChangeNickNameBtn", kCase[0]);
-			Assert.Equal(kCase[1], JobHomeSetup.Message(kUI));
+			Assert.Equal(kCase[1], JobServer.Message());
 			Assert.False(kLogic.m_bSend);
 		}
 
 		kLogic.SendMessage("onUserInfoChangeNickNameBtn", "Mira");
-		Assert.Equal("Change?", JobHomeSetup.Message(kUI));
+		Assert.Equal("Change?", JobServer.Message());
 		Assert.True(kLogic.m_bSend);
 		kLogic.m_kProtocol.SendMessage("RetChangeNickName", "{\"ret\":0,\"reason\":100201}");
-		Assert.Equal("Refused", JobHomeSetup.Message(kUI));
+		Assert.Equal("Refused", JobServer.Message());
 		Assert.False(kLogic.m_bSend);
 		Assert.Equal("Hero", kData.m_kCharInfo.m_iName);
 
 		kLogic.SendMessage("onUserInfoChangeNickNameBtn", "Mira");
 		kLogic.m_kProtocol.SendMessage("RetChangeNickName", "{\"ret\":1}");
 		Assert.Equal("Mira", kData.m_kCharInfo.m_iName);
-		Assert.Equal("Changed", JobHomeSetup.Message(kUI));
+		Assert.Equal("Changed", JobServer.Message());
 	}
 
 	// The recommendation code: the player's own code is refused; an accepted one shows the reward
@@ -85,22 +84,21 @@ public class JobOptionTests
 	[Fact]
 	public void RecommendCodeRefusesTheOwnCodeAndIsTakenOnlyOnce()
 	{
-		AfGlobalData kData = JobHomeSetup.NewGlobalData();
+		AfGlobalData kData = TestSupport.NewGlobalData();
 		kData.m_kGlobalVar.m_iCountryType = (int)eCountryType.eCT_Usa;
 		kData.m_kCharInfo.m_UID = 100001;
 		JobHomeSetup.Strings(kData, "10236\tOwn code", "10178\tRegistered");
 		AfOptionLogic kLogic = NewOption();
-		AfGlobalUI kUI = MonoSingletonPersistent<AfGlobalUI>.Instance;
 
 		kLogic.SendMessage("onUserInfoSendCodeOkBtn", "100001");
-		Assert.Equal("Own code", JobHomeSetup.Message(kUI));
+		Assert.Equal("Own code", JobServer.Message());
 		Assert.False(kLogic.m_bSend);
 
 		kLogic.SendMessage("onUserInfoSendCodeOkBtn", "100002");
 		Assert.True(kLogic.m_bSend);
 		kLogic.m_kProtocol.SendMessage("RetAddRecommend", "{\"ret\":1,\"count\":2}");
 		Assert.False(kLogic.m_bSend);
-		Assert.Equal("Registered", JobHomeSetup.Message(kUI));
+		Assert.Equal("Registered", JobServer.Message());
 		Assert.Equal(2, kData.m_kHomeData.GetNewMailCount());
 		Assert.Equal(1, PlayerPrefsManager.GetInt("Recommended"));
 

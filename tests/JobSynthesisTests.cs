@@ -10,21 +10,21 @@ public class JobSynthesisTests
 
 	// The item enhance view with its base (at a_iBase of the level order) and materials (at
 	// a_kMaterials of the food order) picked; the materials' cost as the list shows it.
-	static string ItemEnhance(InventoryStage s, AfInventoryLogic kLogic, int a_iBase, params int[] a_kMaterials)
+	static string ItemEnhance(InventoryStage a_kStage, AfInventoryLogic a_kLogic, int a_iBase, params int[] a_kMaterials)
 	{
-		InventoryStage.Select(kLogic, (int)AfInventoryLogic.eInventoryType.IT_ItemSynthesis);
-		AfDialogItemList kList = kLogic.m_kDialogItemList;
-		Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kList)?.Count == 3), s.Log);
+		InventoryStage.Select(a_kLogic, (int)AfInventoryLogic.eInventoryType.IT_ItemSynthesis);
+		AfDialogItemList kList = a_kLogic.m_kDialogItemList;
+		Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kList)?.Count == 3), a_kStage.Log);
 		InventoryStage.Finish(kList, "FinishedAniGroup2");
 		InventoryStage.TapIcon(kList, a_iBase);
 		InventoryStage.Finish(kList, "FinishedAniGroup2");
 
-		AfDialogSynthesis kSynthesis = kLogic.m_kDialogSynthesis;
+		AfDialogSynthesis kSynthesis = a_kLogic.m_kDialogSynthesis;
 		InventoryStage.Finish(kSynthesis, "FinishedAni");
 		kSynthesis.SendMessage("OnMateriaIconClick");
 		InventoryStage.Finish(kSynthesis, "FinishedAni");
-		AfDialogMateriaList kMateria = kLogic.m_kDialogMateriaList;
-		Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kMateria)?.Count == 3), s.Log);
+		AfDialogMateriaList kMateria = a_kLogic.m_kDialogMateriaList;
+		Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kMateria)?.Count == 3), a_kStage.Log);
 		InventoryStage.Finish(kMateria, "FinishedAniGroup2");
 		foreach (int i in a_kMaterials)
 			InventoryStage.TapIcon(kMateria, i);
@@ -70,7 +70,7 @@ public class JobSynthesisTests
 			kLogic.m_kDialogSynthesis.SendMessage("OnSynthesisBtnClick");
 			AfDialogMsgBox kBox = MonoSingletonPersistent<AfGlobalUI>.Instance.m_kDialogMsgBox;
 			Assert.Equal(Data.m_kOutputStringTable.GetOutputString(10028), InventoryStage.Label(kBox.Label_Desc));
-			InventoryStage.Pump(() => false, 30);
+			TestSupport.Settle();
 			Assert.True(InventoryStage.Has(s.Server(), "Items", InventoryStage.STEEL));
 			Assert.True(InventoryStage.Has(s.Server(), "Items", InventoryStage.IRON));
 		}
@@ -124,16 +124,16 @@ public class JobSynthesisTests
 	}
 
 	// The pet evolution view, its base picked: the second fox.
-	static AfDialogEvolution PetEvolution(InventoryStage s, AfInventoryLogic kLogic)
+	static AfDialogEvolution PetEvolution(InventoryStage a_kStage, AfInventoryLogic a_kLogic)
 	{
-		InventoryStage.Select(kLogic, (int)AfInventoryLogic.eInventoryType.IT_PetEvolution);
-		AfDialogItemList kList = kLogic.m_kDialogItemList;
-		Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kList)?.Count == 2), s.Log);
+		InventoryStage.Select(a_kLogic, (int)AfInventoryLogic.eInventoryType.IT_PetEvolution);
+		AfDialogItemList kList = a_kLogic.m_kDialogItemList;
+		Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kList)?.Count == 2), a_kStage.Log);
 		InventoryStage.Finish(kList, "FinishedAniGroup2");
 		InventoryStage.TapIcon(kList, 1);
 		InventoryStage.Finish(kList, "FinishedAniGroup2");
-		InventoryStage.Finish(kLogic.m_kDialogEvolution, "FinishedAniGroup2");
-		return kLogic.m_kDialogEvolution;
+		InventoryStage.Finish(a_kLogic.m_kDialogEvolution, "FinishedAniGroup2");
+		return a_kLogic.m_kDialogEvolution;
 	}
 
 	// The top-level fox evolves into the fire fox: the server spends its fire stone and hands
@@ -171,7 +171,7 @@ public class JobSynthesisTests
 			kEvolution.SendMessage("OnEvolutionBtnClick");
 			AfDialogMsgBox kBox = MonoSingletonPersistent<AfGlobalUI>.Instance.m_kDialogMsgBox;
 			Assert.Equal(Data.m_kOutputStringTable.GetOutputString(10040), InventoryStage.Label(kBox.Label_Desc));
-			InventoryStage.Pump(() => false, 30);
+			TestSupport.Settle();
 			Assert.True(InventoryStage.Has(s.Server(), "Pets", InventoryStage.FOX_2));
 		}
 		using (InventoryStage s = new InventoryStage(a => a.Replace("\"Coin\":1000,", "\"Coin\":5000,")))

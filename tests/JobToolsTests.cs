@@ -1,12 +1,7 @@
 using System;
-using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -20,7 +15,6 @@ public class JobToolsTests : IDisposable
 	const string LUCK = "\t\t1003\tLucky Pack\tMore coins.\t1\t3\t5\t2\t120\t배틀 보상\t\t\t\t\t\t코인\t5%\t20\t\t\t\t\t\t\t\t";
 
 	readonly string m_kDataDir = Directory.CreateTempSubdirectory("jobtools").FullName;
-	readonly string m_kOldHost = Environment.GetEnvironmentVariable("UNITY_WWW_HOST");
 
 	public JobToolsTests()
 	{
@@ -32,7 +26,6 @@ public class JobToolsTests : IDisposable
 	public void Dispose()
 	{
 		Player.Reset();
-		Environment.SetEnvironmentVariable("UNITY_WWW_HOST", m_kOldHost);
 		Directory.Delete(m_kDataDir, true);
 	}
 
@@ -43,37 +36,13 @@ public class JobToolsTests : IDisposable
 	[Fact]
 	public void MainLogicLoadsTheSheetFromTheServerAndTheGameReadsTheClientTable()
 	{
-		string kRoot = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(kRoot, "Game.slnx")))
-			kRoot = Path.GetDirectoryName(kRoot.TrimEnd(Path.DirectorySeparatorChar));
-		string kServer = Directory.GetFiles(Path.Combine(kRoot, "stubs", "GameServer", "bin"), "GameServer.dll", SearchOption.AllDirectories)
-			.OrderByDescending(File.GetLastWriteTimeUtc).First();
-		int iPort = FreePortPair();
-		ProcessStartInfo kStart = new ProcessStartInfo("dotnet") { WorkingDirectory = kRoot, RedirectStandardOutput = true, RedirectStandardError = true };
-		foreach (string kArg in new[] { kServer, "--port", iPort.ToString(), "--data", m_kDataDir })
-			kStart.ArgumentList.Add(kArg);
-		using (Process kProcess = Process.Start(kStart))
-		{
-			kProcess.BeginOutputReadLine();
-			kProcess.BeginErrorReadLine();
-			try
-			{
-				Assert.True(WaitForListener(iPort));
-				Environment.SetEnvironmentVariable("UNITY_WWW_HOST", "http://127.0.0.1:" + iPort);
-
-				Assert.Equal("Load Completed.", RunMainLogic());
-			}
-			finally
-			{
-				kProcess.Kill(true);
-				kProcess.WaitForExit();
-			}
-		}
+		using (new ServerProcess(m_kDataDir))
+			Assert.Equal("Load Completed.", RunMainLogic());
 
 		// the game's own reader takes every skill row of the sheet from the table folder
 		AfSkillTable kSkills = MonoSingletonPersistent<AfSkillTable>.Instance;
 		kSkills.LoadPetSkillTable();
-		string[] kRows = File.ReadAllLines(Path.Combine(kRoot, "data", "Sheets", "SPREADSHEET_ID", "0.tsv"))
+		string[] kRows = File.ReadAllLines(Path.Combine(TestSupport.Root, "data", "Sheets", "SPREADSHEET_ID", "0.tsv"))
 			.Where(l => l.Length > 0 && !l.StartsWith("//")).ToArray();
 		Assert.NotEmpty(kRows);
 		Assert.All(kRows, r => Assert.NotNull(kSkills.GetSkillInfo(int.Parse(r.Split('\t')[2]))));
@@ -82,11 +51,8 @@ public class JobToolsTests : IDisposable
 	[Fact]
 	public void ClientTableSkipsCommentsTurnsPercentsIntoFractionsAndFillsEmptyCells()
 	{
-		using (SheetServer kServer = new SheetServer())
-		{
-			kServer.Sheet = "//\tNOTE\tID\tNAME\n" + GUARD + "\n" + LUCK;
+		using (Sheets("//\tNOTE\tID\tNAME\n" + GUARD + "\n" + LUCK, true))
 			Assert.Equal("Load Completed.", RunMainLogic());
-		}
 
 		string[] kLines = Decode(File.ReadAllText(ClientTable)).Split('\n');
 		Assert.Equal(new[]
@@ -109,16 +75,15 @@ public class JobToolsTests : IDisposable
 	[InlineData(24, "0")]
 	public void SheetWithABadCellOrNoSheetFailsAndWritesNoTable(int a_iColumn, string a_kValue)
 	{
-		using (SheetServer kServer = new SheetServer())
+		string kSheet = null;
+		if (a_iColumn >= 0)
 		{
-			if (a_iColumn >= 0)
-			{
-				string[] kCells = GUARD.Split('\t');
-				kCells[a_iColumn] = a_kValue;
-				kServer.Sheet = string.Join("\t", kCells);
-			}
-			Assert.Equal("Load Failed.", RunMainLogic());
+			string[] kCells = GUARD.Split('\t');
+			kCells[a_iColumn] = a_kValue;
+			kSheet = string.Join("\t", kCells);
 		}
+		using (Sheets(kSheet, true))
+			Assert.Equal("Load Failed.", RunMainLogic());
 		Assert.False(File.Exists(ClientTable));
 	}
 
@@ -139,16 +104,15 @@ public class JobToolsTests : IDisposable
 		AfMainLogic kWindow = new GameObject("AfMainLogic").AddComponent<AfMainLogic>();
 		kWindow.enabled = false;
 		kWindow._text = new GameObject("_text").AddComponent<UILabel>();
-		using (SheetServer kServer = new SheetServer())
+		using (FormServer kServer = Sheets(GUARD, a_bAccept))
 		{
-			kServer.Sheet = GUARD;
-			kServer.Accept = a_bAccept;
 			SkillTableLoader kLoader = kWindow.gameObject.AddComponent<SkillTableLoader>();
 			kLoader.StartCoroutine(kLoader.StartLoadTable(a_eUpload, a_eServer, TablePath));
 			Assert.Equal(a_bAccept ? "Load Completed." : "Load Failed.", WaitForResult(kWindow));
 
-			Assert.Equal(a_kPath, kServer.Posts.Single().Key);
-			Assert.Equal("7", kServer.Posts.Single().Value);
+			FormServer.Request kPost = kServer.Requests.Single(r => r.Method == "POST");
+			Assert.Equal(a_kPath, kPost.Path);
+			Assert.Equal("7", kPost.Form["cmd"]);
 		}
 		Assert.Equal(a_bAccept && a_eUpload == UploadType.Both, File.Exists(ClientTable));
 	}
@@ -180,14 +144,16 @@ public class JobToolsTests : IDisposable
 
 	static string WaitForResult(AfMainLogic a_kWindow)
 	{
-		Stopwatch kClock = Stopwatch.StartNew();
 		Func<string> kLast = () => a_kWindow._text == null ? string.Empty : a_kWindow._text.text.Split('\n').Last();
-		while (kClock.Elapsed < TimeSpan.FromSeconds(10) && !kLast().StartsWith("Load "))
-		{
-			Player.Step();
-			Thread.Sleep(2);
-		}
+		TestSupport.RunUntil(() => kLast().StartsWith("Load "));
 		return kLast();
+	}
+
+	// A local server for the WWW stand-in: the sheet's export (404 when there is none) and the DB
+	// uploader, which answers with a_bAccept.
+	static FormServer Sheets(string a_kSheet, bool a_bAccept)
+	{
+		return new FormServer(r => r.Method != "POST" ? a_kSheet : "{\"result\":" + (a_bAccept ? "true" : "false,\"line\":1") + "}");
 	}
 
 	static string Decode(string a_kText)
@@ -196,102 +162,5 @@ public class JobToolsTests : IDisposable
 		for (int i = 0; i < kBytes.Length; ++i)
 			kBytes[i] -= 99;
 		return Encoding.UTF8.GetString(kBytes);
-	}
-
-	static int FreePortPair()
-	{
-		while (true)
-		{
-			TcpListener kFirst = new TcpListener(IPAddress.Loopback, 0);
-			kFirst.Start();
-			int iPort = ((IPEndPoint)kFirst.LocalEndpoint).Port;
-			TcpListener kSecond = new TcpListener(IPAddress.Loopback, iPort + 1);
-			try
-			{
-				kSecond.Start();
-				kSecond.Stop();
-				return iPort;
-			}
-			catch (SocketException)
-			{
-			}
-			finally
-			{
-				kFirst.Stop();
-			}
-		}
-	}
-
-	static bool WaitForListener(int a_iPort)
-	{
-		Stopwatch kClock = Stopwatch.StartNew();
-		while (kClock.Elapsed < TimeSpan.FromSeconds(20))
-		{
-			try
-			{
-				using (TcpClient kProbe = new TcpClient())
-				{
-					kProbe.Connect(IPAddress.Loopback, a_iPort);
-					return true;
-				}
-			}
-			catch (SocketException)
-			{
-				Thread.Sleep(100);
-			}
-		}
-		return false;
-	}
-
-	// A local server for the WWW stand-in: the sheet's export (404 when there is none) and the DB
-	// uploader, which keeps each post's path and command and answers with Accept.
-	sealed class SheetServer : IDisposable
-	{
-		readonly HttpListener m_kListener = new HttpListener();
-		public string Sheet;
-		public bool Accept;
-		public readonly List<KeyValuePair<string, string>> Posts = new List<KeyValuePair<string, string>>();
-
-		public SheetServer()
-		{
-			TcpListener kPort = new TcpListener(IPAddress.Loopback, 0);
-			kPort.Start();
-			int iPort = ((IPEndPoint)kPort.LocalEndpoint).Port;
-			kPort.Stop();
-			m_kListener.Prefixes.Add("http://127.0.0.1:" + iPort + "/");
-			m_kListener.Start();
-			Environment.SetEnvironmentVariable("UNITY_WWW_HOST", "http://127.0.0.1:" + iPort);
-			new Thread(Serve) { IsBackground = true }.Start();
-		}
-
-		void Serve()
-		{
-			try
-			{
-				while (true)
-				{
-					HttpListenerContext kContext = m_kListener.GetContext();
-					string kReply = Sheet;
-					if (kContext.Request.HttpMethod == "POST")
-					{
-						string kBody = new StreamReader(kContext.Request.InputStream).ReadToEnd();
-						lock (Posts) Posts.Add(new KeyValuePair<string, string>(kContext.Request.Url.AbsolutePath, WebUtility.UrlDecode(kBody.Split('=')[1])));
-						kReply = "{\"result\":" + (Accept ? "true" : "false,\"line\":1") + "}";
-					}
-					if (kReply == null)
-						kContext.Response.StatusCode = 404;
-					else
-						kContext.Response.OutputStream.Write(Encoding.UTF8.GetBytes(kReply));
-					kContext.Response.Close();
-				}
-			}
-			catch (HttpListenerException) { }
-			catch (ObjectDisposedException) { }
-		}
-
-		public void Dispose()
-		{
-			m_kListener.Close();
-		}
 	}
 }

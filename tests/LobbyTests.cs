@@ -1,46 +1,27 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
 public class LobbyTests
 {
-	// The global data object as the game makes it, under a fresh data path.
-	static AfGlobalData NewGlobalData()
+	// The messenger's logic and protocol, with the global UI and the lobby's logic beside them.
+	static AfMessengerLogic NewMessenger()
 	{
-		Player.Reset();
-		Player.DataPath = Path.Combine(Path.GetTempPath(), "lobby-tests-" + Guid.NewGuid().ToString("N"));
-		AfGlobalData kData = MonoSingletonPersistent<AfGlobalData>.Instance;
-		Directory.CreateDirectory(kData.g_kTablePath);
-		return kData;
-	}
-
-	// A table as the download step leaves it: tab-separated rows, each UTF-8 byte raised by 99,
-	// then Base64.
-	static void WriteTable(AfGlobalData a_kData, string a_kName, params string[][] a_kRows)
-	{
-		string[] kLines = Array.ConvertAll(a_kRows, r => string.Join("\t", r));
-		byte[] kBytes = Encoding.UTF8.GetBytes(string.Join("\n", kLines));
-		for (int i = 0; i < kBytes.Length; ++i)
-			kBytes[i] = (byte)(kBytes[i] + 99);
-		File.WriteAllText(a_kData.g_kTablePath + a_kName, Convert.ToBase64String(kBytes));
+		Player.Build("AfGlobalUI", typeof(AfGlobalUI));
+		new GameObject("LobbyLogic");
+		GameObject go = new GameObject("Messenger");
+		AfMessengerLogic kLogic = go.AddComponent<AfMessengerLogic>();
+		go.AddComponent<AfMessengerProtocol>().SetLogic(kLogic);
+		return kLogic;
 	}
 
 	[Fact]
 	public void MessengerRepliesFillTheMailboxAndReadAndDeleteChangeIt()
 	{
-		AfGlobalData kData = NewGlobalData();
-		Player.Build("AfGlobalUI", typeof(AfGlobalUI));
-		new GameObject("LobbyLogic");
-		GameObject go = new GameObject("Messenger");
-		AfMessengerLogic kLogic = go.AddComponent<AfMessengerLogic>();
-		AfMessengerProtocol kProtocol = go.AddComponent<AfMessengerProtocol>();
-		kProtocol.SetLogic(kLogic);
+		AfGlobalData kData = TestSupport.NewGlobalData();
+		AfMessengerLogic kLogic = NewMessenger();
+		GameObject go = kLogic.gameObject;
 
 		go.SendMessage("RetInBoxList", "{\"ret\":1,\"count\":2,\"mail_data\":["
 			+ "{\"id\":11,\"sender_uid\":\"501\",\"type\":\"USER\",\"subject\":\"s\",\"contents\":\"hi\",\"send_date\":100,\"is_new\":true},"
@@ -65,22 +46,18 @@ public class LobbyTests
 	[Fact]
 	public void FriendRepliesAreSortedAndAnAcceptedRequestBecomesAFriend()
 	{
-		AfGlobalData kData = NewGlobalData();
+		AfGlobalData kData = TestSupport.NewGlobalData();
 		string[] kPet = new string[58];
 		for (int i = 0; i < kPet.Length; ++i) kPet[i] = "1";
 		kPet[0] = "7";
 		kPet[17] = kPet[49] = kPet[56] = "1,1,1";
 		kPet[43] = kPet[44] = kPet[45] = kPet[46] = kPet[47] = string.Empty;
-		WriteTable(kData, "PetTable.tsv", kPet);
+		TestSupport.WriteTable(kData, "PetTable.tsv", string.Join("\t", kPet));
 		kData.m_kPetDataTable.Init();
 		Assert.NotNull(kData.m_kPetDataTable.GetPetData(7));
 
-		Player.Build("AfGlobalUI", typeof(AfGlobalUI));
-		new GameObject("LobbyLogic");
-		GameObject go = new GameObject("Messenger");
-		AfMessengerLogic kLogic = go.AddComponent<AfMessengerLogic>();
-		AfMessengerProtocol kProtocol = go.AddComponent<AfMessengerProtocol>();
-		kProtocol.SetLogic(kLogic);
+		AfMessengerLogic kLogic = NewMessenger();
+		GameObject go = kLogic.gameObject;
 
 		Func<string, int, int, bool, string> kFriend = (uid, lv, play, bNew) =>
 			"{\"uid\":\"" + uid + "\",\"nickname\":\"n" + uid + "\",\"rank\":3,\"last_login_date\":" + play + ",\"help_date\":0,\"is_new\":" + (bNew ? "true" : "false")
@@ -112,11 +89,11 @@ public class LobbyTests
 	[Fact]
 	public void EnteredStageIsKeptAcrossARestartAndTakenUpByTheHome()
 	{
-		AfGlobalData kData = NewGlobalData();
+		AfGlobalData kData = TestSupport.NewGlobalData();
 		string kDataPath = Player.DataPath;
-		WriteTable(kData, "WorldTable.tsv", new[] { "100000", "world", "desc", "0,0" });
-		WriteTable(kData, "ZoneTable.tsv", new[] { "101", "100000", "0", "0", "zone", "1", "icon", "bg" });
-		WriteTable(kData, "StageTable.tsv", new[] { "10102", "101", "0", "0", "stage", "5", "1", "3", "1" });
+		TestSupport.WriteTable(kData, "WorldTable.tsv", "100000\tworld\tdesc\t0,0");
+		TestSupport.WriteTable(kData, "ZoneTable.tsv", "101\t100000\t0\t0\tzone\t1\ticon\tbg");
+		TestSupport.WriteTable(kData, "StageTable.tsv", "10102\t101\t0\t0\tstage\t5\t1\t3\t1");
 		kData.m_kDungeonDataTable.Init();
 
 		new GameObject("LobbyLogic");
@@ -151,7 +128,7 @@ public class LobbyTests
 	[Fact]
 	public void ClearedStageLeavesNothingAndTheHomeGoesOn()
 	{
-		AfGlobalData kData = NewGlobalData();
+		AfGlobalData kData = TestSupport.NewGlobalData();
 		AfSaveBattleState.Save(10102, 1, null);
 
 		GameObject kReward = Player.Build("BattleRewardLogic", typeof(AfBattleRewardLogic));
@@ -172,7 +149,7 @@ public class LobbyTests
 	[Fact]
 	public void RewardBoxesComeFromThePoolOfTheirGrade()
 	{
-		NewGlobalData();
+		TestSupport.NewGlobalData();
 		AfBattleRewardLogic kLogic = new GameObject("BattleRewardLogic").AddComponent<AfBattleRewardLogic>();
 		kLogic.m_kGetItemCamera = new GameObject("GetItemCamera");
 		Func<string, AfObjectPool> kPool = name =>
@@ -216,12 +193,12 @@ public class LobbyTests
 	[Fact]
 	public void NicknameDialogRefusesAnEmptyNameAndSendsAName()
 	{
-		AfGlobalData kData = NewGlobalData();
+		AfGlobalData kData = TestSupport.NewGlobalData();
 		kData.m_kGlobalVar.m_iCountryType = (int)eCountryType.eCT_Korea;
 		kData.g_svGameServer = kData.g_svServerUrl + kData.g_svGamePhp;
 		AfGlobalUI kUI = Player.Build("AfGlobalUI", typeof(AfGlobalUI)).GetComponent<AfGlobalUI>();
 
-		using (FormServer kServer = new FormServer())
+		using (FormServer kServer = new FormServer(r => "{\"ret\":1}"))
 		{
 			AfTutorialMain kMain = new GameObject("TutorialMain").AddComponent<AfTutorialMain>();
 			kMain.enabled = false;
@@ -229,7 +206,7 @@ public class LobbyTests
 			UIInput kInput = kDialog.EditBox_NickName.GetComponent<UIInput>();
 			kMain.m_kDialogNickName = kDialog;
 			kMain.SendMessage("OnFinishedTutorialEnd");
-			Player.Run(60);
+			TestSupport.Settle(60);
 
 			kInput.text = string.Empty;
 			kDialog.SendMessage("OnOkBtn");
@@ -237,72 +214,11 @@ public class LobbyTests
 
 			kInput.text = "Hero";
 			kDialog.SendMessage("OnOkBtn");
-			Assert.True(RunUntil(() => kServer.Forms.Count >= 2));
+			Assert.True(TestSupport.RunUntil(() => kServer.Forms.Count >= 2));
 
 			Assert.Equal(((int)Protocall.SEND_NET_CMD.SEND_CHANGE_NICKNAME).ToString(), kServer.Forms[0]["cmd"]);
 			Assert.Equal("Hero", kServer.Forms[0]["nickname"]);
 			Assert.Equal(((int)Protocall.SEND_NET_CMD.SEND_UPDATE_TUTORIAL).ToString(), kServer.Forms[1]["cmd"]);
-		}
-	}
-
-	static bool RunUntil(Func<bool> a_kDone)
-	{
-		for (int i = 0; i < 1000 && !a_kDone(); ++i)
-		{
-			Player.Step();
-			Thread.Sleep(2);
-		}
-		return a_kDone();
-	}
-
-	// A local server for the WWW stand-in: keeps each posted form and answers {"ret":1}.
-	sealed class FormServer : IDisposable
-	{
-		readonly HttpListener m_kListener = new HttpListener();
-		readonly string m_kOldHost = Environment.GetEnvironmentVariable("UNITY_WWW_HOST");
-		public readonly List<Dictionary<string, string>> Forms = new List<Dictionary<string, string>>();
-
-		public FormServer()
-		{
-			TcpListener kPort = new TcpListener(IPAddress.Loopback, 0);
-			kPort.Start();
-			int iPort = ((IPEndPoint)kPort.LocalEndpoint).Port;
-			kPort.Stop();
-
-			m_kListener.Prefixes.Add("http://127.0.0.1:" + iPort + "/");
-			m_kListener.Start();
-			Environment.SetEnvironmentVariable("UNITY_WWW_HOST", "http://127.0.0.1:" + iPort);
-			new Thread(Serve) { IsBackground = true }.Start();
-		}
-
-		void Serve()
-		{
-			try
-			{
-				while (true)
-				{
-					HttpListenerContext kContext = m_kListener.GetContext();
-					string kBody = new StreamReader(kContext.Request.InputStream).ReadToEnd();
-					Dictionary<string, string> kForm = new Dictionary<string, string>();
-					foreach (string kPair in kBody.Split('&', StringSplitOptions.RemoveEmptyEntries))
-					{
-						string[] kKV = kPair.Split('=', 2);
-						kForm[WebUtility.UrlDecode(kKV[0])] = kKV.Length > 1 ? WebUtility.UrlDecode(kKV[1]) : string.Empty;
-					}
-					lock (Forms) Forms.Add(kForm);
-					byte[] kReply = Encoding.UTF8.GetBytes("{\"ret\":1}");
-					kContext.Response.OutputStream.Write(kReply, 0, kReply.Length);
-					kContext.Response.Close();
-				}
-			}
-			catch (HttpListenerException) { }
-			catch (ObjectDisposedException) { }
-		}
-
-		public void Dispose()
-		{
-			m_kListener.Close();
-			Environment.SetEnvironmentVariable("UNITY_WWW_HOST", m_kOldHost);
 		}
 	}
 }

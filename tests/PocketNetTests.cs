@@ -1,10 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using PocketNet;
 using UnityEngine;
 using Xunit;
@@ -17,7 +12,7 @@ public class PocketNetTests : IDisposable
 	const long MASTER = 100001;
 	const long GUEST = 100002;
 
-	readonly Process m_kServer;
+	readonly ServerProcess m_kServer;
 	readonly string m_kDataDir;
 	readonly string m_kAddress;
 
@@ -25,41 +20,21 @@ public class PocketNetTests : IDisposable
 	{
 		Player.Reset();
 
-		string kRoot = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(kRoot, "Game.slnx")))
-			kRoot = Path.GetDirectoryName(kRoot.TrimEnd(Path.DirectorySeparatorChar));
-		string kServer = Directory.GetFiles(Path.Combine(kRoot, "stubs", "GameServer", "bin"), "GameServer.dll", SearchOption.AllDirectories)
-			.OrderByDescending(File.GetLastWriteTimeUtc).First();
-
 		// the accounts the server knows: the two users of the room
 		m_kDataDir = Directory.CreateTempSubdirectory("pocketnet").FullName;
 		File.WriteAllText(Path.Combine(m_kDataDir, "accounts.json"),
 			"{\"List\":[{\"Uid\":" + MASTER + ",\"Nickname\":\"Master\",\"Rank\":3},{\"Uid\":" + GUEST + ",\"Nickname\":\"Guest\",\"Rank\":5}]}");
 
-		int iPort = FreePortPair();
-		ProcessStartInfo kStart = new ProcessStartInfo("dotnet") { WorkingDirectory = kRoot, RedirectStandardOutput = true, RedirectStandardError = true };
-		foreach (string kArg in new[] { kServer, "--port", iPort.ToString(), "--data", m_kDataDir })
-			kStart.ArgumentList.Add(kArg);
-		m_kServer = Process.Start(kStart);
-		m_kServer.OutputDataReceived += (s, e) => { };
-		m_kServer.ErrorDataReceived += (s, e) => { };
-		m_kServer.BeginOutputReadLine();
-		m_kServer.BeginErrorReadLine();
+		m_kServer = new ServerProcess(m_kDataDir);
 
 		// the address Maintenance.php's "multi" gives the client
-		m_kAddress = "127.0.0.1:" + (iPort + 1);
-		if (!WaitForListener(iPort + 1))
-		{
-			m_kServer.Kill(true);
-			throw new InvalidOperationException("the server stand-in's socket side did not start");
-		}
+		m_kAddress = m_kServer.Socket;
 		MonoSingletonPersistent<AfGlobalData>.Instance.g_socketServerIP1 = m_kAddress;
 	}
 
 	public void Dispose()
 	{
-		m_kServer.Kill(true);
-		m_kServer.WaitForExit();
+		m_kServer.Dispose();
 		Player.Reset();
 		Directory.Delete(m_kDataDir, true);
 	}
@@ -77,9 +52,9 @@ public class PocketNetTests : IDisposable
 
 		kProcess.m_room_id = ROOM;
 		kProcess.ConnecteToServer(MASTER);
-		Assert.True(Pump(() => kProcess.getState() == ClientSocketProcess.eSessionState.eConnected));
+		Assert.True(TestSupport.RunUntil(() => kProcess.getState() == ClientSocketProcess.eSessionState.eConnected));
 		kProcess.SendCreateRoom();
-		Assert.True(Pump(() => kProcess.getState() == ClientSocketProcess.eSessionState.eEnteredRoom));
+		Assert.True(TestSupport.RunUntil(() => kProcess.getState() == ClientSocketProcess.eSessionState.eEnteredRoom));
 		Assert.True(kProcess.amIRoomMaster());
 
 		// a second client enters the room over its own socket
@@ -91,19 +66,19 @@ public class PocketNetTests : IDisposable
 		kGuest.StartSocket();
 		kGuest.UserId = GUEST;
 		kGuest.Connect(m_kAddress);
-		Assert.True(Pump(() => kGuestConnection != null));
+		Assert.True(TestSupport.RunUntil(() => kGuestConnection != null));
 		kGuest.SendRequestEnterRoom(kGuestConnection, ROOM);
-		Assert.True(Pump(() => kGuestInfo != null));
+		Assert.True(TestSupport.RunUntil(() => kGuestInfo != null));
 		Assert.Equal(1, iGuestSlot);
 		Assert.Equal("1 " + GUEST + " Guest 5", kGuestInfo);
 
 		kGuest.Send("StartSkillSync", kGuestConnection, 12, 3);
-		Assert.True(Pump(() => kSkill != null));
+		Assert.True(TestSupport.RunUntil(() => kSkill != null));
 		Assert.Equal("12 3", kSkill);
 
 		// leaving asks the server; its LeftUser for our own slot drops us back to connected
 		kProcess.Disconnect();
-		Assert.True(Pump(() => iLeft == 0));
+		Assert.True(TestSupport.RunUntil(() => iLeft == 0));
 		Assert.Equal(ClientSocketProcess.eSessionState.eConnected, kProcess.getState());
 		Assert.False(kProcess.amIRoomMaster());
 	}
@@ -117,69 +92,10 @@ public class PocketNetTests : IDisposable
 
 		kProcess.ConnecteToServer(424242);
 		Assert.True(kProcess.Connected);
-		Assert.True(Pump(() => bDisconnected));
+		Assert.True(TestSupport.RunUntil(() => bDisconnected));
 
 		Assert.Equal(ClientSocketProcess.eSessionState.eInit, kProcess.getState());
 		Assert.False(kProcess.Connected);
 		Assert.Null(kProcess.m_ServerConnection);
-	}
-
-	// frames run while the sockets' threads work, up to ten seconds
-	static bool Pump(Func<bool> a_kDone)
-	{
-		Stopwatch kClock = Stopwatch.StartNew();
-		while (kClock.Elapsed < TimeSpan.FromSeconds(10))
-		{
-			if (a_kDone())
-				return true;
-			Player.Step();
-			Thread.Sleep(5);
-		}
-		return a_kDone();
-	}
-
-	static int FreePortPair()
-	{
-		while (true)
-		{
-			TcpListener kFirst = new TcpListener(IPAddress.Loopback, 0);
-			kFirst.Start();
-			int iPort = ((IPEndPoint)kFirst.LocalEndpoint).Port;
-			TcpListener kSecond = new TcpListener(IPAddress.Loopback, iPort + 1);
-			try
-			{
-				kSecond.Start();
-				kSecond.Stop();
-				return iPort;
-			}
-			catch (SocketException)
-			{
-			}
-			finally
-			{
-				kFirst.Stop();
-			}
-		}
-	}
-
-	static bool WaitForListener(int a_iPort)
-	{
-		Stopwatch kClock = Stopwatch.StartNew();
-		while (kClock.Elapsed < TimeSpan.FromSeconds(20))
-		{
-			try
-			{
-				using (TcpClient kProbe = new TcpClient())
-				{
-					kProbe.Connect(IPAddress.Loopback, a_iPort);
-					return true;
-				}
-			}
-			catch (SocketException)
-			{
-				Thread.Sleep(100);
-			}
-		}
-		return false;
 	}
 }

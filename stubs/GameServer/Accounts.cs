@@ -137,7 +137,9 @@ namespace GameServer
 		public void Save()
 		{
 			Directory.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Path)));
-			File.WriteAllText(Path, JsonSerializer.Serialize(this, s_kOptions));
+			// written beside it and moved over it, so that a reader never sees it half written
+			File.WriteAllText(Path + ".new", JsonSerializer.Serialize(this, s_kOptions));
+			File.Move(Path + ".new", Path, true);
 		}
 
 		public Account ByUid(long a_lUid)
@@ -160,6 +162,7 @@ namespace GameServer
 			{
 				kAccount.Step = "END";
 				kAccount.Nickname = "User" + kAccount.Uid;
+				kAccount.BattleDone = kAccount.MultiplayDone = kAccount.RaidDone = true;
 			}
 			List.Add(kAccount);
 			return kAccount;

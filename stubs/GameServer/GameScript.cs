@@ -173,7 +173,9 @@ namespace GameServer
 				// stages
 				[1400] = r => Ok().With("count", r.Me.Clears.Count).With("clear_data", Array(r.Me.Clears, c => ClearJson(c.Key, c.Value))),
 				[1401] = r => Ok().With("count", 0).With("event_data", new JsonArray()),
-				[1402] = r => Ok().With("count", 0).With("zone_list", new JsonArray()),
+				// the zones of the asked world (event, multiplay) are open: this server keeps no schedule, so until the day's end
+				[1402] = r => Ok().With("count", m_kData.Rows("ZoneTable.tsv").Count(x => x[1] == r.S("world_id")))
+					.With("zone_list", Array(m_kData.Rows("ZoneTable.tsv").Where(x => x[1] == r.S("world_id")), x => new JsonObject { ["zone_id"] = int.Parse(x[0]), ["end_time"] = DateTime.Today.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss") })),
 				[1403] = HelperList,
 				[1404] = EntranceStage,
 				[1408] = EntranceStage,
@@ -702,14 +704,13 @@ namespace GameServer
 			string[] kStage = m_kData.Rows("StageTable.tsv").FirstOrDefault(x => x[0] == iStage.ToString());
 			if (kStage == null)
 				return Fail(ERR_STAGE_ID);
-			// The refusals AfDungeonProtocol.RetEntranceStage tells apart: too little stamina, a stage
-			// whose previous stage is not cleared yet.
 			int iStamina = int.Parse(kStage[5]);
 			if (r.Me.Stamina < iStamina)
-				return Fail(140400);
+				return Fail(ERR_STAMINA_NOT_ENOUGH);
+			// a stage whose previous stage is not cleared yet is closed (ERR_SEND_ENTRANCE_STAGE_CLOSE)
 			bool[] kPrev;
 			if (kStage[2] != "0" && !(r.Me.Clears.TryGetValue(int.Parse(kStage[2]), out kPrev) && kPrev[0]))
-				return Fail(140401);
+				return Fail(140400);
 			if (!SetPage(r.Me, r.I("equip_page")))
 				return Fail(100022);
 			r.Me.Stamina -= iStamina;

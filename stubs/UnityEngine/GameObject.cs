@@ -15,6 +15,8 @@ namespace UnityEngine
 		// made in place of missing scene or prefab data: it carries, on demand, the components that
 		// the game's code asks of it (the plainest view that the code binds)
 		internal bool m_placeholder;
+		// kinds of component the code destroyed on it: a placeholder does not get them back on demand
+		internal readonly List<Type> m_destroyedKinds = new List<Type>();
 		Transform m_transform;
 		string m_tag = "Untagged";
 
@@ -115,6 +117,8 @@ namespace UnityEngine
 		Component OnDemand(Type type, Assembly caller)
 		{
 			if (!m_placeholder || m_destroyed || caller == typeof(GameObject).Assembly || !typeof(Component).IsAssignableFrom(type)) return null;
+			foreach (Type gone in m_destroyedKinds)
+				if (type.IsAssignableFrom(gone)) return null;
 			// an abstract kind (NGUI's UITweener): the first of its library's kinds by name stands for
 			// the one the prefab had
 			if (type.IsAbstract)

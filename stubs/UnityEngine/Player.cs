@@ -73,13 +73,20 @@ namespace UnityEngine
 			return go;
 		}
 
+		// host: what a prefab's file sets on it (its Resources path, the template just built from it)
+		public static Action<string, GameObject> PrefabBuilt;
+
+		// tests: a WWW request is on its way (its answer not in yet)
+		public static bool Waiting { get { return WWW.s_pending > 0; } }
+
 		// a finger taps the screen: the next frame sees the mouse button go down
 		public static void Press() { Input.s_pressFrame = Time.frameCount + 1; }
 
 		// tests: every object destroyed at once, time and frame count to 0, scene name cleared, no finger down,
-		// quit flag cleared, PlayerPrefs reloaded; the scene registry is kept
+		// quit flag cleared, PlayerPrefs reloaded, frames no longer kept to the clock; the scene registry is kept
 		public static void Reset()
 		{
+			Realtime = false;
 			PlayerLoop.Reset();
 			Resources.Reset();
 			Time.Reset();

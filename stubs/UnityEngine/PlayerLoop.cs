@@ -196,6 +196,7 @@ namespace UnityEngine
 				if (c.m_awoken) Messages.SendLoop(c, "OnDestroy");
 				EndComponent(c);
 				c.gameObject.m_components.Remove(c);
+				c.gameObject.m_destroyedKinds.Add(c.GetType());
 				return;
 			}
 			obj.m_destroyed = true;

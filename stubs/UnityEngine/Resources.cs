@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: UnityEngine.Resources, TextAsset, AssetBundle and their requests.
 // A text file under the Resources folder loads as a TextAsset; a prefab path gives a template
 // GameObject named after the path's last part, carrying the project's MonoBehaviour of that name
-// where one exists (else an empty placeholder: the art is not here); other asset types are blank,
+// where one exists (else an empty placeholder: the art is not here), and what the host sets on it
+// as the prefab's file would (Player.PrefabBuilt); other asset types are blank,
 // but for those made of text (an animator controller) that a bundle's bytes spell out.
 using System;
 using System.Collections.Generic;
@@ -98,7 +99,11 @@ namespace UnityEngine
 			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
 				string key = prefix + "prefab:" + path;
-				if (!cache.TryGetValue(key, out Object o) || o == null) cache[key] = o = Prefab(name);
+				if (!cache.TryGetValue(key, out Object o) || o == null)
+				{
+					cache[key] = o = Prefab(name);
+					if (prefix == "res:") Player.PrefabBuilt?.Invoke(path, (GameObject)o);
+				}
 				var go = (GameObject)o;
 				if (!typeof(Component).IsAssignableFrom(type)) return go;
 				Component c = go.GetComponent(type);

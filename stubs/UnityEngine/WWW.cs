@@ -30,9 +30,14 @@ namespace UnityEngine
 		public WWW(string url) : this(url, (HttpContent)null) { }
 		public WWW(string url, WWWForm form) : this(url, form.ToContent()) { }
 
+		// requests whose answer is not in yet (Player.Waiting)
+		internal static int s_pending;
+
 		WWW(string url, HttpContent post)
 		{
+			System.Threading.Interlocked.Increment(ref s_pending);
 			m_task = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? ReadFile(url.Substring(7)) : Send(Redirect(url), post);
+			m_task.ContinueWith(t => System.Threading.Interlocked.Decrement(ref s_pending), TaskContinuationOptions.ExecuteSynchronously);
 		}
 
 		// UNITY_WWW_HOST (by default this machine, port 8080) in place of the URL's scheme://host:port

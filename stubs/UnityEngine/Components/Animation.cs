@@ -57,6 +57,12 @@ namespace UnityEngine
 			return state;
 		}
 
+		// The default clip plays as the object is enabled (Unity's playAutomatically, on by default).
+		void OnEnable()
+		{
+			if (clip != null) Start(clip);
+		}
+
 		// Plays the default clip; without one nothing plays.
 		public bool Play()
 		{
