@@ -10,6 +10,12 @@ public class JobBattleTests : IDisposable
 {
 	readonly JobDungeon m_kDungeon = new JobDungeon();
 
+	// a battle reads its AI table once a run: each test is a fresh run
+	public JobBattleTests()
+	{
+		TestSupport.Restart();
+	}
+
 	public void Dispose()
 	{
 		m_kDungeon.Dispose();

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -32,11 +33,23 @@ static class TestSupport
 	}
 
 	/// <summary>
+	/// The program started again: the engine's world (Player.Reset) and what the game keeps for a
+	/// run outside it: its plain singletons (AfSingleton: the battle's AI table, read once a run)
+	/// and the battle's scene state.
+	/// </summary>
+	public static void Restart()
+	{
+		Player.Reset();
+		typeof(AfSingleton<MultiplayBattle.AfAITable>).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		MultiplayBattle.AfSceneStateManager.SetSceneState(default(eSceneState));
+	}
+
+	/// <summary>
 	/// The global data object as the game makes it, its table folder under a fresh data path.
 	/// </summary>
 	public static AfGlobalData NewGlobalData()
 	{
-		Player.Reset();
+		Restart();
 		Player.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		AfGlobalData kData = MonoSingletonPersistent<AfGlobalData>.Instance;
 		Directory.CreateDirectory(kData.g_kTablePath);
@@ -316,7 +329,7 @@ sealed class JobServer : IDisposable
 	public void Dispose()
 	{
 		m_kProcess.Dispose();
-		Player.Reset();
+		TestSupport.Restart();
 		Directory.Delete(m_kDataDir, true);
 	}
 
@@ -328,7 +341,7 @@ sealed class JobServer : IDisposable
 	/// </summary>
 	public AfGlobalData Start(long a_lUid, Action a_kHome = null)
 	{
-		Player.Reset();
+		TestSupport.Restart();
 		Player.DataPath = Path.Combine(m_kDataDir, "device");
 		AfGlobalData kData = MonoSingletonPersistent<AfGlobalData>.Instance;
 		kData.g_svGameServer = kData.g_svServerUrl + kData.g_svGamePhp;

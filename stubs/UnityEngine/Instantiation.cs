@@ -164,13 +164,15 @@ namespace UnityEngine
 					if (depth >= MaxDepth || path.Contains(ft) || ft.IsAbstract || ft.ContainsGenericParameters) continue;
 					// the child of that name when the scene already holds one
 					Transform held = owner.transform.Find(f.Name);
-					GameObject child = held != null ? held.gameObject : new GameObject(f.Name) { m_placeholder = true };
+					GameObject child = held != null ? held.gameObject : new GameObject(f.Name) { m_placeholder = true, m_activeSelf = false };
 					if (held == null) child.transform.SetParent(owner.transform, false);
-					if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
+					if (ft == typeof(GameObject)) { if (held == null) child.SetActive(true); f.SetValue(target, child); continue; }
 					f.SetValue(target, child.GetComponent(ft) ?? child.AddComponent(ft));
 					path.Add(ft);
 					FillObject(child, depth + 1, path);
 					path.RemoveAt(path.Count - 1);
+					// a new child wakes up once its own fields are filled, as a prefab's objects do
+					if (held == null) child.SetActive(true);
 				}
 				else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && !path.Contains(ft) && depth < MaxDepth
 					&& ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)

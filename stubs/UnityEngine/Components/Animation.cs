@@ -282,7 +282,7 @@ namespace UnityEngine
 				string[] pair = condition.Split('=');
 				object value;
 				m_kParameters.TryGetValue(StringToHash(pair[0]), out value);
-				if (pair.Length == 1 ? !(value is bool && (bool)value) : value == null || value.ToString() != pair[1]) return false;
+				if (pair.Length == 1 ? !(value is bool && (bool)value) : value == null || !string.Equals(value.ToString(), pair[1], System.StringComparison.OrdinalIgnoreCase)) return false;
 			}
 			// a trigger is used up by the transition it starts
 			foreach (string condition in conditions)
