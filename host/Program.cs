@@ -427,7 +427,6 @@ static class Program
 					GameObject[] kHeld = Enumerable.Range(0, int.Parse(value)).Select(i => Held(field[0] + "/" + f.Name + "/" + i)).ToArray();
 					f.SetValue(b, f.FieldType.IsArray ? kHeld : kHeld.ToList());
 				}
-				else if (f.FieldType == typeof(List<GameObject>)) f.SetValue(b, Enumerable.Range(0, int.Parse(value)).Select(i => Held(field[0] + "/" + f.Name + "/" + i)).ToList());
 				else if (Held(value) is GameObject held)
 				{
 					// the scene's object stands there, not a child filled in for the field
