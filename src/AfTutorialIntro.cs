@@ -3,7 +3,7 @@ using System;
 
 /// <summary>
 /// Plays the intro dialog, reports the battle tutorial step to the server, then loads the tutorial
-/// battle scene once the server accepts it.
+/// battle scene with the monsters of the server's reply once the server accepts it.
 /// </summary>
 public class AfTutorialIntro : MonoBehaviour
 {
@@ -75,6 +75,25 @@ public class AfTutorialIntro : MonoBehaviour
 		// on the intro with nothing shown.
 		if( iResult == (int)Protocall.RES_MSG.RES_OK )
 		{
+			// The tutorial battle's monsters, as the stage entrance gives them (the awakened one last).
+			Jboy.JsonObject kBattleDataObject = obj["battle_data"].AsObject;
+			MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_kBattleInfoList.Clear();
+			int iMonsterCount = (int)kBattleDataObject["count"].AsNumber + ( kBattleDataObject["has_awake"].AsBoolean ? 1 : 0 );
+			for( int i = 0; i < iMonsterCount; ++i )
+			{
+				Jboy.JsonObject kMonsterObject = kBattleDataObject["monster"].AsArray[ i ].AsObject;
+				AfBattleMonsterInfo kBattleMonster = new AfBattleMonsterInfo();
+				kBattleMonster.type = (BattleMonsterType)(int)kMonsterObject["type"].AsNumber;
+				kBattleMonster.m_iMonsterIndex = (int)kMonsterObject["id"].AsNumber;
+				kBattleMonster.m_iMonsterLv = (int)kMonsterObject["level"].AsNumber;
+				if( kMonsterObject["skill1"].AsNumber > 0 )
+					kBattleMonster.m_kSkillLevel.Add( (int)kMonsterObject["skill1"].AsNumber );
+				if( kMonsterObject["skill2"].AsNumber > 0 )
+					kBattleMonster.m_kSkillLevel.Add( (int)kMonsterObject["skill2"].AsNumber );
+				kBattleMonster.m_iTime = (int)kMonsterObject["time"].AsNumber;
+				kBattleMonster.m_dropType = (eDropType)(int)kMonsterObject["drop_type"].AsNumber;
+				MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_kBattleInfoList.Add( kBattleMonster );
+			}
 			MonoSingletonPersistent<AfGlobalUI>.Instance.ShowImgRunLoadingUI();
 			// The progress bar is reset to zero before the async load so it does not start from a
 			// value left by an earlier load.

@@ -6,7 +6,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// The tutorial's way (TutorialIntro, TutorialReward, TutorialEnhance), as the host builds its
+// The tutorial's way (TutorialIntro, TutorialBattle, TutorialReward, TutorialEnhance), as the host builds its
 // scenes, against the server stand-in, for an account made as a new device's (DownProgress) and
 // the game's data as the download leaves it. Tween ends are sent as the prefabs' tweens report
 // them; a tap is the finger going down (Input) for a frame.
@@ -89,6 +89,31 @@ public class JobTutorialTests : IDisposable
 		Assert.Equal("BATTLE", Step());
 		string kBonus = File.ReadLines(Path.Combine(TestSupport.Root, "data", "Tables", "UserBaseTable.tsv")).Last().Split('\t')[8];
 		Assert.Contains(m_kServer.Post(m_lUid, "cmd", "1200")["pet_data"].AsArray(), p => p["pet_id"].ToString() == kBonus);
+	}
+
+	// The battle the intro loads fights the tutorial stage with the own character alone, in the
+	// starting equipment, against the waves of the server's reply to the battle step.
+	[Fact]
+	public void IntrosBattleSetsUpTheOwnCharacterInTheBaseEquipmentAgainstTheRepliedWaves()
+	{
+		AfGlobalData kData = Device("INTRO");
+		Player.RegisterScene("TutorialBattle", () =>
+		{
+			Player.Build("_Battle_Manager_", typeof(MultiplayBattle.AfBattleManager)).GetComponent<MultiplayBattle.AfBattleManager>().isTutorialMode = true;
+			Player.Build("Battle_UI", typeof(MultiplayBattle.AfBattleUIManager));
+			Player.Build("AfHudManager", typeof(AfHudManager));
+			Player.Build("AfCameraManager", typeof(MultiplayBattle.AfCameraManager));
+		});
+		JobServer.LoadScene<AfTutorialIntro>("TutorialIntro").SendMessage("NextScene");
+		Assert.True(m_kServer.RunUntil(() => MultiplayBattle.AfSceneStateManager.SceneState == eSceneState.eSS_CutScene));
+
+		MultiplayBattle.AfBattleMainData kMain = MultiplayBattle.AfBattleManager.Instance.GetData<MultiplayBattle.AfBattleMainData>();
+		Assert.Equal(kData.m_iBattleTutorialStageID, kMain.stageIndex);
+		Assert.Equal(m_kServer.LastReply("6001")["battle_data"]["monster"].AsArray().Select(m => (int)m["id"]), kMain.monsterInfos.Select(m => m.m_iMonsterIndex));
+		MultiplayBattle.AfBattleCharacterManager kCharacters = MonoSingleton<MultiplayBattle.AfBattleCharacterManager>.Instance;
+		Assert.Equal(1, kCharacters.GetPlayerUnitCount());
+		Assert.NotNull(kCharacters.GetMyPlayerUnit());
+		Assert.Equal(kData.m_kUserBaseTable.GetBaseItemIndex(0), MultiplayBattle.AfBattleInventoryData.Instance.GetItem(m_lUid, eEquipType.eEquipType_Weapon).m_iIndex);
 	}
 
 	// A battle step the server refuses (the account is not this device's) keeps the player on the

@@ -5,9 +5,9 @@ namespace MultiplayBattle
 {
 	/// <summary>
 	/// 배틀 메인 데이터
-	/// The stage and the monsters that the dungeon or multiplay logic left in the global data before
-	/// the battle scene was loaded, the progress through them, and the flags of the events that stop
-	/// the rest of the battle (fever, pet skill).
+	/// The stage and the monsters that the dungeon or multiplay logic (the tutorial intro for the
+	/// tutorial battle) left in the global data before the battle scene was loaded, the progress
+	/// through them, and the flags of the events that stop the rest of the battle (fever, pet skill).
 	/// </summary>
 	public class AfBattleMainData : MonoBehaviour
 	{
@@ -41,6 +41,18 @@ namespace MultiplayBattle
 			AfGlobalVar globalVar = globalData.m_kGlobalVar;
 
 			stageIndex = globalVar.m_iStageIndex;
+			// The tutorial intro loads the battle straight away: the own character alone, in the base
+			// equipment, on the tutorial stage (its monsters came with the intro's battle step reply).
+			if (MonoSingleton<AfBattleManager>.Instance.isTutorialMode)
+			{
+				stageIndex = globalData.m_iBattleTutorialStageID;
+				long uid = globalData.m_kCharInfo.m_UID;
+				AfBattleInventoryData inventory = MonoSingletonPersistent<AfBattleInventoryData>.Instance;
+				inventory.RemoveAll();
+				inventory.SetOwnerInfo(uid, 0, globalData.m_kCharInfo.m_iName, globalData.m_kCharInfo.m_iLv);
+				for (int i = (int)eEquipType.eEquipType_Weapon; i <= (int)eEquipType.eEquipType_Pant; ++i)
+					inventory.AddItem(uid, (eEquipType)i, globalData.m_kUserBaseTable.GetBaseItem(i));
+			}
 			stageData = globalData.m_kDungeonDataTable.GetStageData(stageIndex);
 
 			monsterInfos.Clear();

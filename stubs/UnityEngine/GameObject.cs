@@ -94,7 +94,7 @@ namespace UnityEngine
 			return OnDemand(type, caller);
 		}
 		// A prefab of a bundle has the child objects that the bundle's text lists, one a line:
-		// "path=Component,Component" (a renderer with a material of its own).
+		// "path=Component,Component" (a renderer with a material of its own, a skinned one its mesh).
 		internal override void ReadBundle(string text)
 		{
 			foreach (string line in text.Replace("\r", "").Split('\n'))
@@ -111,7 +111,11 @@ namespace UnityEngine
 					t = child;
 				}
 				foreach (string type in parts[1].Split(',', StringSplitOptions.RemoveEmptyEntries))
-					if (t.gameObject.AddComponent(TypeFinder.Find(type, typeof(Component))) is Renderer renderer) renderer.material = new Material(Shader.Find("Diffuse"));
+					if (t.gameObject.AddComponent(TypeFinder.Find(type, typeof(Component))) is Renderer renderer)
+					{
+						renderer.material = new Material(Shader.Find("Diffuse"));
+						if (renderer is SkinnedMeshRenderer skinned) skinned.sharedMesh = new Mesh();
+					}
 			}
 		}
 		Component OnDemand(Type type, Assembly caller)

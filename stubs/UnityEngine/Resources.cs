@@ -154,7 +154,7 @@ namespace UnityEngine
 			get
 			{
 				if (m_destroyed) return null;
-				if (m_mainAsset == null) m_mainAsset = new GameObject(name, true) { m_placeholder = true };
+				if (m_mainAsset == null) (m_mainAsset = new GameObject(name, true) { m_placeholder = true }).ReadBundle(m_text);
 				return m_mainAsset;
 			}
 		}
