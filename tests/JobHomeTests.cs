@@ -179,6 +179,37 @@ public class JobHomeTests
 		Assert.False(kDialog.gameObject.activeSelf);
 	}
 
+	// An event popup of another kind offers its jewel packs: its OK closes it and opens the pack
+	// list, and the list's OK closes that and hands back to the screen that showed the popup.
+	[Fact]
+	public void JewelEventPopupOkOpensThePackListWhoseOkHandsBackToTheHome()
+	{
+		TestSupport.NewGlobalData();
+		JobHomeSetup.NewGlobalUI();
+		Transform kAnchor = new GameObject("Anchor_Center").transform;
+		kAnchor.parent = new GameObject("Camera").transform;
+		kAnchor.parent.parent = new GameObject("UI_Lobby").transform;
+		MonoSingletonPersistent<AfEventPopupDataTable>.Instance.AddData(6, 1, 1, "Sale", "Jewels on sale", 0, false, "e.png");
+		AfEventPopup kPopup = MonoSingletonPersistent<AfEventPopup>.Instance;
+		AfDialogEventPopup kDialog = kAnchor.GetChild(0).GetComponent<AfDialogEventPopup>();
+		AfDialogEventBuyJewel kList = kAnchor.GetChild(1).GetComponent<AfDialogEventBuyJewel>();
+		JobHomeSetup.Tween<TweenScale>(kDialog.gameObject, kDialog, "FinishedHideAni");
+		JobHomeSetup.Tween<TweenScale>(kList.gameObject, kList, "FinishedHideAni");
+		bool bHome = false;
+		kPopup.HideAniEventPopupDelegate(() => bHome = true);
+
+		kPopup.StartCoroutine(kPopup.ShowEventPopup(6, false));
+		Assert.True(TestSupport.RunUntil(() => kDialog.gameObject.activeSelf && !kDialog.GetComponent<TweenScale>().enabled));
+		kDialog.SendMessage("OnOkBtn");
+		Assert.True(TestSupport.RunUntil(() => kList.gameObject.activeSelf && !kList.GetComponent<TweenScale>().enabled));
+		Assert.False(kDialog.gameObject.activeSelf);
+		Assert.False(bHome);
+
+		kList.SendMessage("OnOkBtn");
+		Assert.True(TestSupport.RunUntil(() => bHome));
+		Assert.False(kList.gameObject.activeSelf);
+	}
+
 	// The gacha news between screens: the player's own draw first, then the server's draws (each
 	// once, also when a later list repeats it), then the fixed messages in turn.
 	[Fact]

@@ -184,6 +184,57 @@ public class JobMultiplayTests : IDisposable
 		Assert.Equal(0, (int)m_kServer.Post(lGuest, "cmd", "7310", "room_id", iCode.ToString())["ret"]);
 	}
 
+	// The master's multi reward after the won battle: the first pick (counted from 1) is paid and
+	// the coins end as the server holds them; OK opens the other
+	// boxes, and past the reward info, the stage clear and the guest's friend request the dungeon
+	// list comes back with the battle's state reset.
+	[Fact]
+	public void MasterPicksABonusBoxAndLeavesTheMultiRewardForTheDungeonList()
+	{
+		long lMaster = m_kServer.NewUser("Master");
+		Open(lMaster);
+		int iCode = CreateRoom();
+		NetSocket kSocket = Other("Guest", out long lGuest, out NetConnection kGuest);
+		Enter(kSocket, lGuest, kGuest, iCode);
+		Assert.True(m_kServer.RunUntil(() => m_kMulti.m_kMultiRoomData.m_kUserMap.Count == 2));
+		m_kMulti.m_kDialogMultiRoom.SendMessage("OnStartBtn");
+		Assert.True(m_kServer.RunUntil(() => m_kData.m_kGlobalVar.m_kBattleInfoList.Count > 0));
+		Player.RegisterScene("MultiplayBattle", () => { });
+		GameObject.Find("LobbyLogic").GetComponent<AfLobbyLogic>().m_kDialogCharInfo.SendMessage("FinishedStaminaProgressAni");
+		Assert.True(m_kServer.RunUntil(() => m_kData.m_kGlobalVar.m_kMultiRoomData != null));
+
+		m_kData.m_kGlobalVar.m_bMultiBattleClear = true;
+		AfMultiRewardLogic kReward = JobServer.LoadScene<AfMultiRewardLogic>("MultiReward");
+		AfDialogGetItemList kList = kReward.m_kDialogGetItemList;
+		Assert.True(m_kServer.RunUntil(() => kList.gameObject.activeSelf));
+		foreach (string kEnd in new[] { "OnFinishedAni", "OnFinishNotItem", "OnFinishedMoveAni", "OnFinishedShowBonusAni", "OnFinishedMoveBonusItemAni", "OnFinishedMoveBonusBoxAni" })
+			JobServer.Shown(kList, kEnd);
+		kList.SendMessage("OnBonusBoxBtn", 2);
+		Assert.True(m_kServer.RunUntil(() => kList.ABtnLabel_Ok.activeSelf));
+		Assert.Equal("1", m_kServer.LastForm("1409")["selected_count"]);
+		Assert.Equal(1, (int)m_kServer.LastReply("1409")["ret"]);
+
+		Player.RegisterScene("DungeonList", () => { });
+		kList.SendMessage("OnEndBtn");
+		Player.Run(120);
+		JobServer.Shown(kList, "OnFinishedAni");
+		JobServer.Shown(kReward.m_kDialogBase, "Finished");
+		JobServer.Shown(kReward.m_kDialogRewardInfo, "PlayGetCoinAni");
+		Player.Run(90);
+		JobServer.Shown(kReward.m_kDialogRewardInfo, "FinishRewardInfo");
+		foreach (string kEnd in new[] { "FinishedBgAni", "FinishedIconAni", "FinishedDescAni" })
+			JobServer.Shown(kReward.m_kDialogStageClear, kEnd);
+		Player.Run(90);
+		JobServer.Shown(kReward.m_kDialogStageClear, "FinishedBgAni");
+		Assert.True(kReward.m_kDialogMultiFriendRequest.gameObject.activeSelf);
+		JobServer.Shown(kReward.m_kDialogMultiFriendRequest, "FinshedDialogAni");
+		kReward.m_kDialogMultiFriendRequest.SendMessage("OnCancel");
+		JobServer.Shown(kReward.m_kDialogMultiFriendRequest, "FinshedDialogAni");
+		Assert.True(m_kServer.RunUntil(() => Application.loadedLevelName == "DungeonList"));
+		Assert.Equal(m_kServer.User(lMaster)["coin"].GetValue<int>(), m_kData.m_kCharInfo.m_iCoin);
+		Assert.False(m_kData.m_kGlobalVar.m_bMultiBattleClear);
+	}
+
 	// A code of no room, and the code of a room whose game has begun: the server refuses both and
 	// the player reads why.
 	[Fact]

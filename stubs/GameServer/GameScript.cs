@@ -794,7 +794,8 @@ namespace GameServer
 		JsonObject SelectBonus(Req r)
 		{
 			// A box can be opened once; SEND_SELECT_BONUS_REWARD_AGAIN pays for opening another.
-			int iIndex = r.I("selected_count");
+			// The client counts its picks from 1 (AfBattleRewardLogic, AfMultiRewardLogic.OnBonusBoxBtn).
+			int iIndex = r.I("selected_count") - 1;
 			if (iIndex < 0 || iIndex >= r.Me.BonusReward.Count || r.Me.BonusReward[iIndex][2] != 0)
 				return Fail(140900);
 			int iCoin = r.Me.BonusReward[iIndex][1];

@@ -1,13 +1,19 @@
 // Stand-in for the Unity engine: UnityEngine.Input and its Touch, TouchPhase and KeyCode.
 // The player here has no screen, mouse or keyboard: a finger's tap (Player.Press) is the button
-// going down for one frame, as Unity reports the first touch as the mouse's; nothing else is pressed.
+// going down for one frame, as Unity reports the first touch as the mouse's, and a touch that begins
+// on that frame and ends on the next; nothing else is pressed.
 namespace UnityEngine
 {
 	public static class Input
 	{
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
+		// the tap's finger: down on the press frame (Began), up on the next (Ended)
+		public static int touchCount { get { return Time.frameCount == s_pressFrame || Time.frameCount == s_pressFrame + 1 ? 1 : 0; } }
+		public static Touch GetTouch(int index)
+		{
+			if (index >= touchCount) throw new System.ArgumentException("Index out of bounds.");
+			return new Touch { phase = Time.frameCount == s_pressFrame ? TouchPhase.Began : TouchPhase.Ended };
+		}
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static bool GetMouseButton(int button) { return false; }
 		internal static int s_pressFrame = -1;
