@@ -61,6 +61,8 @@ namespace GameServer
 		public int MaxInventory;
 		public int Stamina;
 		public int MaxStamina;
+		// the time (Unix seconds) from which the next stamina point is counted
+		public long StaminaSince;
 		public int EquipPage;
 		public string LastLoginDay = string.Empty;
 		public long LastLogin;

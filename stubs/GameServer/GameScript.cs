@@ -706,6 +706,7 @@ namespace GameServer
 			if (kStage == null)
 				return Fail(ERR_STAGE_ID);
 			int iStamina = int.Parse(kStage[5]);
+			Recover(r.Me);
 			if (r.Me.Stamina < iStamina)
 				return Fail(ERR_STAMINA_NOT_ENOUGH);
 			// a stage whose previous stage is not cleared yet is closed (ERR_SEND_ENTRANCE_STAGE_CLOSE)
@@ -1315,6 +1316,7 @@ namespace GameServer
 			if (!m_kMultiStages.TryGetValue(a_iRoom, out iStage) || m_kMultiPlayers.ContainsKey(a_iRoom))
 				return 730305;
 			int iStamina = int.Parse(m_kData.Rows("StageTable.tsv").First(x => x[0] == iStage.ToString())[5]);
+			Recover(a);
 			if (a.Stamina < iStamina)
 				return ERR_STAMINA_NOT_ENOUGH;
 			a.Stamina -= iStamina;
@@ -1435,7 +1437,23 @@ namespace GameServer
 
 		static JsonObject StaminaData(Account a)
 		{
-			return new JsonObject { ["max_stamina"] = a.MaxStamina, ["curr_stamina"] = a.Stamina, ["remain_time"] = 0 };
+			long lPassed = Recover(a);
+			return new JsonObject { ["max_stamina"] = a.MaxStamina, ["curr_stamina"] = a.Stamina, ["remain_time"] = a.Stamina < a.MaxStamina ? (a.MaxStamina - a.Stamina) * STAMINA_SECONDS - lPassed : 0 };
+		}
+
+		// A stamina point comes back every ten minutes below the maximum, as the lobby counts them down
+		// (AfLobbyLogic); the seconds passed towards the next one are returned.
+		const int STAMINA_SECONDS = 600;
+
+		static long Recover(Account a)
+		{
+			long lNow = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			if (a.Stamina >= a.MaxStamina)
+				a.StaminaSince = lNow;
+			long lPoints = (lNow - a.StaminaSince) / STAMINA_SECONDS;
+			a.Stamina = (int)Math.Min(a.MaxStamina, a.Stamina + lPoints);
+			a.StaminaSince += lPoints * STAMINA_SECONDS;
+			return a.Stamina < a.MaxStamina ? lNow - a.StaminaSince : 0;
 		}
 
 		/// <summary>
