@@ -3,7 +3,8 @@
 // (each a GameObject carrying the project's MonoBehaviours of that scene), loads DataDownLoad
 // first and runs the player loop until the game quits or the frames given pass. A user's taps are
 // given as --tap PATH (in order): once the object at that path is shown, it gets OnClick, as NGUI's
-// UICamera sends it to the object under the finger.
+// UICamera sends it to the object under the finger; --type PATH=TEXT (in the same order) types TEXT
+// into the input at that path once it is shown.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -360,7 +361,8 @@ static class Program
 				case "--data": data = args[i + 1]; break;
 				case "--scene": first = args[i + 1]; break;
 				case "--tap": taps.Add(args[i + 1]); break;
-				default: Console.Error.WriteLine("usage: host [--frames N] [--data DIR] [--scene NAME] [--tap PATH]..."); return 2;
+				case "--type": taps.Add("=" + args[i + 1]); break;
+				default: Console.Error.WriteLine("usage: host [--frames N] [--data DIR] [--scene NAME] [--tap PATH | --type PATH=TEXT]..."); return 2;
 			}
 		}
 		Directory.CreateDirectory(data);
@@ -382,11 +384,22 @@ static class Program
 
 		Application.LoadLevel(first);
 		Player.Realtime = true;
-		foreach (string path in taps)
+		foreach (string tap in taps)
 		{
+			string path = tap.StartsWith('=') ? tap.Substring(1, tap.IndexOf('=', 1) - 1) : tap;
 			// the finger comes down on a shown object, a second after it appears (a dialog's animation has ended by then)
 			int shown = 0;
 			if (!Player.RunUntil(() => Shown(path) && ++shown > 60, frames - Time.frameCount)) break;
+			if (path != tap)
+			{
+				// the keyboard's text goes into the input (its label, where the code reads it)
+				string text = tap.Substring(path.Length + 2);
+				Console.WriteLine("host: type " + path + ": " + text);
+				GameObject field = GameObject.Find(path);
+				foreach (UIInput input in field.GetComponentsInChildren<UIInput>()) input.text = text;
+				field.GetComponentInChildren<UILabel>().text = text;
+				continue;
+			}
 			Console.WriteLine("host: tap " + path);
 			// the finger goes down (a frame sees the button down), then lifts: NGUI's OnClick
 			GameObject tapped = GameObject.Find(path);
