@@ -162,6 +162,7 @@ static class Program
 			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoomSearch/ABtnLabel_Ok=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoomSearch.OnOkBtn",
 			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom/AniGroup1=TweenPosition>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom.FinishedHideAni",
 			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom/ABtnLabel_Start=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom.OnStartBtn",
+			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom:m_kUserList=3", "AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom:m_kNotUserList=2",
 			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom/ABtnLabel_Out=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom.OnOutBtn",
 			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom/ABtnLabel_SoloOut=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom.OnOutBtn",
 			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidMenu/AniGroup1=TweenPosition>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidMenu.OnFinishedAniGroup",
@@ -266,7 +267,7 @@ static class Program
 			"Battle_UI/UICamera/MainUI/Anchor_Center=UnityEngine.Transform",
 			"Battle_UI/monsterInfoIntro=UnityEngine.Animation>Battle_UI/monsterInfoIntro.DoFunction",
 			"Battle_UI/bossMonsterIntro=UnityEngine.Animation>Battle_UI/bossMonsterIntro.DoFunction",
-			"Battle_UI/battleClear=UnityEngine.Animation>Battle_UI/battleClear.DoFunction" } },
+			"Battle_UI/battleClear=UnityEngine.Animation>Battle_UI/battleClear.DoFunction", "Battle_UI/userStatus:m_kUserList=3" } },
 		{ "Battle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager", "Battle_UI=MultiplayBattle.AfBattleUIManager", "AfHudManager=AfHudManager", "AfCameraManager=MultiplayBattle.AfCameraManager",
 			"Battle_UI/UICamera/MainUI/Anchor_Center=UnityEngine.Transform",
 			"Battle_UI/monsterInfoIntro=UnityEngine.Animation>Battle_UI/monsterInfoIntro.DoFunction",
@@ -281,7 +282,21 @@ static class Program
 			"_Battle_Manager_:isTutorialMode=true", "AfTutorialBattle=AfTutorialBattle", "AfTutorialBattle:_dialogGuide=Battle_UI/tutorialGuide",
 			"Battle_UI/tutorialGuide:_battleStep=5", "Battle_UI/dialoguer/Tutorail_Camera/Anchor_Center/AfDialogTalk=" } },
 		{ "TutorialReward", new[] { "AfTutorialReward=AfTutorialReward", "3D_PetObject=", "AfDialoguerGui=AfDialoguerGui", "AfDialoguerGui/Tutorail_Camera/Anchor_Center/AfDialogTalk=",
-			"AfTutorialReward/_dialogGetItemList=TweenScale>AfTutorialReward/_dialogGetItemList.OnFinishedAni" } },
+			"AfTutorialReward/_dialogGetItemList=TweenScale>AfTutorialReward/_dialogGetItemList.OnFinishedAni",
+			"AfTutorialReward/_dialogGetItemList:m_kBonusImgList_1=4", "AfTutorialReward/_dialogGetItemList:m_kBonusImgList_2=4",
+			"AfTutorialReward/_dialogItemInfo/AniGroup1=TweenPosition>AfTutorialReward/_dialogItemInfo.FinshedDialogAni",
+			"AfTutorialReward/_dialogItemInfo/ABtnLabel_SokoOK=UIButtonMessage>AfTutorialReward/_dialogItemInfo.OnOkBtn",
+			"AfTutorialReward/_dialogPetInfo=TweenAlpha>AfTutorialReward/_dialogPetInfo.FinishedShowAni",
+			"AfTutorialReward/_dialogPetInfo/ABtnLabel_OK=UIButtonMessage>AfTutorialReward/_dialogPetInfo.OnOkBtnClick",
+			"AfTutorialReward/m_kDialogTutorialGuide:_rewardStep=1", "AfTutorialReward/m_kDialogTutorialGuide/_rewardStep/0=",
+			"AfTutorialReward/_BonusIcon=UIButtonMessage>AfTutorialReward.OnIconClick",
+			"AfTutorialReward/_dialogTitle=TweenScale>AfTutorialReward/_dialogTitle.Finished#0.3",
+			"AfTutorialReward/_dialogRewardInfo/Img_BG=TweenAlpha>AfTutorialReward/_dialogRewardInfo.PlayGetCoinAni#0.3",
+			"AfTutorialReward/_dialogRankUp/Img_BG=TweenAlpha>AfTutorialReward/_dialogRankUp.FinishedBGAni#0.3",
+			"AfTutorialReward/_dialogRankUp/Label_Desc1=TweenAlpha>AfTutorialReward/_dialogRankUp.FinishedDesc1Ani#0.3",
+			"AfTutorialReward/_dialogZoneClear/Img_BG=TweenAlpha>AfTutorialReward/_dialogZoneClear.FinishedBGAni#0.3",
+			"AfTutorialReward/_dialogZoneClear/Img_Icon=TweenScale>AfTutorialReward/_dialogZoneClear.FinishedIconAni#0.3",
+			"AfTutorialReward/_dialogZoneClear/Label_Desc=TweenAlpha>AfTutorialReward/_dialogZoneClear.FinishedDescAni#0.3" } },
 		{ "TutorialEnhance", new[] { "AfTutorialGacha=AfTutorialGacha", "AfTutorialEnhance=AfTutorialEnhance", "AfTutorialMain=AfTutorialMain",
 			"AfTutorialMain:m_kGachaLogic=AfTutorialGacha", "AfTutorialMain:m_kEnhanceLogic=AfTutorialEnhance", "3D_PetObject=", "P1=", "P2=", "P3=",
 			"AfTutorialMain/m_kDialogTutorialGuide:_gachaStep=3", "AfTutorialMain/m_kDialogTutorialGuide:_enhanceStep=10", "AfTutorialMain/m_kDialogTutorialGuide/_gachaStep/2=",
@@ -314,6 +329,7 @@ static class Program
 			"AfTutorialEnhance/m_kEnhanceBtn=UIButtonMessage>AfTutorialEnhance/m_kDialogSynthesis.OnSynthesisBtnClick",
 			"AfTutorialEnhance/m_kDialogMateriaList/AniGroup2=TweenPosition>AfTutorialEnhance/m_kDialogMateriaList.FinishedAniGroup2",
 			"AfTutorialEnhance/m_kMatOk_1=UIButtonMessage>AfTutorialEnhance/m_kDialogMateriaList.OnOkBtnClick",
+			"AfTutorialMain/m_kDialogNickName=", "AfTutorialMain/m_kDialogNickName/ABtnLabel_Ok=UIButtonMessage>AfTutorialMain/m_kDialogNickName.OnOkBtn",
 			"AfDialoguerGui=AfDialoguerGui", "AfDialoguerGui/Tutorail_Camera/Anchor_Center/AfDialogTalk=" } },
 		{ "AfMainLogic", new[] { "AfMainLogic=AfMainLogic" } },
 	};
@@ -471,10 +487,17 @@ static class Program
 				System.Reflection.FieldInfo f = b.GetType().GetField(field[1]);
 				if (f == null) continue;
 				if (f.FieldType.IsPrimitive) f.SetValue(b, Convert.ChangeType(value, f.FieldType));
-				else if (f.FieldType == typeof(GameObject[]) || f.FieldType == typeof(List<GameObject>))
+				else if (f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
 				{
-					GameObject[] kHeld = Enumerable.Range(0, int.Parse(value)).Select(i => Held(field[0] + "/" + f.Name + "/" + i)).ToArray();
-					f.SetValue(b, f.FieldType.IsArray ? kHeld : kHeld.ToList());
+					// the children themselves, or the component of the element type on each
+					Type kType = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+					Array kHeld = Array.CreateInstance(kType, int.Parse(value));
+					for (int i = 0; i < kHeld.Length; ++i)
+					{
+						GameObject kChild = Held(field[0] + "/" + f.Name + "/" + i);
+						kHeld.SetValue(kType == typeof(GameObject) ? kChild : kChild.GetComponent(kType), i);
+					}
+					f.SetValue(b, f.FieldType.IsArray ? kHeld : Activator.CreateInstance(f.FieldType, kHeld));
 				}
 				else if (Held(value) is GameObject held)
 				{

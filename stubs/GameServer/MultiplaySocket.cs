@@ -204,11 +204,11 @@ namespace GameServer
 					Call(p, "FailToStartGame", NO_VIEW, iReason);
 					break;
 				}
-				// The stage's waves, as EntranceStage gives them: the monsters of MonsterTable.
+				// The stage's waves, as EntranceStage gives them: the monsters of MonsterTable, three minutes each.
 				int[] kMonsters = m_kData.Column("MonsterTable.tsv", 0).ToArray();
 				int n = kMonsters.Length;
 				foreach (Peer o in p.Room.Members.Values)
-					Call(o, "StartLoading", NO_VIEW, (short)n, false, new int[n], kMonsters, Enumerable.Repeat((short)1, n).ToArray(), new short[n], new short[n], new short[n], new short[n]);
+					Call(o, "StartLoading", NO_VIEW, (short)n, false, new int[n], kMonsters, Enumerable.Repeat((short)1, n).ToArray(), new short[n], new short[n], Enumerable.Repeat((short)180, n).ToArray(), new short[n]);
 				break;
 			case "FinishLoading":
 			case "SendBattleReady":
