@@ -462,8 +462,9 @@ namespace GameServer
 			if (kStep == "BATTLE" && r.Me.Step != "BATTLE")
 				GiveTutorialBattleRewards(r.Me);
 			r.Me.Step = kStep;
-			// the battle step's reply carries the tutorial battle's waves: those of the first stage
-			return kStep == "BATTLE" ? Ok().With("battle_data", BattleData(m_kData.Rows("StageTable.tsv").First())) : Ok();
+			// the battle step's reply carries the tutorial battle's wave: one monster, introduced without a
+			// battle count (AfBattleIntroAction.TutorialMonster)
+			return kStep == "BATTLE" ? Ok().With("battle_data", BattleData(1)) : Ok();
 		}
 
 		void GiveTutorialBattleRewards(Account a)
@@ -726,18 +727,18 @@ namespace GameServer
 			r.Me.Clears.TryGetValue(iStage, out kClear);
 			return Ok()
 				.With("stamina_data", new JsonObject { ["curr_stamina"] = r.Me.Stamina })
-				.With("battle_data", BattleData(kStage))
+				.With("battle_data", BattleData(int.Parse(kStage[7])))
 				.With("clear_data", ClearJson(iStage, kClear ?? new bool[2]));
 		}
 
 		/// <summary>
 		/// A stage's waves (its battle count): the monsters of MonsterTable in turn, three minutes each.
 		/// </summary>
-		JsonObject BattleData(string[] a_kStage)
+		JsonObject BattleData(int a_iCount)
 		{
 			List<int> kMonsters = m_kData.Column("MonsterTable.tsv", 0);
 			JsonArray kList = new JsonArray();
-			for (int i = 0; i < int.Parse(a_kStage[7]); ++i)
+			for (int i = 0; i < a_iCount; ++i)
 				kList.Add(new JsonObject { ["type"] = 0, ["id"] = kMonsters[i % kMonsters.Count], ["level"] = 1, ["skill1"] = 0, ["skill2"] = 0, ["time"] = 180, ["drop_type"] = 0 });
 			return new JsonObject { ["count"] = kList.Count, ["monster"] = kList, ["has_awake"] = false };
 		}
