@@ -179,18 +179,7 @@ public class JobBattleTests : IDisposable
 		Assert.Equal(1, kServer.Posts("1409"));
 		Assert.Equal((int)kServer.User(lUid)["coin"], kData.m_kCharInfo.m_iCoin);
 
-		kList.SendMessage("OnEndBtn");
-		Player.Run(90);
-		JobServer.Shown(kList, "OnFinishedAni");
-		JobServer.Shown(kReward.m_kDialogBase, "Finished");
-		JobServer.Shown(kReward.m_kDialogRewardInfo, "PlayGetCoinAni");
-		Player.Run(90);
-		JobServer.Shown(kReward.m_kDialogRewardInfo, "FinishRewardInfo");
-		AfDialogStageClear kClear = kReward.m_kDialogStageClear;
-		foreach (string kEnd in new[] { "FinishedBgAni", "FinishedIconAni", "FinishedDescAni" })
-			JobServer.Shown(kClear, kEnd);
-		Player.Run(90);
-		JobServer.Shown(kClear, "FinishedBgAni");
+		JobServer.PastRewardScreens(kList, kReward.m_kDialogBase, kReward.m_kDialogRewardInfo, kReward.m_kDialogStageClear);
 		Assert.True(kReward.m_kDialogFriendRequest.gameObject.activeSelf);
 		JobServer.Shown(kReward.m_kDialogFriendRequest, "FinshedDialogAni");
 		kReward.m_kDialogFriendRequest.SendMessage("OnCancelBtn");

@@ -155,9 +155,7 @@ public class JobHomeTests
 	{
 		AfGlobalData kData = TestSupport.NewGlobalData();
 		JobHomeSetup.NewGlobalUI();
-		Transform kAnchor = new GameObject("Anchor_Center").transform;
-		kAnchor.parent = new GameObject("Camera").transform;
-		kAnchor.parent.parent = new GameObject("UI_Lobby").transform;
+		Transform kAnchor = TestSupport.LobbyAnchor();
 		MonoSingletonPersistent<AfEventPopupDataTable>.Instance.AddData(5, 2, 0, "Gacha\\nday", "Lv 1% gacha", 30, true, "e.png");
 		AfEventPopup kPopup = MonoSingletonPersistent<AfEventPopup>.Instance;
 		AfDialogEventPopup kDialog = kAnchor.GetChild(0).GetComponent<AfDialogEventPopup>();
@@ -186,9 +184,7 @@ public class JobHomeTests
 	{
 		TestSupport.NewGlobalData();
 		JobHomeSetup.NewGlobalUI();
-		Transform kAnchor = new GameObject("Anchor_Center").transform;
-		kAnchor.parent = new GameObject("Camera").transform;
-		kAnchor.parent.parent = new GameObject("UI_Lobby").transform;
+		Transform kAnchor = TestSupport.LobbyAnchor();
 		MonoSingletonPersistent<AfEventPopupDataTable>.Instance.AddData(6, 1, 1, "Sale", "Jewels on sale", 0, false, "e.png");
 		AfEventPopup kPopup = MonoSingletonPersistent<AfEventPopup>.Instance;
 		AfDialogEventPopup kDialog = kAnchor.GetChild(0).GetComponent<AfDialogEventPopup>();

@@ -64,9 +64,7 @@ public sealed class InventoryStage : IDisposable
 
 		// the lobby around the scenes, its objects as the host builds them; the menu's inventory
 		// button loads the Inventory scene (host/Program.cs: its root objects)
-		GameObject kCamera = new GameObject("Camera");
-		kCamera.transform.parent = Player.Build("UI_Lobby").transform;
-		new GameObject("Anchor_Center").transform.parent = kCamera.transform;
+		TestSupport.LobbyAnchor();
 		Lobby = Player.Build("LobbyLogic", typeof(AfLobbyLogic)).GetComponent<AfLobbyLogic>();
 		Player.RegisterScene("Inventory", () =>
 		{

@@ -215,17 +215,7 @@ public class JobMultiplayTests : IDisposable
 		Assert.Equal(1, (int)m_kServer.LastReply("1409")["ret"]);
 
 		Player.RegisterScene("DungeonList", () => { });
-		kList.SendMessage("OnEndBtn");
-		Player.Run(120);
-		JobServer.Shown(kList, "OnFinishedAni");
-		JobServer.Shown(kReward.m_kDialogBase, "Finished");
-		JobServer.Shown(kReward.m_kDialogRewardInfo, "PlayGetCoinAni");
-		Player.Run(90);
-		JobServer.Shown(kReward.m_kDialogRewardInfo, "FinishRewardInfo");
-		foreach (string kEnd in new[] { "FinishedBgAni", "FinishedIconAni", "FinishedDescAni" })
-			JobServer.Shown(kReward.m_kDialogStageClear, kEnd);
-		Player.Run(90);
-		JobServer.Shown(kReward.m_kDialogStageClear, "FinishedBgAni");
+		JobServer.PastRewardScreens(kList, kReward.m_kDialogBase, kReward.m_kDialogRewardInfo, kReward.m_kDialogStageClear);
 		Assert.True(kReward.m_kDialogMultiFriendRequest.gameObject.activeSelf);
 		JobServer.Shown(kReward.m_kDialogMultiFriendRequest, "FinshedDialogAni");
 		kReward.m_kDialogMultiFriendRequest.SendMessage("OnCancel");

@@ -8,24 +8,38 @@ public class JobSynthesisTests
 {
 	static AfGlobalData Data { get { return MonoSingletonPersistent<AfGlobalData>.Instance; } }
 
-	// The item enhance view with its base (at a_iBase of the level order) and materials (at
-	// a_kMaterials of the food order) picked; the materials' cost as the list shows it.
-	static string ItemEnhance(InventoryStage a_kStage, AfInventoryLogic a_kLogic, int a_iBase, params int[] a_kMaterials)
+	// The menu's a_iType view with its base picked: a_iBase of the a_iBases its list shows.
+	static void PickBase(InventoryStage a_kStage, AfInventoryLogic a_kLogic, int a_iType, int a_iBases, int a_iBase)
 	{
-		InventoryStage.Select(a_kLogic, (int)AfInventoryLogic.eInventoryType.IT_ItemSynthesis);
+		InventoryStage.Select(a_kLogic, a_iType);
 		AfDialogItemList kList = a_kLogic.m_kDialogItemList;
-		Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kList)?.Count == 3), a_kStage.Log);
+		Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kList)?.Count == a_iBases), a_kStage.Log);
 		InventoryStage.Finish(kList, "FinishedAniGroup2");
 		InventoryStage.TapIcon(kList, a_iBase);
 		InventoryStage.Finish(kList, "FinishedAniGroup2");
+	}
 
+	// The enhance view of a_iType with its base picked, and its materials' list open once a_kShown
+	// holds for what it shows.
+	static AfDialogMateriaList Materials(InventoryStage a_kStage, AfInventoryLogic a_kLogic, int a_iType, int a_iBases, int a_iBase, System.Func<System.Collections.Generic.List<string>, bool> a_kShown)
+	{
+		PickBase(a_kStage, a_kLogic, a_iType, a_iBases, a_iBase);
 		AfDialogSynthesis kSynthesis = a_kLogic.m_kDialogSynthesis;
 		InventoryStage.Finish(kSynthesis, "FinishedAni");
 		kSynthesis.SendMessage("OnMateriaIconClick");
 		InventoryStage.Finish(kSynthesis, "FinishedAni");
 		AfDialogMateriaList kMateria = a_kLogic.m_kDialogMateriaList;
-		Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kMateria)?.Count == 3), a_kStage.Log);
+		Assert.True(InventoryStage.Pump(() => a_kShown(InventoryStage.Shown(kMateria))), a_kStage.Log);
 		InventoryStage.Finish(kMateria, "FinishedAniGroup2");
+		return kMateria;
+	}
+
+	// The item enhance view with its base (at a_iBase of the level order) and materials (at
+	// a_kMaterials of the food order) picked; the materials' cost as the list shows it.
+	static string ItemEnhance(InventoryStage a_kStage, AfInventoryLogic a_kLogic, int a_iBase, params int[] a_kMaterials)
+	{
+		AfDialogMateriaList kMateria = Materials(a_kStage, a_kLogic, (int)AfInventoryLogic.eInventoryType.IT_ItemSynthesis, 3, a_iBase, m => m?.Count == 3);
+		AfDialogSynthesis kSynthesis = a_kLogic.m_kDialogSynthesis;
 		foreach (int i in a_kMaterials)
 			InventoryStage.TapIcon(kMateria, i);
 		string kCost = InventoryStage.Label(kMateria.Label_NeedCoin);
@@ -84,20 +98,8 @@ public class JobSynthesisTests
 		using (InventoryStage s = new InventoryStage())
 		{
 			AfInventoryLogic kLogic = s.Open();
-			InventoryStage.Select(kLogic, (int)AfInventoryLogic.eInventoryType.IT_PetSynthesis);
-			AfDialogItemList kList = kLogic.m_kDialogItemList;
-			Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kList)?.Count == 2), s.Log);
-			InventoryStage.Finish(kList, "FinishedAniGroup2");
-			InventoryStage.TapIcon(kList, 1);
-			InventoryStage.Finish(kList, "FinishedAniGroup2");
-
+			AfDialogMateriaList kMateria = Materials(s, kLogic, (int)AfInventoryLogic.eInventoryType.IT_PetSynthesis, 2, 1, m => m != null);
 			AfDialogSynthesis kSynthesis = kLogic.m_kDialogSynthesis;
-			InventoryStage.Finish(kSynthesis, "FinishedAni");
-			kSynthesis.SendMessage("OnMateriaIconClick");
-			InventoryStage.Finish(kSynthesis, "FinishedAni");
-			AfDialogMateriaList kMateria = kLogic.m_kDialogMateriaList;
-			Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kMateria) != null), s.Log);
-			InventoryStage.Finish(kMateria, "FinishedAniGroup2");
 			s.Refreshed(kMateria, () => kMateria.SendMessage("OnTabBtnClick", 1));
 			Assert.Equal(new[] { "icon_mat_01" }, InventoryStage.Shown(kMateria));
 			InventoryStage.Finish(kMateria, "FinishedAniGroup2");
@@ -126,12 +128,7 @@ public class JobSynthesisTests
 	// The pet evolution view, its base picked: the second fox.
 	static AfDialogEvolution PetEvolution(InventoryStage a_kStage, AfInventoryLogic a_kLogic)
 	{
-		InventoryStage.Select(a_kLogic, (int)AfInventoryLogic.eInventoryType.IT_PetEvolution);
-		AfDialogItemList kList = a_kLogic.m_kDialogItemList;
-		Assert.True(InventoryStage.Pump(() => InventoryStage.Shown(kList)?.Count == 2), a_kStage.Log);
-		InventoryStage.Finish(kList, "FinishedAniGroup2");
-		InventoryStage.TapIcon(kList, 1);
-		InventoryStage.Finish(kList, "FinishedAniGroup2");
+		PickBase(a_kStage, a_kLogic, (int)AfInventoryLogic.eInventoryType.IT_PetEvolution, 2, 1);
 		InventoryStage.Finish(a_kLogic.m_kDialogEvolution, "FinishedAniGroup2");
 		return a_kLogic.m_kDialogEvolution;
 	}

@@ -96,6 +96,19 @@ static class TestSupport
 	/// a_iFrames frames while no request is on its way: the frames a tween or a wait takes, and
 	/// the answers the screens wait for (half a minute at most).
 	/// </summary>
+	/// <summary>
+	/// The lobby's UI root as the host builds it: the dialogs the code opens by prefab go under its
+	/// anchor.
+	/// </summary>
+	public static Transform LobbyAnchor()
+	{
+		GameObject kCamera = new GameObject("Camera");
+		kCamera.transform.parent = Player.Build("UI_Lobby").transform;
+		Transform kAnchor = new GameObject("Anchor_Center").transform;
+		kAnchor.parent = kCamera.transform;
+		return kAnchor;
+	}
+
 	public static void Settle(int a_iFrames = 30)
 	{
 		Stopwatch kClock = Stopwatch.StartNew();
@@ -353,9 +366,7 @@ sealed class JobServer : IDisposable
 		Player.Build("AfGlobalUI", typeof(AfGlobalUI));
 		Player.RegisterScene("Lobby", () =>
 		{
-			GameObject kCamera = new GameObject("Camera");
-			kCamera.transform.parent = Player.Build("UI_Lobby").transform;
-			new GameObject("Anchor_Center").transform.parent = kCamera.transform;
+			TestSupport.LobbyAnchor();
 			Player.Build("LobbyLogic", typeof(AfLobbyLogic));
 		});
 		Player.RegisterScene("Home", a_kHome ?? (() => { }));
@@ -389,6 +400,25 @@ sealed class JobServer : IDisposable
 	{
 		TestSupport.Settle();
 		a_kDialog.SendMessage(a_kHandler);
+	}
+
+	/// <summary>
+	/// A reward scene past its item list's OK: the list closes, the base and the reward info play,
+	/// and the stage clear's screens end up to its closing background.
+	/// </summary>
+	public static void PastRewardScreens(AfDialogGetItemList a_kList, Component a_kBase, Component a_kRewardInfo, Component a_kStageClear)
+	{
+		a_kList.SendMessage("OnEndBtn");
+		Player.Run(120);
+		Shown(a_kList, "OnFinishedAni");
+		Shown(a_kBase, "Finished");
+		Shown(a_kRewardInfo, "PlayGetCoinAni");
+		Player.Run(90);
+		Shown(a_kRewardInfo, "FinishRewardInfo");
+		foreach (string kEnd in new[] { "FinishedBgAni", "FinishedIconAni", "FinishedDescAni" })
+			Shown(a_kStageClear, kEnd);
+		Player.Run(90);
+		Shown(a_kStageClear, "FinishedBgAni");
 	}
 
 	/// <summary>
