@@ -3,8 +3,9 @@
 // (each a GameObject carrying the project's MonoBehaviours of that scene), loads DataDownLoad
 // first and runs the player loop until the game quits or the frames given pass. A user's taps are
 // given as --tap PATH (in order): once the object at that path is shown, it gets OnClick, as NGUI's
-// UICamera sends it to the object under the finger; --type PATH=TEXT (in the same order) types TEXT
-// into the input at that path once it is shown.
+// UICamera sends it to the object under the finger; --press PATH holds the finger down on it
+// (OnPress true, then false and OnClick); --type PATH=TEXT (in the same order) types TEXT into the
+// input at that path once it is shown.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -84,7 +85,8 @@ static class Program
 			"OptionLogic/m_kDialogOption/ABtn_FXOn=UIButtonMessage>OptionLogic/m_kDialogOption.OnFxClick",
 			"OptionLogic/m_kDialogOption/ABtn_FXOff=UIButtonMessage>OptionLogic/m_kDialogOption.OnFxClick",
 			"OptionLogic/m_kDialogOption/ABtn_PushOn=UIButtonMessage>OptionLogic/m_kDialogOption.OnPushClick",
-			"OptionLogic/m_kDialogOption/ABtn_PushOff=UIButtonMessage>OptionLogic/m_kDialogOption.OnPushClick" } },
+			"OptionLogic/m_kDialogOption/ABtn_PushOff=UIButtonMessage>OptionLogic/m_kDialogOption.OnPushClick",
+			"Global_UI/m_kDialogMsgBox/ABtnLabel_Ok=UIButtonMessage>Global_UI/m_kDialogMsgBox.OnDoubleOkBtn" } },
 		{ "Inventory", new[] { "AfInventoryLogic=AfInventoryLogic", "AfDialoguerGui=AfDialoguerGui", "AfDialoguerGui/Tutorail_Camera/Anchor_Center/AfDialogTalk=", "3D_Object=", "3D_PetObject=", "AfInventoryLogic/m_kEquip/m_kDialogCharacterZoom=",
 			"AfInventoryLogic/m_kEquip:m_kPlayerCameraList=5", "AfInventoryLogic/m_kEquip:m_kPlayerCameraQuadList=5",
 			"AfInventoryLogic/m_kEquip:m_kPlayerCameraZoomList=5", "AfInventoryLogic/m_kEquip:m_kPlayerCameraZoomQuadList=5",
@@ -92,8 +94,18 @@ static class Program
 			"AfInventoryLogic/m_kDialogEquip/AniGroup1=TweenPosition>AfInventoryLogic/m_kDialogEquip.OnFinishedHideAni",
 			"AfInventoryLogic/m_kDialogEquip/ABtn_Back=UIButtonMessage>AfInventoryLogic/m_kDialogEquip.OnBackBtn",
 			"AfInventoryLogic/m_kDialogEquip/EquipPaga_0/AImg_WeponIcon=UIButtonMessage>AfInventoryLogic/m_kDialogEquip.OnWeaponBtn",
+			"AfInventoryLogic/m_kDialogEquip/ABtn_Left=UIButtonMessage>AfInventoryLogic/m_kDialogEquip.OnLeftBtn",
+			"AfInventoryLogic/m_kDialogEquip/ABtn_Right=UIButtonMessage>AfInventoryLogic/m_kDialogEquip.OnRightBtn",
 			"AfInventoryLogic/m_kDialogItemInfo/AniGroup1=TweenPosition>AfInventoryLogic/m_kDialogItemInfo.FinshedDialogAni",
 			"AfInventoryLogic/m_kDialogItemInfo/ABtnLabel_Equip=UIButtonMessage>AfInventoryLogic/m_kDialogItemInfo.OnEquipBtn",
+			"AfInventoryLogic/m_kDialogItemInfo/ABtnLabel_OK=UIButtonMessage>AfInventoryLogic/m_kDialogItemInfo.OnOkBtn",
+			"AfInventoryLogic/m_kDialogItemInfo/ABtnLabel_SokoOK=UIButtonMessage>AfInventoryLogic/m_kDialogItemInfo.OnOkBtn",
+			"AfInventoryLogic/m_kDialogItemInfo/ABtnLabel_Like=UIButtonMessage>AfInventoryLogic/m_kDialogItemInfo.OnLikeBtn",
+			"AfInventoryLogic/m_kDialogItemInfo/ABtnLabel_UnLike=UIButtonMessage>AfInventoryLogic/m_kDialogItemInfo.OnUnLikeBtn",
+			"AfInventoryLogic/m_kDialogPetInfo/AniGroup1=TweenPosition>AfInventoryLogic/m_kDialogPetInfo.FinishedShowAni",
+			"AfInventoryLogic/m_kDialogPetInfo/ABtn_Back=UIButtonMessage>AfInventoryLogic/m_kDialogPetInfo.OnBackBtnClick",
+			"AfInventoryLogic/m_kDialogPetInfo/ABtnLabel_Like=UIButtonMessage>AfInventoryLogic/m_kDialogPetInfo.OnLikeBtnClick",
+			"AfInventoryLogic/m_kDialogPetInfo/ABtnLabel_UnLike=UIButtonMessage>AfInventoryLogic/m_kDialogPetInfo.OnUnLikeBtnClick",
 			"Global_UI/m_kDialogCostOverMsgBox=TweenScale>Global_UI/m_kDialogCostOverMsgBox.OnFinishedhideAni",
 			"Global_UI/m_kDialogCostOverMsgBox/ABtnLabel_Ok=UIButtonMessage>Global_UI/m_kDialogCostOverMsgBox.OnDoubleOkBtn",
 			"AfInventoryLogic/m_kDialogMenu/ABtnLabel_Equip=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMenu.OnMenuBtn#0",
@@ -112,12 +124,16 @@ static class Program
 			"AfInventoryLogic/m_kDialogInventory/ABtnLabel_Sell=UIButtonMessage>AfInventoryLogic/m_kDialogInventory.OnSellOkBtn",
 			"AfInventoryLogic/m_kDialogInventory/ABtnLabel_Cancel=UIButtonMessage>AfInventoryLogic/m_kDialogInventory.OnSellCancelBtn",
 			"AfInventoryLogic/m_kDialogInventory/DraggablePanel/cellPrefab/Btn=UIButtonMessage>AfInventoryLogic/m_kDialogInventory/DraggablePanel/cellPrefab.OnBtnClickIndex",
+			"AfInventoryLogic/m_kDialogInventory/DraggablePanel/cellPrefab/Btn=UIButtonMessage>AfInventoryLogic/m_kDialogInventory/DraggablePanel/cellPrefab.OnBtnPress#OnPress",
+			"AfInventoryLogic/m_kDialogInventory/DraggablePanel/cellPrefab/Btn=UIButtonMessage>AfInventoryLogic/m_kDialogInventory/DraggablePanel/cellPrefab.OnBtnRelease#OnRelease",
 			"AfInventoryLogic/m_kDialogSell=TweenScale>AfInventoryLogic/m_kDialogSell.OnFinishedhideAni",
 			"AfInventoryLogic/m_kDialogSell/ABtnLabel_OK=UIButtonMessage>AfInventoryLogic/m_kDialogSell.OnOkBtn",
 			"AfInventoryLogic/m_kDialogSell/ABtnLabel_Cancel=UIButtonMessage>AfInventoryLogic/m_kDialogSell.OnCancelBtn",
 			"AfInventoryLogic/m_kDialogItemList/AniGroup2=TweenPosition>AfInventoryLogic/m_kDialogItemList.FinishedAniGroup2",
 			"AfInventoryLogic/m_kDialogItemList/ABtn_Back=UIButtonMessage>AfInventoryLogic/m_kDialogItemList.OnBackBtnClick",
 			"AfInventoryLogic/m_kDialogItemList/DraggablePanel/cellPrefab/Btn=UIButtonMessage>AfInventoryLogic/m_kDialogItemList/DraggablePanel/cellPrefab.OnBtnClickIndex",
+			"AfInventoryLogic/m_kDialogItemList/DraggablePanel/cellPrefab/Btn=UIButtonMessage>AfInventoryLogic/m_kDialogItemList/DraggablePanel/cellPrefab.OnBtnPress#OnPress",
+			"AfInventoryLogic/m_kDialogItemList/DraggablePanel/cellPrefab/Btn=UIButtonMessage>AfInventoryLogic/m_kDialogItemList/DraggablePanel/cellPrefab.OnBtnRelease#OnRelease",
 			"AfInventoryLogic/m_kDialogSynthesis/AniGroup1=TweenPosition>AfInventoryLogic/m_kDialogSynthesis.FinishedAni",
 			"AfInventoryLogic/m_kDialogSynthesis/ABtn_Back=UIButtonMessage>AfInventoryLogic/m_kDialogSynthesis.OnBackBtnClick",
 			"AfInventoryLogic/m_kDialogSynthesis/AImg_ItemIcon0=UIButtonMessage>AfInventoryLogic/m_kDialogSynthesis.OnMateriaIconClick",
@@ -377,8 +393,9 @@ static class Program
 				case "--data": data = args[i + 1]; break;
 				case "--scene": first = args[i + 1]; break;
 				case "--tap": taps.Add(args[i + 1]); break;
+				case "--press": taps.Add("!" + args[i + 1]); break;
 				case "--type": taps.Add("=" + args[i + 1]); break;
-				default: Console.Error.WriteLine("usage: host [--frames N] [--data DIR] [--scene NAME] [--tap PATH | --type PATH=TEXT]..."); return 2;
+				default: Console.Error.WriteLine("usage: host [--frames N] [--data DIR] [--scene NAME] [--tap PATH | --press PATH | --type PATH=TEXT]..."); return 2;
 			}
 		}
 		Directory.CreateDirectory(data);
@@ -402,11 +419,12 @@ static class Program
 		Player.Realtime = true;
 		foreach (string tap in taps)
 		{
-			string path = tap.StartsWith('=') ? tap.Substring(1, tap.IndexOf('=', 1) - 1) : tap;
+			bool held = tap.StartsWith('!');
+			string path = tap.StartsWith('=') ? tap.Substring(1, tap.IndexOf('=', 1) - 1) : tap.TrimStart('!');
 			// the finger comes down on a shown object, a second after it appears (a dialog's animation has ended by then)
 			int shown = 0;
 			if (!Player.RunUntil(() => Shown(path) && ++shown > 60, frames - Time.frameCount)) break;
-			if (path != tap)
+			if (tap.StartsWith('='))
 			{
 				// the keyboard's text goes into the input (its label, where the code reads it)
 				string text = tap.Substring(path.Length + 2);
@@ -416,11 +434,19 @@ static class Program
 				field.GetComponentInChildren<UILabel>().text = text;
 				continue;
 			}
-			Console.WriteLine("host: tap " + path);
+			Console.WriteLine("host: " + (held ? "press " : "tap ") + path);
 			// the finger goes down (a frame sees the button down), then lifts: NGUI's OnClick
 			GameObject tapped = GameObject.Find(path);
 			Player.Press();
 			Player.Step();
+			if (held)
+			{
+				// held down a little over a second (a long press), then lifted: NGUI tells only a shown object
+				tapped.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				Player.Run(66);
+				if (tapped == null || !tapped.activeInHierarchy) continue;
+				tapped.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			}
 			tapped.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
 		Player.Run(frames - Time.frameCount);
@@ -466,7 +492,8 @@ static class Program
 	}
 
 	// What the scene sets on an object it holds: "path=Tween>receiver.Function[#seconds]" an idle
-	// tween (of that duration) that tells the receiver its end, "path=UIButtonMessage>target.Function" a button,
+	// tween (of that duration) that tells the receiver its end, "path=UIButtonMessage>target.Function[#Trigger]" a button
+	// (sending on a click, or on that trigger),
 	// "path=AfUIButtonMessage_Index>target.Function#N" a button sending its index N,
 	// "path=UIButtonMessage_Index>target.Function" a button sending the index the code gives it,
 	// "path=AfUIProgressBarAniContorl>receiver.Function" a bar's animation that tells the receiver its end,
@@ -514,7 +541,12 @@ static class Program
 		Component c = go.GetComponent(typeof(UITweener).Assembly.GetType(message[0]) ?? typeof(MonoSingleton<>).Assembly.GetType(message[0]));
 		GameObject receiver = message.Length >= 2 ? Held(message[1].Substring(0, message[1].LastIndexOf('.'))) : null;
 		string function = message.Length >= 2 ? message[1].Substring(message[1].LastIndexOf('.') + 1) : null;
-		if (c is UIButtonMessage button) { button.target = receiver; button.functionName = function; }
+		if (c is UIButtonMessage button)
+		{
+			// "#Trigger": another message of the button, sent on that event (OnPress, OnRelease)
+			if (message.Length > 2) { button = go.AddComponent<UIButtonMessage>(); button.trigger = Enum.Parse<UIButtonMessage.Trigger>(message[2]); }
+			button.target = receiver; button.functionName = function;
+		}
 		else if (c is AfUIButtonMessage_Index indexed) { indexed.target = receiver; indexed.functionName = function; indexed.m_iIndex = int.Parse(message[2]); }
 		else if (c is UIButtonMessage_Index indexButton) { indexButton.target = receiver; indexButton.functionName = function; }
 		else if (c is AfUIProgressBarAniContorl bar) { bar.eventReceiver = receiver; bar.callWhenFinished = function; }
