@@ -160,6 +160,32 @@ public class JobFriendTests : IDisposable
 		Assert.Contains(m_kServer.Post(m_lCid, "cmd", "1500")["friend_data"].AsArray(), f => (string)f["uid"] == ME.ToString());
 	}
 
+	// A friend's note, opened from the inbox, is read on the server and deleted from its dialog:
+	// the server's mail is gone and the game says so.
+	[Fact]
+	public void AFriendsNoteIsReadThenDeletedFromItsDialog()
+	{
+		m_kServer.Post(m_lBob, "cmd", "1502", "friend_uid", ME.ToString());
+		m_kServer.Post(ME, "cmd", "1503", "friend_uid", m_lBob.ToString());
+		m_kServer.Post(m_lBob, "cmd", "1508", "friend_uid", ME.ToString(), "contents", "Hi");
+		Open();
+		Menu(AfMessengerLogic.eMessngerType.eMT_Note);
+		JobServer.Shown(m_kMessenger.m_kDialogNoteList, "OnFinishedHideAni");
+		long lMail = m_kData.m_kMessengerData.m_kInBoxMap.Keys.Single();
+		m_kMessenger.m_kDialogNoteList.SendMessage("OnOkBtn", lMail);
+		AfDialogReadNote kRead = m_kMessenger.m_kDialogReadNote;
+		Assert.True(m_kServer.RunUntil(() => kRead.gameObject.activeSelf));
+		Assert.Equal("Hi", kRead.Label_Desc.GetComponentInChildren<UILabel>().text);
+		JobServer.Shown(kRead, "OnFinishedAniGroup");
+
+		kRead.SendMessage("OnDeleteBtn");
+		Assert.True(m_kServer.RunUntil(() => !m_kMessenger.m_kNoteList.m_bSend));
+		JobServer.Shown(kRead, "OnFinishedAniGroup");
+		Assert.Equal(m_kData.m_kOutputStringTable.GetOutputString(10101), JobServer.Message());
+		Assert.Empty(m_kData.m_kMessengerData.m_kInBoxMap);
+		Assert.Equal(0, m_kServer.Post(ME, "cmd", "1507")["count"].GetValue<int>());
+	}
+
 	// The pet of the day at home, touched as often as it asks, pays the server's community reward
 	// (friend points) once: then it asks for no more touches and the server refuses a second reward.
 	[Fact]
