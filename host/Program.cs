@@ -78,6 +78,7 @@ static class Program
 			"OptionLogic/m_kDialogUserInfo/AniGroup1=TweenPosition>OptionLogic/m_kDialogUserInfo.OnFinishedHideAni",
 			"OptionLogic/m_kDialogUserInfo/ABtn_Back=UIButtonMessage>OptionLogic/m_kDialogUserInfo.OnBackBtn",
 			"OptionLogic/m_kDialogUserInfo/ABtnLabel_NickNameBtn=UIButtonMessage>OptionLogic/m_kDialogUserInfo.OnChangeNickNameBtn",
+			"OptionLogic/m_kDialogUserInfo/ABtnLabel_SendCodeBtn=UIButtonMessage>OptionLogic/m_kDialogUserInfo.OnSendCodeBtn",
 			"OptionLogic/m_kDialogOption/AniGroup1=TweenPosition>OptionLogic/m_kDialogOption.OnFinishedHideAni",
 			"OptionLogic/m_kDialogOption/ABtn_Back=UIButtonMessage>OptionLogic/m_kDialogOption.OnBackBtn",
 			"OptionLogic/m_kDialogOption/ABtn_BGMOn=UIButtonMessage>OptionLogic/m_kDialogOption.OnBGMClick",

@@ -23,6 +23,9 @@ public class AfDialogUserInfo : AfDialog
 	
 	public GameObject AImgLabel_MyGuid;
 	
+	public GameObject EditBox_Code;
+	public GameObject Label_RecommendCount;
+	
 	private BtnFunc m_kShowAniDelegate;
 	private BtnFunc m_kHideAniDelegate;
 	
@@ -31,6 +34,8 @@ public class AfDialogUserInfo : AfDialog
 	private BtnFunc m_kCopyBtnDelegate;
 	
 	private BtnFuncString m_kChangeBtnDelegate;
+	
+	private BtnFuncString m_kSendCodeBtnDelegate;
 	
 	private bool m_bShowAni;
 	private bool m_bPlayAni;
@@ -104,14 +109,17 @@ public class AfDialogUserInfo : AfDialog
 	
 	public void SendCodeBtnDelegates( BtnFuncString a_kStringDelegate )
 	{
+		m_kSendCodeBtnDelegate = a_kStringDelegate;
 	}
 	
 	public void SetCount( int a_iCount )
 	{
+		Label_RecommendCount.GetComponentInChildren<UILabel>().text = a_iCount.ToString();
 	}
 	
 	public void SetRecommend( string a_kRecommend )
 	{
+		EditBox_Code.GetComponentInChildren<UILabel>().text = a_kRecommend;
 	}
 	
 	// 화면이 들어올 때
@@ -211,5 +219,12 @@ public class AfDialogUserInfo : AfDialog
 	// 추천인 등록
 	private void OnSendCodeBtn()
 	{
+		if( m_bPlayAni ) { return; }
+		
+		if( m_kSendCodeBtnDelegate != null )
+		{
+			m_kSendCodeBtnDelegate( EditBox_Code.GetComponentInChildren<UILabel>().text );
+		}
+		MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound( SoundIndex.FX_BtnClick );
 	}
 }

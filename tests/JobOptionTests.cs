@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -79,8 +80,9 @@ public class JobOptionTests
 		Assert.Equal("Changed", JobServer.Message());
 	}
 
-	// The recommendation code: the player's own code is refused; an accepted one shows the reward
-	// mails it brings in the reward box and is kept, so no second code is sent.
+	// The recommendation code, typed in the user info: the player's own code is refused; an
+	// accepted one shows the reward mails it brings in the reward box and is kept, so no second
+	// code is sent.
 	[Fact]
 	public void RecommendCodeRefusesTheOwnCodeAndIsTakenOnlyOnce()
 	{
@@ -89,12 +91,16 @@ public class JobOptionTests
 		kData.m_kCharInfo.m_UID = 100001;
 		JobHomeSetup.Strings(kData, "10236\tOwn code", "10178\tRegistered");
 		AfOptionLogic kLogic = NewOption();
+		kLogic.SendMessage("ShowUserInfo");
+		AfDialogUserInfo kInfo = kLogic.m_kDialogUserInfo;
+		kInfo.SendMessage("OnFinishedHideAni");
+		Action<string> Send = kCode => { kInfo.EditBox_Code.GetComponentInChildren<UILabel>().text = kCode; kInfo.SendMessage("OnSendCodeBtn"); };
 
-		kLogic.SendMessage("onUserInfoSendCodeOkBtn", "100001");
+		Send("100001");
 		Assert.Equal("Own code", JobServer.Message());
 		Assert.False(kLogic.m_bSend);
 
-		kLogic.SendMessage("onUserInfoSendCodeOkBtn", "100002");
+		Send("100002");
 		Assert.True(kLogic.m_bSend);
 		kLogic.m_kProtocol.SendMessage("RetAddRecommend", "{\"ret\":1,\"count\":2}");
 		Assert.False(kLogic.m_bSend);
@@ -102,7 +108,7 @@ public class JobOptionTests
 		Assert.Equal(2, kData.m_kHomeData.GetNewMailCount());
 		Assert.Equal(1, PlayerPrefsManager.GetInt("Recommended"));
 
-		kLogic.SendMessage("onUserInfoSendCodeOkBtn", "100003");
+		Send("100003");
 		Assert.False(kLogic.m_bSend);
 	}
 }
