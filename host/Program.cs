@@ -242,27 +242,18 @@ static class Program
 			"AfMessengerLogic/m_kDialogFriendRequestList/DraggablePanel/UIGrid/0_cellPrefab/ABtn_Ok=UIButtonMessage>AfMessengerLogic/m_kDialogFriendRequestList/DraggablePanel/UIGrid/0_cellPrefab.OnOkBtnClick",
 			"AfMessengerLogic/m_kDialogFriendList/ABtn_Back=UIButtonMessage>AfMessengerLogic/m_kDialogFriendList.OnBackBtn",
 			"Global_UI/m_kDialogMsgBox/ABtnLabel_Ok=UIButtonMessage>Global_UI/m_kDialogMsgBox.OnDoubleOkBtn" } },
-		{ "BattleReward", new[] { "AfBattleRewardLogic=AfBattleRewardLogic",
-			"AfBattleRewardLogic/m_kDialogGetItemList=TweenScale>AfBattleRewardLogic/m_kDialogGetItemList.OnFinishedAni#0.3",
-			"AfBattleRewardLogic/m_kDialogGetItemList/Img_NotIcon=TweenScale>AfBattleRewardLogic/m_kDialogGetItemList.OnFinishNotItem#0.3",
-			"AfBattleRewardLogic/m_kDialogGetItemList/Base=TweenPosition>AfBattleRewardLogic/m_kDialogGetItemList.OnFinishedMoveAni#0.3",
-			"AfBattleRewardLogic/m_kDialogGetItemList/AImg_BoundsBox0=TweenScale>AfBattleRewardLogic/m_kDialogGetItemList.OnFinishedShowBonusAni#0.3",
-			"AfBattleRewardLogic/m_kDialogGetItemList/AImg_BoundsItemIcon0=TweenPosition>AfBattleRewardLogic/m_kDialogGetItemList.OnFinishedMoveBonusItemAni#0.3",
-			"AfBattleRewardLogic/m_kDialogGetItemList/AImg_BoundsBox0=TweenPosition>AfBattleRewardLogic/m_kDialogGetItemList.OnFinishedMoveBonusBoxAni#0.3",
-			"AfBattleRewardLogic/m_kDialogGetItemList/AImg_BoundsBox0=AfUIButtonMessage_Index>AfBattleRewardLogic/m_kDialogGetItemList.OnBonusBoxBtn#0",
-			"AfBattleRewardLogic/m_kDialogGetItemList/AImg_BoundsBox1=AfUIButtonMessage_Index>AfBattleRewardLogic/m_kDialogGetItemList.OnBonusBoxBtn#1",
-			"AfBattleRewardLogic/m_kDialogGetItemList/AImg_BoundsBox2=AfUIButtonMessage_Index>AfBattleRewardLogic/m_kDialogGetItemList.OnBonusBoxBtn#2",
-			"AfBattleRewardLogic/m_kDialogGetItemList/ABtnLabel_Ok=UIButtonMessage>AfBattleRewardLogic/m_kDialogGetItemList.OnEndBtn",
-			"AfBattleRewardLogic/m_kDialogBase=TweenScale>AfBattleRewardLogic/m_kDialogBase.Finished#0.3",
-			"AfBattleRewardLogic/m_kDialogRewardInfo/Img_BG=TweenAlpha>AfBattleRewardLogic/m_kDialogRewardInfo.PlayGetCoinAni#0.3",
-			"AfBattleRewardLogic/m_kDialogRewardInfo/Label_NextUp=TweenAlpha>AfBattleRewardLogic/m_kDialogRewardInfo.FinishRewardInfo#0.3",
-			"AfBattleRewardLogic/m_kDialogStageClear/Img_BG=TweenAlpha>AfBattleRewardLogic/m_kDialogStageClear.FinishedBgAni#0.3",
-			"AfBattleRewardLogic/m_kDialogStageClear/AImg_ItemIcon=TweenScale>AfBattleRewardLogic/m_kDialogStageClear.FinishedIconAni#0.3",
-			"AfBattleRewardLogic/m_kDialogStageClear/Label_Desc=TweenAlpha>AfBattleRewardLogic/m_kDialogStageClear.FinishedDescAni#0.3",
+		{ "BattleReward", Reward("AfBattleRewardLogic",
 			"AfBattleRewardLogic/m_kDialogFriendRequest=TweenScale>AfBattleRewardLogic/m_kDialogFriendRequest.FinshedDialogAni#0.3",
 			"AfBattleRewardLogic/m_kDialogFriendRequest/Btn_Ok=UIButtonMessage>AfBattleRewardLogic/m_kDialogFriendRequest.OnOkBtn",
-			"AfBattleRewardLogic/m_kDialogFriendRequest/Btn_Cancel=UIButtonMessage>AfBattleRewardLogic/m_kDialogFriendRequest.OnCancelBtn" } },
-		{ "MultiReward", new[] { "AfMultiRewardLogic=AfMultiRewardLogic", "3D_PetObject=" } },
+			"AfBattleRewardLogic/m_kDialogFriendRequest/Btn_Cancel=UIButtonMessage>AfBattleRewardLogic/m_kDialogFriendRequest.OnCancelBtn") },
+		{ "MultiReward", Reward("AfMultiRewardLogic", "3D_PetObject=",
+			"AfMultiRewardLogic/m_kDialogMultiFriendRequest=TweenScale>AfMultiRewardLogic/m_kDialogMultiFriendRequest.FinshedDialogAni#0.3",
+			"AfMultiRewardLogic/m_kDialogMultiFriendRequest:m_kRequestList=3",
+			"AfMultiRewardLogic/m_kDialogMultiFriendRequest/m_kRequestList/0/ABtn_OK=AfUIButtonMessage_Index>AfMultiRewardLogic/m_kDialogMultiFriendRequest.OnRequestBtn#0",
+			"AfMultiRewardLogic/m_kDialogMultiFriendRequest/m_kRequestList/1/ABtn_OK=AfUIButtonMessage_Index>AfMultiRewardLogic/m_kDialogMultiFriendRequest.OnRequestBtn#1",
+			"AfMultiRewardLogic/m_kDialogMultiFriendRequest/m_kRequestList/2/ABtn_OK=AfUIButtonMessage_Index>AfMultiRewardLogic/m_kDialogMultiFriendRequest.OnRequestBtn#2",
+			"AfMultiRewardLogic/m_kDialogMultiFriendRequest/ABtnLabel_All=UIButtonMessage>AfMultiRewardLogic/m_kDialogMultiFriendRequest.OnAllRequestBtn",
+			"AfMultiRewardLogic/m_kDialogMultiFriendRequest/ABtnLabel_Cancel=UIButtonMessage>AfMultiRewardLogic/m_kDialogMultiFriendRequest.OnCancel") },
 		{ "MultiplayBattle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager", "_Battle_Manager_:isMultiplay=true", "Battle_UI=MultiplayBattle.AfBattleUIManager", "AfHudManager=AfHudManager", "AfCameraManager=MultiplayBattle.AfCameraManager",
 			"Battle_UI/UICamera/MainUI/Anchor_Center=UnityEngine.Transform",
 			"Battle_UI/monsterInfoIntro=UnityEngine.Animation>Battle_UI/monsterInfoIntro.DoFunction",
@@ -360,6 +351,35 @@ static class Program
 		{ "Prefabs/UI/AfUIControls/Gacha_BG_3D", new[] { "Gacha_BG_3D=UnityEngine.Animation>Gacha_BG_3D.ShowEnforce#2",
 			"Gacha_BG_3D=UnityEngine.Animation>Gacha_BG_3D.OnFinishedSynthesisProduction#4" } },
 	};
+
+	// A reward scene (BattleReward, MultiReward): its logic's root and the dialogs both scenes hold
+	// under it (the item list with its bonus boxes and OK, the base, the reward info, the rank-up, the
+	// stage clear), then the scene's own lines
+	static string[] Reward(string logic, params string[] own)
+	{
+		string[] shared = { "%=%",
+			"%/m_kDialogGetItemList=TweenScale>%/m_kDialogGetItemList.OnFinishedAni#0.3",
+			"%/m_kDialogGetItemList/Img_NotIcon=TweenScale>%/m_kDialogGetItemList.OnFinishNotItem#0.3",
+			"%/m_kDialogGetItemList/Base=TweenPosition>%/m_kDialogGetItemList.OnFinishedMoveAni#0.3",
+			"%/m_kDialogGetItemList/AImg_BoundsBox0=TweenScale>%/m_kDialogGetItemList.OnFinishedShowBonusAni#0.3",
+			"%/m_kDialogGetItemList/AImg_BoundsItemIcon0=TweenPosition>%/m_kDialogGetItemList.OnFinishedMoveBonusItemAni#0.3",
+			"%/m_kDialogGetItemList/AImg_BoundsBox0=TweenPosition>%/m_kDialogGetItemList.OnFinishedMoveBonusBoxAni#0.3",
+			"%/m_kDialogGetItemList/AImg_BoundsBox0=AfUIButtonMessage_Index>%/m_kDialogGetItemList.OnBonusBoxBtn#0",
+			"%/m_kDialogGetItemList/AImg_BoundsBox1=AfUIButtonMessage_Index>%/m_kDialogGetItemList.OnBonusBoxBtn#1",
+			"%/m_kDialogGetItemList/AImg_BoundsBox2=AfUIButtonMessage_Index>%/m_kDialogGetItemList.OnBonusBoxBtn#2",
+			"%/m_kDialogGetItemList/ABtnLabel_Ok=UIButtonMessage>%/m_kDialogGetItemList.OnEndBtn",
+			"%/m_kDialogBase=TweenScale>%/m_kDialogBase.Finished#0.3",
+			"%/m_kDialogRewardInfo/Img_BG=TweenAlpha>%/m_kDialogRewardInfo.PlayGetCoinAni#0.3",
+			"%/m_kDialogRewardInfo/Label_NextUp=TweenAlpha>%/m_kDialogRewardInfo.FinishRewardInfo#0.3",
+			"%/m_kDialogRankUp/Img_BG=TweenScale>%/m_kDialogRankUp.FinishedBGAni#0.3",
+			"%/m_kDialogRankUp/Label_Desc1=TweenAlpha>%/m_kDialogRankUp.FinishedDesc1Ani#0.3",
+			"%/m_kDialogRankUp/Label_Desc2=TweenAlpha>%/m_kDialogRankUp.FinishedDesc2Ani#0.3",
+			"%/m_kDialogStageClear/Img_BG=TweenAlpha>%/m_kDialogStageClear.FinishedBgAni#0.3",
+			"%/m_kDialogStageClear/AImg_ItemIcon=TweenScale>%/m_kDialogStageClear.FinishedIconAni#0.3",
+			"%/m_kDialogStageClear/Label_Desc=TweenAlpha>%/m_kDialogStageClear.FinishedDescAni#0.3" };
+		return shared.Select(line => line.Replace("%", logic)).Concat(own).ToArray();
+	}
+
 	// the prefab whose template is being wired, else null (the scene's objects)
 	static GameObject s_kPrefab;
 
