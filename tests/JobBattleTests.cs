@@ -143,9 +143,10 @@ public class JobBattleTests : IDisposable
 	}
 
 	// The reward of a cleared stage (entered on the server, left by the battle as a clear): the
-	// first bonus box is free and shows the server's coins, a second pick needs the paid retry, and
-	// leaving past the helper's friend request goes back to the dungeon list with the battle's
-	// state reset.
+	// first bonus box is free and shows the server's coins, a second pick needs the paid retry; the
+	// stage's experience (120, StageTable) passes rank 1's 100 (UserRankTable): rank 2 with 20, its
+	// rank-up screen shown; leaving past the helper's friend request goes back to the dungeon list
+	// with the battle's state reset.
 	[Fact]
 	public void TheRewardsFirstBonusBoxIsFreeAndLeavingReturnsToTheDungeonList()
 	{
@@ -180,6 +181,11 @@ public class JobBattleTests : IDisposable
 		Assert.Equal((int)kServer.User(lUid)["coin"], kData.m_kCharInfo.m_iCoin);
 
 		JobServer.PastRewardScreens(kList, kReward.m_kDialogBase, kReward.m_kDialogRewardInfo, kReward.m_kDialogStageClear);
+		Assert.Equal(120, kReward.m_kRewardInfo.m_iRewardExp);
+		Assert.Equal(2, (int)kServer.User(lUid)["rank"]);
+		Assert.Equal(20, (int)kServer.User(lUid)["exp"]);
+		Assert.Equal(2, kData.m_kCharInfo.m_iLv);
+		Assert.True(kReward.m_kDialogRankUp.gameObject.activeSelf);
 		Assert.True(kReward.m_kDialogFriendRequest.gameObject.activeSelf);
 		JobServer.Shown(kReward.m_kDialogFriendRequest, "FinshedDialogAni");
 		kReward.m_kDialogFriendRequest.SendMessage("OnCancelBtn");

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -95,5 +97,37 @@ public class JobMissionTests
 		Assert.Equal(30, kStep.m_iCount);
 		Assert.True(kStep.m_bAllHideBtn);
 		Assert.Equal(0, kData.m_kHomeData.GetAccumMissionRewardCount());
+	}
+
+	// On the server, stage clears do the stage missions: "Clear one stage." is done and pays its
+	// 100 coins once; the tenth clear does step 1201 of "Clear 1% stages.", whose claim pays and
+	// moves the series to 1202 (30 clears), not done yet.
+	[Fact]
+	public void StageClearsDoTheStageMissionsWhichPayOnce()
+	{
+		using (JobServer s = new JobServer())
+		{
+			long lUid = s.NewUser("Clearer");
+			for (int i = 0; i < 10; ++i)
+			{
+				s.Post(lUid, "cmd", "1404", "stage_id", "100101", "equip_page", "0");
+				Assert.Equal(1, (int)s.Post(lUid, "cmd", "1405", "stage_id", "100101")["ret"]);
+			}
+
+			JsonNode kDaily = s.Post(lUid, "cmd", "3000")["mission_data"].AsArray().Single(m => (int)m["mission_id"] == 101);
+			Assert.True((bool)kDaily["is_success"]);
+			string kGuid = kDaily["mission_guid"].ToString();
+			Assert.Equal(100, (int)s.Post(lUid, "cmd", "3001", "mission_guid", kGuid)["reward_result"]["coin"]);
+			Assert.Equal(300101, (int)s.Post(lUid, "cmd", "3001", "mission_guid", kGuid)["reason"]);
+
+			JsonNode kSeries = s.Post(lUid, "cmd", "4000")["mission_data"].AsArray().Single(m => (int)m["achieve_id"] / 100 == 12);
+			Assert.Equal(10, (int)kSeries["curr_count"]);
+			Assert.True((bool)kSeries["is_success"]);
+			kGuid = kSeries["mission_guid"].ToString();
+			JsonObject kPaid = s.Post(lUid, "cmd", "4001", "mission_guid", kGuid);
+			Assert.Equal(200, (int)kPaid["reward_result"]["coin"]);
+			Assert.Equal(1202, (int)kPaid["reward_result"]["next_id"]);
+			Assert.Equal(400003, (int)s.Post(lUid, "cmd", "4001", "mission_guid", kGuid)["reason"]);
+		}
 	}
 }

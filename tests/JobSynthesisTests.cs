@@ -50,8 +50,8 @@ public class JobSynthesisTests
 	}
 
 	// The steel sword (level order: iron 3, steel 2, iron 1) eats the level-1 iron sword (food
-	// order: iron 3, steel, iron 1): the server takes the material and raises the base, and after
-	// the production the client holds the same.
+	// order: iron 3, steel, iron 1): the server takes the material and the coins the list shows and
+	// raises the base, and after the production the client holds the same.
 	[Fact]
 	public void ItemEnhanceSpendsTheMaterialAndRaisesTheBase()
 	{
@@ -67,13 +67,16 @@ public class JobSynthesisTests
 			Assert.Null(Data.m_kInventoryManager.GetItemData(InventoryStage.IRON));
 			Assert.Equal(3, (int)Data.m_kInventoryManager.GetItemData(InventoryStage.STEEL).m_iLv);
 			Assert.Equal(3, (int)s.Server()["Items"].AsArray().First(t => (long)t["Guid"] == InventoryStage.STEEL)["Level"]);
+			Assert.Equal(500, (int)s.Server()["Coin"]);
+			Assert.Equal(500, Data.m_kCharInfo.m_iCoin);
 			Assert.True(kLogic.m_kDialogSynthesisReward.gameObject.activeSelf);
 		}
 	}
 
 	// Two materials on the level-3 iron sword (600 each, and 100 for the plus step of the other
 	// iron sword) cost more than the 1000 coins held: the enhance is refused with its message and
-	// nothing reaches the server.
+	// nothing reaches the server. A device still showing 1000 coins of an account holding 400 sends
+	// the 500-coin enhance: the server refuses it for its coins, with the same message.
 	[Fact]
 	public void ItemEnhanceCostingMoreThanTheCoinsIsRefused()
 	{
@@ -86,6 +89,18 @@ public class JobSynthesisTests
 			Assert.Equal(Data.m_kOutputStringTable.GetOutputString(10028), InventoryStage.Label(kBox.Label_Desc));
 			TestSupport.Settle();
 			Assert.True(InventoryStage.Has(s.Server(), "Items", InventoryStage.STEEL));
+			Assert.True(InventoryStage.Has(s.Server(), "Items", InventoryStage.IRON));
+		}
+		using (InventoryStage s = new InventoryStage(a => a.Replace("\"Coin\":1000,", "\"Coin\":400,")))
+		{
+			AfInventoryLogic kLogic = s.Open();
+			Data.m_kCharInfo.m_iCoin = 1000;
+			ItemEnhance(s, kLogic, 1, 2);
+			kLogic.m_kDialogSynthesis.SendMessage("OnSynthesisBtnClick");
+			AfDialogMsgBox kBox = MonoSingletonPersistent<AfGlobalUI>.Instance.m_kDialogMsgBox;
+			Assert.True(InventoryStage.Pump(() => kBox.gameObject.activeSelf), s.Log);
+			Assert.Equal(Data.m_kOutputStringTable.GetOutputString(10028), InventoryStage.Label(kBox.Label_Desc));
+			Assert.Equal(400, (int)s.Server()["Coin"]);
 			Assert.True(InventoryStage.Has(s.Server(), "Items", InventoryStage.IRON));
 		}
 	}
@@ -133,8 +148,9 @@ public class JobSynthesisTests
 		return a_kLogic.m_kDialogEvolution;
 	}
 
-	// The top-level fox evolves into the fire fox: the server spends its fire stone and hands
-	// back a new pet for the old one, the client then holds the fire fox and one stone.
+	// The top-level fox evolves into the fire fox: the server spends its fire stone and the coins
+	// shown (its top level 10 times 100 for the one stone) and hands back a new pet for the old one,
+	// the client then holds the fire fox and one stone.
 	[Fact]
 	public void PetEvolutionSpendsTheStoneForTheNextPet()
 	{
@@ -152,6 +168,7 @@ public class JobSynthesisTests
 			AfPetData kFireFox = Data.m_kInventoryManager.m_kInventoryPetMap.Values.Single(p => p.m_iIndex == 50002);
 			Assert.True(InventoryStage.Has(s.Server(), "Pets", kFireFox.m_lGuid));
 			Assert.Equal(1, (int)s.Server()["Stones"]["60001"][0]);
+			Assert.Equal(4000, (int)s.Server()["Coin"]);
 			Assert.True(kLogic.m_kDialogPetInfo.gameObject.activeSelf);
 		}
 	}

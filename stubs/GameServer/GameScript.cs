@@ -1,10 +1,12 @@
 // Stands in for the game's server: the game script. One handler per "cmd" number of the client's
 // Protocall.SEND_NET_CMD; each answers "ret" and the fields the client's handler for that command
 // reads, built from the request and from the account this server keeps. Ids, prices and starting
-// values come from the tables it serves (data/Tables); it keeps no game rules beyond that. An
-// unknown cmd answers ret 0.
+// values come from the tables it serves (data/Tables); its rules are those the client shows (the
+// coins of an enhance or evolution, experience and ranks, missions done by the plays their texts
+// name). An unknown cmd answers ret 0.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -54,6 +56,7 @@ namespace GameServer
 		const int ERR_NICKNAME = 100011;
 		const int ERR_USER_ID = 100012;
 		const int ERR_ITEM_ID = 100014;
+		const int ERR_COIN_NOT_ENOUGH = 100017;
 		const int ERR_JEWEL_NOT_ENOUGH = 100018;
 		const int ERR_STAMINA_NOT_ENOUGH = 100019;
 		const int ERR_FRIEND_UID = 100024;
@@ -138,8 +141,9 @@ namespace GameServer
 				[1104] = r => Sell(r, r.Me.Items, m_kItems, "item_guid"),
 				[1105] = r => Flag(r, r.Me.Items, "item_guid", t => t.New = false),
 				[1106] = r => Flag(r, r.Me.Items, "item_guid", t => t.Favor = r.S("set") == "1"),
-				[1107] = r => Enhance(r, r.Me.Items, "base_item_guid", "src_item_guid"),
-				[6010] = r => Step(r, Enhance(r, r.Me.Items, "base_item_guid", "src_item_guid"), "NICKNAME"),
+				[1107] = r => Enhance(r, r.Me.Items, "base_item_guid", "src_item_guid", true),
+				// the tutorial's enhance is free: its account holds no coins yet
+				[6010] = r => Step(r, Enhance(r, r.Me.Items, "base_item_guid", "src_item_guid", false), "NICKNAME"),
 				[1108] = EvolutionItem,
 				[1109] = r => { r.Me.ItemBook[r.I("item_id")] = false; return Ok(); },
 				[1110] = r => { foreach (Thing t in r.Me.Items.Where(t => Kind(t.Id) == r.I("kind"))) t.New = false; return Ok(); },
@@ -150,7 +154,7 @@ namespace GameServer
 				[1204] = r => Sell(r, r.Me.Pets, m_kPets, "pet_guid"),
 				[1205] = r => Flag(r, r.Me.Pets, "pet_guid", t => t.New = false),
 				[1206] = r => Flag(r, r.Me.Pets, "pet_guid", t => t.Favor = r.S("set") == "1"),
-				[1207] = r => Enhance(r, r.Me.Pets, "base_pet_guid", "src_guid"),
+				[1207] = r => Enhance(r, r.Me.Pets, "base_pet_guid", "src_guid", true),
 				[1208] = EvolutionPet,
 				[1209] = r => { r.Me.PetBook[r.I("pet_id")] = false; return Ok(); },
 				[1213] = r => { foreach (Thing t in r.Me.Pets) t.New = false; return Ok(); },
@@ -258,8 +262,8 @@ namespace GameServer
 				// missions and pet book
 				[3000] = r => Ok().With("count", Missions(r.Me.OneDayMissions, "OneDayMissionTable.tsv").Count).With("mission_data", Array(r.Me.OneDayMissions, m => new JsonObject { ["mission_guid"] = m.Key, ["mission_id"] = m.Value[0], ["is_success"] = m.Value[1] != 0, ["is_reward"] = m.Value[2] != 0, ["expire_day"] = 1 })),
 				[4000] = r => Ok().With("count", Missions(r.Me.AccumMissions, "AccumMissionAchieveTable.tsv").Count).With("mission_data", Array(r.Me.AccumMissions, m => new JsonObject { ["mission_guid"] = m.Key, ["achieve_id"] = m.Value[0], ["curr_count"] = m.Value[3], ["is_success"] = m.Value[1] != 0, ["is_reward"] = m.Value[2] != 0 })),
-				[3001] = r => Fail(300102),
-				[4001] = r => Fail(400003),
+				[3001] = MissionReward,
+				[4001] = AccumMissionReward,
 				[5000] = PetCommunityReward,
 				[5001] = r => Ok().With("is_reward", r.Me.PetCommunityRewarded),
 
@@ -340,14 +344,9 @@ namespace GameServer
 			Account a = m_kAccounts.Create(kDid);
 			a.Platform = r.S("platform");
 			// Starting values: the rank 1 row of UserRankTable (stamina, friends, jewel, cost).
-			string[] kRank = m_kData.Rows("UserRankTable.tsv").FirstOrDefault(x => x[0] == "1");
+			string[] kRank = RankRow(1);
 			if (kRank != null)
-			{
-				a.MaxStamina = a.Stamina = int.Parse(kRank[1]);
-				a.MaxFriend = int.Parse(kRank[2]);
-				a.Jewel = int.Parse(kRank[3]);
-				a.MaxCost = int.Parse(kRank[5]);
-			}
+				Reach(a, kRank);
 			a.MaxInventory = INVENTORY_START;
 
 			// The default equipment of UserBaseTable, worn on every page.
@@ -394,6 +393,8 @@ namespace GameServer
 				a.ContinueDays = a.LastLoginDay == kNow.AddDays(-1).ToString("yyyy-MM-dd") ? a.ContinueDays % iStreakDays + 1 : 1;
 				a.AccumDays += 1;
 				a.LastLoginDay = kToday;
+				// the one-day missions start again
+				a.OneDayMissions.Clear();
 				// the rewards the home's login dialogs show for these days arrive in the reward box
 				LoginReward(a, "LoginBonusContTable.tsv", a.ContinueDays);
 				LoginReward(a, "LoginBonusAccumTable.tsv", a.AccumDays);
@@ -417,18 +418,31 @@ namespace GameServer
 		/// </summary>
 		void RewardMail(Account a, string a_kReward, string a_kSubject, string a_kContents)
 		{
-			string[] kReward = m_kData.Rows("RewardTable.tsv").FirstOrDefault(x => x[0] == a_kReward);
-			if (kReward == null)
-				return;
 			Mail m = new Mail { Id = m_kAccounts.NextMailId++, Type = "GM", Subject = a_kSubject, Contents = a_kContents, SendDate = Now() };
-			int iId = IdByName(m_kItems, kReward[4]) + IdByName(m_kPets, kReward[4]);
-			if (int.Parse(kReward[1]) > 0) { m.AttachKind = "coin"; m.AttachValue = int.Parse(kReward[1]); }
-			else if (int.Parse(kReward[2]) > 0) { m.AttachKind = "friend_point"; m.AttachValue = int.Parse(kReward[2]); }
-			else if (int.Parse(kReward[3]) > 0) { m.AttachKind = "jewel"; m.AttachValue = int.Parse(kReward[3]); }
-			else if (iId > 0) { m.AttachKind = "item_pet"; m.AttachValue = iId; }
-			else if (IdByName(m_kStones, kReward[4]) > 0) { m.AttachKind = "stone_id"; m.AttachValue = IdByName(m_kStones, kReward[4]); }
-			else if (IdByName(m_kMaterials, kReward[4]) > 0) { m.AttachKind = "material_id"; m.AttachValue = IdByName(m_kMaterials, kReward[4]); }
+			if (!Reward(a_kReward, out m.AttachKind, out m.AttachValue))
+				return;
 			a.GmMails.Add(m);
+		}
+
+		/// <summary>
+		/// What a RewardTable row gives, as a mail attachment's kind (see Grant) and value; false when
+		/// there is no row of that id.
+		/// </summary>
+		bool Reward(string a_kReward, out string a_kKind, out int a_iValue)
+		{
+			string[] kReward = m_kData.Rows("RewardTable.tsv").FirstOrDefault(x => x[0] == a_kReward);
+			a_kKind = null;
+			a_iValue = 0;
+			if (kReward == null)
+				return false;
+			int iId = IdByName(m_kItems, kReward[4]) + IdByName(m_kPets, kReward[4]);
+			if (int.Parse(kReward[1]) > 0) { a_kKind = "coin"; a_iValue = int.Parse(kReward[1]); }
+			else if (int.Parse(kReward[2]) > 0) { a_kKind = "friend_point"; a_iValue = int.Parse(kReward[2]); }
+			else if (int.Parse(kReward[3]) > 0) { a_kKind = "jewel"; a_iValue = int.Parse(kReward[3]); }
+			else if (iId > 0) { a_kKind = "item_pet"; a_iValue = iId; }
+			else if (IdByName(m_kStones, kReward[4]) > 0) { a_kKind = "stone_id"; a_iValue = IdByName(m_kStones, kReward[4]); }
+			else if (IdByName(m_kMaterials, kReward[4]) > 0) { a_kKind = "material_id"; a_iValue = IdByName(m_kMaterials, kReward[4]); }
+			return true;
 		}
 
 		JsonObject UserData(Req r)
@@ -544,14 +558,17 @@ namespace GameServer
 
 		/// <summary>
 		/// The materials (of the base's kind, or enhance materials) go; the base gains a level per
-		/// material up to its maximum.
+		/// material up to its maximum. A paid enhance takes its coins (EnhanceCost).
 		/// </summary>
-		JsonObject Enhance(Req r, List<Thing> a_kList, string a_kBaseField, string a_kSrcField)
+		JsonObject Enhance(Req r, List<Thing> a_kList, string a_kBaseField, string a_kSrcField, bool a_bPaid)
 		{
 			Thing kBase = a_kList.FirstOrDefault(x => x.Guid == r.L(a_kBaseField));
 			List<Thing> kSrc = Numbered(r, a_kSrcField).Select(g => a_kList.Concat(r.Me.Materials).FirstOrDefault(x => x.Guid == g)).ToList();
 			if (kBase == null || kSrc.Count == 0 || kSrc.Any(x => x == null || x == kBase || IsEquipped(r.Me, x.Guid)))
 				return Fail(ERR_ITEM_ID);
+			if (a_bPaid && !PayCoin(r.Me, EnhanceCost(kBase, kSrc, a_kList == r.Me.Pets)))
+				return Fail(ERR_COIN_NOT_ENOUGH);
+			Track(r.Me, "Enhance");
 
 			foreach (Thing t in kSrc)
 			{
@@ -581,6 +598,49 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// An enhance's coins as the materials' list shows them (AfUtility.GetEnhanceNeedCoin and the
+		/// plus steps of AfItemSynthesis/AfPetSynthesis): base coin times the base's level, its grade
+		/// factor, the pet or item factor and the material count; each enhance material's coin; and
+		/// the plus coin for each plus step the materials add (a copy of the base, a gift whose stars
+		/// hold the base's grade). Things here carry no plus of their own.
+		/// </summary>
+		int EnhanceCost(Thing a_kBase, List<Thing> a_kSrc, bool a_bPet)
+		{
+			string[] c = m_kData.Rows("EnhanceCoinTable.tsv").First();
+			int iGrade = (a_bPet ? m_kPets : m_kItems)[a_kBase.Id].Grade;
+			float fGrade = float.Parse(c[1], CultureInfo.InvariantCulture);
+			float fCoin = (float)a_kBase.Level * int.Parse(c[0]);
+			fCoin *= fGrade > 1 ? iGrade * fGrade : iGrade * fGrade + 1;
+			fCoin *= float.Parse(c[a_bPet ? 2 : 3], CultureInfo.InvariantCulture);
+			fCoin *= a_kSrc.Count;
+			int iCoin = (int)fCoin;
+			int iPlus = 0;
+			// the gift materials: 70100s for pets, 70200s for items (eMaterialsType.Gift)
+			int iGift = a_bPet ? 70100 : 70200;
+			foreach (Thing t in a_kSrc)
+			{
+				string[] m = Row("EnhanceMaterialsTable.tsv", t.Id);
+				if (m == null)
+				{
+					iPlus += t.Id == a_kBase.Id ? 1 : 0;
+					continue;
+				}
+				iCoin += int.Parse(m[7]);
+				if (iGift <= t.Id && t.Id < iGift + 100 && m[3] == "0" && m[5].Split(',').Contains(iGrade.ToString()))
+					++iPlus;
+			}
+			return iPlus > 0 ? iCoin + iPlus * int.Parse(c[4]) : iCoin;
+		}
+
+		bool PayCoin(Account a, int a_iCoin)
+		{
+			if (a.Coin < a_iCoin)
+				return false;
+			a.Coin -= a_iCoin;
+			return true;
+		}
+
+		/// <summary>
 		/// ItemEvolutionTable names the base, the result and up to five materials; the base and the
 		/// posted materials become the result item.
 		/// </summary>
@@ -593,6 +653,9 @@ namespace GameServer
 			List<Thing> kSrc = Numbered(r, "src_item_guid").Select(g => r.Me.Items.FirstOrDefault(x => x.Guid == g)).ToList();
 			if (kSrc.Any(x => x == null || x == kBase))
 				return Fail(110802);
+			// the coins AfItemEvolution shows: max level times 100 times the row's materials (up to the first unknown name)
+			if (!PayCoin(r.Me, kBase.MaxLevel * 100 * kRow.Skip(2).Take(5).TakeWhile(n => IdByName(m_kItems, n) > 0).Count()))
+				return Fail(ERR_COIN_NOT_ENOUGH);
 
 			JsonArray kDeleted = new JsonArray();
 			foreach (Thing t in kSrc.Prepend(kBase))
@@ -627,6 +690,9 @@ namespace GameServer
 			int[] kHave;
 			if (kCost.Any(c => !r.Me.Stones.TryGetValue(c.Key, out kHave) || kHave[0] < c.Value))
 				return Fail(120807);
+			// the coins AfPetEvolution shows: max level times 100 times the row's stones
+			if (!PayCoin(r.Me, kBase.MaxLevel * 100 * Enumerable.Range(0, 5).Count(j => 2 + j * 2 < kRow.Length && kRow[2 + j * 2].Length > 0)))
+				return Fail(ERR_COIN_NOT_ENOUGH);
 			foreach (KeyValuePair<int, int> c in kCost)
 				r.Me.Stones[c.Key][0] -= c.Value;
 
@@ -722,6 +788,9 @@ namespace GameServer
 			Account kHelper = m_kAccounts.ByUid(r.L("helper_uid"));
 			if (kHelper != null && kHelper != r.Me)
 				kHelper.HelpCount += 1;
+			// a friend taken along: the helper helped a friend
+			if (kHelper != null && kHelper.Friends.ContainsKey(r.Me.Uid))
+				Track(kHelper, "Help");
 
 			bool[] kClear;
 			r.Me.Clears.TryGetValue(iStage, out kClear);
@@ -753,15 +822,22 @@ namespace GameServer
 			return kReply;
 		}
 
+		// StageTable.tsv: the experience a clear gives (a column the client's loader does not read)
+		const int STAGE_EXP = 9;
+
 		/// <summary>
-		/// What a cleared stage answers: the account as it stands, the first-clear flag, no drops,
-		/// and three bonus boxes (a coin amount each) for SEND_SELECT_BONUS_REWARD.
+		/// What a cleared stage answers: the account with the stage's experience (GainExp), the
+		/// first-clear flag, no drops, and three bonus boxes (a coin amount each) for
+		/// SEND_SELECT_BONUS_REWARD.
 		/// </summary>
 		JsonObject StageReward(Account a, int a_iStage)
 		{
 			bool[] kClear;
 			bool bFirst = !a.Clears.TryGetValue(a_iStage, out kClear) || !kClear[0];
 			a.Clears[a_iStage] = new[] { true, bFirst };
+			int iExp = int.Parse(Row("StageTable.tsv", a_iStage)[STAGE_EXP]);
+			GainExp(a, iExp);
+			Track(a, "stage");
 
 			a.BonusReward.Clear();
 			JsonArray kBonus = new JsonArray();
@@ -775,7 +851,7 @@ namespace GameServer
 			Thing kPet2 = a.Find(kPage[5]);
 			return Ok()
 				.With("rank", a.Rank).With("coin", a.Coin).With("jewel", a.Jewel).With("exp", a.Exp).With("remain_exp", RemainExp(a))
-				.With("max_cost", a.MaxCost).With("max_friend", a.MaxFriend).With("reward_exp", 0).With("first_stage_clear", bFirst)
+				.With("max_cost", a.MaxCost).With("max_friend", a.MaxFriend).With("reward_exp", iExp).With("first_stage_clear", bFirst)
 				.With("friend_point", a.FriendPoint)
 				.With("item_count", 0).With("item_data", new JsonArray())
 				.With("pet_count", 0).With("pet_data", new JsonArray())
@@ -971,6 +1047,7 @@ namespace GameServer
 			r.Me.FriendPoint -= iPrice;
 			Thing t = Give(r.Me, kIds[Random.Shared.Next(kIds.Count)]);
 			LogGacha(r.Me, t, "FRIEND");
+			Track(r.Me, "friend gacha");
 			JsonObject kOne = r.Me.Pets.Contains(t) ? new JsonObject { ["pet_data"] = PetJson(t, false) } : new JsonObject { ["item_data"] = ItemJson(t, false) };
 			return Ok().With("friend_point", r.Me.FriendPoint).With("count", 1).With("data", new JsonArray(kOne));
 		}
@@ -1247,7 +1324,7 @@ namespace GameServer
 		#region Missions and recommendation
 
 		/// <summary>
-		/// The account's missions: one per row of the table, none done (no play is tracked here).
+		/// The account's missions: one per row of the table (Track marks them done).
 		/// </summary>
 		Dictionary<int, int[]> Missions(Dictionary<int, int[]> a_kMissions, string a_kTable)
 		{
@@ -1259,6 +1336,89 @@ namespace GameServer
 					a_kMissions[a_kMissions.Count + 1] = new[] { kMission.Min(), 0, 0, 0 };
 			}
 			return a_kMissions;
+		}
+
+		/// <summary>
+		/// A play done, as a word of the missions' texts (the tables' US column) names it: "stage",
+		/// "Enhance", "Help" (a friend), "friend gacha". The one-day missions it names are done; the
+		/// accumulated ones count it, done once the count reaches their step's target.
+		/// </summary>
+		void Track(Account a, string a_kPlay)
+		{
+			foreach (int[] m in Missions(a.OneDayMissions, "OneDayMissionTable.tsv").Values.Where(m => Names(Row("OneDayMissionTable.tsv", m[0]), 4, a_kPlay)))
+				m[1] = 1;
+			foreach (int[] m in Missions(a.AccumMissions, "AccumMissionAchieveTable.tsv").Values.Where(m => Names(Row("AccumMissionTable.tsv", m[0] / 100 * 100), 3, a_kPlay)))
+			{
+				m[3] += 1;
+				if (m[2] == 0)
+					m[1] = Reached(m) ? 1 : 0;
+			}
+		}
+
+		// an accumulated mission's count reaches its step's target
+		bool Reached(int[] m)
+		{
+			return m[3] >= int.Parse(Row("AccumMissionAchieveTable.tsv", m[0])[1]);
+		}
+
+		static bool Names(string[] a_kRow, int a_iText, string a_kPlay)
+		{
+			return a_kRow != null && a_kRow[a_iText].Contains(a_kPlay, StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>
+		/// A done one-day mission pays its RewardTable reward once, answered as AfHomeProtocol reads it.
+		/// </summary>
+		JsonObject MissionReward(Req r)
+		{
+			int[] m;
+			if (!Missions(r.Me.OneDayMissions, "OneDayMissionTable.tsv").TryGetValue(r.I("mission_guid"), out m))
+				return Fail(300006);
+			if (m[2] != 0)
+				return Fail(300101);
+			if (m[1] == 0)
+				return Fail(300102);
+			JsonObject kResult = GrantReward(r.Me, Row("OneDayMissionTable.tsv", m[0])[1]);
+			if (kResult == null)
+				return Fail(300007);
+			m[2] = 1;
+			return Ok().With("reward_result", kResult);
+		}
+
+		/// <summary>
+		/// A done step of an accumulated mission pays its reward once; the mission goes on to the
+		/// series' next step (next_id, 0 after the last), done if its count already reaches it.
+		/// </summary>
+		JsonObject AccumMissionReward(Req r)
+		{
+			int[] m;
+			if (!Missions(r.Me.AccumMissions, "AccumMissionAchieveTable.tsv").TryGetValue(r.I("mission_guid"), out m))
+				return Fail(400002);
+			if (m[2] != 0)
+				return Fail(400008);
+			if (m[1] == 0)
+				return Fail(400003);
+			JsonObject kResult = GrantReward(r.Me, Row("AccumMissionAchieveTable.tsv", m[0])[2]);
+			if (kResult == null)
+				return Fail(400003);
+			int iNext = m_kData.Column("AccumMissionAchieveTable.tsv", 0).Where(i => i / 100 == m[0] / 100 && i > m[0]).DefaultIfEmpty(0).Min();
+			if (iNext > 0)
+			{
+				m[0] = iNext;
+				m[1] = Reached(m) ? 1 : 0;
+			}
+			else
+			{
+				m[2] = 1;
+			}
+			return Ok().With("reward_result", kResult.With("next_id", iNext));
+		}
+
+		JsonObject GrantReward(Account a, string a_kReward)
+		{
+			string kKind;
+			int iValue;
+			return Reward(a_kReward, out kKind, out iValue) ? Grant(a, kKind, iValue) : null;
 		}
 
 		JsonObject AddRecommend(Req r)
@@ -1597,8 +1757,53 @@ namespace GameServer
 		/// </summary>
 		int RemainExp(Account a)
 		{
-			string[] kRow = m_kData.Rows("UserRankTable.tsv").FirstOrDefault(x => x[0] == a.Rank.ToString());
-			return kRow == null ? 0 : Math.Max(0, int.Parse(kRow[4].Replace(",", string.Empty)) - a.Exp);
+			string[] kRow = RankRow(a.Rank);
+			return kRow == null ? 0 : Math.Max(0, RankExp(kRow) - a.Exp);
+		}
+
+		string[] RankRow(int a_iRank)
+		{
+			return Row("UserRankTable.tsv", a_iRank);
+		}
+
+		// the row of a table whose first column is that id, null when none
+		string[] Row(string a_kTable, int a_iId)
+		{
+			return m_kData.Rows(a_kTable).FirstOrDefault(x => x[0] == a_iId.ToString());
+		}
+
+		// the experience from a rank to the next
+		static int RankExp(string[] a_kRow)
+		{
+			return int.Parse(a_kRow[4].Replace(",", string.Empty));
+		}
+
+		/// <summary>
+		/// Experience gained: while it reaches the rank's EXP and there is a next rank, the account
+		/// goes up (the rest counting on), as AfBattleRewardLogic shows it.
+		/// </summary>
+		void GainExp(Account a, int a_iExp)
+		{
+			a.Exp += a_iExp;
+			string[] kRow;
+			while ((kRow = RankRow(a.Rank)) != null && RankRow(a.Rank + 1) != null && a.Exp >= RankExp(kRow))
+			{
+				a.Exp -= RankExp(kRow);
+				a.Rank += 1;
+				Reach(a, RankRow(a.Rank));
+			}
+		}
+
+		/// <summary>
+		/// A rank reached: its row's stamina (filled up), friend slots and cost, and its jewels.
+		/// </summary>
+		static void Reach(Account a, string[] a_kRow)
+		{
+			a.MaxStamina = int.Parse(a_kRow[1]);
+			a.Stamina = Math.Max(a.Stamina, a.MaxStamina);
+			a.MaxFriend = int.Parse(a_kRow[2]);
+			a.Jewel += int.Parse(a_kRow[3]);
+			a.MaxCost = int.Parse(a_kRow[5]);
 		}
 
 		static long Now()
