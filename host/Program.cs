@@ -52,6 +52,8 @@ static class Program
 			"AfHome/m_kDialogMissionList/ABtnLabel_OneDay=UIButtonMessage>AfHome/m_kDialogMissionList.OnOneDayBtn",
 			"AfHome/m_kDialogMissionList/ABtnLabel_Accumlate=UIButtonMessage>AfHome/m_kDialogMissionList.OnAccumulateBtn",
 			"AfHome/m_kDialogMissionList/ABtnLabel_AllGet=UIButtonMessage>AfHome/m_kDialogMissionList.OnAllGetBtn",
+			"AfHome/m_kDialogMissionList/DraggablePanel_OneDay/cellPrefab/ABtnLabel_Get=UIButtonMessage>AfHome/m_kDialogMissionList/DraggablePanel_OneDay/cellPrefab.OnGetBtn",
+			"AfHome/m_kDialogMissionList/DraggablePanel_Accumulate/cellPrefab/ABtnLabel_Get=UIButtonMessage>AfHome/m_kDialogMissionList/DraggablePanel_Accumulate/cellPrefab.OnGetBtn",
 			"AfHome/m_kDialogMailList/ABtn_Back=UIButtonMessage>AfHome/m_kDialogMailList.OnBackBtn",
 			"AfHome/m_kDialogMailList/ABtnLabel_AllGet=UIButtonMessage>AfHome/m_kDialogMailList.OnGetAllBtn",
 			"AfHome/m_kDialogNoticeList/AniGroupNoticeList=TweenPosition>AfHome/m_kDialogNoticeList.OnFinishedAni",
