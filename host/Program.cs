@@ -292,11 +292,12 @@ static class Program
 			"AfTutorialReward/_BonusIcon=UIButtonMessage>AfTutorialReward.OnIconClick",
 			"AfTutorialReward/_dialogTitle=TweenScale>AfTutorialReward/_dialogTitle.Finished#0.3",
 			"AfTutorialReward/_dialogRewardInfo/Img_BG=TweenAlpha>AfTutorialReward/_dialogRewardInfo.PlayGetCoinAni#0.3",
+			"AfTutorialReward/_dialogRewardInfo/Label_NextUp=TweenAlpha>AfTutorialReward.FinishRewardInfo#0.3",
 			"AfTutorialReward/_dialogRankUp/Img_BG=TweenAlpha>AfTutorialReward/_dialogRankUp.FinishedBGAni#0.3",
 			"AfTutorialReward/_dialogRankUp/Label_Desc1=TweenAlpha>AfTutorialReward/_dialogRankUp.FinishedDesc1Ani#0.3",
 			"AfTutorialReward/_dialogZoneClear/Img_BG=TweenAlpha>AfTutorialReward/_dialogZoneClear.FinishedBGAni#0.3",
 			"AfTutorialReward/_dialogZoneClear/Img_Icon=TweenScale>AfTutorialReward/_dialogZoneClear.FinishedIconAni#0.3",
-			"AfTutorialReward/_dialogZoneClear/Label_Desc=TweenAlpha>AfTutorialReward/_dialogZoneClear.FinishedDescAni#0.3" } },
+			"AfTutorialReward/_dialogZoneClear/Label_Desc=TweenAlpha>AfTutorialReward.FinishedBgAni#0.3" } },
 		{ "TutorialEnhance", new[] { "AfTutorialGacha=AfTutorialGacha", "AfTutorialEnhance=AfTutorialEnhance", "AfTutorialMain=AfTutorialMain",
 			"AfTutorialMain:m_kGachaLogic=AfTutorialGacha", "AfTutorialMain:m_kEnhanceLogic=AfTutorialEnhance", "3D_PetObject=", "P1=", "P2=", "P3=",
 			"AfTutorialMain/m_kDialogTutorialGuide:_gachaStep=3", "AfTutorialMain/m_kDialogTutorialGuide:_enhanceStep=10", "AfTutorialMain/m_kDialogTutorialGuide/_gachaStep/2=",
@@ -315,6 +316,8 @@ static class Program
 			"AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_3=3", "AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_4=4", "AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_5=5",
 			"AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_6=6", "AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_7=7", "AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_8=8",
 			"AfTutorialGacha/m_kDialogPremiumGacha:m_kIconGroupList_9=9",
+			"AfTutorialGacha/m_kDialogPetInfo=", "AfTutorialGacha/m_kDialogPetInfo=TweenAlpha>AfTutorialGacha/m_kDialogPetInfo.FinishedShowAni",
+			"AfTutorialGacha/m_kDialogPetInfo/ABtnLabel_OK=UIButtonMessage>AfTutorialGacha/m_kDialogPetInfo.OnOkBtnClick",
 			"Global_UI/m_kDialogMsgBox/ABtnLabel_Ok=UIButtonMessage>Global_UI/m_kDialogMsgBox.OnDoubleOkBtn",
 			"Global_UI/m_kDialogMsgBox/ABtnLabel_Cancel=UIButtonMessage>Global_UI/m_kDialogMsgBox.OnDoubleCancelBtn",
 			"AfTutorialEnhance/m_kDialogInventoryMenu=", "AfTutorialEnhance/m_kDialogItemList=", "AfTutorialEnhance/m_kDialogSynthesis=", "AfTutorialEnhance/m_kDialogMateriaList=",
@@ -326,9 +329,14 @@ static class Program
 			"AfTutorialEnhance/m_kMatListIcon_2=UIButtonMessage>AfTutorialEnhance/m_kMatListIcon_2.OnBtnClick",
 			"AfTutorialEnhance/m_kDialogSynthesis/AniGroup2=TweenPosition>AfTutorialEnhance/m_kDialogSynthesis.FinishedAni",
 			"AfTutorialEnhance/m_kMatIcon_0=UIButtonMessage>AfTutorialEnhance/m_kDialogSynthesis.OnMateriaIconClick",
+			"AfTutorialEnhance/m_kMatIcon_1=UIButtonMessage>AfTutorialEnhance/m_kDialogSynthesis.OnMateriaIconClick",
 			"AfTutorialEnhance/m_kEnhanceBtn=UIButtonMessage>AfTutorialEnhance/m_kDialogSynthesis.OnSynthesisBtnClick",
 			"AfTutorialEnhance/m_kDialogMateriaList/AniGroup2=TweenPosition>AfTutorialEnhance/m_kDialogMateriaList.FinishedAniGroup2",
 			"AfTutorialEnhance/m_kMatOk_1=UIButtonMessage>AfTutorialEnhance/m_kDialogMateriaList.OnOkBtnClick",
+			"AfTutorialEnhance/m_kDialogSynthesisReward=", "AfTutorialEnhance/m_kDialogSynthesisReward/AniGroup2=TweenPosition>AfTutorialEnhance/m_kDialogSynthesisReward.FinishedAniGroup2",
+			"AfTutorialEnhance/m_kDialogSynthesisReward/Label_GetExp=AfUINumberAniContorl>AfTutorialEnhance/m_kDialogSynthesisReward.FinishedGetExpAni", "AfTutorialEnhance/m_kDialogSynthesisReward/ProgressBar_Exp=AfUIProgressBarAniContorl>AfTutorialEnhance/m_kDialogSynthesisReward.FinishedProgressBarAni",
+			"AfTutorialEnhance/m_kDialogSynthesisReward/AImg_LvUp=TweenScale>AfTutorialEnhance/m_kDialogSynthesisReward.FinishedLvUpAni#0.3", "AfTutorialEnhance/m_kDialogSynthesisReward/Label_NextLvUpExp=AfUINumberAniContorl>AfTutorialEnhance/m_kDialogSynthesisReward.FinishedNextLvUpExpAni",
+			"AfTutorialEnhance/m_kDialogSynthesisReward/ABtn_Skip=UIButtonMessage>AfTutorialEnhance/m_kDialogSynthesisReward.OnSkipBtnClick",
 			"AfTutorialMain/m_kDialogNickName=", "AfTutorialMain/m_kDialogNickName/ABtnLabel_Ok=UIButtonMessage>AfTutorialMain/m_kDialogNickName.OnOkBtn",
 			"AfDialoguerGui=AfDialoguerGui", "AfDialoguerGui/Tutorail_Camera/Anchor_Center/AfDialogTalk=" } },
 		{ "AfMainLogic", new[] { "AfMainLogic=AfMainLogic" } },
@@ -469,7 +477,8 @@ static class Program
 	// tween (of that duration) that tells the receiver its end, "path=UIButtonMessage>target.Function" a button,
 	// "path=AfUIButtonMessage_Index>target.Function#N" a button sending its index N,
 	// "path=UIButtonMessage_Index>target.Function" a button sending the index the code gives it,
-	// "path=AfUIProgressBarAniContorl>receiver.Function" a bar's animation that tells the receiver its end,
+	// "path=AfUIProgressBarAniContorl>receiver.Function" an idle bar's (AfUINumberAniContorl: a number's)
+	// animation that tells the receiver its end,
 	// "path=UnityEngine.Animation>path.Function[#seconds]" an animation whose default clip sends the function at
 	// that time (one line an event; the clip ends at its last),
 	// "path:field=asset" a field holding an asset (Resources path), an object the scene holds, a
@@ -517,7 +526,8 @@ static class Program
 		if (c is UIButtonMessage button) { button.target = receiver; button.functionName = function; }
 		else if (c is AfUIButtonMessage_Index indexed) { indexed.target = receiver; indexed.functionName = function; indexed.m_iIndex = int.Parse(message[2]); }
 		else if (c is UIButtonMessage_Index indexButton) { indexButton.target = receiver; indexButton.functionName = function; }
-		else if (c is AfUIProgressBarAniContorl bar) { bar.eventReceiver = receiver; bar.callWhenFinished = function; }
+		else if (c is AfUIProgressBarAniContorl bar) { bar.enabled = false; bar.eventReceiver = receiver; bar.callWhenFinished = function; }
+		else if (c is AfUINumberAniContorl number) { number.enabled = false; number.eventReceiver = receiver; number.callWhenFinished = function; }
 		else if (c is Animation animation)
 		{
 			float time = message.Length > 2 ? float.Parse(message[2], System.Globalization.CultureInfo.InvariantCulture) : 0f;

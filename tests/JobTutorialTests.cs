@@ -140,6 +140,23 @@ public class JobTutorialTests : IDisposable
 		return kData;
 	}
 
+	// The reward info's end (its next-up text's, as the scene reports it to the reward logic) shows the
+	// rank-up; once that hides, the zone clear shows, and the end of its text loads TutorialEnhance.
+	[Fact]
+	public void RewardInfosEndShowsTheRankUpAndZoneClearThenLoadsTheEnhance()
+	{
+		Rewarded();
+		AfTutorialReward kReward = GameObject.Find("AfTutorialReward").GetComponent<AfTutorialReward>();
+		Player.RegisterScene("TutorialEnhance", () => { });
+		kReward.FinishRewardInfo();
+		kReward._dialogRankUp.SendMessage("FinishedDesc1Ani");
+		Player.Run(100);
+		kReward._dialogRankUp.SendMessage("FinishedDesc1Ani");
+		Assert.True(kReward._dialogZoneClear.gameObject.activeSelf);
+		kReward.FinishedBgAni();
+		Assert.True(m_kServer.RunUntil(() => Application.loadedLevelName == "TutorialEnhance"));
+	}
+
 	// TutorialEnhance as the host builds it: the gacha and enhance logic that the main logic holds,
 	// the guide's steps (hidden), the gacha dialogs (hidden) and the premium board's icon groups, the talk
 	// window (hidden) and the home's model stands.
