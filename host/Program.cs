@@ -36,7 +36,8 @@ static class Program
 			"LobbyLogic/m_kDialogLobbyMenu/Btn/ABtn_Messenger=AfUIButtonMessage_Index>LobbyLogic/m_kDialogLobbyMenu.OnBtnClick#5",
 			"UI_Lobby/Camera/Anchor_Center=UIAnchor",
 			"LobbyLogic/m_kDialogCharInfo/ProgressBar_Stamina=AfUIProgressBarAniContorl>LobbyLogic/m_kDialogCharInfo.FinishedStaminaProgressAni" } },
-		{ "Home", new[] { "AfHome=AfHome", "3D_PetObject=", "P1=", "P2=", "P3=",
+		{ "Home", new[] { "AfHome=AfHome", "3D_PetObject=", "P1=", "P2=", "P3=", "AfDialoguerGui=AfDialoguerGui", "AfDialoguerGui/Tutorail_Camera/Anchor_Center/AfDialogTalk=",
+			"AfHome/m_kDialogTutorialGuide:_startTutorialStep=12", "AfHome/m_kDialogTutorialGuide:_multiStep=10",
 			"AfHome/m_kDialogHomeMain=TweenScale>AfHome/m_kDialogHomeMain.OnFinishedDialogAni#0.3",
 			"AfHome/m_kDialogHomeMain/ABtn_Notice=UIButtonMessage>AfHome/m_kDialogHomeMain.OnNoticeBtn",
 			"AfHome/m_kDialogHomeMain/ABtn_RewardBox=UIButtonMessage>AfHome/m_kDialogHomeMain.OnRewardBoxBtn",
@@ -86,6 +87,7 @@ static class Program
 			"OptionLogic/m_kDialogOption/ABtn_PushOn=UIButtonMessage>OptionLogic/m_kDialogOption.OnPushClick",
 			"OptionLogic/m_kDialogOption/ABtn_PushOff=UIButtonMessage>OptionLogic/m_kDialogOption.OnPushClick" } },
 		{ "Inventory", new[] { "AfInventoryLogic=AfInventoryLogic", "AfDialoguerGui=AfDialoguerGui", "AfDialoguerGui/Tutorail_Camera/Anchor_Center/AfDialogTalk=", "3D_Object=", "3D_PetObject=", "AfInventoryLogic/m_kEquip/m_kDialogCharacterZoom=",
+			"AfInventoryLogic/m_kTutorialStartLogic/m_kDialogTutorialGuide:_startTutorialStep=12",
 			"AfInventoryLogic/m_kEquip:m_kPlayerCameraList=5", "AfInventoryLogic/m_kEquip:m_kPlayerCameraQuadList=5",
 			"AfInventoryLogic/m_kEquip:m_kPlayerCameraZoomList=5", "AfInventoryLogic/m_kEquip:m_kPlayerCameraZoomQuadList=5",
 			"AfInventoryLogic/m_kDialogMenu/AniGroup1=TweenPosition>AfInventoryLogic/m_kDialogMenu.OnFinishedAniGroup",
@@ -97,6 +99,7 @@ static class Program
 			"Global_UI/m_kDialogCostOverMsgBox=TweenScale>Global_UI/m_kDialogCostOverMsgBox.OnFinishedhideAni",
 			"Global_UI/m_kDialogCostOverMsgBox/ABtnLabel_Ok=UIButtonMessage>Global_UI/m_kDialogCostOverMsgBox.OnDoubleOkBtn",
 			"AfInventoryLogic/m_kDialogMenu/ABtnLabel_Equip=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMenu.OnMenuBtn#0",
+			"AfInventoryLogic/m_kDialogMenu/AniGroup2/ABtnLabel_Equip=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMenu.OnMenuBtn#0",
 			"AfInventoryLogic/m_kDialogMenu/ABtnLabel_Inventory=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMenu.OnMenuBtn#1",
 			"AfInventoryLogic/m_kDialogMenu/ABtnLabel_ItemSynthesis=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMenu.OnMenuBtn#2",
 			"AfInventoryLogic/m_kDialogMenu/ABtnLabel_PetSynthesis=AfUIButtonMessage_Index>AfInventoryLogic/m_kDialogMenu.OnMenuBtn#4",
@@ -140,12 +143,26 @@ static class Program
 			"AfDungeonListLogic/m_kDialogDungeon/AniGroup1=TweenPosition>AfDungeonListLogic/m_kDialogDungeon.FinishedAni",
 			"AfDungeonListLogic/m_kDialogItemInfo=",
 			"AfDungeonListLogic/m_kDialogDungeon/AImg_NormalBG1=UIButtonMessage>AfDungeonListLogic/m_kDialogDungeon.OnNormalWorld",
-			"AfDungeonListLogic/m_kDialogNormalZoneList:m_kZonePageList=3",
-			"AfDungeonListLogic/m_kDialogNormalZoneList:m_kZoneList=8",
-			"AfDungeonListLogic/m_kDialogNormalZoneList/m_kZoneList/0/ALabel_ZoneBG=UIButtonMessage_Index>AfDungeonListLogic/m_kDialogNormalZoneList.OnZoneBtn",
+			"AfDungeonListLogic/m_kDialogNormalZoneList:m_kZonePageList=AniGroup2/Page_1,AniGroup2/Page_2,AniGroup2/Page_3",
+			"AfDungeonListLogic/m_kDialogNormalZoneList:m_kZoneList=AniGroup2/Page_1/Zone1_1,AniGroup2/Page_1/Zone1_2,AniGroup2/Page_1/Zone1_3,AniGroup2/Page_1/Zone1_4,AniGroup2/Page_1/Zone1_5,AniGroup2/Page_1/Zone1_6,AniGroup2/Page_1/Zone1_7,AniGroup2/Page_1/Zone1_8",
+			"AfDungeonListLogic/m_kDialogNormalZoneList/AniGroup2/Page_1/Zone1_1/ALabel_ZoneBG=UIButtonMessage_Index>AfDungeonListLogic/m_kDialogNormalZoneList.OnZoneBtn",
 			"AfDungeonListLogic/m_kDialogNormalZoneList/AniGroup1=TweenPosition>AfDungeonListLogic/m_kDialogNormalZoneList.OnFinishedAni",
-			"AfDungeonListLogic/m_kDialogStageList/DraggablePanel/cellPrefab/Btn=UIButtonMessage>AfDungeonListLogic/m_kDialogStageList/DraggablePanel/cellPrefab.OnBtnClick",
-			"AfDungeonListLogic/m_kDialogHelpPetList/DraggablePanel/cellPrefab/Btn=UIButtonMessage>AfDungeonListLogic/m_kDialogHelpPetList/DraggablePanel/cellPrefab.OnBtnClick",
+			"AfDungeonListLogic/m_kDialogStageList/AniGroup2/DraggablePanel=AfUIDraggablePanel",
+			"AfDungeonListLogic/m_kDialogStageList/AniGroup2/DraggablePanel:cellPrefab=Prefabs/UI/AfUIControls/AfStageBtnControl",
+			"AfDungeonListLogic/m_kDialogStageList:DraggablePanel=AfDungeonListLogic/m_kDialogStageList/AniGroup2/DraggablePanel",
+			"AfDungeonListLogic/m_kDialogHelpPetList/AniGroup2/DraggablePanel=AfUIDraggablePanel",
+			"AfDungeonListLogic/m_kDialogHelpPetList/AniGroup2/DraggablePanel:cellPrefab=Prefabs/UI/AfUIControls/AfHelpPetBtnControl",
+			"AfDungeonListLogic/m_kDialogHelpPetList:DraggablePanel=AfDungeonListLogic/m_kDialogHelpPetList/AniGroup2/DraggablePanel",
+			"AfDungeonListLogic/m_kTutorialStartLogic:m_kDialogDaungeon=AfDungeonListLogic/m_kDialogDungeon",
+			"AfDungeonListLogic/m_kTutorialStartLogic/m_kDialogTutorialGuide:_startTutorialStep=12",
+			"AfDungeonListLogic/m_kTutorialMultiLogic:m_kDialogDungeon=AfDungeonListLogic/m_kDialogDungeon",
+			"AfDungeonListLogic/m_kTutorialMultiLogic:m_kDialogSNSMsg=AfDungeonListLogic/m_kDialogSNSMsg",
+			"AfDungeonListLogic/m_kTutorialMultiLogic:m_kDialogMultiMenu=AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu",
+			"AfDungeonListLogic/m_kTutorialMultiLogic:m_kDialogZoneList=AfDungeonListLogic/m_kDialogEventZoneList",
+			"AfDungeonListLogic/m_kTutorialMultiLogic:m_kDialogStageList=AfDungeonListLogic/m_kDialogStageList",
+			"AfDungeonListLogic/m_kTutorialMultiLogic:m_kDialogMultiEquip=AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiEquip",
+			"AfDungeonListLogic/m_kTutorialMultiLogic:m_kDialogMultiRoom=AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiRoom",
+			"AfDungeonListLogic/m_kTutorialMultiLogic/m_kDialogTutorialGuide:_multiStep=10",
 			"AfDungeonListLogic/m_kDialogBattleEquip/AniGroup1=TweenPosition>AfDungeonListLogic/m_kDialogBattleEquip.OnFinishedHideAni",
 			"AfDungeonListLogic/m_kDialogBattleEquip/ABtnLabel_BattleStart=UIButtonMessage>AfDungeonListLogic/m_kDialogBattleEquip.OnBattleStartBtn",
 			"AfDungeonListLogic/m_kDialogDungeon/AImg_MultiBG1=UIButtonMessage>AfDungeonListLogic/m_kDialogDungeon.OnMultiWorld",
@@ -153,8 +170,9 @@ static class Program
 			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu/AniGroup1=TweenPosition>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu.OnFinishedAniGroup",
 			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu/ABtn_MultiCreat=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu.OnMultiMakeBtn",
 			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu/ABtn_MultiSignUp=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu.OnMultiJoinBtn",
-			"AfDungeonListLogic/m_kDialogEventZoneList/DraggablePanel/cellPrefab/AImg_BG=UIButtonMessage>AfDungeonListLogic/m_kDialogEventZoneList/DraggablePanel/cellPrefab.OnBtnClick",
-			"AfDungeonListLogic/m_kDialogStageList/DraggablePanel/cellPrefab/AImg_BG=UIButtonMessage>AfDungeonListLogic/m_kDialogStageList/DraggablePanel/cellPrefab.OnBtnClick",
+			"AfDungeonListLogic/m_kDialogEventZoneList/AniGroup2/DraggablePanel=AfUIDraggablePanel",
+			"AfDungeonListLogic/m_kDialogEventZoneList/AniGroup2/DraggablePanel:cellPrefab=Prefabs/UI/AfUIControls/AfEventZoneBtnControl",
+			"AfDungeonListLogic/m_kDialogEventZoneList:DraggablePanel=AfDungeonListLogic/m_kDialogEventZoneList/AniGroup2/DraggablePanel",
 			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiEquip/AniGroup1=TweenPosition>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiEquip.OnFinishedHideAni",
 			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiEquip/ABtnLabel_Create=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiEquip.OnCreateBtn",
 			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiEquip/ABtnLabel_Join=UIButtonMessage>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiEquip.OnJoinBtn",
@@ -354,6 +372,10 @@ static class Program
 			"AfDialogEventPopup/ABtnLabel_Ok=UIButtonMessage>AfDialogEventPopup.OnOkBtn" } },
 		{ "Prefabs/UI/Shop/AfDialogEventBuyJewel", new[] { "AfDialogEventBuyJewel=TweenScale>AfDialogEventBuyJewel.FinishedHideAni",
 			"AfDialogEventBuyJewel/ABtnLabel_Ok=UIButtonMessage>AfDialogEventBuyJewel.OnOkBtn" } },
+		{ "Prefabs/UI/AfUIControls/AfStageBtnControl", new[] { "AfStageBtnControl/Btn=UIButtonMessage>AfStageBtnControl.OnBtnClick",
+			"AfStageBtnControl/AImg_BG=UIButtonMessage>AfStageBtnControl.OnBtnClick" } },
+		{ "Prefabs/UI/AfUIControls/AfHelpPetBtnControl", new[] { "AfHelpPetBtnControl/Btn=UIButtonMessage>AfHelpPetBtnControl.OnBtnClick" } },
+		{ "Prefabs/UI/AfUIControls/AfEventZoneBtnControl", new[] { "AfEventZoneBtnControl/AImg_BG=UIButtonMessage>AfEventZoneBtnControl.OnBtnClick" } },
 		{ "Prefabs/UI/AfUIControls/ENFORCE", new[] { "ENFORCE=UnityEngine.Animation>ENFORCE.ShowEnforce#1.5",
 			"ENFORCE=AfSynthesisProductionControl", "ENFORCE:m_kMatList=5" } },
 		{ "Prefabs/UI/AfUIControls/FX_EVOLUTION_SKY", new[] { "FX_EVOLUTION_SKY=AfEvolutionProductionControl", "FX_EVOLUTION_SKY:m_kMatList=5" } },
@@ -473,8 +495,10 @@ static class Program
 	// "path=UnityEngine.Animation>path.Function[#seconds]" an animation whose default clip sends the function at
 	// that time (one line an event; the clip ends at its last),
 	// "path:field=asset" a field holding an asset (Resources path), an object the scene holds, a
-	// value (a number, true/false) or N objects (an array or list: children field/0 .. field/N-1),
-	// "path=" an object the scene holds hidden, "path=UnityEngine.Transform" one it holds shown
+	// value (a number, true/false) or N objects (an array or list: children field/0 .. field/N-1, or the
+	// objects below path that a comma-separated list names),
+	// "path=" an object the scene holds hidden, "path=UnityEngine.Transform" one it holds shown (or
+	// "path=Component" one holding that component, which wakes with the object)
 	static void Wire(string path, string value)
 	{
 		string[] field = path.Split(':');
@@ -491,10 +515,12 @@ static class Program
 				{
 					// the children themselves, or the component of the element type on each
 					Type kType = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
-					Array kHeld = Array.CreateInstance(kType, int.Parse(value));
+					string[] kPaths = value.Split(',');
+					bool bCount = int.TryParse(value, out int iCount);
+					Array kHeld = Array.CreateInstance(kType, bCount ? iCount : kPaths.Length);
 					for (int i = 0; i < kHeld.Length; ++i)
 					{
-						GameObject kChild = Held(field[0] + "/" + f.Name + "/" + i);
+						GameObject kChild = Held(field[0] + "/" + (bCount ? f.Name + "/" + i : kPaths[i]));
 						kHeld.SetValue(kType == typeof(GameObject) ? kChild : kChild.GetComponent(kType), i);
 					}
 					f.SetValue(b, f.FieldType.IsArray ? kHeld : Activator.CreateInstance(f.FieldType, kHeld));
