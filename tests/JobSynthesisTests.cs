@@ -49,27 +49,31 @@ public class JobSynthesisTests
 		return kCost;
 	}
 
-	// The steel sword (level order: iron 3, steel 2, iron 1) eats the level-1 iron sword (food
-	// order: iron 3, steel, iron 1): the server takes the material and the coins the list shows and
-	// raises the base, and after the production the client holds the same.
+	// The steel sword (level order: iron 3, steel 2, iron 1) eats the level-3 and the level-1 iron
+	// swords (food order: iron 3, steel, iron 1): the dialog shows their 120 exp (food 20 times the
+	// level, half again for the base's attribute), the server takes the materials and the coins the
+	// list shows and raises the base through ItemPetExpTable (50 a level: level 2 + 120 is level 4
+	// with 20, 30 to go), and after the production the client holds the same.
 	[Fact]
-	public void ItemEnhanceSpendsTheMaterialAndRaisesTheBase()
+	public void ItemEnhanceSpendsTheMaterialsAndRaisesTheBaseThroughTheExpTable()
 	{
 		using (InventoryStage s = new InventoryStage())
 		{
 			AfInventoryLogic kLogic = s.Open();
-			Assert.Equal("Coin : 500", ItemEnhance(s, kLogic, 1, 2));
+			Assert.Equal("Coin : 1000", ItemEnhance(s, kLogic, 1, 0, 2));
+			Assert.EndsWith(" 120 Exp", InventoryStage.Label(kLogic.m_kDialogSynthesis.Label_GetExp));
 			kLogic.m_kDialogSynthesis.SendMessage("OnSynthesisBtnClick");
 			Assert.True(InventoryStage.Pump(() => !InventoryStage.Has(s.Server(), "Items", InventoryStage.IRON)), s.Log);
 			InventoryStage.Finish(kLogic.m_kDialogSynthesis, "FinishedAni");
 			Player.Run(600);
 
-			Assert.Null(Data.m_kInventoryManager.GetItemData(InventoryStage.IRON));
-			Assert.Equal(3, (int)Data.m_kInventoryManager.GetItemData(InventoryStage.STEEL).m_iLv);
-			Assert.Equal(3, (int)s.Server()["Items"].AsArray().First(t => (long)t["Guid"] == InventoryStage.STEEL)["Level"]);
-			Assert.Equal(500, (int)s.Server()["Coin"]);
-			Assert.Equal(500, Data.m_kCharInfo.m_iCoin);
-			Assert.True(kLogic.m_kDialogSynthesisReward.gameObject.activeSelf);
+			Assert.Null(Data.m_kInventoryManager.GetItemData(InventoryStage.IRON_2));
+			AfItemData kSteel = Data.m_kInventoryManager.GetItemData(InventoryStage.STEEL);
+			Assert.Equal(new[] { 4, 20, 30 }, new[] { (int)kSteel.m_iLv, (int)kSteel.m_iExp, (int)kSteel.m_iRemainExp });
+			System.Text.Json.Nodes.JsonNode kServed = s.Server()["Items"].AsArray().First(t => (long)t["Guid"] == InventoryStage.STEEL);
+			Assert.Equal(new[] { 4, 20 }, new[] { (int)kServed["Level"], (int)kServed["Exp"] });
+			Assert.Equal(0, (int)s.Server()["Coin"]);
+			Assert.Equal("120", InventoryStage.Label(kLogic.m_kDialogSynthesisReward.Label_GetExp));
 		}
 	}
 
@@ -105,10 +109,10 @@ public class JobSynthesisTests
 		}
 	}
 
-	// The second fox eats the friendship treat (the materials tab): the server takes the treat and
-	// raises the fox, as the client then holds it.
+	// The second fox eats the friendship treat (the materials tab): the server takes the treat, which
+	// gives no exp, and the fox stays at its level on both sides.
 	[Fact]
-	public void PetEnhanceSpendsATreatAndRaisesThePet()
+	public void PetEnhanceSpendsATreat()
 	{
 		using (InventoryStage s = new InventoryStage())
 		{
@@ -128,8 +132,8 @@ public class JobSynthesisTests
 			Player.Run(600);
 
 			Assert.Null(Data.m_kInventoryManager.GetEnhanceMaterialsData(InventoryStage.TREAT));
-			Assert.Equal(3, (int)Data.m_kInventoryManager.GetPetData(InventoryStage.FOX_2).m_iLv);
-			Assert.Equal(3, (int)s.Server()["Pets"].AsArray().First(t => (long)t["Guid"] == InventoryStage.FOX_2)["Level"]);
+			Assert.Equal(2, (int)Data.m_kInventoryManager.GetPetData(InventoryStage.FOX_2).m_iLv);
+			Assert.Equal(2, (int)s.Server()["Pets"].AsArray().First(t => (long)t["Guid"] == InventoryStage.FOX_2)["Level"]);
 			Assert.True(kLogic.m_kDialogSynthesisReward.gameObject.activeSelf);
 		}
 	}

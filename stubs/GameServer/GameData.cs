@@ -105,6 +105,20 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// The experience at which a level ends, as AfItemExpTable.GetLvMaxExp reads ItemPetExpTable:
+		/// the level's row, the exp type's column (50, 100 … 500: columns 1 to 10); 0 below level 1,
+		/// past the last row or for another exp type.
+		/// </summary>
+		public int LvExp(int a_iExpType, int a_iLv)
+		{
+			List<string[]> kRows = Rows("ItemPetExpTable.tsv");
+			int iColumn = a_iExpType / 50;
+			if (a_iLv < 1 || a_iLv > kRows.Count || a_iExpType % 50 != 0 || iColumn < 1 || iColumn > 10)
+				return 0;
+			return int.Parse(kRows[a_iLv - 1][iColumn]);
+		}
+
+		/// <summary>
 		/// The integer in a column of every row that has one.
 		/// </summary>
 		public List<int> Column(string a_kTable, int a_iColumn)

@@ -2,8 +2,8 @@
 // Protocall.SEND_NET_CMD; each answers "ret" and the fields the client's handler for that command
 // reads, built from the request and from the account this server keeps. Ids, prices and starting
 // values come from the tables it serves (data/Tables); its rules are those the client shows (the
-// coins of an enhance or evolution, experience and ranks, missions done by the plays their texts
-// name). An unknown cmd answers ret 0.
+// coins of an enhance or evolution, the exp and levels an enhance gives, experience and ranks,
+// missions done by the plays their texts name). An unknown cmd answers ret 0.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -48,6 +48,12 @@ namespace GameServer
 			public int Grade;
 			public int Price;
 			public int MaxLevel = 1;
+			// what an enhance reads: the equip type, first attribute, food exp (a pet's reward exp)
+			// and exp type
+			public int EquipType;
+			public int Attribute;
+			public float FoodExp;
+			public int ExpType;
 		}
 
 		// Error codes of Protocall.RES_ERRORMSG.
@@ -74,6 +80,8 @@ namespace GameServer
 		const int COUNTRY_CODE = 2;
 		const int EQUIP_PAGES = 5;
 		const int INVENTORY_START = 50;
+		// AfGlobalVar.m_fTypeBoundsExp: a material of the base's kind gives half as much again
+		const float TYPE_BOUNDS_EXP = 1.5f;
 
 		static readonly string[] s_kSteps = { "NONE", "INTRO", "BATTLE", "GACHA", "INHANCE", "NICKNAME", "END" };
 
@@ -109,6 +117,9 @@ namespace GameServer
 			AddEntries(m_kPets, "PetTable.tsv", 1, 5, 42, 20);
 			AddEntries(m_kMaterials, "EnhanceMaterialsTable.tsv", 1, -1, 8, -1);
 			AddEntries(m_kStones, "EvolutionStoneTable.tsv", 1, 3, -1, -1);
+			AddExp(m_kItems, "WeaponItemTable.tsv", 5, 18, 29, 36);
+			AddExp(m_kItems, "ArmorItemTable.tsv", 5, -1, 19, 26);
+			AddExp(m_kPets, "PetTable.tsv", -1, 21, 41, 48);
 
 			m_kHandlers = new Dictionary<int, Func<Req, JsonObject>>
 			{
@@ -557,8 +568,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The materials (of the base's kind, or enhance materials) go; the base gains a level per
-		/// material up to its maximum. A paid enhance takes its coins (EnhanceCost).
+		/// The materials (of the base's kind, or enhance materials) go; the base gains the experience
+		/// the synthesis dialog shows for them (MaterialExp) through ItemPetExpTable (GainExp). A paid
+		/// enhance takes its coins (EnhanceCost).
 		/// </summary>
 		JsonObject Enhance(Req r, List<Thing> a_kList, string a_kBaseField, string a_kSrcField, bool a_bPaid)
 		{
@@ -575,17 +587,17 @@ namespace GameServer
 				a_kList.Remove(t);
 				r.Me.Materials.Remove(t);
 			}
-			int iBefore = kBase.Level;
-			kBase.Level = Math.Min(kBase.MaxLevel, kBase.Level + kSrc.Count);
-
 			bool bPet = a_kList == r.Me.Pets;
+			int iExp = MaterialExp(kBase, kSrc, bPet);
+			GainExp(kBase, iExp);
+
 			JsonObject kData = new JsonObject
 			{
 				["guid"] = kBase.Guid.ToString(),
 				["level"] = kBase.Level,
 				["exp"] = kBase.Exp,
-				["remain_exp"] = 0,
-				["reward_exp"] = kBase.Level - iBefore,
+				["remain_exp"] = RemainExp(kBase),
+				["reward_exp"] = iExp,
 				["attack_plus"] = 0,
 				[bPet ? "hp_boost_plus" : "hp_plus"] = 0,
 				["critical_plus"] = 0,
@@ -595,6 +607,66 @@ namespace GameServer
 				kData["friendly"] = kBase.Friendly;
 			return Ok().With("coin", r.Me.Coin).With("reward_type", 1).With("base_data", kData)
 				.With("delete_guid", new JsonArray(kSrc.Select(t => (JsonNode)t.Guid.ToString()).ToArray()));
+		}
+
+		/// <summary>
+		/// The experience the synthesis dialog shows for the materials (SetSynthesisMateria of
+		/// AfItemSynthesis and AfPetSynthesis): an item gives its food exp times its level, half as
+		/// much again to an item base of its kind (a weapon of the base weapon's attribute, an armour
+		/// of its equip type), each rounded down; a pet gives its reward exp times its level, half as
+		/// much again for the base's attribute, the sum rounded down. Enhance materials give none.
+		/// </summary>
+		int MaterialExp(Thing a_kBase, List<Thing> a_kSrc, bool a_bPet)
+		{
+			Entry b = (a_bPet ? m_kPets : m_kItems)[a_kBase.Id];
+			float fExp = 0f;
+			Entry e;
+			foreach (Thing t in a_kSrc)
+			{
+				if (m_kPets.TryGetValue(t.Id, out e))
+				{
+					fExp += t.Level * e.FoodExp * (e.Attribute == b.Attribute ? TYPE_BOUNDS_EXP : 1f);
+				}
+				else if (m_kItems.TryGetValue(t.Id, out e))
+				{
+					float fFood = e.FoodExp * t.Level;
+					bool bKind = b.EquipType == 0 && e.EquipType == 0 ? e.Attribute == b.Attribute : e.EquipType == b.EquipType;
+					fExp += a_bPet ? fFood : (int)(bKind ? fFood * TYPE_BOUNDS_EXP : fFood);
+				}
+			}
+			return (int)fExp;
+		}
+
+		/// <summary>
+		/// The thing's exp within its level grows by a_iExp; each time it reaches its level's exp it
+		/// goes up a level, up to its max level, where it keeps none.
+		/// </summary>
+		void GainExp(Thing t, int a_iExp)
+		{
+			t.Exp += a_iExp;
+			int iLevelExp;
+			while (t.Level < t.MaxLevel && (iLevelExp = LevelExp(t)) > 0 && t.Exp >= iLevelExp)
+			{
+				t.Exp -= iLevelExp;
+				++t.Level;
+			}
+			if (t.Level >= t.MaxLevel)
+				t.Exp = 0;
+		}
+
+		// the exp of the thing's level: its row of ItemPetExpTable less the row below, as
+		// AfMathmatics.GetExpRatioByLevel spans it
+		int LevelExp(Thing t)
+		{
+			Entry e;
+			int iType = m_kItems.TryGetValue(t.Id, out e) || m_kPets.TryGetValue(t.Id, out e) ? e.ExpType : 0;
+			return m_kData.LvExp(iType, t.Level) - m_kData.LvExp(iType, t.Level - 1);
+		}
+
+		// the exp still wanting to the next level; none at the max level
+		int RemainExp(Thing t)
+		{
+			return t.Level >= t.MaxLevel ? 0 : LevelExp(t) - t.Exp;
 		}
 
 		/// <summary>
@@ -1549,22 +1621,22 @@ namespace GameServer
 			return kList;
 		}
 
-		static JsonObject ItemJson(Thing t, bool a_bSkillObjects)
+		JsonObject ItemJson(Thing t, bool a_bSkillObjects)
 		{
 			return new JsonObject
 			{
 				["item_id"] = t.Id, ["guid"] = t.Guid.ToString(), ["level"] = t.Level, ["max_level"] = t.MaxLevel,
-				["exp"] = t.Exp, ["remain_exp"] = 0, ["attack_plus"] = 0, ["hp_plus"] = 0, ["critical_plus"] = 0,
+				["exp"] = t.Exp, ["remain_exp"] = RemainExp(t), ["attack_plus"] = 0, ["hp_plus"] = 0, ["critical_plus"] = 0,
 				["skill"] = Skills(a_bSkillObjects), ["is_new"] = t.New, ["is_favor"] = t.Favor,
 			};
 		}
 
-		static JsonObject PetJson(Thing t, bool a_bSkillObjects)
+		JsonObject PetJson(Thing t, bool a_bSkillObjects)
 		{
 			return new JsonObject
 			{
 				["pet_id"] = t.Id, ["guid"] = t.Guid.ToString(), ["level"] = t.Level, ["max_level"] = t.MaxLevel,
-				["exp"] = t.Exp, ["remain_exp"] = 0, ["attack_plus"] = 0, ["hp_boost_plus"] = 0, ["critical_plus"] = 0,
+				["exp"] = t.Exp, ["remain_exp"] = RemainExp(t), ["attack_plus"] = 0, ["hp_boost_plus"] = 0, ["critical_plus"] = 0,
 				["friendly"] = t.Friendly, ["skill"] = Skills(a_bSkillObjects), ["is_new"] = t.New, ["is_favor"] = t.Favor,
 			};
 		}
@@ -1665,6 +1737,19 @@ namespace GameServer
 				if (a_iPrice >= 0) e.Price = int.Parse(kRow[a_iPrice]);
 				if (a_iMax >= 0) e.MaxLevel = int.Parse(kRow[a_iMax]);
 				a_kTable[e.Id] = e;
+			}
+		}
+
+		// the columns of the equip type, first attribute, food exp and exp type (-1: none)
+		void AddExp(Dictionary<int, Entry> a_kTable, string a_kFile, int a_iEquip, int a_iAttribute, int a_iFood, int a_iExpType)
+		{
+			foreach (string[] kRow in m_kData.Rows(a_kFile))
+			{
+				Entry e = a_kTable[int.Parse(kRow[0])];
+				if (a_iEquip >= 0) e.EquipType = int.Parse(kRow[a_iEquip]);
+				if (a_iAttribute >= 0) e.Attribute = int.Parse(kRow[a_iAttribute]);
+				e.FoodExp = float.Parse(kRow[a_iFood], CultureInfo.InvariantCulture);
+				e.ExpType = int.Parse(kRow[a_iExpType]);
 			}
 		}
 
