@@ -257,7 +257,7 @@ namespace GameServer
 				[2004] = RaidRoom,
 				[2007] = RaidReward,
 				[2008] = UseRaidJewel,
-				[2013] = r => { r.Me.RaidDone = true; return Ok().With("mail_count", 0); },
+				[2013] = TutorialRaidReward,
 
 				// missions and pet book
 				[3000] = r => Ok().With("count", Missions(r.Me.OneDayMissions, "OneDayMissionTable.tsv").Count).With("mission_data", Array(r.Me.OneDayMissions, m => new JsonObject { ["mission_guid"] = m.Key, ["mission_id"] = m.Value[0], ["is_success"] = m.Value[1] != 0, ["is_reward"] = m.Value[2] != 0, ["expire_day"] = 1 })),
@@ -1255,16 +1255,34 @@ namespace GameServer
 				return Fail(200701);
 			if (!kRoom.Rewarded.Add(r.Me.Uid))
 				return Fail(200702);
-			string[] kRewards = m_kData.Rows("RaidRewardTable.tsv").First(x => x[0] == kRoom.RaidId.ToString());
-			int iMails = r.Me.GmMails.Count;
-			RewardMail(r.Me, kRewards[1], "Raid reward", string.Empty);
-			if (Fought(kRoom))
+			return Ok().With("mail_count", RaidRewardMails(r.Me, kRoom.RaidId, Fought(kRoom), kRoom.Master == r.Me.Uid));
+		}
+
+		// the mails of a raid's rewards (RaidRewardTable.tsv), their count
+		int RaidRewardMails(Account a, int a_iRaid, bool a_bWon, bool a_bMaster)
+		{
+			string[] kRewards = m_kData.Rows("RaidRewardTable.tsv").First(x => x[0] == a_iRaid.ToString());
+			int iMails = a.GmMails.Count;
+			RewardMail(a, kRewards[1], "Raid reward", string.Empty);
+			if (a_bWon)
 			{
-				RewardMail(r.Me, kRewards[2], "Raid clear reward", string.Empty);
-				if (kRoom.Master == r.Me.Uid)
-					RewardMail(r.Me, kRewards[3], "Raid master reward", string.Empty);
+				RewardMail(a, kRewards[2], "Raid clear reward", string.Empty);
+				if (a_bMaster)
+					RewardMail(a, kRewards[3], "Raid master reward", string.Empty);
 			}
-			return Ok().With("mail_count", r.Me.GmMails.Count - iMails);
+			return a.GmMails.Count - iMails;
+		}
+
+		/// <summary>
+		/// The raid tutorial's raid (AfTutorialRaidLogic: RaidRewardTable's row 1), won with the
+		/// account as its master, gives its rewards as RaidReward does, once.
+		/// </summary>
+		JsonObject TutorialRaidReward(Req r)
+		{
+			if (r.Me.RaidDone)
+				return Fail(200702);
+			r.Me.RaidDone = true;
+			return Ok().With("mail_count", RaidRewardMails(r.Me, 1, true, true));
 		}
 
 		/// <summary>
