@@ -1413,8 +1413,8 @@ public class AfBattleRewardLogic : MonoBehaviour {
 	public void FinishedProgressExpAni(bool a_bEffect)
 	{
 		// Called after each bar animation. When the level differs, this applies a single level-up
-		// and resets exp. The stats gained come from the table entry for the new level plus one,
-		// so the table is keyed one level ahead.
+		// and resets exp. The stats gained come from the table entry for the new level, as
+		// ShowRankUpUI reads it.
 		if(MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iLv == m_kRewardInfo.m_iCharLv)
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iExp = m_kRewardInfo.m_iCharExp;
@@ -1428,7 +1428,7 @@ public class AfBattleRewardLogic : MonoBehaviour {
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iExp = 0;
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iRemainExp = m_kRewardInfo.m_iCharRemainExp;
 			
-			AfCharExpData kCharExpData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharExpTable.GetCharExpData(MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iLv + 1);
+			AfCharExpData kCharExpData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharExpTable.GetCharExpData(MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iLv);
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iCost += kCharExpData.m_iAddCostCount;
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iMaxFriendCount += kCharExpData.m_iAddFriendCount;
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iMaxStamina += kCharExpData.m_iAddStamina;

@@ -1400,12 +1400,12 @@ public class AfMultiRewardLogic : MonoBehaviour
 		}
 		else
 		{
-			// Here the exp table is read at the new rank plus one, while ShowRankUpUI reads it at
-			// the current rank. Both lookups depend on this increment running first.
+			// The exp table is read at the new rank, as ShowRankUpUI reads it; both lookups depend
+			// on this increment running first.
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iLv++;
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iExp = 0;
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iRemainExp = this.m_kRewardInfo.m_iCharRemainExp;
-			AfCharExpData charExpData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharExpTable.GetCharExpData((int)MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iLv + 1);
+			AfCharExpData charExpData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharExpTable.GetCharExpData((int)MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iLv);
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iCost += charExpData.m_iAddCostCount;
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iMaxFriendCount += charExpData.m_iAddFriendCount;
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iMaxStamina += charExpData.m_iAddStamina;

@@ -144,8 +144,8 @@ public class JobBattleTests : IDisposable
 
 	// The reward of a cleared stage (entered on the server, left by the battle as a clear): the
 	// first bonus box is free and shows the server's coins, a second pick needs the paid retry; the
-	// stage's experience (120, StageTable) passes rank 1's 100 (UserRankTable): rank 2 with 20, its
-	// rank-up screen shown; leaving past the helper's friend request goes back to the dungeon list
+	// stage's experience (120, StageTable) passes rank 1's 100 (UserRankTable): rank 2 with 20 and
+	// the server's friend slots and cost, its rank-up screen shown; leaving past the helper's friend request goes back to the dungeon list
 	// with the battle's state reset.
 	[Fact]
 	public void TheRewardsFirstBonusBoxIsFreeAndLeavingReturnsToTheDungeonList()
@@ -185,6 +185,8 @@ public class JobBattleTests : IDisposable
 		Assert.Equal(2, (int)kServer.User(lUid)["rank"]);
 		Assert.Equal(20, (int)kServer.User(lUid)["exp"]);
 		Assert.Equal(2, kData.m_kCharInfo.m_iLv);
+		Assert.Equal((int)kServer.User(lUid)["max_friend"], kData.m_kCharInfo.m_iMaxFriendCount);
+		Assert.Equal((int)kServer.User(lUid)["max_cost"], kData.m_kCharInfo.m_iCost);
 		Assert.True(kReward.m_kDialogRankUp.gameObject.activeSelf);
 		Assert.True(kReward.m_kDialogFriendRequest.gameObject.activeSelf);
 		JobServer.Shown(kReward.m_kDialogFriendRequest, "FinshedDialogAni");

@@ -1898,15 +1898,16 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A rank reached: its row's stamina (filled up), friend slots and cost, and its jewels.
+		/// A rank reached: its row's gains, as the client adds them (AfCharExpData's m_iAdd…):
+		/// stamina (filled up), friend slots, jewels and cost.
 		/// </summary>
 		static void Reach(Account a, string[] a_kRow)
 		{
-			a.MaxStamina = int.Parse(a_kRow[1]);
+			a.MaxStamina += int.Parse(a_kRow[1]);
 			a.Stamina = Math.Max(a.Stamina, a.MaxStamina);
-			a.MaxFriend = int.Parse(a_kRow[2]);
+			a.MaxFriend += int.Parse(a_kRow[2]);
 			a.Jewel += int.Parse(a_kRow[3]);
-			a.MaxCost = int.Parse(a_kRow[5]);
+			a.MaxCost += int.Parse(a_kRow[5]);
 		}
 
 		static long Now()
