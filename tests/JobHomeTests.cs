@@ -258,4 +258,27 @@ public class JobHomeTests
 		Assert.Null(JobServer.Message());
 		Assert.True(kNote.m_bSend);
 	}
+
+	// The home's banners are the server's (BannerTable.tsv): a tap on the second opens its web page
+	// with the player's uid, a tap on the first leads to its world and zone.
+	[Fact]
+	public void BannersLeadToTheirWebPageOrWorldAndZone()
+	{
+		using JobServer kServer = new JobServer();
+		long lUid = kServer.NewUser("Me");
+		AfGlobalData kData = kServer.Start(lUid, () => { Player.Build("AfHome", typeof(AfHome)); Player.Build("3D_PetObject"); });
+		Player.RegisterScene("DungeonList", () => { });
+		AfHome kHome = GameObject.Find("AfHome").GetComponent<AfHome>();
+		Assert.True(kServer.RunUntil(() => kServer.Posts("1512") > 1));
+
+		kHome.SendMessage("OnBannerBtn", 1);
+		AfWebView kWeb = AfGlobalUI.Instance.m_webView;
+		Assert.True(kServer.RunUntil(() => kWeb.GetComponents<UniWebView>().Length > 0));
+		Assert.Equal("https://www.example.com/event?uid=" + lUid, kWeb.GetComponents<UniWebView>()[0].url);
+
+		kHome.SendMessage("OnBannerBtn", 0);
+		Assert.True(kServer.RunUntil(() => Application.loadedLevelName == "DungeonList"));
+		Assert.Equal(100000, kData.m_kGlobalVar.m_iWorldIndex);
+		Assert.Equal(100100, kData.m_kGlobalVar.m_iZoneIndex);
+	}
 }

@@ -106,6 +106,18 @@ public class JobStartTests : IDisposable
 		}
 	}
 
+	// The server's version is its own: started with another than the client's, it stops the start
+	// on the version box.
+	[Fact]
+	public void ServerWithAnotherVersionShowsTheVersionBox()
+	{
+		StartServer("--version", "1.0.1");
+		DownProgress kDown = BuildDataDownLoad();
+		Assert.True(TestSupport.RunUntil(() => kDown.m_kDialogVerInfo.gameObject.activeSelf));
+		TestSupport.Settle();
+		Assert.Equal(0, MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_UID);
+	}
+
 	// A device whose id the server no longer knows gets an account again under the same id.
 	[Fact]
 	public void DeviceUnknownToTheServerGetsANewAccountUnderItsId()

@@ -1,7 +1,8 @@
 // Stands in for the game's server: the data side. It serves the files under the checkout's data/
 // folder as the download step (DownProgress) reads them: the tables under Tables/ and the asset
 // bundles under AssetBundles/ (.tsv: a bundle's bytes in Base64) as Base64 text (each UTF-8 byte
-// shifted by 99, as AfUtility.ConvertBase64ToString undoes it), one zip per
+// shifted by 99, as AfUtility.ConvertBase64ToString undoes it), other folders' files as they are
+// (Banner/: the home's banner images, blank placeholders), one zip per
 // folder, the FileHashTable*.xml lists (SHA-1 of each served file, upper-case hex) and VerInfo.xml.
 // The table sources stay plain tab-separated text; lines starting with '#' are notes and are not
 // served.

@@ -245,14 +245,14 @@ namespace GameServer
 				[1702] = r => Pay(r, JewelPrice(3)) ? Ok().With("jewel", r.Me.Jewel).With("friend", r.Me.MaxFriend += JewelPrice(4)) : Fail(ERR_PRODUCT_DATA),
 				[1703] = r => Pay(r, JewelPrice(1)) ? Ok().With("jewel", r.Me.Jewel).With("inventory", r.Me.MaxInventory += JewelPrice(2)) : Fail(ERR_PRODUCT_DATA),
 
-				// notices (NoticeTable.tsv) and the event popup of the day (EventPopupTable.tsv, with --event-popup)
+				// notices (NoticeTable.tsv), the home's banners (BannerTable.tsv) and the event popup of the day (EventPopupTable.tsv, with --event-popup)
 				[1800] = r => Notices(0, int.MaxValue),
 				[1801] = r => Notices(0, int.MaxValue),
 				[1802] = NoticeData,
 				[1803] = r => Ok().With("count", m_kData.Rows("NoticeTable.tsv").Count),
 				[1804] = r => Notices(r.I("startIndex"), r.I("count")),
-				[1805] = r => Ok().With("count", 0).With("banner_list", new JsonArray()),
-				[1806] = r => Fail(100031),
+				[1805] = Banners,
+				[1806] = BannerData,
 				[1807] = EventPopup,
 
 				// push
@@ -1397,6 +1397,22 @@ namespace GameServer
 		{
 			string[] n = m_kData.Rows("NoticeTable.tsv").FirstOrDefault(x => x[0] == r.S("notice_id"));
 			return n == null ? Fail(100030) : Ok().With("subject", n[2]).With("contents", n[3]);
+		}
+
+		JsonObject Banners(Req r)
+		{
+			List<string[]> kRows = m_kData.Rows("BannerTable.tsv");
+			return Ok().With("count", kRows.Count).With("banner_list", Array(kRows, b => new JsonObject { ["id"] = int.Parse(b[0]), ["image"] = b[1] }));
+		}
+
+		// where a banner leads, as AfHomeProtocol.RetBannerData reads it: a web page (its memo UID:
+		// the client adds the uid), else the world and zone; an unknown banner is "not in the DB"
+		JsonObject BannerData(Req r)
+		{
+			string[] b = m_kData.Rows("BannerTable.tsv").FirstOrDefault(x => x[0] == r.S("banner_id"));
+			if (b == null)
+				return Fail(100030);
+			return Ok().With("world_index", b[2]).With("zone_index", b[3]).With("url", b.ElementAtOrDefault(4) ?? string.Empty).With("memo", b.ElementAtOrDefault(5) ?? string.Empty);
 		}
 
 		// the first row of EventPopupTable.tsv, when the server was started with --event-popup

@@ -3,9 +3,11 @@
 // files the download step asks for and the table tool's sheets (data/Sheets), and runs the
 // multiplay socket at the HTTP port + 1 (MultiplaySocket.cs). The client's URLs keep their
 // paths; the Unity stand-in's WWW sends them here (UNITY_WWW_HOST), so any prefix is accepted
-// and the last path part decides.
+// and the last path part decides. The maintenance check answers the server's version: by default
+// the client's own (src/CurrentBundleVersion.cs), else --version V (another one: the client's
+// version box).
 //
-//   dotnet run --project stubs/GameServer -- --port 8080 [--maintenance] [--tutorial-done] [--event-popup] [--data DIR]
+//   dotnet run --project stubs/GameServer -- --port 8080 [--maintenance] [--tutorial-done] [--event-popup] [--version V] [--data DIR]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +25,7 @@ namespace GameServer
 			bool bMaintenance = false;
 			bool bTutorialDone = false;
 			bool bEventPopup = false;
+			string kVersion = CurrentBundleVersion.version;
 			string kAccountDir = null;
 			for (int i = 0; i < args.Length; ++i)
 			{
@@ -30,8 +33,9 @@ namespace GameServer
 				else if (args[i] == "--maintenance") bMaintenance = true;
 				else if (args[i] == "--tutorial-done") bTutorialDone = true;
 				else if (args[i] == "--event-popup") bEventPopup = true;
+				else if (args[i] == "--version" && i + 1 < args.Length) kVersion = args[++i];
 				else if (args[i] == "--data" && i + 1 < args.Length) kAccountDir = args[++i];
-				else { Console.Error.WriteLine("usage: GameServer [--port N] [--maintenance] [--tutorial-done] [--event-popup] [--data DIR]"); return 2; }
+				else { Console.Error.WriteLine("usage: GameServer [--port N] [--maintenance] [--tutorial-done] [--event-popup] [--version V] [--data DIR]"); return 2; }
 			}
 
 			string kRoot = FindRoot();
@@ -56,7 +60,7 @@ namespace GameServer
 				try
 				{
 					// one request at a time, beside the multiplay socket's packets
-					lock (kScript) Handle(kCtx, kBase, bMaintenance, kData, kScript);
+					lock (kScript) Handle(kCtx, kBase, bMaintenance, kVersion, kData, kScript);
 				}
 				catch (Exception e)
 				{
@@ -67,7 +71,7 @@ namespace GameServer
 			}
 		}
 
-		static void Handle(HttpListenerContext a_kCtx, string a_kBase, bool a_bMaintenance, GameData a_kData, GameScript a_kScript)
+		static void Handle(HttpListenerContext a_kCtx, string a_kBase, bool a_bMaintenance, string a_kVersion, GameData a_kData, GameScript a_kScript)
 		{
 			string kPath = a_kCtx.Request.Url.AbsolutePath;
 			string kLast = kPath.Substring(kPath.LastIndexOf('/') + 1);
@@ -85,12 +89,10 @@ namespace GameServer
 				}
 				else
 				{
-					string kVersion;
-					kForm.TryGetValue("version", out kVersion);
 					kReply = new JsonObject
 					{
 						["ret"] = 1,
-						["version"] = kVersion ?? string.Empty,
+						["version"] = a_kVersion,
 						["path"] = new JsonObject
 						{
 							["url"] = a_kBase,
