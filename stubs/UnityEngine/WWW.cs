@@ -23,7 +23,9 @@ namespace UnityEngine
 
 	public sealed class WWW : IDisposable
 	{
-		static readonly HttpClient s_client = new HttpClient();
+		// a kept-alive connection is dropped before the server stand-in's HttpListener closes it (15 s
+		// idle), so a request is never sent on a connection that is closing
+		static readonly HttpClient s_client = new HttpClient(new SocketsHttpHandler { PooledConnectionIdleTimeout = TimeSpan.FromSeconds(10) });
 		readonly Task<(byte[] body, string error)> m_task;
 		Texture2D m_texture;
 
