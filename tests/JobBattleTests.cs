@@ -142,6 +142,17 @@ public class JobBattleTests : IDisposable
 		Assert.Equal("Battle", Application.loadedLevelName);
 	}
 
+	// A stage that names its own monster (StageTable's MONSTER, which only the server reads) meets it
+	// in each of its waves: the Cave's troll, which the starting equipment cannot beat.
+	[Fact]
+	public void AStageWithItsOwnMonsterMeetsItInEachWave()
+	{
+		long lUid = m_kDungeon.Server.NewUser("Hero");
+		var kWaves = m_kDungeon.Server.Post(lUid, "cmd", "1404", "stage_id", "200201", "equip_page", "0")["battle_data"]["monster"].AsArray();
+		Assert.Single(kWaves);
+		Assert.Equal(90003, (int)kWaves[0]["id"]);
+	}
+
 	// The reward of a cleared stage (entered on the server, left by the battle as a clear): the
 	// first bonus box is free and shows the server's coins, a second pick needs the paid retry; the
 	// stage's experience (120, StageTable) passes rank 1's 100 (UserRankTable): rank 2 with 20 and

@@ -26,11 +26,16 @@ namespace MultiplayBattle
 		private void Awake()
 		{
 			_data = gameObject.GetComponent<AfBattleCharacterData>();
-			_attackController = gameObject.GetComponent<AfBattleCharacterAttackController>();
 			_effectController = gameObject.GetComponent<AfBattleCharacterEffectController>();
 			_dpsController = gameObject.GetComponent<AfBattleCharacterDpsController>();
 			_soundController = gameObject.GetComponent<AfBattleCharacterSoundController>();
 			_effectController.SkillHitSuccess = OnSkillHitEvent;
+		}
+
+		// AfBattleCharacterManager adds the attack controller after this one: it is there by Start.
+		private void Start()
+		{
+			_attackController = gameObject.GetComponent<AfBattleCharacterAttackController>();
 		}
 
 		/// <summary>

@@ -489,7 +489,7 @@ namespace GameServer
 			r.Me.Step = kStep;
 			// the battle step's reply carries the tutorial battle's wave: one monster, introduced without a
 			// battle count (AfBattleIntroAction.TutorialMonster)
-			return kStep == "BATTLE" ? Ok().With("battle_data", BattleData(1)) : Ok();
+			return kStep == "BATTLE" ? Ok().With("battle_data", BattleData(m_kData.Column("MonsterTable.tsv", 0).Take(1).ToArray())) : Ok();
 		}
 
 		void GiveTutorialBattleRewards(Account a)
@@ -868,19 +868,33 @@ namespace GameServer
 			r.Me.Clears.TryGetValue(iStage, out kClear);
 			return Ok()
 				.With("stamina_data", new JsonObject { ["curr_stamina"] = r.Me.Stamina })
-				.With("battle_data", BattleData(int.Parse(kStage[7])))
+				.With("battle_data", BattleData(Waves(iStage)))
 				.With("clear_data", ClearJson(iStage, kClear ?? new bool[2]));
 		}
 
+		// StageTable.tsv: the stage's own monster, fought in each of its waves (a column the client's
+		// loader does not read; a stage without it fights the monsters of MonsterTable in turn)
+		const int STAGE_MONSTER = 10;
+
 		/// <summary>
-		/// A stage's waves (its battle count): the monsters of MonsterTable in turn, three minutes each.
+		/// A stage's monsters, one a wave (its battle count): its own monster, else the monsters of
+		/// MonsterTable in turn.
 		/// </summary>
-		JsonObject BattleData(int a_iCount)
+		int[] Waves(int a_iStage)
 		{
-			List<int> kMonsters = m_kData.Column("MonsterTable.tsv", 0);
+			string[] kStage = Row("StageTable.tsv", a_iStage);
+			List<int> kMonsters = kStage.Length > STAGE_MONSTER ? new List<int> { int.Parse(kStage[STAGE_MONSTER]) } : m_kData.Column("MonsterTable.tsv", 0);
+			return Enumerable.Range(0, int.Parse(kStage[7])).Select(i => kMonsters[i % kMonsters.Count]).ToArray();
+		}
+
+		/// <summary>
+		/// A battle's waves: the monsters given, three minutes each.
+		/// </summary>
+		JsonObject BattleData(int[] a_kMonsters)
+		{
 			JsonArray kList = new JsonArray();
-			for (int i = 0; i < a_iCount; ++i)
-				kList.Add(new JsonObject { ["type"] = 0, ["id"] = kMonsters[i % kMonsters.Count], ["level"] = 1, ["skill1"] = 0, ["skill2"] = 0, ["time"] = 180, ["drop_type"] = 0 });
+			foreach (int iMonster in a_kMonsters)
+				kList.Add(new JsonObject { ["type"] = 0, ["id"] = iMonster, ["level"] = 1, ["skill1"] = 0, ["skill2"] = 0, ["time"] = 180, ["drop_type"] = 0 });
 			return new JsonObject { ["count"] = kList.Count, ["monster"] = kList, ["has_awake"] = false };
 		}
 
@@ -1575,6 +1589,14 @@ namespace GameServer
 			m_kMultiCleared[a_iRoom] = new HashSet<long>();
 			m_kAccounts.Save();
 			return 0;
+		}
+
+		/// <summary>
+		/// The socket side's waves of a started room: its stage's, as EntranceStage gives them.
+		/// </summary>
+		public int[] MultiWaves(int a_iRoom)
+		{
+			return Waves(m_kMultiStages[a_iRoom]);
 		}
 
 		/// <summary>

@@ -204,8 +204,8 @@ namespace GameServer
 					Call(p, "FailToStartGame", NO_VIEW, iReason);
 					break;
 				}
-				// The stage's waves, as EntranceStage gives them: the monsters of MonsterTable, three minutes each.
-				int[] kMonsters = m_kData.Column("MonsterTable.tsv", 0).ToArray();
+				// The stage's waves, as EntranceStage gives them, three minutes each.
+				int[] kMonsters = m_kScript.MultiWaves(p.Room.Id);
 				int n = kMonsters.Length;
 				foreach (Peer o in p.Room.Members.Values)
 					Call(o, "StartLoading", NO_VIEW, (short)n, false, new int[n], kMonsters, Enumerable.Repeat((short)1, n).ToArray(), new short[n], new short[n], Enumerable.Repeat((short)180, n).ToArray(), new short[n]);
@@ -237,6 +237,12 @@ namespace GameServer
 				break;
 			case "ReqCharacterGiveUp":
 				Call(p, "ResCharacterGiveUp", NO_VIEW, 1, 0);
+				break;
+			case "StartSkillSync":
+			case "FinishSkillSync":
+				// A pet's skill runs on every member at once, its owner's too, when the server sends it back.
+				foreach (Peer o in p.Room == null ? Enumerable.Empty<Peer>() : p.Room.Members.Values.ToList())
+					Send(o, Frame(a_kBody));
 				break;
 			default:
 				foreach (Peer o in Others(p))
