@@ -199,6 +199,27 @@ static class Program
 			"AfDungeonListLogic/m_kTutorialRaidLogic/m_kDialogTutorialGuide:_raidStep=15",
 			"AfDungeonListLogic/m_kDialogBattleEquip/AniGroup1=TweenPosition>AfDungeonListLogic/m_kDialogBattleEquip.OnFinishedHideAni",
 			"AfDungeonListLogic/m_kDialogBattleEquip/ABtnLabel_BattleStart=UIButtonMessage>AfDungeonListLogic/m_kDialogBattleEquip.OnBattleStartBtn",
+			"AfDungeonListLogic/m_kDialogBattleEquip/ABtn_Back=UIButtonMessage>AfDungeonListLogic/m_kDialogBattleEquip.OnBackBtn", "AfDungeonListLogic/m_kDialogBattleEquip/ABtnLabel_SkillInfo=UIButtonMessage>AfDungeonListLogic/m_kDialogBattleEquip.OnSkillInfo",
+			"AfDungeonListLogic/m_kDialogBattleEquip/ABtn_Left=UIButtonMessage>AfDungeonListLogic/m_kDialogBattleEquip.OnLeftBtn", "AfDungeonListLogic/m_kDialogBattleEquip/ABtn_Right=UIButtonMessage>AfDungeonListLogic/m_kDialogBattleEquip.OnRightBtn",
+			"AfDungeonListLogic/m_kDialogBattleEquip/m_kUIDraggablePanel/UIGrid=UIGrid", "AfDungeonListLogic/m_kDialogBattleEquip/m_kUIDraggablePanel/UIGrid:cellWidth=510",
+			"AfDungeonListLogic/m_kDialogBattleSkillInfo/AniGroup1=TweenPosition>AfDungeonListLogic/m_kDialogBattleSkillInfo.OnFinishedHideAni",
+			"AfDungeonListLogic/m_kDialogBattleSkillInfo/ABtn_Back=UIButtonMessage>AfDungeonListLogic/m_kDialogBattleSkillInfo.OnBackBtn",
+			"AfDungeonListLogic/m_kDialogItemInfo/AniGroup1=TweenPosition>AfDungeonListLogic/m_kDialogItemInfo.FinshedDialogAni",
+			"AfDungeonListLogic/m_kDialogItemInfo/ABtnLabel_SokoOK=UIButtonMessage>AfDungeonListLogic/m_kDialogItemInfo.OnOkBtn",
+			"AfDungeonListLogic/m_kDialogPetInfo/AniGroup1=TweenPosition>AfDungeonListLogic/m_kDialogPetInfo.FinishedShowAni",
+			"AfDungeonListLogic/m_kDialogPetInfo/ABtn_Back=UIButtonMessage>AfDungeonListLogic/m_kDialogPetInfo.OnBackBtnClick",
+			"AfDungeonListLogic/m_kDialogPetInfo/ABtnLabel_PlayerInfo=UIButtonMessage>AfDungeonListLogic/m_kDialogPetInfo.OnPlayerInfoBtnClick",
+			"AfDungeonListLogic/m_kDialogHelpPetList/ABtnLabel_Sort=UIButtonMessage>AfDungeonListLogic/m_kDialogHelpPetList.OnSortBtnClick",
+			"AfDungeonListLogic/m_kDialogFriendEquip/AniGroup1=TweenPosition>AfDungeonListLogic/m_kDialogFriendEquip.OnFinishedHideAni",
+			"AfDungeonListLogic/m_kDialogFriendEquip/ABtn_Back=UIButtonMessage>AfDungeonListLogic/m_kDialogFriendEquip.OnBackBtn",
+			"AfDungeonListLogic/m_kDialogFriendEquip/ABtnLabel_BackPetInfo=UIButtonMessage>AfDungeonListLogic/m_kDialogFriendEquip.OnBackPetInfoBtn",
+			"AfDungeonListLogic/m_kDialogFriendEquip/ABtnLabel_SkillInfo=UIButtonMessage>AfDungeonListLogic/m_kDialogFriendEquip.OnSkillInfo",
+			"AfDungeonListLogic/m_kDialogFriendEquip/EquipInfo/AImg_Character=UIButtonMessage>AfDungeonListLogic/m_kDialogFriendEquip.OnCharacterBtnClick",
+			"AfDungeonListLogic/m_kDialogFriendEquip/m_kDialogCharacterZoom=TweenScale>AfDungeonListLogic/m_kDialogFriendEquip/m_kDialogCharacterZoom.OnFinishedHideAni#0.3", "AfDungeonListLogic/m_kDialogFriendEquip/m_kDialogCharacterZoom:m_kCameraZoomList=1",
+			"AfDungeonListLogic/m_kDialogFriendEquip/m_kDialogCharacterZoom/ABtnLabel_OK=UIButtonMessage>AfDungeonListLogic/m_kDialogFriendEquip/m_kDialogCharacterZoom.OnOkBtn",
+			"AfDungeonListLogic/m_kDialogSkillInfo/AniGroup1=TweenPosition>AfDungeonListLogic/m_kDialogSkillInfo.OnFinishedHideAni",
+			"AfDungeonListLogic/m_kDialogSkillInfo/ABtn_Back=UIButtonMessage>AfDungeonListLogic/m_kDialogSkillInfo.OnBackBtn",
+			"AfDungeonListLogic/m_kDialogDungeon/AImg_EventBG1=UIButtonMessage>AfDungeonListLogic/m_kDialogDungeon.OnEventWorld",
 			"AfDungeonListLogic/m_kDialogDungeon/AImg_MultiBG1=UIButtonMessage>AfDungeonListLogic/m_kDialogDungeon.OnMultiWorld",
 			"AfDungeonListLogic/m_kDialogDungeon/AImg_RaidBG1=UIButtonMessage>AfDungeonListLogic/m_kDialogDungeon.OnRaidWorld",
 			"AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu/AniGroup1=TweenPosition>AfDungeonListLogic/m_kMultiLogic/m_kDialogMultiMenu.OnFinishedAniGroup",
@@ -235,7 +256,7 @@ static class Program
 			"AfDungeonListLogic/m_kRaidLogic/m_kDialogPetInfo/ABtnLabel_RaidCreate=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogPetInfo.OnRaidCreatBtnClick",
 			"AfDungeonListLogic/m_kRaidLogic/m_kDialogPetInfo/ABtnLabel_RaidJoin=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogPetInfo.OnRaidJoinBtnClick",
 			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidInfo/ABtnLabel_UserJewel=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidInfo.OnUseJewel",
-			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidInfo/ABtnLabel_Yellow=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidInfo.OnBase" } },
+			"AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidInfo/ABtnLabel_Yellow=UIButtonMessage>AfDungeonListLogic/m_kRaidLogic/m_kDialogRaidInfo.OnBase" }.Concat(EquipPages("AfDungeonListLogic/m_kDialogBattleEquip")).ToArray() },
 		{ "Gacha", new[] { "AfGachaLogic=AfGachaLogic", "3D_PetObject=",
 			"AfGachaLogic/m_kDialogGachaMenu/AniGroup1=TweenPosition>AfGachaLogic/m_kDialogGachaMenu.OnFinishedHideAni",
 			"AfGachaLogic/m_kDialogGachaMenu/ABtn_Premium_BG=AfUIButtonMessage_Index>AfGachaLogic/m_kDialogGachaMenu.OnMenuBtn#1",
@@ -305,26 +326,24 @@ static class Program
 			"AfMultiRewardLogic/m_kDialogMultiFriendRequest/m_kRequestList/2/ABtn_OK=AfUIButtonMessage_Index>AfMultiRewardLogic/m_kDialogMultiFriendRequest.OnRequestBtn#2",
 			"AfMultiRewardLogic/m_kDialogMultiFriendRequest/ABtnLabel_All=UIButtonMessage>AfMultiRewardLogic/m_kDialogMultiFriendRequest.OnAllRequestBtn",
 			"AfMultiRewardLogic/m_kDialogMultiFriendRequest/ABtnLabel_Cancel=UIButtonMessage>AfMultiRewardLogic/m_kDialogMultiFriendRequest.OnCancel") },
-		{ "MultiplayBattle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager", "_Battle_Manager_:isMultiplay=true", "Battle_UI=MultiplayBattle.AfBattleUIManager", "AfHudManager=AfHudManager", "AfCameraManager=MultiplayBattle.AfCameraManager",
+		{ "MultiplayBattle", Battle("_Battle_Manager_=MultiplayBattle.AfBattleManager", "_Battle_Manager_:isMultiplay=true", "Battle_UI=MultiplayBattle.AfBattleUIManager", "AfHudManager=AfHudManager", "AfCameraManager=MultiplayBattle.AfCameraManager",
 			"Battle_UI/UICamera/MainUI/Anchor_Center=UnityEngine.Transform",
 			"Battle_UI/monsterInfoIntro=UnityEngine.Animation>Battle_UI/monsterInfoIntro.DoFunction",
 			"Battle_UI/bossMonsterIntro=UnityEngine.Animation>Battle_UI/bossMonsterIntro.DoFunction",
-			"Battle_UI/battleClear=UnityEngine.Animation>Battle_UI/battleClear.DoFunction", "Battle_UI/userStatus:m_kUserList=3" } },
-		{ "Battle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager", "Battle_UI=MultiplayBattle.AfBattleUIManager", "AfHudManager=AfHudManager", "AfCameraManager=MultiplayBattle.AfCameraManager",
+			"Battle_UI/battleClear=UnityEngine.Animation>Battle_UI/battleClear.DoFunction", "Battle_UI/userStatus:m_kUserList=3") },
+		{ "Battle", Battle("_Battle_Manager_=MultiplayBattle.AfBattleManager", "Battle_UI=MultiplayBattle.AfBattleUIManager", "AfHudManager=AfHudManager", "AfCameraManager=MultiplayBattle.AfCameraManager",
 			"Battle_UI/UICamera/MainUI/Anchor_Center=UnityEngine.Transform",
 			"Battle_UI/monsterInfoIntro=UnityEngine.Animation>Battle_UI/monsterInfoIntro.DoFunction",
 			"Battle_UI/bossMonsterIntro=UnityEngine.Animation>Battle_UI/bossMonsterIntro.DoFunction",
-			"Battle_UI/battleClear=UnityEngine.Animation>Battle_UI/battleClear.DoFunction",
-			"Battle_UI/monsterStatus/AtlasBtn_Pause=UIButtonMessage>Battle_UI/monsterStatus.OnPauseBtn",
-			"Battle_UI/pauseMenu/ABtnLabel_GiveUp=UIButtonMessage>Battle_UI/pauseMenu.OnGiveUpBtn" } },
+			"Battle_UI/battleClear=UnityEngine.Animation>Battle_UI/battleClear.DoFunction") },
 		{ "TutorialIntro", new[] { "AfTutorialIntro=AfTutorialIntro", "AfTutorialIntro/_intro=TweenAlpha>AfTutorialIntro/_intro.OnFinishedHideAni",
 			"AfTutorialIntro/_intro/Desc=TweenAlpha>AfTutorialIntro/_intro.OnFinishedDescAni" } },
-		{ "TutorialBattle", new[] { "_Battle_Manager_=MultiplayBattle.AfBattleManager", "Battle_UI=MultiplayBattle.AfBattleUIManager", "AfHudManager=AfHudManager", "AfCameraManager=MultiplayBattle.AfCameraManager",
+		{ "TutorialBattle", Battle("_Battle_Manager_=MultiplayBattle.AfBattleManager", "Battle_UI=MultiplayBattle.AfBattleUIManager", "AfHudManager=AfHudManager", "AfCameraManager=MultiplayBattle.AfCameraManager",
 			"Battle_UI/monsterInfoIntro=UnityEngine.Animation>Battle_UI/monsterInfoIntro.DoFunction",
 			"Battle_UI/bossMonsterIntro=UnityEngine.Animation>Battle_UI/bossMonsterIntro.DoFunction",
 			"Battle_UI/battleClear=UnityEngine.Animation>Battle_UI/battleClear.DoFunction",
 			"_Battle_Manager_:isTutorialMode=true", "AfTutorialBattle=AfTutorialBattle", "AfTutorialBattle:_dialogGuide=Battle_UI/tutorialGuide",
-			"Battle_UI/tutorialGuide:_battleStep=5", "Battle_UI/dialoguer/Tutorail_Camera/Anchor_Center/AfDialogTalk=" } },
+			"Battle_UI/tutorialGuide:_battleStep=5", "Battle_UI/dialoguer/Tutorail_Camera/Anchor_Center/AfDialogTalk=") },
 		{ "TutorialReward", new[] { "AfTutorialReward=AfTutorialReward", "3D_PetObject=", "AfDialoguerGui=AfDialoguerGui", "AfDialoguerGui/Tutorail_Camera/Anchor_Center/AfDialogTalk=",
 			"AfTutorialReward/_dialogGetItemList=TweenScale>AfTutorialReward/_dialogGetItemList.OnFinishedAni",
 			"AfTutorialReward/_dialogGetItemList:m_kBonusImgList_1=4", "AfTutorialReward/_dialogGetItemList:m_kBonusImgList_2=4",
@@ -406,13 +425,16 @@ static class Program
 			"AfDialogEventBuyJewel/ABtnLabel_Ok=UIButtonMessage>AfDialogEventBuyJewel.OnOkBtn" } },
 		{ "Prefabs/UI/AfUIControls/AfStageBtnControl", new[] { "AfStageBtnControl/Btn=UIButtonMessage>AfStageBtnControl.OnBtnClick",
 			"AfStageBtnControl/AImg_BG=UIButtonMessage>AfStageBtnControl.OnBtnClick" } },
-		{ "Prefabs/UI/AfUIControls/AfHelpPetBtnControl", new[] { "AfHelpPetBtnControl/Btn=UIButtonMessage>AfHelpPetBtnControl.OnBtnClick" } },
+		{ "Prefabs/UI/AfUIControls/AfHelpPetBtnControl", new[] { "AfHelpPetBtnControl/Btn=UIButtonMessage>AfHelpPetBtnControl.OnBtnClick",
+			"AfHelpPetBtnControl/AImg_Icon=UIButtonMessage>AfHelpPetBtnControl.OnIconBtnClick" } },
 		{ "Prefabs/UI/AfUIControls/AfRaidListControl", new[] { "AfRaidListControl=AfRaidControl",
 			"AfRaidListControl/ABtnLabel_Creat=UIButtonMessage>AfRaidListControl.OnCreatBtn", "AfRaidListControl/ABtnLabel_Join=UIButtonMessage>AfRaidListControl.OnJoinBtn",
 			"AfRaidListControl/ABtnLabel_Recruitment=UIButtonMessage>AfRaidListControl.OnRecruitmentBtn", "AfRaidListControl/ABtnLabel_PlayIng=UIButtonMessage>AfRaidListControl.OnPlayIngBtn",
 			"AfRaidListControl/ABtnLabel_Reward=UIButtonMessage>AfRaidListControl.OnRewardBtn" } },
 		{ "Prefabs/UI/AfUIControls/AImgBtn_ItemIcon", new[] { "AImgBtn_ItemIcon=AfUIItemIconBtnControl", "AImgBtn_ItemIcon/Btn=UIButtonMessage>AImgBtn_ItemIcon.OnBtnClickIndex" } },
 		{ "Prefabs/UI/AfUIControls/AfEventZoneBtnControl", new[] { "AfEventZoneBtnControl/AImg_BG=UIButtonMessage>AfEventZoneBtnControl.OnBtnClick" } },
+		{ "CameraPath/PetSkill_Ready", new[] { "PetSkill_Ready=CameraPathBezierAnimator", "PetSkill_Ready:bezier=PetSkill_Ready" } },
+		{ "CameraPath/PetSkill_Start", new[] { "PetSkill_Start=CameraPathBezierAnimator", "PetSkill_Start:bezier=PetSkill_Start" } },
 		{ "Prefabs/UI/AfUIControls/ENFORCE", new[] { "ENFORCE=UnityEngine.Animation>ENFORCE.ShowEnforce#1.5",
 			"ENFORCE=AfSynthesisProductionControl", "ENFORCE:m_kMatList=5" } },
 		{ "Prefabs/UI/AfUIControls/FX_EVOLUTION_SKY", new[] { "FX_EVOLUTION_SKY=AfEvolutionProductionControl", "FX_EVOLUTION_SKY:m_kMatList=5" } },
@@ -446,6 +468,43 @@ static class Program
 			"%/m_kDialogStageClear/AImg_ItemIcon=TweenScale>%/m_kDialogStageClear.FinishedIconAni#0.3",
 			"%/m_kDialogStageClear/Label_Desc=TweenAlpha>%/m_kDialogStageClear.FinishedDescAni#0.3" };
 		return shared.Select(line => line.Replace("%", logic)).Concat(own).ToArray();
+	}
+
+	// A battle scene (Battle, MultiplayBattle, TutorialBattle): the scene's own lines, then the buttons
+	// of the battle's UI (the player status' side steps and pet skills, the pause button, the pause
+	// menu and the battle's option dialog)
+	static string[] Battle(params string[] own)
+	{
+		string[] shared = {
+			"Battle_UI/playerStatus/ABtn_LeftMove=UIButtonMessage>Battle_UI/playerStatus.OnLeftMoveBtn",
+			"Battle_UI/playerStatus/ABtn_RightMove=UIButtonMessage>Battle_UI/playerStatus.OnRightMoveBtn",
+			"Battle_UI/playerStatus/ABtn_Skill1=AfUIButtonMessage_Index>Battle_UI/playerStatus.OnSkillBtn#0",
+			"Battle_UI/playerStatus/ABtn_Skill2=AfUIButtonMessage_Index>Battle_UI/playerStatus.OnSkillBtn#1",
+			"Battle_UI/playerStatus/ABtn_Skill3=AfUIButtonMessage_Index>Battle_UI/playerStatus.OnSkillBtn#2",
+			"Battle_UI/monsterStatus/AtlasBtn_Pause=UIButtonMessage>Battle_UI/monsterStatus.OnPauseBtn",
+			"Battle_UI/pauseMenu/ABtnLabel_Continue=UIButtonMessage>Battle_UI/pauseMenu.OnContinueBtn",
+			"Battle_UI/pauseMenu/ABtnLabel_GiveUp=UIButtonMessage>Battle_UI/pauseMenu.OnGiveUpBtn",
+			"Battle_UI/pauseMenu/ABtnLabel_Option=UIButtonMessage>Battle_UI/pauseMenu.OnOptionBtn",
+			"Battle_UI/optionMenu=TweenScale>Battle_UI/optionMenu.OnFinishedHideAni#0.3",
+			"Battle_UI/optionMenu/ABtnLabel_Ok=UIButtonMessage>Battle_UI/optionMenu.OnOkBtn",
+			"Battle_UI/optionMenu/ABtn_BGMOn=UIButtonMessage>Battle_UI/optionMenu.OnBGMClick",
+			"Battle_UI/optionMenu/ABtn_BGMOff=UIButtonMessage>Battle_UI/optionMenu.OnBGMClick",
+			"Battle_UI/optionMenu/ABtn_FXOn=UIButtonMessage>Battle_UI/optionMenu.OnFxClick",
+			"Battle_UI/optionMenu/ABtn_FXOff=UIButtonMessage>Battle_UI/optionMenu.OnFxClick",
+			"Battle_UI/optionMenu/ABtn_PushOn=UIButtonMessage>Battle_UI/optionMenu.OnPushClick",
+			"Battle_UI/optionMenu/ABtn_PushOff=UIButtonMessage>Battle_UI/optionMenu.OnPushClick",
+			"Battle_UI/optionMenu/ABtn_ElementOn=UIButtonMessage>Battle_UI/optionMenu.OnElementClick",
+			"Battle_UI/optionMenu/ABtn_ElementOff=UIButtonMessage>Battle_UI/optionMenu.OnElementClick" };
+		return own.Concat(shared).ToArray();
+	}
+
+	// The battle preparation's five equipment pages (AfDialogBattleEquip's DragItem_0..4, each an
+	// AfBattleEquipPageControl): the icons of each are buttons of the dialog
+	static IEnumerable<string> EquipPages(string dialog)
+	{
+		string[] icons = { "AImg_WeponIcon.OnPageWeaponBtn", "AImg_HeadIcon.OnPageHeadBtn", "AImg_BodyIcon.OnPageBodyBtn", "AImg_PantsIcon.OnPagePantsBtn",
+			"AImg_PetIcon_1.OnPagePet_1Btn", "AImg_PetIcon_2.OnPagePet_2Btn", "AImg_HelperPetIcon.OnPageHelperPetBtn" };
+		return Enumerable.Range(0, 5).SelectMany(i => icons.Select(icon => dialog + "/DragItem_" + i + "/" + icon.Split('.')[0] + "=UIButtonMessage>" + dialog + "." + icon.Split('.')[1]));
 	}
 
 	// the prefab whose template is being wired, else null (the scene's objects)
