@@ -15,8 +15,7 @@ using P31RestKit;
 public class AFLogin : MonoBehaviour
 {
 	/// <summary>
-	/// May be left unassigned; Awake checks for null, but WaitAndLoad uses it without a check once
-	/// a name is set.
+	/// May be left unassigned; Awake and WaitAndLoad both check for null.
 	/// </summary>
 	public AfDialogLogin m_kDialogLogin;
 
@@ -1211,7 +1210,7 @@ public class AFLogin : MonoBehaviour
 	/// </summary>
 	private IEnumerator WaitAndLoad()
 	{
-		if( false == string.IsNullOrEmpty(MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iName) )
+		if( null != m_kDialogLogin && false == string.IsNullOrEmpty(MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iName) )
 		{
 			m_kDialogLogin.ShowDescBox();
 			m_kDialogLogin.HideLoading();
