@@ -232,8 +232,8 @@ public class AfAccumlateMissionControl : MonoBehaviour
 		kTweenScale.duration = 0.15f;
 		kTweenScale.from = a_Obj.transform.localScale;
 		kTweenScale.to = new Vector3(1f, 1f, 1f);
-		// Unlike the press, the release tween is played in reverse.
-		kTweenScale.Play(false);
+		// Like the press, the release tween is played forward, from the current scale to normal.
+		kTweenScale.Play(true);
 	}
 	#endregion
 }
