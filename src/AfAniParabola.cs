@@ -21,6 +21,7 @@ public class AfAniParabola : MonoBehaviour
 	// 추가되는 힘.
 	public Vector3 addForce = Vector3.zero;
 	private Vector3 _force = Vector3.zero;
+	private Vector3 _addForce = Vector3.zero;
 	private Vector3 _velocity = Vector3.zero;
 	// X,Y,Z축 Addforce 값 교체 여부.
 	public bool alternateAxisX;
@@ -38,7 +39,7 @@ public class AfAniParabola : MonoBehaviour
 	{
 		_delay = 0f;
 		_velocity = Vector3.zero;
-		_force = addForceType == ForceType.Once ? addForce : Vector3.zero;
+		_force = addForce;
 		if (alternateAxisX)
 		{
 			_alternateAxisXValue *= -1;
@@ -59,6 +60,9 @@ public class AfAniParabola : MonoBehaviour
 			if (EqualSign((int)_force.z, _alternateAxisZValue))
 				_force.z *= -1f;
 		}
+		_addForce = _force;
+		if (addForceType != ForceType.Once)
+			_force = Vector3.zero;
 	}
 
 	void FixedUpdate()
@@ -71,12 +75,12 @@ public class AfAniParabola : MonoBehaviour
 			return;
 		}
 		if (addForceType == ForceType.Always)
-			_force += addForce;
+			_force += _addForce;
 		else if (addForceType == ForceType.Interval)
 		{
 			if (_interval > addForceInterval)
 			{
-				_force += addForce;
+				_force += _addForce;
 				_interval = 0f;
 			}
 			else
