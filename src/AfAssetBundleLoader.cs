@@ -37,9 +37,13 @@ public class AfAssetBundleLoader : MonoSingletonPersistent<AfAssetBundleLoader> 
 					string readData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(download.text, Encoding.UTF8, true);
 					byte[] assetBundle= Convert.FromBase64String(readData);
 
+					// A load of the same name already under way is waited for first.
+					while (m_kAssetBundleCreateInProcessMap.ContainsKey(a_kName))
+						yield return null;
+					if (m_kAssetBundleMap.ContainsKey(a_kName))
+						yield break;
+
 					AssetBundleCreateRequest acr = AssetBundle.CreateFromMemory(assetBundle);
-					// Add throws if two loads of the same name overlap, because the first has not
-					// removed its entry yet.
 					m_kAssetBundleCreateInProcessMap.Add(a_kName, acr);
 					yield return acr;
 					m_kAssetBundleCreateInProcessMap.Remove(a_kName);
@@ -75,6 +79,13 @@ public class AfAssetBundleLoader : MonoSingletonPersistent<AfAssetBundleLoader> 
                 if (download.isDone && string.IsNullOrEmpty(download.error)) {
 					string readData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(download.text, Encoding.UTF8, true);
 					byte[] assetBundle= Convert.FromBase64String(readData);
+
+					while (m_kAssetBundleCreateInProcessMap.ContainsKey(a_kName))
+						yield return null;
+					if (m_kAssetBundleMap.ContainsKey(a_kName)) {
+						yield return StartCoroutine(a_kFunc(m_kAssetBundleMap[a_kName]));
+						yield break;
+					}
 
 					AssetBundleCreateRequest acr = AssetBundle.CreateFromMemory(assetBundle);
 					m_kAssetBundleCreateInProcessMap.Add(a_kName, acr);
@@ -112,6 +123,13 @@ public class AfAssetBundleLoader : MonoSingletonPersistent<AfAssetBundleLoader> 
                 if (download.isDone && string.IsNullOrEmpty(download.error)) {
 					string readData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(download.text, Encoding.UTF8, true);
 					byte[] assetBundle= Convert.FromBase64String(readData);
+
+					while (m_kAssetBundleCreateInProcessMap.ContainsKey(a_kName))
+						yield return null;
+					if (m_kAssetBundleMap.ContainsKey(a_kName)) {
+						yield return StartCoroutine(a_kFunc(m_kAssetBundleMap[a_kName], datas));
+						yield break;
+					}
 
 					AssetBundleCreateRequest acr = AssetBundle.CreateFromMemory(assetBundle);
 					m_kAssetBundleCreateInProcessMap.Add(a_kName, acr);
