@@ -428,6 +428,8 @@ public class AfBattleRewardProtocol : MonoBehaviour
                     //획득 순서
                     kAddMaterial.m_iAcquireTime = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEnhanceMaterialsCount() + 1;
 
+                    MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddEnhanceMaterials(kAddMaterial);
+
                     //보상
                     AfRewardItemInfo kRewardItem = new AfRewardItemInfo();
                     kRewardItem.m_kMaterialsData = kAddMaterial;
