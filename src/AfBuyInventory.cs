@@ -407,10 +407,25 @@ public class AfBuyInventory : MonoSingletonPersistent<AfBuyInventory>
                 m_bSendError = true;
             }
 
-            // On failure the dialog's hide animation delivers the message box. In full-inventory
-            // mode that handler does not read these error flags, so they are only acted on when
-            // OnFinishedBuyInventoryHideAni is the handler that runs.
-            m_kDialogBuyInventory.HideAni();
+            // On failure in expansion mode the dialog's hide animation delivers the message box.
+            // In full-inventory mode the dialog is already hidden, so the message box is shown here
+            // and its OK reopens the full-inventory dialog (or runs the fatal path on a send error).
+            if (m_bBuyInventory == true)
+            {
+                m_kDialogBuyInventory.HideAni();
+            }
+            else if (m_bBuyInventoryError == true)
+            {
+                m_bBuyInventoryError = false;
+                string Desc = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputStringTable.GetOutputString(10200);
+                MonoSingletonPersistent<AfGlobalUI>.Instance.ShowMsgBox(Desc, OnMsgBoxCancelBtn);
+            }
+            else
+            {
+                m_bSendError = false;
+                string Desc = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputStringTable.GetOutputString(10201);
+                MonoSingletonPersistent<AfGlobalUI>.Instance.ShowMsgBox(Desc, OnError);
+            }
         }
 
         // m_bSend is cleared after every reply, including failures, so a new purchase can be sent.
