@@ -313,19 +313,26 @@ public class AfBuyStamina : MonoSingletonPersistent< AfBuyStamina >
 			
 			int iStamina = (int)JsonRoot["stamina_data"].AsObject["curr_stamina"].AsNumber;
 
-            // Assumes the lobby scene; no null check on the LobbyLogic object here.
-            AfLobbyLogic kLogic = GameObject.Find("LobbyLogic").GetComponent<AfLobbyLogic>();
+            // The LobbyLogic object exists only in the lobby scene.
+            GameObject kLobbyObj = GameObject.Find("LobbyLogic");
+            AfLobbyLogic kLogic = kLobbyObj != null ? kLobbyObj.GetComponent<AfLobbyLogic>() : null;
 
-			kLogic.m_kDialogCharInfo.ShowEffect( 3 );
+			if ( kLogic != null )
+			{
+				kLogic.m_kDialogCharInfo.ShowEffect( 3 );
 
-			// Animates from the old local stamina, so this call must come before the stored value
-			// is overwritten.
-			kLogic.m_kDialogCharInfo.PlayStaminaAni(AfGlobalData.Instance.m_kCharInfo.m_iStamina, iStamina);
+				// Animates from the old local stamina, so this call must come before the stored value
+				// is overwritten.
+				kLogic.m_kDialogCharInfo.PlayStaminaAni(AfGlobalData.Instance.m_kCharInfo.m_iStamina, iStamina);
+			}
 
 			AfGlobalData.Instance.m_kCharInfo.m_iStamina = iStamina;
 			AfGlobalData.Instance.m_kCharInfo.m_iJewel = iJewel;
 
-			AfGlobalData.Instance.UpdataLobbyCharInfoUI();
+			if ( kLogic != null )
+			{
+				AfGlobalData.Instance.UpdataLobbyCharInfoUI();
+			}
 		}
 		else
 		{
