@@ -287,14 +287,14 @@ public static class AfDefines
 	}
 
 	/// <summary>
-	/// The epoch is converted to local time before the seconds are added. Example: timestamp 3600
-	/// gives the epoch's local time plus one hour. The uint type keeps the value non-negative.
+	/// The seconds are added to the UTC epoch and the result is converted to local time. Example:
+	/// timestamp 3600 gives 01:00 UTC on the epoch day in local time. The uint type keeps the value non-negative.
 	/// </summary>
 	public static System.DateTime ConvertTimestampToDateTime(uint timeStamp)
 	{
-		System.DateTime dateTimeBase = new System.DateTime(1970, 1, 1);
-		dateTimeBase = dateTimeBase.ToLocalTime();
-		return dateTimeBase.AddSeconds(timeStamp);
+		System.DateTime dateTimeBase = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+		dateTimeBase = dateTimeBase.AddSeconds(timeStamp);
+		return dateTimeBase.ToLocalTime();
 	}
 
 	//	보상
