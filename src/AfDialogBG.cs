@@ -10,6 +10,7 @@ public class AfDialogBG : AfDialog
 	public GameObject Img_ZoneBG_03;// ゾーン画面03背景
 
 	eBGType			m_eType;						// 表示する画像の種類
+	bool			m_bVisible;						// 背景表示中か
 
 	/// <summary>
 	/// 初期化処理
@@ -25,13 +26,14 @@ public class AfDialogBG : AfDialog
 	public void ShowBG( eBGType a_eType )
 	{
 		// 既に表示されている画像だったら終了
-		if( m_eType == a_eType )
+		if( m_bVisible && m_eType == a_eType )
 			return;
 
 		// 別の画像を表示していたら非表示にする
 		HideBG();
 
 		m_eType = a_eType;
+		m_bVisible = true;
 
 		Texture2D kTexture = MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalResources.GetBgTexture( m_eType );
 
@@ -78,6 +80,7 @@ public class AfDialogBG : AfDialog
 	/// </summary>
 	public void HideBG()
 	{
+		m_bVisible = false;
 		Img_BaseBG.SetActive( false );
 		Img_HomeBG.SetActive( false );
 		Img_GachaBG.SetActive( false );
