@@ -191,8 +191,8 @@ public class AfDialogBattleEquip : AfDialog
 					Vector3 kPos = m_kUIDraggablePanel.transform.localPosition;
 					
 					// Page snap runs once the show animation has finished; it repeats each frame
-					// until the panel sits at minus page times cell width.
-					if( kPos.x != m_iEquipPage * kGrid.cellWidth * -1.0f )
+					// until the panel sits at minus page times cell width plus the grid offset.
+					if( kPos.x != ( m_iEquipPage * kGrid.cellWidth + kGrid.transform.localPosition.x ) * -1.0f )
 					{
 						kPos.x = m_iEquipPage * kGrid.cellWidth;
 						kPos.x += kGrid.transform.localPosition.x;
