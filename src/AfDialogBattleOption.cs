@@ -171,8 +171,8 @@ public class AfDialogBattleOption : AfDialog
             return;
         }
 
-        // Plays the same tween forward as ShowAni; only m_bShowAni differs between the two.
-        kTween.Play( true );
+        // Plays the same tween as ShowAni, in reverse.
+        kTween.Play( false );
 
         m_bShowAni = false;
     }
