@@ -179,9 +179,8 @@ public class AfDialogCharacterZoom : AfDialog
 			else
 				tempTargetRotate = MonoSingleton<AfMannequinManager>.Instance.GetRotate(m_iCharacterIndex);
 
-			// Comparing whole-degree magnitudes stops smoothing once within about one degree. A
-			// target of the opposite sign with the same magnitude also counts as reached.
-			if((int)Mathf.Abs(tempTargetRotate) != (int)Mathf.Abs(m_fTargetRotate))
+			// Comparing whole degrees stops smoothing once within about one degree.
+			if((int)tempTargetRotate != (int)m_fTargetRotate)
 			{
 				float fCurrRotate = Mathf.SmoothDamp(tempTargetRotate, m_fTargetRotate, ref m_fVelocity_x, 0.2f);
 				
@@ -230,7 +229,7 @@ public class AfDialogCharacterZoom : AfDialog
 			else
 				tempTargetRotate = MonoSingleton<AfMannequinManager>.Instance.GetRotate(m_iCharacterIndex);
 			
-			if((int)Mathf.Abs(tempTargetRotate) != (int)Mathf.Abs(m_fTargetRotate))
+			if((int)tempTargetRotate != (int)m_fTargetRotate)
 			{
 				float fCurrRotate = Mathf.SmoothDamp(tempTargetRotate, m_fTargetRotate, ref m_fVelocity_x, 0.2f);
 				
