@@ -230,6 +230,7 @@ public class AfDialogFriendGachaReward : AfDialog
 				{
 					m_kEffectObjList[i].SetActive( false );
 				}
+				MonoSingletonPersistent<AfGlobalData>.Instance.SetActiveLobbyBtn( true );
 			}
 		}
 		else
