@@ -285,9 +285,9 @@ public class AfDialogFriendRequestList : AfDialog{
 			kTweenPos.from = new Vector3(640, kPosition.y, 0);
 			kTweenPos.to = new Vector3(0, kPosition.y, 0);
 			
-			// An index past the last visible slot means scrolling down, so the oldest tracked cell
-			// drops from the front; otherwise the last drops and the new one goes in front.
-			if(m_kDragglePanel.GetMaxShowCount()-1 < index)
+			// A cell placed below the last tracked cell means scrolling down, so the oldest tracked
+			// cell drops from the front; otherwise the last drops and the new one goes in front.
+			if(Mathf.Abs(kPosition.y) > Mathf.Abs(m_kFriendRequestList[m_kFriendRequestList.Count-1].transform.localPosition.y))
 			{
 				m_kFriendRequestList.RemoveAt(0);
 				m_kFriendRequestList.Add(cell);
