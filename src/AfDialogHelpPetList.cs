@@ -569,12 +569,12 @@ public class AfDialogHelpPetList : AfDialog
         }
 
         TweenPosition kLastTweenPosition = null;
-        // iLastIndex is 0 when no row passes the bottom edge, and then the callback goes on row 0.
+        // iLastIndex is 0 when no row passes the bottom edge, and then the callback goes on the last row.
         // Otherwise it goes on the row just above the first hidden one. For example, with rows 0
         // to 7 and row 5 the first hidden, row 4 gets it.
         if (iLastIndex == 0)
         {
-            kLastTweenPosition = m_kHelpPetList[iLastIndex].GetComponent<TweenPosition>();
+            kLastTweenPosition = m_kHelpPetList[m_kHelpPetList.Count - 1].GetComponent<TweenPosition>();
         }
         else
         {
