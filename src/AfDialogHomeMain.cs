@@ -268,13 +268,18 @@ public class AfDialogHomeMain : AfDialog
 	//-----------------------------------------------------------------
 	public void ClearBannerList()
 	{
+		foreach( GameObject kBanner in m_kBannerList )
+		{
+			if( kBanner != null )
+				UnityEngine.Object.Destroy( kBanner );
+		}
 		m_kBannerList.Clear();
 	}
 
 	public void AddBannerImg( Texture2D a_kTexture )
 	{
-		// Each call adds a new instance of the banner prefab, and ClearBannerList only empties the
-		// list without destroying the old instances.
+		// Each call adds a new instance of the banner prefab, and ClearBannerList destroys the old
+		// instances before emptying the list.
 		GameObject kClone = Resources.Load( "Prefabs/UI/AfUIControls/Banner" ) as GameObject; 
 		kClone = UnityEngine.Object.Instantiate( kClone ) as GameObject;
 
