@@ -25,6 +25,7 @@ public class AfDialogIntro : AfDialog
     private int m_iShowIndex = 0;
 
     private bool m_bInput = false;
+    private int m_iPageNo = 0;
     private string _windowTargetText = string.Empty;
     private List<AfIntroData> m_kIntroDataList = new List<AfIntroData>();
 
@@ -363,7 +364,7 @@ public class AfDialogIntro : AfDialog
         m_bInput = m_iLength > 5 ? true : false;
 
         // Once the whole text is shown the dialogue continues by itself after two seconds. A click
-        // can also start WaitNext, so ContinueDialogue may run twice for one page.
+        // can also start WaitNext, but only the first one to finish continues the page.
         if (_windowTargetText.Length <= m_iLength)
         {
             StartCoroutine(WaitNext(2.0f));
@@ -372,7 +373,11 @@ public class AfDialogIntro : AfDialog
 
     IEnumerator WaitNext(float delay)
     {
+        int iPageNo = m_iPageNo;
         yield return new WaitForSeconds(delay);
+        if (iPageNo != m_iPageNo)
+            yield break;
+        m_iPageNo++;
         Dialoguer.ContinueDialogue();
     } 
 }
