@@ -255,8 +255,8 @@ public class AfDialogMailList : AfDialog
 	}
 
 	/// <summary>
-	/// Callback for each cell the panel fills. After the first fill, cells are recycled: an index
-	/// past the visible count means scrolling down, so the oldest cell leaves the front and the new
+	/// Callback for each cell the panel fills. After the first fill, cells are recycled: a cell
+	/// that was at the front means scrolling down, so the oldest cell leaves the front and the new
 	/// one joins the back; otherwise the back one leaves and the new one joins the front.
 	/// </summary>
 	private void OnSetValue( int index, GameObject cell )
@@ -303,7 +303,7 @@ public class AfDialogMailList : AfDialog
 		}
 		else
 		{
-			if ( (int)m_kDragglePanel.GetMaxShowCount()-1 < index)
+			if ( m_kMailList.Count > 0 && m_kMailList[0] == cell )
 			{
 				m_kMailList.RemoveAt( 0 );
 				m_kMailList.Add ( cell );
