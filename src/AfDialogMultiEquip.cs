@@ -152,9 +152,9 @@ public class AfDialogMultiEquip : AfDialog
 					// This snaps the panel to m_iEquipPage one frame after the show animation
 					// finishes. The first pass moves the panel and clip range. The next frame sees
 					// the matching x, sets the clip range again from it and clears the flag. The
-					// check uses the negated page offset without the grid x, so it only settles in
-					// one pass when the grid's local x is 0.
-					if(kPanelV.x != m_iEquipPage * kGrid.cellWidth * -1.0f)
+					// check uses the negated page offset plus the grid x, the same value the first
+					// pass sets.
+					if(kPanelV.x != (m_iEquipPage * kGrid.cellWidth + kGrid.transform.localPosition.x) * -1.0f)
 					{
 						kPanelV.x = (m_iEquipPage * kGrid.cellWidth);
 						kPanelV.x = kPanelV.x + kGrid.transform.localPosition.x;
