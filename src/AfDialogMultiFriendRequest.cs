@@ -118,6 +118,8 @@ public class AfDialogMultiFriendRequest : AfDialog
 	{
 		for( int i = 0 ; i < m_kRequestList.Count ; ++i )
 		{
+			foreach( BoxCollider kCollider in m_kRequestList[i].transform.Find( "ABtn_OK" ).GetComponentsInChildren<BoxCollider>( true ) )
+				kCollider.enabled = true;
 			m_kRequestList[i].SetActive( false );
 		}
 

@@ -26,6 +26,7 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return (T)(object)m_gameObject.GetInChildren(typeof(T), Assembly.GetCallingAssembly()); }
 		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }

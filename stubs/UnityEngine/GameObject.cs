@@ -176,18 +176,19 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		public T[] GetComponentsInChildren<T>()
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			var list = new List<Component>();
-			if (ActiveForQuery) CollectInChildren(typeof(T), list);
+			if (includeInactive || ActiveForQuery) CollectInChildren(typeof(T), list, includeInactive);
 			return Cast<T>(list.ToArray());
 		}
-		void CollectInChildren(Type type, List<Component> list)
+		void CollectInChildren(Type type, List<Component> list, bool includeInactive)
 		{
-			if (!m_activeSelf) return;
+			if (!m_activeSelf && !includeInactive) return;
 			foreach (Component c in m_components)
 				if (!c.m_destroyed && type.IsInstanceOfType(c)) list.Add(c);
-			foreach (Transform child in m_transform.m_children) child.gameObject.CollectInChildren(type, list);
+			foreach (Transform child in m_transform.m_children) child.gameObject.CollectInChildren(type, list, includeInactive);
 		}
 
 		static T[] Cast<T>(Component[] a)
