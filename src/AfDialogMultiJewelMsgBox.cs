@@ -161,9 +161,10 @@ public class AfDialogMultiJewelMsgBox : AfDialog
 	
 	private void OnOkBtn()
 	{
-		if( m_bActiveOkBtn == false )
+		if( m_bActiveOkBtn == false || m_bShowAni == false )
 			return;
 		
+		StopAllCoroutines();
 		HidePlayAni();
 		m_bOkClick = true;
 		
@@ -172,6 +173,10 @@ public class AfDialogMultiJewelMsgBox : AfDialog
 	
 	private void OnCancelBtn()
 	{
+		if( m_bShowAni == false )
+			return;
+		
+		StopAllCoroutines();
 		HidePlayAni();
 		m_bCancelClick = true;
 		
