@@ -21,6 +21,7 @@ public class AfDialogMultiOption : AfDialog
 	private bool		m_bShowAni			= false;
 	private bool		m_bPlayAni			= false;
 	private bool		m_bOpen				= false;
+	private bool		m_bSavedOpen		= false;
 	
 	public void SetUp()
 	{
@@ -59,6 +60,7 @@ public class AfDialogMultiOption : AfDialog
 	public void SetOpen( bool a_bOpen )
 	{
 		m_bOpen = a_bOpen;
+		m_bSavedOpen = a_bOpen;
 		Checkbox_Open.GetComponentInChildren<UICheckbox>().isChecked	= a_bOpen;
 		Checkbox_Secret.GetComponentInChildren<UICheckbox>().isChecked	= !a_bOpen;
 	}
@@ -91,14 +93,14 @@ public class AfDialogMultiOption : AfDialog
 	/// </summary>
 	private void OnCheckBoxOpen( bool a_bChecked )
 	{
-		m_bOpen = true;
+		m_bOpen = a_bChecked;
 		Checkbox_Secret.GetComponentInChildren<UICheckbox>().isChecked = !a_bChecked;
 		Checkbox_Open.GetComponentInChildren<UICheckbox>().isChecked = a_bChecked;
 	}
 	
 	private void OnCheckBoxSecret( bool a_bChecked )
 	{
-		m_bOpen = false;
+		m_bOpen = !a_bChecked;
 		Checkbox_Open.GetComponentInChildren<UICheckbox>().isChecked = !a_bChecked;
 		Checkbox_Secret.GetComponentInChildren<UICheckbox>().isChecked = a_bChecked;
 	}
@@ -122,6 +124,7 @@ public class AfDialogMultiOption : AfDialog
 		
 		MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound( SoundIndex.FX_BackClick, false, 0.0f, 0.0f );
 
+		m_bOpen = m_bSavedOpen;
 		HideAni();
 	}
 	
