@@ -62,6 +62,7 @@ public class AfDialogMultiRoomList : AfDialog
 	/// start position.
 	/// </summary>
 	private bool m_bFirstSetValue; // 처음 등록 값이 있는지
+	private int m_iLastSetIndex; // most recently filled row index
     public bool m_bBtnAtive = true;
 
 	//==============================================================================================//
@@ -289,8 +290,8 @@ public class AfDialogMultiRoomList : AfDialog
 			m_kMultiRoomList.Add(cell);
 		}
 
-		// max  - 1 < index 이면 아이템 추가하는데 원래 끝꺼를 사용하는지
-		else if (m_kDragglePanel.GetMaxShowCount() - 1 < index)
+		// An index above the last filled one means scrolling down, reusing the top cell at the end
+		else if (m_iLastSetIndex < index)
 		{
 			// Up view
 			m_kMultiRoomList.RemoveAt(0);
@@ -309,6 +310,7 @@ public class AfDialogMultiRoomList : AfDialog
 			m_kMultiRoomList.Insert(0, cell);
 		}
 
+		m_iLastSetIndex = index;
 	}
 
 	// TweenPosition Callback 위치 재조정
