@@ -438,7 +438,7 @@ public class AfDialogNoteList : AfDialog
 
     public void ShowSortBtn(bool a_bShow)
     {
-        ABtnLabel_Sort.SetActive(false);
+        ABtnLabel_Sort.SetActive(a_bShow);
     }
 
     //---------------------------------------------------------------------------------
