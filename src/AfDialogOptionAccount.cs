@@ -89,10 +89,10 @@ public class AfDialogOptionAccount : AfDialog
         AniGroup1.GetComponent<AfTweenPosAniControl>().PlayAni(true);
         AniGroup2.GetComponent<AfTweenPosAniControl>().PlayAni(true);
         
-        // The label texts are cleared on every show, so earlier mail and password input does not
+        // The input texts are cleared on every show, so earlier mail and password input does not
         // carry over.
-        EditBox_Mail.GetComponentInChildren<UILabel>().text = string.Empty;
-        EditBox_Pass.GetComponentInChildren<UILabel>().text = string.Empty;
+        EditBox_Mail.GetComponentInChildren<UIInput>().text = string.Empty;
+        EditBox_Pass.GetComponentInChildren<UIInput>().text = string.Empty;
 
         m_bShowAni = true;
 
@@ -145,10 +145,10 @@ public class AfDialogOptionAccount : AfDialog
 
 		if(m_kAccountDelegate != null)
         {
-            // The mail and password are read from the displayed label texts and passed as they
+            // The mail and password are read from the input boxes and passed as they
             // are, even when empty.
-            string strMail = EditBox_Mail.GetComponentInChildren<UILabel>().text;
-            string strPass = EditBox_Pass.GetComponentInChildren<UILabel>().text;
+            string strMail = EditBox_Mail.GetComponentInChildren<UIInput>().text;
+            string strPass = EditBox_Pass.GetComponentInChildren<UIInput>().text;
 			m_kAccountDelegate(strMail, strPass);
         }
 
