@@ -92,7 +92,7 @@ public class AfDialogOptionMenu : AfDialog
         }
 
         m_bShowAni = true;
-        m_bPlayAni = false;
+        m_bPlayAni = true;
 
         AfGlobalData.Instance.SetActiveLobbyBtn(false);
     }
@@ -110,7 +110,7 @@ public class AfDialogOptionMenu : AfDialog
         }
 
         m_bShowAni = false;
-        m_bPlayAni = false;
+        m_bPlayAni = true;
 
         AfGlobalData.Instance.SetActiveLobbyBtn(false);
     }

@@ -25,7 +25,7 @@ public class JobOptionTests
 		PlayerPrefsManager.SetInt("Option_BGM", 0);
 		PlayerPrefsManager.SetInt("Option_Push", 1);
 		AfOptionLogic kLogic = NewOption();
-		Player.Run(20);
+		Player.Run(30);
 
 		kLogic.m_kDialogOptionMenu.SendMessage("OnMenuBtn", 0);
 		Player.Run(20);
