@@ -725,7 +725,7 @@ public class AfDialogPetInfo : AfDialog
 			if(!a_bFriend)
 			{
 				PorgressBar_Friendly.GetComponentInChildren<UISlider>().sliderValue = a_fRatio;
-				Label_FriendlyCount.GetComponentInChildren<UILabel>().text = a_kLv;
+				Label_FriendlyCount.GetComponentInChildren<UILabel>().text = a_kFriendCount;
 			}
 		}
 	}
