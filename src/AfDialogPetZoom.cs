@@ -195,9 +195,9 @@ public class AfDialogPetZoom : AfDialog
 			
 			float fValue = MonoSingleton<AfMannequinManager>.Instance.GetPetRotate();
 			
-			// Compares absolute values, so a target of -30 and a current of 30 count as equal and
-			// no rotation is applied.
-			float fTempRotateValue = Mathf.Abs(Mathf.Abs(fValue) - Mathf.Abs(m_fTargetRotate));
+			// Compares the signed values, so a target of -30 and a current of 30 still differ and
+			// rotation is applied.
+			float fTempRotateValue = Mathf.Abs(fValue - m_fTargetRotate);
 
 			if(fTempRotateValue > 0.1f)
 			{
@@ -231,7 +231,7 @@ public class AfDialogPetZoom : AfDialog
 			
 			float fValue = MonoSingleton<AfMannequinManager>.Instance.GetPetRotate();
 			
-			float fTempRotateValue = Mathf.Abs(Mathf.Abs(fValue) - Mathf.Abs(m_fTargetRotate));
+			float fTempRotateValue = Mathf.Abs(fValue - m_fTargetRotate);
 			
 			if (fTempRotateValue > 0.1f)
 			{
