@@ -207,6 +207,10 @@ public class AfDialogPlayInfo : AfDialog
             {
                 filledSprite.enabled = false;
             }
+            else
+            {
+                filledSprite.enabled = true;
+            }
         }
 
         if (petType == PetType.Traveler)
