@@ -83,6 +83,7 @@ public class AfDialogProtocolLoading : AfDialog
 		AImg_LoadIngIcon.SetActive(false);
 		UI_Label.SetActive(false);
 		
+		StopCoroutine("WaitHide");
 		StartCoroutine("WaitForShow");
 	}
 
@@ -128,7 +129,7 @@ public class AfDialogProtocolLoading : AfDialog
 		
 		// 관리지침이나 매우 짧은 시간에 끄고 켜고를 반복하던 서버통신 코드가 있었음
 		// 버벅거림 해결을 위해 통신에 로딩 띄우는 시간을 늦추기 때문에 띄웠다가 한개에 답변이 서버통신 코드들의 답변이 다 들어와도 로딩이 꺼지지 않는 상황 방지
-		if (m_fShowStartTime + m_fShowTime > Time.time)
+		if (Img_BG.activeSelf && m_fShowStartTime + m_fShowTime > Time.time)
 		{
 			// Example: shown at 10.0s and hidden at 10.4s, the overlay stays until 11.0s instead
 			// of vanishing at once.
