@@ -282,6 +282,7 @@ public class AfDialogRaidInfo : AfDialog
                 m_iRemainTime = 0;
              
             SetBaseBtnLabel();
+            StopCoroutine("UpdateRemainTime");
             StartCoroutine("UpdateRemainTime");
         }
         
@@ -671,6 +672,8 @@ public class AfDialogRaidInfo : AfDialog
 		int		iListCount = m_kData.m_kRewardList.Count - m_kRewardControlList.Count;
 		if (iListCount > 0)
 		{
+			int			iStartIndex = m_kRewardControlList.Count;
+			
 			GameObject		kPrefab	= Resources.Load("Prefabs/UI/AfUIControls/AfRaidRewardContol") as GameObject;
 			for (int i = 0; i < iListCount; ++i)
 			{
@@ -681,7 +684,7 @@ public class AfDialogRaidInfo : AfDialog
 				kControl.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 				// Rows sit 110 units apart, matching the 110 step used for the background height
 				// and in UpdatePos.
-				kControl.transform.localPosition = new Vector3(-160, (i * -110), -6);
+				kControl.transform.localPosition = new Vector3(-160, ((i + iStartIndex) * -110), -6);
 				
 				m_kRewardControlList.Add(kControl);
 			}
@@ -721,9 +724,6 @@ public class AfDialogRaidInfo : AfDialog
 	/// </summary>
 	void		SetUserListInfo()
 	{
-		if (m_kData.m_kUserList.Count < 1)
-			return;
-		
 		int		iListCount = m_kData.m_kUserList.Count - m_kUserControlList.Count;
 		if (iListCount > 0)
 		{
