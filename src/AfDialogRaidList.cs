@@ -377,8 +377,10 @@ public class AfDialogRaidList : AfDialog
 			if(kPosAni == null || kAniCtrl == null)
 			{	continue;    }
 			
-			// Cells whose row lies above the panel top are skipped and keep their previous index
-			// and callback.
+			kPosAni.eventReceiver = null;
+			kPosAni.callWhenFinished = string.Empty;
+			
+			// Cells whose row lies above the panel top are skipped and keep their previous index.
 			if((Mathf.Abs(kPos.y) + fTempGap) < fBattleArea)
 			{    continue;    }
 			
