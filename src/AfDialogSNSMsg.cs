@@ -77,6 +77,11 @@ public class AfDialogSNSMsg : AfDialog {
 			// After a hide, stops the ticker coroutines and message sending so no tween restarts
 			// on a hidden dialog.
 			StopAllCoroutines();
+			TweenPosition kTween = AImgLabel_SNS.GetComponentInChildren<TweenPosition>();
+			if( null != kTween )
+			{
+				kTween.enabled = false;
+			}
 			MonoSingletonPersistent<AfSNSMsg>.Instance.StopSendSNSList();
 		}
 	}
