@@ -772,7 +772,7 @@ public class AfDialogSynthesisReward : AfDialog
             }
             else
             {
-                StartCoroutine( NextProduction(1.0f) );
+                StartCoroutine( "NextProduction", 1.0f );
             }
         }
 	}
@@ -871,7 +871,7 @@ public class AfDialogSynthesisReward : AfDialog
 	
 	void FinishedNextLvUpExpAni()
 	{
-		StartCoroutine( NextProduction(0.0f) );
+		StartCoroutine( "NextProduction", 0.0f );
 	}
 	
 	/// <summary>
@@ -887,6 +887,11 @@ public class AfDialogSynthesisReward : AfDialog
 		m_kRewardInfoList.RemoveAt(0);
 
 		// The count check guards the head access after RemoveAt.
+		if( m_kRewardInfoList.Count <= 0 )
+		{
+			StartSkillProduction();
+		}
+		else
 		if( m_kRewardInfoList.Count > 0 &&
 			m_kRewardInfoList[0].m_bMaxLv == true )
 		{
@@ -922,7 +927,7 @@ public class AfDialogSynthesisReward : AfDialog
 			else
 			{
 				SetSkillLv(0, m_kRewardSkillInfoList_1[0].m_kName, m_kRewardSkillInfoList_1[0].m_iSkillLv, m_kRewardSkillInfoList_1[0].m_iSkillMaxLv);
-				StartCoroutine( PlaySkillProgressBarAni_1() );
+				StartCoroutine( "PlaySkillProgressBarAni_1" );
 				return;
 			}
 		}
@@ -938,7 +943,7 @@ public class AfDialogSynthesisReward : AfDialog
 			else
 			{
 				SetSkillLv(1, m_kRewardSkillInfoList_2[0].m_kName, m_kRewardSkillInfoList_2[0].m_iSkillLv, m_kRewardSkillInfoList_2[0].m_iSkillMaxLv);
-				StartCoroutine( PlaySkillProgressBarAni_2() );
+				StartCoroutine( "PlaySkillProgressBarAni_2" );
 				return;
 			}
 		}
@@ -1186,6 +1191,9 @@ public class AfDialogSynthesisReward : AfDialog
 		// are not matched by the name.
 		StopCoroutine( "PlayProgressBarSound" );
 		StopCoroutine( "PlayPlusCountAni" );
+		StopCoroutine( "NextProduction" );
+		StopCoroutine( "PlaySkillProgressBarAni_1" );
+		StopCoroutine( "PlaySkillProgressBarAni_2" );
 		MonoSingletonPersistent<AfSoundManager>.Instance.StopSound( SoundIndex.FX_Result_Score );
 		MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound( SoundIndex.FX_BtnClick, false );
 		
