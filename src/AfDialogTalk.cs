@@ -72,17 +72,18 @@ public class AfDialogTalk : AfDialog
 	/// </summary>
 	public void TalkStart(eTalkOption eOption)
 	{
+		_option = eOption;
 		_shadow.SetActive(true);
 		_background = ( eOption == eTalkOption.eTopLeft || eOption == eTalkOption.eTopRight ) ? _bgTop.gameObject : _bgBottom.gameObject;
 		_background.SetActive(true);
 
 		
 
-		// This reactivates whatever box was chosen by the previous call, before _talk is
+		// This hides whatever box was chosen by the previous call, before _talk is
 		// reassigned below.
 		if(_talk != null)
 		{						
-			_talk.SetActive(true);
+			_talk.SetActive(false);
 		}
 
 		// Both double options share one box, so their order relative to the solo ones matters for
@@ -101,6 +102,7 @@ public class AfDialogTalk : AfDialog
 		{
 			// The typing effect reports its end through NextEffectOn, which shows the "next"
 			// marker.
+			_talk.SetActive(true);
 			_textEffect = _talk.transform.FindChild("3 Talk").gameObject.GetComponent<AfTextEffect>();
 			_textEffect.SetEffectEndDelegate(NextEffectOn);
 		}
