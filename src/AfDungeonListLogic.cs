@@ -3144,12 +3144,19 @@ public class AfDungeonListLogic : MonoBehaviour
 	{
 		MonoSingletonPersistent<AfGlobalUI>.Instance.HideBlackUI();
 
+		AfZoneData kZone = MonoSingletonPersistent<AfGlobalData>.Instance.m_kDungeonDataTable.GetZoneData(m_iZoneIndex);
 		AfStageData kStage = MonoSingletonPersistent<AfGlobalData>.Instance.m_kDungeonDataTable.GetStageData(m_iStageIndex);
-		// Compares against the stage's base stamina, without the event scaling, and requires more
-		// than that amount rather than at least that amount.
-		if( MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iStamina > kStage.m_iUseStamina )
+		int iUseStamina = kStage.m_iUseStamina;
+		string kEventTemp = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetEventEndTime( kZone.m_Event_DateTime );
+		if( kZone.m_Event_Type == 6 && kEventTemp.Length > 0 )
 		{
-			SendEntranceStage();
+			iUseStamina = (int)( kZone.m_Event_Rate * iUseStamina );
+		}
+		// Uses the same stamina figure as OnBattleStartBtn, which then checks the cost and sends
+		// the entry once.
+		if( MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iStamina >= iUseStamina )
+		{
+			OnBattleStartBtn();
 		}
 	}
 
