@@ -1,4 +1,5 @@
 using System.IO;
+using System.Globalization;
 
 using System.Text;
 using System.Text.RegularExpressions;
@@ -40,15 +41,17 @@ public class AfEnhanceCoinTable : MonoSingletonPersistent<AfEnhanceCoinTable> {
 		// Read each row.
 		for (int i = 0; i < rows.Length; ++i) 
 		{ 
+			if (rows[i].Trim().Length == 0)
+				continue;
 			// Split row into cells.
 			string[] cells = Regex.Split(rows[i], "\t"); 
 
 			m_iBaseCoin	= int.Parse(cells[0]);
-			// float.Parse uses the current culture, so the decimal separator in the file has to
-			// match the device locale.
-			m_fGrade	= float.Parse(cells[1]);
-			m_fPet		= float.Parse(cells[2]);
-			m_fItem		= float.Parse(cells[3]);
+			// float.Parse uses the invariant culture, so the decimal separator in the file is
+			// read as a dot regardless of the device locale.
+			m_fGrade	= float.Parse(cells[1], CultureInfo.InvariantCulture);
+			m_fPet		= float.Parse(cells[2], CultureInfo.InvariantCulture);
+			m_fItem		= float.Parse(cells[3], CultureInfo.InvariantCulture);
 			m_iPlusCoin	= int.Parse(cells[4]);
 		}
 		
