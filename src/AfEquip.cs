@@ -1713,7 +1713,7 @@ public class AfEquip : MonoBehaviour {
 						if(kCostList[kEquipTypeList[j]] >= kData.m_iCost)
 						{
 							//갑옷일 경우 Set 장착 풀어줌
-							if(kEquipTypeList[j] == (int)eEquipType.eBody && kData.m_iIndex >= 40000)
+							if(kEquipTypeList[j] == (int)eEquipType.eBody && kData.m_iIndex >= 40000 && (kIsPossibleEquip[kEquipTypeList[j]] == true || kData.m_iType != (int)eItemType.eItemType_Temporary))
 							{
 								kSelectedList[(int)eEquipType.ePants] = 0;								
 								bIsWeaponEquip = true;
