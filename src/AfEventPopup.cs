@@ -294,9 +294,10 @@ public class AfEventPopup : MonoSingletonPersistent<AfEventPopup>
         m_kDialogEventPopup.SetActive(false);
 
         // The gacha branch acts only when LobbyLogic exists. From battle, nothing else happens
-        // after the popup is deactivated, and m_bEventGacha stays set.
+        // after the popup is deactivated, and m_bEventGacha is cleared either way.
         if (m_bEventGacha) 
         {
+            m_bEventGacha = false;
             GameObject lobbyLogic = GameObject.Find("LobbyLogic");
             if (lobbyLogic)
             {
@@ -450,7 +451,8 @@ public class AfEventPopup : MonoSingletonPersistent<AfEventPopup>
 
     private void OnBuyJewelCancelBtn()
     {
-        AfLobbyLogic lobby = GameObject.Find("LobbyLogic").GetComponent<AfLobbyLogic>();
+        GameObject goLobby = GameObject.Find("LobbyLogic");
+        AfLobbyLogic lobby = goLobby ? goLobby.GetComponent<AfLobbyLogic>() : null;
         if (lobby)
         {
             lobby.m_kDialogBlack.SetActive(false);
@@ -461,7 +463,8 @@ public class AfEventPopup : MonoSingletonPersistent<AfEventPopup>
 
     private void OnBuyJewelConfirmHideAniFinish()
     {
-        AfLobbyLogic lobby = GameObject.Find("LobbyLogic").GetComponent<AfLobbyLogic>();
+        GameObject goLobby = GameObject.Find("LobbyLogic");
+        AfLobbyLogic lobby = goLobby ? goLobby.GetComponent<AfLobbyLogic>() : null;
         if (lobby)
         {
             lobby.m_kDialogBlack.SetActive(false);
