@@ -72,6 +72,9 @@ public class AfEventPopupDataTable : MonoSingletonPersistent<AfEventPopupDataTab
 		// Read each row.
 		for (int i = 0; i < rows.Length; ++i) 
 		{ 
+			if (rows[i].Trim().Length == 0)
+				continue;
+
 			// Split row into cells.
 			string[] cells = Regex.Split(rows[i], "\t"); 
 
