@@ -167,7 +167,7 @@ public class AfFriendInfoControl : MonoBehaviour
             tweener.enabled = false;
         }
 
-        Label_PlusCount.SetActive(false);
+        Label_PlusCount.SetActive(true);
     }
 
     // フレンドの保持魔物のレベル設定
