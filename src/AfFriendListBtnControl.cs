@@ -254,6 +254,6 @@ public class AfFriendListBtnControl : MonoBehaviour
 		scale.duration = 0.15f;
 		scale.from = a_Obj.transform.localScale;
 		scale.to = new Vector3(1.0f,1.0f,1.0f);
-		scale.Play(false);
+		scale.Play(true);
 	}
 }
