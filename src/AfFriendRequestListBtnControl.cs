@@ -296,6 +296,6 @@ public class AfFriendRequestListBtnControl : MonoBehaviour
 		// Going back from the current scale avoids a jump if the press tween has not finished.
 		scale.from = a_Obj.transform.localScale;
 		scale.to = new Vector3(1.0f,1.0f,1.0f);
-		scale.Play(false);
+		scale.Play(true);
 	}
 }
