@@ -47,6 +47,8 @@ public class AfGachaProductionTable : MonoSingletonPersistent<AfGachaProductionT
             int iSplitLength = splitText.Length;
             for (int i = 0; i < iSplitLength; ++i)
             {
+                if (splitText[i].Trim().Length == 0)
+                    continue;
                 string[] splitText2 = Regex.Split(splitText[i], "\t");
 
                 AfGachaProductionData pkData = new AfGachaProductionData();
