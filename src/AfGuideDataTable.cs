@@ -101,6 +101,9 @@ public class AfGuideDataTable : MonoBehaviour
 
             for( int i = 0; i < splitText.Length; ++i)
             {
+                if( splitText[i].Trim().Length == 0 )
+                    continue;
+
                 string[] splitText2 = Regex.Split(splitText[i], "\t");
 
                 int iIndex = int.Parse(splitText2[(int)eGuide.INDEX]);
