@@ -234,6 +234,8 @@ public class AfHomeProtocol : MonoBehaviour
 		else
 		{
 			m_bSendError = true;
+			string strText = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputStringTable.GetOutputString((int)eTextOutputStringTable.TEXT_COMMON_FAIL);
+			MonoSingletonPersistent<AfGlobalUI>.Instance.ShowMsgBox(strText, OnError);
 		}		
 	}
 	
@@ -452,13 +454,11 @@ public class AfHomeProtocol : MonoBehaviour
 				{
 					data.m_iItemIndex = (int)mailList["stone_id"].AsNumber;
 					data.m_iRewardType = 5;
-					MonoSingletonPersistent<AfGlobalData>.Instance.m_kHomeData.AddMailData(data);
 				}
 				else if(mailList.Contains("material_id"))
 				{
 					data.m_iItemIndex = (int)mailList["material_id"].AsNumber;
 					data.m_iRewardType = 6;
-					MonoSingletonPersistent<AfGlobalData>.Instance.m_kHomeData.AddMailData(data);
 				}
 				
 				data.m_kTitle = (string)mailList["subject"].AsString;
