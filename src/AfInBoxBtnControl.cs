@@ -186,7 +186,7 @@ public class AfInBoxBtnControl : MonoBehaviour
         string kText = string.Empty;
         if (22 < a_kDesc.Length)
         {
-            kText = a_kDesc.PadLeft(22);
+            kText = a_kDesc.Substring(0, 22);
             kText += "..";
         }
         else
@@ -194,7 +194,7 @@ public class AfInBoxBtnControl : MonoBehaviour
             kText = a_kDesc;
 
         }
-        Label_Desc.GetComponentInChildren<UILabel>().text = a_kDesc;
+        Label_Desc.GetComponentInChildren<UILabel>().text = kText;
     }
 
     // 시간 텍스트를 셋
