@@ -198,7 +198,7 @@ public class AfInventoryLogic : MonoBehaviour
 		}
 		if (m_kDialogEnforceProduction != null)
 		{
-			m_kDialogEnforceProduction.SetActive(true);
+			m_kDialogEnforceProduction.SetActive(false);
 		}
 		if (m_kDialogEvolutionStone != null)
 		{
