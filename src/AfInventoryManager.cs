@@ -698,7 +698,10 @@ public class AfInventoryManager
         {
             // 현재 장착 아이템.
             AfItemData item = GetEquipItem(0);
-            kEquipItemList.Add(item);
+            if (item != null)
+            {
+                kEquipItemList.Add(item);
+            }
 
         }
         
@@ -1044,6 +1047,7 @@ public class AfInventoryManager
                 {
                     m_kItemSortMap[iItemType].kSortTypeMap[6].Add(list[k]);
                 }
+                list.Clear();
             }
             for (int i = 0; i < kEquipItemList.Count; ++i)
             {
@@ -3095,19 +3099,19 @@ public class AfInventoryManager
 
         // 기본 무기는 제외 코스트 측정
         AfItemData kItemDataWeapon = GetItemData(lList[0]);
-        if (false == MonoSingletonPersistent<AfGlobalData>.Instance.m_kUserBaseTable.IsBaseItem(kItemDataWeapon.m_iIndex))
+        if (kItemDataWeapon != null && false == MonoSingletonPersistent<AfGlobalData>.Instance.m_kUserBaseTable.IsBaseItem(kItemDataWeapon.m_iIndex))
         {
             a_iCost += kItemDataWeapon.m_iCost;
         }
 
         // 기본 머리 갑옷 치마는 제외 코스트 측정
         AfItemData kItemDataHead = GetItemData(lList[1]);
-        if (false == MonoSingletonPersistent<AfGlobalData>.Instance.m_kUserBaseTable.IsBaseItem(kItemDataHead.m_iIndex))
+        if (kItemDataHead != null && false == MonoSingletonPersistent<AfGlobalData>.Instance.m_kUserBaseTable.IsBaseItem(kItemDataHead.m_iIndex))
         {
             a_iCost += kItemDataHead.m_iCost;
         }
         AfItemData kItemDataBody = GetItemData(lList[2]);
-        if (false == MonoSingletonPersistent<AfGlobalData>.Instance.m_kUserBaseTable.IsBaseItem(kItemDataBody.m_iIndex))
+        if (kItemDataBody != null && false == MonoSingletonPersistent<AfGlobalData>.Instance.m_kUserBaseTable.IsBaseItem(kItemDataBody.m_iIndex))
         {
             a_iCost += kItemDataBody.m_iCost;
         }
