@@ -395,8 +395,8 @@ public class AfInventoryProtocol : MonoBehaviour
 
 
 	/// <summary>
-	/// Unlike the enhance request, no busy flag is set here. A failed reply reads the reason and
-	/// then does nothing, with no dialog and no UI callback.
+	/// Unlike the enhance request, no busy flag is set here. A failed reply shows the not-enough-coin
+	/// text for 100017, and otherwise the generic error, which resets through OnError.
 	/// </summary>
 	public void SendEvolutionItem(long a_lBaseItemGuid, List<long> a_kMatList)
 	{
@@ -471,6 +471,19 @@ public class AfInventoryProtocol : MonoBehaviour
     else
     {
       int iReason = (int)kObj["reason"].AsNumber;
+
+			string szErrorString = string.Empty;
+			if(iReason == 100017)
+			{
+				szErrorString = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputStringTable.GetOutputString(10028);
+				string szOK = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputWordTable.GetOutputWords(262);
+				MonoSingletonPersistent<AfGlobalUI>.Instance.ShowMsgBox(szErrorString, szOK);
+			}
+			else
+			{
+				szErrorString = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputStringTable.GetOutputString(10201);
+				MonoSingletonPersistent<AfGlobalUI>.Instance.ShowMsgBox(szErrorString, OnError);
+			}
     }
 	}
 
