@@ -507,8 +507,8 @@ public class AfItemEvolution : MonoBehaviour
         {
             kPlusValus = a_kItemData.m_iPlusCritcal.ToString();
         }
-        // The critical slot is index 2, and the plus value is passed as the base value as well.
-        kDialog.SetBaseValus(2, kName, a_kItemData.m_iPlusCritcal.ToString(), kPlusValus);
+        // The critical slot is index 2.
+        kDialog.SetBaseValus(2, kName, a_kItemData.m_iCritcal.ToString(), kPlusValus);
     }
 
     void SetEvolutionBaseDefenseValus(AfItemData a_kItemData)
@@ -636,7 +636,7 @@ public class AfItemEvolution : MonoBehaviour
         {
             kPlusValus = a_kItemData.m_iPlusCritcal.ToString();
         }
-        kDialog.SetEvolutionValus(2, a_bDoNotKnow, kName, a_kItemData.m_iPlusCritcal.ToString(), kPlusValus);
+        kDialog.SetEvolutionValus(2, a_bDoNotKnow, kName, a_kItemData.m_iCritcal.ToString(), kPlusValus);
     }
 
     void SetEvolutionDefenseValus(AfItemData a_kItemData, bool a_bDoNotKnow)
