@@ -60,6 +60,8 @@ public class AfItemExpTable
 			// follow the key order 50 to 500.
 			for(int i = 0; i < iSplitLength; ++i)
 			{
+				if (splitText[i].Trim().Length == 0)
+					continue;
 				string[] splitText2 = Regex.Split(splitText[i], "\t");
 				
 				AfItemExpData pkData_50 = m_kExpMap[50];
