@@ -36,8 +36,8 @@ public class AfItemInfoList
   public AfItemInfo GetItemInfo(int a_iIndex)
   {
     AfItemInfo afItemInfo = (AfItemInfo) null;
-    // Out-of-range indices return null. A negative index is not guarded here and throws from List.
-    if (this.m_kItemInfoList.Count > a_iIndex)
+    // Out-of-range indices return null, including negative ones.
+    if (a_iIndex >= 0 && this.m_kItemInfoList.Count > a_iIndex)
       afItemInfo = this.m_kItemInfoList[a_iIndex];
     return afItemInfo;
   }
