@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.IO;
+using System.Globalization;
 using System.Text;
 using CodeStage.AntiCheat.ObscuredTypes;
 /// <summary>
@@ -298,10 +299,10 @@ public class AfItemManager
             kItemData.m_iCritcal = int.Parse(kValue[(int)eWeaponItemColumn.WEAPONITEM_CRITICAL]);
 			
             //	무기 공격 속도
-            kItemData.m_fAttackVariate = float.Parse(kValue[(int)eWeaponItemColumn.WEAPONITEM_REGIONAL]);
+            kItemData.m_fAttackVariate = float.Parse(kValue[(int)eWeaponItemColumn.WEAPONITEM_REGIONAL], CultureInfo.InvariantCulture);
 			
             //	아이템 장착부위에 따른 기본 스텝 거리(공격거리)
-            kItemData.m_fAttackRange = float.Parse(kValue[(int)eWeaponItemColumn.WEAPONITEM_ATTACK_RANGE]);
+            kItemData.m_fAttackRange = float.Parse(kValue[(int)eWeaponItemColumn.WEAPONITEM_ATTACK_RANGE], CultureInfo.InvariantCulture);
 			
             //	이동속도 레벨1
             kItemData.m_svRunSpeed.m_iBase = int.Parse(kValue[(int)eWeaponItemColumn.WEAPONITEM_BASE_MOVE_SPEED]);
@@ -313,10 +314,10 @@ public class AfItemManager
             kItemData.m_iStepRange = int.Parse(kValue[(int)eWeaponItemColumn.WEAPONITEM_STEP_RANGE]);
 			
             //	무게
-            kItemData.m_fMass = float.Parse(kValue[(int)eWeaponItemColumn.WEAPONITEM_MASS]);
+            kItemData.m_fMass = float.Parse(kValue[(int)eWeaponItemColumn.WEAPONITEM_MASS], CultureInfo.InvariantCulture);
 			
             //	경험치 소모품 기본 경험치
-            kItemData.m_fBaseFoodExp = float.Parse(kValue[(int)eWeaponItemColumn.WEAPONITEM_FOOD_EXP]);
+            kItemData.m_fBaseFoodExp = float.Parse(kValue[(int)eWeaponItemColumn.WEAPONITEM_FOOD_EXP], CultureInfo.InvariantCulture);
 			
             //	판매획득코인 비율
             kItemData.m_iPercentSellCoin = int.Parse(kValue[(int)eWeaponItemColumn.WEAPONITEM_PERCENT_SELL_COIN]);
