@@ -799,7 +799,7 @@ public class AfItemSynthesis : MonoBehaviour
                 if ( kItemData.m_iIndex == kMatItemData.m_iIndex )
                 {
                     bBase = true;
-                    iStarMat = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetPetPlusCount( kMatItemData.m_lGuid );
+                    iStarMat = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetItemPlusCount( kMatItemData.m_lGuid );
                     iStarMat += 1;
                 }
 
