@@ -259,6 +259,7 @@ public class AfLobbyLogic : MonoBehaviour
 			}
 			else
 			{
+				m_bfullStamina = false;
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iRemainTime -= 1;
 				
 				// Time until the next point, e.g. remain 1250 with 600 per point gives 50, shown
@@ -736,7 +737,8 @@ public class AfLobbyLogic : MonoBehaviour
         else
         {
 			// Stamina may have regenerated while the app was paused, so it is fetched again.
-			if (m_bfullStamina == false)
+			if (m_bfullStamina == false || 
+				MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iStamina != MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iMaxStamina)
 			{
 				SendChargeStamina();
 			}
