@@ -37,6 +37,10 @@ public class AfLocalizingStringTable
             for (int i = 0; i < iSplitLength; ++i)
             {
                 string[] splitText2 = Regex.Split(splitText[i], "\t");
+                if (splitText2.Length < 3)
+                {
+                    continue;
+                }
 
                 string kKORString = splitText2[0];
                 string kJapanString = splitText2[1];
