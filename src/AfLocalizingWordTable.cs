@@ -38,6 +38,10 @@ public class AfLocalizingWordTable
             for (int i = 0; i < iSplitLength; ++i)
             {
                 string[] splitText2 = Regex.Split(splitText[i], "\t");
+                if (splitText2.Length < 3)
+                {
+                    continue;
+                }
 
                 string kKORWord = splitText2[0];
                 string kJapanWord = splitText2[1];
