@@ -68,10 +68,11 @@ public class AfLoginRequitalLogic : MonoBehaviour
 		
 		int iBonusID = MonoSingletonPersistent<AfGlobalData>.Instance.m_kBounusCont.GetBounusAccumData(iDay);
 		AfRewardData kData = MonoSingletonPersistent<AfRewardDataTable>.Instance.GetRewardData(iBonusID);
-		// With no reward data the dialog stays open without its animation, so this chain never
-		// reaches ChangeScenes.
+		// With no reward data the dialog is closed and the chain moves on to the total-login
+		// reward.
 		if(kData == null)
 		{
+			FinishedContinuationLoginHideAni();
 			return;
 		}
 		
