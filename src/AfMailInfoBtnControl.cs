@@ -391,7 +391,7 @@ public class AfMailInfoBtnControl : MonoBehaviour
 		// without a jump.
 		_Scale.from = a_Obj.transform.localScale;
 		_Scale.to = new Vector3( 1.0f, 1.0f, 1.0f );
-		_Scale.Play(false);
+		_Scale.Play(true);
 	}
 	
 	#endregion
