@@ -35,11 +35,19 @@ public class AfMannequinManager : MonoSingleton<AfMannequinManager>
         StartCoroutine(
             MonoSingletonPersistent<AfAssetBundleLoader>.Instance.Load(
             assetPath1,
-            new AfAssetBundleLoader.m_function(LoadController)));
+            new AfAssetBundleLoader.m_function(delegate(AssetBundle a_kAssetBundle) { return LoadControllerForPage(a_kAssetBundle, a_iEquipPage, a_kParent); })));
+    }
+
+    private IEnumerator LoadControllerForPage(AssetBundle a_kAssetBundle, int a_iEquipPage, Transform a_kParent)
+    {
+        m_iEquipPage = a_iEquipPage;
+        m_kParent = a_kParent;
+        return LoadController(a_kAssetBundle);
     }
 
     private IEnumerator LoadController(AssetBundle a_kAssetBundle)
     { 
+        int iEquipPage = m_iEquipPage;
         GameObject gameObject = new GameObject();
         gameObject.name = "Mannequin" + m_iEquipPage.ToString();
         gameObject.transform.parent = m_kParent;
@@ -57,7 +65,7 @@ public class AfMannequinManager : MonoSingleton<AfMannequinManager>
 
         // The model's own load starts here, so GetFinishLoad reports false until that later load
         // completes.
-        kMannequin.ChangeEquipItem(m_iEquipPage);
+        kMannequin.ChangeEquipItem(iEquipPage);
 
         // Pages are found by list index, so this only lines up if InitMannequin is called for
         // pages 0, 1, 2 and so on in order, with each load finishing in that order.
