@@ -499,7 +499,7 @@ public class AfMessengerLogic : MonoBehaviour
 		else if(m_kDialogSkillInfo != null && m_kDialogSkillInfo.gameObject.activeSelf)
 		{
 			m_kDialogSkillInfo.HideAniDelegates(FinishedHideAni); 
-			m_kDialogNoteList.HideAni();
+			m_kDialogSkillInfo.HideAni();
 		}
 	}
 
