@@ -1,4 +1,5 @@
 using System.IO;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -103,11 +104,11 @@ public class AfMissileDataTable
                 }
                 if (splitText2[5].Length > 0)
                 {
-                    pkData.m_fDelayTime = float.Parse(splitText2[5]);
+                    pkData.m_fDelayTime = float.Parse(splitText2[5], CultureInfo.InvariantCulture);
                 }
                 if (splitText2[6].Length > 0)
                 {
-                    pkData.m_fSpeed = float.Parse(splitText2[6]);
+                    pkData.m_fSpeed = float.Parse(splitText2[6], CultureInfo.InvariantCulture);
                 }
                 if (splitText2[7].Length > 0)
                 {
@@ -119,7 +120,7 @@ public class AfMissileDataTable
                 }
                 if (splitText2[9].Length > 0)
                 {
-                    pkData.m_fBezierHeight = float.Parse(splitText2[9]);
+                    pkData.m_fBezierHeight = float.Parse(splitText2[9], CultureInfo.InvariantCulture);
                 }
                 if (splitText2[10].Length > 0)
                 {
@@ -131,7 +132,7 @@ public class AfMissileDataTable
                 }
                 if (splitText2[12].Length > 0)
                 {
-                    pkData.m_fMultiDelayTime = float.Parse(splitText2[12]);
+                    pkData.m_fMultiDelayTime = float.Parse(splitText2[12], CultureInfo.InvariantCulture);
                 }
 
                 m_kDataMap.Add(index, pkData);
