@@ -38,12 +38,14 @@ public class AfMissionDataTable : MonoSingletonPersistent<AfMissionDataTable>
 		
 		data = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(data, Encoding.UTF8, true);
 		
-		// Every row, including a trailing empty one, reaches int.Parse, so a blank last line
-		// throws and stops the load.
+		// Blank rows, such as a trailing empty line, are skipped before reaching int.Parse.
 		string[] dataSplit = Regex.Split(data, "\n");
 		
 		for (int i = 0; i < dataSplit.Length; i++)
 		{
+			if (dataSplit[i].Trim().Length == 0)
+				continue;
+			
 			string[] kCell = Regex.Split(dataSplit[i], "\t");
 			
 			int index = int.Parse(kCell[0]);
