@@ -36,6 +36,9 @@ public class AfMonsterDataTable
 		
 		for (int i = 0; i < dataSplit.Length; ++i)
 		{
+			if (dataSplit[i].Trim().Length == 0)
+				continue;
+
 			// Columns 2, 17, 18, 27 and 28 are never read, so the indices below are fixed against
 			// the file layout.
 			string[] kCell = Regex.Split(dataSplit[i], "\t");
