@@ -292,7 +292,7 @@ public class AfMultiUserDataCombiner
                 return;
             }
 
-            data.petDataComplete = true;
+            data.petDataComplete = data.petDataComplete || isPetDataComplete == null || isPetDataComplete(data.slot, data.petCount);
 
             if (data.petDataComplete && data.itemDataComplete && onComplete != null)
             {
@@ -309,7 +309,7 @@ public class AfMultiUserDataCombiner
                 return;
             }
 
-            data.itemDataComplete = true;
+            data.itemDataComplete = data.itemDataComplete || isItemDataComplete == null || isItemDataComplete(data.slot, data.itemCount);
 
             if (data.petDataComplete && data.itemDataComplete && onComplete != null)
             {
