@@ -326,12 +326,13 @@ public class AfMultiLogic : MonoBehaviour
 	}
 
 	/// <summary>
-	/// An empty code gets a message box and the dialog stays open. Input with non-digit characters
-	/// makes int.Parse throw.
+	/// An empty code gets a message box and the dialog stays open. Input that is not a valid number
+	/// is handled the same way.
 	/// </summary>
 	void OnMultiRoomSearchOkBtn( string a_kText )
 	{
-		if( string.IsNullOrEmpty( a_kText ) )
+		int iRoomID;
+		if( string.IsNullOrEmpty( a_kText ) || !int.TryParse( a_kText, out iRoomID ) )
 		{
 			string kMsg = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputStringTable.GetOutputString( 10273 );
 			MonoSingletonPersistent<AfGlobalUI>.Instance.ShowMsgBox( kMsg );
@@ -345,7 +346,7 @@ public class AfMultiLogic : MonoBehaviour
 		
 		m_kDialogMultiRoomSearch.HideAni();
 		
-		m_kMultiRoomData.m_iRoomID = int.Parse(a_kText);
+		m_kMultiRoomData.m_iRoomID = iRoomID;
 		m_kMultiRoomData.m_bMaster = false;
 
 		// A joined room starts with no known members. Both stores are cleared so that data from a
