@@ -58,36 +58,41 @@ public class AfNGWordTable : MonoSingletonPersistent<AfNGWordTable>
 			
 			string kNG;
 			// KR
-			kNG = kCell[(int)eNGWord.ALL_KR];
+			kNG = GetCell(kCell, (int)eNGWord.ALL_KR);
 			// Empty cells are skipped because columns are ragged: one row may fill only some
 			// languages.
 			if (!string.IsNullOrEmpty(kNG))
 				m_kKR_AllList.Add(kNG);
 			
-			kNG = kCell[(int)eNGWord.BADWORD_KR];
+			kNG = GetCell(kCell, (int)eNGWord.BADWORD_KR);
 			if (!string.IsNullOrEmpty(kNG))
 				m_kKR_PieceList.Add(kNG);
 			
 			// JP
-			kNG = kCell[(int)eNGWord.ALL_JP];
+			kNG = GetCell(kCell, (int)eNGWord.ALL_JP);
 			if (!string.IsNullOrEmpty(kNG))
 				m_kJP_AllList.Add(kNG);
 			
-			kNG = kCell[(int)eNGWord.BADWORD_JP];
+			kNG = GetCell(kCell, (int)eNGWord.BADWORD_JP);
 			if (!string.IsNullOrEmpty(kNG))
 				m_kJP_PieceList.Add(kNG);
 			
 			// EN
-			kNG = kCell[(int)eNGWord.ALL_EN];
+			kNG = GetCell(kCell, (int)eNGWord.ALL_EN);
 			if (!string.IsNullOrEmpty(kNG))
 				m_kEN_AllList.Add(kNG);
 			
-			kNG = kCell[(int)eNGWord.BADWORD_EN];
+			kNG = GetCell(kCell, (int)eNGWord.BADWORD_EN);
 			if (!string.IsNullOrEmpty(kNG))
 				m_kEN_PieceList.Add(kNG);
 		}
 		
 		kSr.Close();
+	}
+	
+	private static string GetCell(string[] kCell, int iIndex)
+	{
+		return iIndex < kCell.Length ? kCell[iIndex] : null;
 	}
 	
 	/// <summary>
@@ -120,7 +125,7 @@ public class AfNGWordTable : MonoSingletonPersistent<AfNGWordTable>
 		if (!a_bSpecialString)
 		{
 			Regex emoAplha = new Regex(@"[a-zA-Z0-9]+$");
-			Regex emoChar = new Regex(@"[\u0020-\u002F\u003A-\u0040]+$[\u3001-\u3003]+$");
+			Regex emoChar = new Regex(@"^[\u0020-\u002F\u003A-\u0040\u3001-\u3003]+$");
 			
 			Regex korean	= new Regex(@"^[가-힣]*$");
 			

@@ -154,7 +154,7 @@ public class JobStartTests : IDisposable
 		Assert.True(TestSupport.RunUntil(() => kDown.EditBox.activeSelf));
 
 		UILabel kName = kDown.EditBox.GetComponentInChildren<UILabel>();
-		foreach (string[] kCase in new[] { new[] { "GMx", "Not allowed." }, new[] { "myadmin", "Not allowed." }, new[] { "Hero!", "Not allowed." }, new[] { "Hero12345", "Too long." } })
+		foreach (string[] kCase in new[] { new[] { "GMx", "Not allowed." }, new[] { "myadmin", "Not allowed." }, new[] { "Hero★", "Not allowed." }, new[] { "Hero12345", "Too long." } })
 		{
 			kName.text = kCase[0];
 			kDown.SendMessage("OnEditBoxOkBtn");
