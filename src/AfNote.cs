@@ -471,8 +471,8 @@ public class AfNote : MonoBehaviour
 		if (m_eTabType == eTabType.eInBox)
 		{
 			AfInBoxData kInBoxData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.GetInBoxData(a_lIndex);
-			// Only player mail opens pet info; other mail has no friend to show.
-			if (kInBoxData.m_kType.Equals("USER"))
+			// Only player mail from a friend opens pet info; other mail has no friend to show.
+			if (kInBoxData.m_kType.Equals("USER") && MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.GetFriendData(kInBoxData.m_lFriendUID) != null)
 			{
 				m_bIconBtn = true;
 				m_lIconIndex = a_lIndex;
@@ -481,10 +481,10 @@ public class AfNote : MonoBehaviour
 		}
 		else
 		{
-			// On the friend tab the tapped row is not remembered; index 0 is stored, so pet info
-			// is always shown for the first friend in the sorted list.
+			// On the friend tab the tapped row index is stored; pet info looks it up in the
+			// sorted list.
 			m_bIconBtn = true;
-			m_lIconIndex = 0;
+			m_lIconIndex = a_lIndex;
 			kDialog.HideAni();
 		}
 	}
@@ -724,7 +724,8 @@ public class AfNote : MonoBehaviour
 		//任務として送られてきたのならその名前が件名となる
 		if (bUser)
 		{
-			string kFriendName = MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.GetFriendData(kInBoxData.m_lFriendUID).m_kCharName;		
+			AfFriendData kSenderData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.GetFriendData(kInBoxData.m_lFriendUID);
+			string kFriendName = (kSenderData != null) ? kSenderData.m_kCharName : string.Empty;		
 			// The word template marks the name position with "1%".
 			kSubject = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputWordTable.GetOutputWords(153).Replace("1%", kFriendName);		
 			kDialog.SetBtnDelegate(OnReadNotDeleteBtn, OnReadNotOkBtn, OnReadNotReplyBtn);
@@ -848,7 +849,7 @@ public class AfNote : MonoBehaviour
 
 		AfFriendData kFriendData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.GetFriendData(m_lWriteFriendUID);
 
-		kDialog.SetFriendName(kFriendData.m_kCharName);
+		kDialog.SetFriendName((kFriendData != null) ? kFriendData.m_kCharName : string.Empty);
 		kDialog.ResetEditBox();	//エディットボックスリセット
 		kDialog.ShowAni();
 	}
