@@ -276,8 +276,11 @@ public class AfNotice : MonoBehaviour
         foreach(var kData in kDic)
         {
             // Skips the entries of earlier pages in map order, so page p starts at entry p *
-            // m_iNoticeViewCount. Slots then fill from 0 upward for every remaining entry, with no
-            // stop at the page size.
+            // m_iNoticeViewCount. Slots then fill from 0 upward, stopping at the page size.
+            if (i >= m_iNoticeViewCount)
+            {
+                break;
+            }
             if (iSkipped < (m_iNoticePage * m_iNoticeViewCount))
             {
                 iSkipped++;
@@ -399,14 +402,14 @@ public class AfNotice : MonoBehaviour
     int GetNoticeMaxPage()
     {
         // Ceiling division of the server's notice count by the page size, so 12 notices give 2 + 1
-        // = 3.
+        // = 3 pages; the last page index returned is one less.
         int iMaxPage = m_kLogic.GetetNoticeCount() / m_iNoticeViewCount;
         if (0 < (m_kLogic.GetetNoticeCount() % m_iNoticeViewCount))
         {
             iMaxPage++;
         }
 
-        return iMaxPage;
+        return Mathf.Max(iMaxPage - 1, 0);
     }
     #endregion
 }
