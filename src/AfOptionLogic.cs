@@ -980,6 +980,7 @@ public class AfOptionLogic : MonoBehaviour
 
 	private void OnMsgBoxCancelBtn()
 	{
+		m_bSend = false;
 		m_kDialogUserInfo.SetAndroidBackBtnDelegate();
 	}
 
