@@ -51,6 +51,9 @@ public class AfPetCommunityDataTable : MonoSingletonPersistent<AfPetCommunityDat
 		
 		for (int i = 0; i < dataSplit.Length; i++)
 		{
+			if (dataSplit[i].Trim().Length == 0)
+				continue;
+			
 			string[] kCell = Regex.Split(dataSplit[i], "\t");
 			
 			int iDayIndex = int.Parse(kCell[0]);
