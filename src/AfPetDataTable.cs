@@ -140,11 +140,16 @@ public class AfPetDataTable
 
         aLine = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(aLine, Encoding.UTF8, true);
 
-        // Every line is parsed, including a trailing empty one after the last newline. int.Parse
-        // throws on any blank or malformed line, so the file must not end with a newline.
+        // Blank lines, such as the one after a trailing newline, are skipped. int.Parse throws on
+        // any malformed line.
         string[] aLines = Regex.Split(aLine, "\n");
         for (int i = 0; i < aLines.Length; ++i)
         {
+            if (aLines[i].Trim().Length == 0)
+            {
+                continue;
+            }
+
             string[] aTexts = Regex.Split(aLines[i], "\t");
             AfPetData kPetData = new AfPetData();
 
