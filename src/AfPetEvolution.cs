@@ -542,14 +542,12 @@ public class AfPetEvolution : MonoBehaviour {
 				// bChangeEquipInfo stops slot 2 from being handled again on a page where slot 1
 				// already matched this guid.
 				if (kPetData_2 != null && bChangeEquipInfo == false && kPetData_2.m_lGuid == a_lRemoveList[iBaseCount]) {
-					// If slot 1 is empty, slot 2 is left as it is, but the page is still marked as
-					// changed and re-sent.
-					if (kPetData_1 != null) {
-						if (kPetData_1.m_iIndex == a_RewardPetData.m_iIndex) {
-							MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(iCount, 5, 0);
-						} else {
-							MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(iCount, 5, a_RewardPetData.m_lGuid);
-						}
+					// If slot 1 is empty, slot 2 takes the reward pet's guid, and the page is marked
+					// as changed and re-sent.
+					if (kPetData_1 != null && kPetData_1.m_iIndex == a_RewardPetData.m_iIndex) {
+						MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(iCount, 5, 0);
+					} else {
+						MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(iCount, 5, a_RewardPetData.m_lGuid);
 					}
 					bChangeEquipInfo = true;
 				}
