@@ -35,6 +35,7 @@ public class AfPetEvolutionTable
             int iSplitLength = splitText.Length;
             for (int i = 0; i < iSplitLength; ++i)
             {
+                if (splitText[i].Trim().Length == 0) continue;
                 string[] splitText2 = Regex.Split(splitText[i], "\t");
                 string kBasePetName = MonoSingletonPersistent<AfGlobalData>.Instance.m_kLocalizingWord.GetLocalizingWord(MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_iCountryType, splitText2[0]);
                 string kResultPetName = MonoSingletonPersistent<AfGlobalData>.Instance.m_kLocalizingWord.GetLocalizingWord(MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_iCountryType, splitText2[1]);
