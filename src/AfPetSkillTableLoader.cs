@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Text.RegularExpressions;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// Loads the pet skill sheet as TSV, checks each row, then writes a reduced server table and a
@@ -83,10 +84,13 @@ public class AfPetSkillTableLoader : AfTableLoader
 		int errorCount = 0;
 
 		// The split keeps a trailing empty line if the buffer ends with a newline. Such a line has
-		// a single field, so it is not skipped as a comment.
+		// a single field, so it is skipped before the columns are read.
 		string[] lines = Regex.Split(_tableBuffer, "\n");
 		for (int lineCount = 0; lineCount < lines.Length; lineCount++)
 		{	
+			if(string.IsNullOrEmpty(lines[lineCount]))
+				continue;
+
 			// Rows are indexed by column without a length check, so a row with fewer fields than
 			// RANGE expects throws instead of being counted.
 			string[] fields = Regex.Split(lines[lineCount], "\t");
@@ -620,6 +624,9 @@ public class AfPetSkillTableLoader : AfTableLoader
 		string[] lines = Regex.Split(_tableBuffer, "\n");
 		for (int lineCount = 0; lineCount < lines.Length; lineCount++)
 		{
+			if(string.IsNullOrEmpty(lines[lineCount]))
+				continue;
+
 			string[] fields = Regex.Split(lines[lineCount], "\t");
 			
 			// comment
@@ -679,11 +686,11 @@ public class AfPetSkillTableLoader : AfTableLoader
 				string str = fields[(int)TableColumn.INCREASE_VALUE_MIN].Trim();
 				if(str.Contains("%"))
 				{
-					sb.Append(float.Parse(str.Replace("%", string.Empty)) / 100f);
+					sb.Append((float.Parse(str.Replace("%", string.Empty), CultureInfo.InvariantCulture) / 100f).ToString(CultureInfo.InvariantCulture));
 				}
 				else
 				{
-					sb.Append(float.Parse(str));
+					sb.Append(float.Parse(str, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
 				}
 			}
 			else
@@ -699,11 +706,11 @@ public class AfPetSkillTableLoader : AfTableLoader
 				string str = fields[(int)TableColumn.INCREASE_VALUE_MAX].Trim();
 				if(str.Contains("%"))
 				{
-					sb.Append(float.Parse(str.Replace("%", string.Empty)) / 100f);
+					sb.Append((float.Parse(str.Replace("%", string.Empty), CultureInfo.InvariantCulture) / 100f).ToString(CultureInfo.InvariantCulture));
 				}
 				else
 				{
-					sb.Append(float.Parse(str));
+					sb.Append(float.Parse(str, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
 				}
 			}
 			else
@@ -724,6 +731,9 @@ public class AfPetSkillTableLoader : AfTableLoader
 		string[] lines = Regex.Split(_tableBuffer, "\n");
 		for (int lineCount = 0; lineCount < lines.Length; lineCount++)
 		{
+			if(string.IsNullOrEmpty(lines[lineCount]))
+				continue;
+
 			string[] fields = Regex.Split(lines[lineCount], "\t");
 			
 			// comment
