@@ -1001,8 +1001,8 @@ public class AfPetSynthesis : MonoBehaviour
 			}
 			else if(kMateria != null)
 			{
-				if(70200 <= kMateria.m_iIndex &&
-				   kMateria.m_iIndex < 70300)
+				if(70100 <= kMateria.m_iIndex &&
+				   kMateria.m_iIndex < 70200)
 				{
 					for(int j=0; j<kMateria.m_StarList.Count; ++j)
 					{
@@ -1020,7 +1020,7 @@ public class AfPetSynthesis : MonoBehaviour
 		
 		int iNeedCoin = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetEnhanceNeedCoin(kBasePetData.m_iLv, kBasePetData.m_iGradeType, true, m_kMateriaSeleteList.Count);			
 		iNeedCoin += iGetCoin;
-		int iCurPlusCount = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetItemPlusCount(m_lSeleteItemGuid);
+		int iCurPlusCount = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetPetPlusCount(m_lSeleteItemGuid);
 		if(iTotalPlusCount > 0)
 		{
 			iNeedCoin += (iCurPlusCount + iTotalPlusCount) * MonoSingletonPersistent<AfEnhanceCoinTable>.Instance.m_iPlusCoin;
