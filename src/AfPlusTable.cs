@@ -61,6 +61,11 @@ public class AfPlusTable : MonoSingletonPersistent<AfPlusTable>
         string[] aLines = Regex.Split(aLine, "\n");
         for (int i = 0; i < aLines.Length; ++i)
         {
+            if (aLines[i].Trim().Length == 0)
+            {
+                continue;
+            }
+
             string[] aTexts = Regex.Split(aLines[i], "\t");
 
             AfPlusData aItemPlusData = null;
