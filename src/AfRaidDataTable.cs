@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Text;
+using System.Globalization;
 
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -57,10 +58,11 @@ public class AfRaidDataTable : MonoSingletonPersistent<AfRaidDataTable>
 
 		//---------------------------------
 		string[] lineData = Regex.Split(tableData, "\n");
-		// Every line must parse, including a trailing empty line; int.Parse throws on an empty
-		// first column and stops the whole load.
+		// Blank lines, such as a trailing empty line, are skipped; every other line must parse.
 		for( int i=0; i<lineData.Length; ++i )
 		{
+			if( lineData[i].Trim().Length == 0 )
+				continue;
 			string[] data = Regex.Split(lineData[i], "\t");
 
 			int iIndex = int.Parse(data[0]);
@@ -86,14 +88,14 @@ public class AfRaidDataTable : MonoSingletonPersistent<AfRaidDataTable>
 			// Position is one column of three comma-separated floats, for example "1.5,0,-2",
 			// giving x=1.5, y=0, z=-2.
 			string[] posData = data[8].Split(',');
-			kRaidData.v3MonsterPos.x = float.Parse(posData[0]);
-			kRaidData.v3MonsterPos.y = float.Parse(posData[1]);
-			kRaidData.v3MonsterPos.z = float.Parse(posData[2]);
+			kRaidData.v3MonsterPos.x = float.Parse(posData[0], CultureInfo.InvariantCulture);
+			kRaidData.v3MonsterPos.y = float.Parse(posData[1], CultureInfo.InvariantCulture);
+			kRaidData.v3MonsterPos.z = float.Parse(posData[2], CultureInfo.InvariantCulture);
 
 			string[] rotData = data[9].Split(',');
-			kRaidData.v3MonsterRotation.x = float.Parse(rotData[0]);
-			kRaidData.v3MonsterRotation.y = float.Parse(rotData[1]);
-			kRaidData.v3MonsterRotation.z = float.Parse(rotData[2]);
+			kRaidData.v3MonsterRotation.x = float.Parse(rotData[0], CultureInfo.InvariantCulture);
+			kRaidData.v3MonsterRotation.y = float.Parse(rotData[1], CultureInfo.InvariantCulture);
+			kRaidData.v3MonsterRotation.z = float.Parse(rotData[2], CultureInfo.InvariantCulture);
 
 			kRaidData.iLvLimits = int.Parse(data[10]);
 			kRaidData.iMinUser = int.Parse(data[11]);
