@@ -41,9 +41,9 @@ public class AfScroll : MonoBehaviour
 			return;
 		}
 		
-		// Integer division drops a partial last line, so 10 items at 4 per line count as 2 lines,
-		// not 3. A maxPerLine of 0 throws.
-		int mutable_iLineCount = a_iItemCount / m_kDraggablePanel.maxPerLine;
+		// The division rounds up so a partial last line counts, so 10 items at 4 per line count as
+		// 3 lines. A maxPerLine of 0 throws.
+		int mutable_iLineCount = ( a_iItemCount + m_kDraggablePanel.maxPerLine - 1 ) / m_kDraggablePanel.maxPerLine;
 		
 		m_fPanelTotalHeight = ( m_kDraggablePanel.cellHeight * mutable_iLineCount );
 		
@@ -74,8 +74,8 @@ public class AfScroll : MonoBehaviour
 			return;
 		}
 		
-		// 스크롤의 size = 패널 클립 사이즈의 배수
-		float mutable_fBarSize = ( m_fPanelTotalHeight - m_kDraggablePanel.clipSize.y ) / m_kDraggablePanel.clipSize.y;
+		// 스크롤의 size = 패널 클립 사이즈 / 전체 높이
+		float mutable_fBarSize = ( m_fPanelTotalHeight - m_kDraggablePanel.clipSize.y ) / m_fPanelTotalHeight;
 		mutable_fBarSize = ( 1.0f < mutable_fBarSize ) ? 1.0f : mutable_fBarSize;
 		mutable_fBarSize = ( 0.0f > mutable_fBarSize ) ? 0.0f : mutable_fBarSize;
 		m_kScroll.barSize = 1.0f - mutable_fBarSize;
