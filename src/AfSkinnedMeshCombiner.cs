@@ -443,7 +443,7 @@ public class AfSkinnedMeshCombiner : MonoBehaviour
 		List<Transform> boneList = new List<Transform>();
 		
 		// Bones are matched by name against every transform under this object; the first match
-		// wins and an unmatched bone is skipped.
+		// wins and an unmatched bone takes this object's transform so later indices stay aligned.
 		Transform[] combineBones = gameObject.GetComponentsInChildren<Transform>();
 		
 		for (int i = 0; i < _skinnedMeshList.Count; i++) 
@@ -467,14 +467,16 @@ public class AfSkinnedMeshCombiner : MonoBehaviour
 			
 			for (int bone = 0; bone < skinnedMeshRenderer.bones.Length; bone++) 
 			{
+				Transform matchedBone = transform;
 				for (int compare = 0 ; compare < combineBones.Length; compare++) 
 				{
 					if (combineBones[compare].name == skinnedMeshRenderer.bones[bone].name) 
 					{
-						boneList.Add(combineBones[compare]);
+						matchedBone = combineBones[compare];
 						break;
 					}
 				}
+				boneList.Add(matchedBone);
 			}
 			
 			// Destroy the skinnedMeshRenderer
