@@ -202,17 +202,23 @@ public class AfSkinnedMeshCombinerForCapture : MonoBehaviour
 				combineInstancesList.Add(insEach);
 			}
 			
-			// A bone with no same-named transform under this object is skipped, which shifts later
-			// bone indices for that part.
+			// A bone with no same-named transform under this object is replaced by this object's
+			// transform, so later bone indices for that part stay aligned.
 			for (int b = 0; b < combineMeshRenderer.bones.Length; b++)
 			{
+				bool boneFound = false;
 				for (int sb = 0; sb < selfBones.Length; sb++) 
 				{
 					if (selfBones[sb].name == combineMeshRenderer.bones[b].name)
 					{
 						bonesList.Add(selfBones[sb]);
+						boneFound = true;
 						break;
 					}
+				}
+				if (!boneFound)
+				{
+					bonesList.Add(transform);
 				}
 			}
 			
