@@ -108,10 +108,12 @@ public class AfSoundManager : MonoSingletonPersistent<AfSoundManager>
 		string[]   kSplitList	= Regex.Split(kReadData, "\n");
 		for( int i = 0; i < kSplitList.Length; i++ )
 		{
+			if(kSplitList[i].Trim().Length == 0)
+				continue;
+
 			string[] kTable = Regex.Split(kSplitList[i], "\t");
 
-			// int.Parse throws on a malformed or empty row, such as one left by a trailing
-			// newline, and stops the rest of the table from loading.
+			// int.Parse throws on a malformed row and stops the rest of the table from loading.
 			int iIndex = int.Parse(kTable[0]);
 
 			// When an index appears twice, the first row wins.
@@ -293,6 +295,7 @@ public class AfSoundManager : MonoSingletonPersistent<AfSoundManager>
 			{
 				StreamReader kStreamReader = new StreamReader(kFilePath, Encoding.UTF8); 
 				string     kReadData        = kStreamReader.ReadToEnd();
+				kStreamReader.Close();
 				kReadData				= MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(kReadData, Encoding.UTF8, true);
 				byte[] bytesAssetBundle	= System.Convert.FromBase64String(kReadData);
 					
