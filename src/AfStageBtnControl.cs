@@ -176,8 +176,8 @@ public class AfStageBtnControl : MonoBehaviour
 		mutable_kScale.from = a_Obj.transform.localScale;
 		mutable_kScale.to   = new Vector3( 1f, 1f, 1f );
 		
-		// Play(false) runs the tween in reverse.
-		mutable_kScale.Play( false );
+		// Play(true) runs the tween forward, from the current scale to 1.
+		mutable_kScale.Play( true );
 	}
 	
 	#endregion
