@@ -53,14 +53,16 @@ public class AfSynthesisProductionControl : MonoBehaviour
 
 		// 아틀라스 변경.
 		
+		mutable_kElement.gameObject.SetActive( true );
+		
 		// 펫일 경우.
 		if ( 4 == a_iEquipType
 		  || 5 == a_iEquipType )
 		{
 			mutable_kIcon.atlas = Resources.Load("Prefabs/UI/Atlas/Icon/PetIconAtlas", typeof(UIAtlas)) as UIAtlas;
 			
-			// The Element child is never reactivated here, so a slot that once showed a consumable
-			// or armor keeps its element hidden.
+			// The Element child is turned on before this branch; only consumables and armor
+			// hide it again.
 			mutable_kElement.spriteName = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetAttributeIconName( a_iAttributeType );
 		}
 		else if ( 0 == a_iEquipType )	// 무기.
