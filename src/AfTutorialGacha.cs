@@ -748,7 +748,8 @@ public class AfTutorialGacha : MonoBehaviour {
 	private void ShowDialogGrade()
 	{	
 		AfPetData kData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetPetData( m_lGetGuid );
-		// This assumes the received guid is a pet. For an item, kData is null here.
+		// This assumes the received guid is a pet. For an item, kData is null and no grade dialog is shown.
+		if( kData == null ) { return; }
 		m_kDialogGrade.ShowAni( kData.m_kIconName, kData.m_kIconBgName, 4, kData.m_iGradeType, kData.m_iAttributeTypeList[ 0 ] );
 	}
 	
