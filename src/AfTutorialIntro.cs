@@ -71,8 +71,8 @@ public class AfTutorialIntro : MonoBehaviour
 		Jboy.JsonObject obj = data.AsObject;
 		
 		int iResult = (int) (obj["ret"].AsNumber);
-		// The loading UI and scene load run only on success; on any other result the player stays
-		// on the intro with nothing shown.
+		// The loading UI and scene load run only on success; on any other result the intro is shown
+		// again so that finishing it reports the step once more.
 		if( iResult == (int)Protocall.RES_MSG.RES_OK )
 		{
 			// The tutorial battle's monsters, as the stage entrance gives them (the awakened one last).
@@ -103,6 +103,8 @@ public class AfTutorialIntro : MonoBehaviour
 		else
 		{
 			int iReason = (int) (obj["reason"].AsNumber);
+			Debug.LogWarning( "TutorialUpdate failed : ret=" + iResult + " reason=" + iReason );
+			StartIntro();
 		}
 	}
 }
