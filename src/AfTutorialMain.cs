@@ -47,6 +47,10 @@ public class AfTutorialMain : MonoBehaviour
 	/// screen.
 	/// </summary>
 	private bool					m_bStart					= false;
+	/// <summary>
+	/// Set once the home show animation has finished for the first time.
+	/// </summary>
+	private bool					m_bShowAniDone				= false;
 
 	// --------------------------------------------------
 	// Name : Start
@@ -236,9 +240,9 @@ public class AfTutorialMain : MonoBehaviour
 			MonoSingletonPersistent<AfGlobalUI>.Instance.HideBlackLoading();
 		}
 
-		// The m_bStart check keeps the enhance talk from starting twice on first entry, because
+		// The m_bShowAniDone check keeps the enhance talk from starting twice on first entry, because
 		// Update also starts it.
-		if( m_eStep == eStep.eEnhance && m_bStart == false )
+		if( m_eStep == eStep.eEnhance && m_bStart == false && m_bShowAniDone )
 		{
 			Dialoguer.StartDialogue( DialoguerDialogues.Enhance_1, new DialoguerCallback( OnFinishedEnhanceTalk_1 ) );
 		}
@@ -247,6 +251,7 @@ public class AfTutorialMain : MonoBehaviour
 		{
 			Dialoguer.StartDialogue( DialoguerDialogues.Tutorial_End, new DialoguerCallback( OnFinishedTutorialEnd ) );
 		}
+		m_bShowAniDone = true;
 	}
 
 	private void OnFinishedHomeMainHideAni()
