@@ -96,7 +96,7 @@ public class AfUIButtonMessage_Index : MonoBehaviour
 		if (enabled) 
 		{
 			// Any release cancels a pending long press before its time is reached.
-			m_bPressed = isPressed;
+			m_bPressed = false;
 			
 			if ( isPressed	   && trigger == Trigger.OnPress ) 
 			{
@@ -108,9 +108,9 @@ public class AfUIButtonMessage_Index : MonoBehaviour
 				else
 				{
 					// Only Trigger.OnPress arms the timer. With other triggers,
-					// m_fPressAccumulateTime stays at its old value, so Update may fire on the
-					// next frame.
+					// m_bPressed stays cleared, so Update sends nothing.
 					m_fPressAccumulateTime = Time.time + m_fPressEndTime;	
+					m_bPressed = true;
 				}
 			}
 			else
