@@ -466,7 +466,20 @@ public class AfUIDialogRewardInfo : AfDialog {
 		ProgressBar_Exp.GetComponentInChildren<AfUIProgressBarAniContorl>().enabled = false;
 		float fExpBarValue = ProgressBar_Exp.GetComponentInChildren<AfUIProgressBarAniContorl>().GetTo();
 		ProgressBar_Exp.GetComponentInChildren<UISlider>().sliderValue = fExpBarValue;
+		if(m_bPlayGetCoinAni == true)
+		{
+			if(m_kMainLogic != null)
+			{
+				m_kMainLogic.FinishedGetCoinAni();
+			}
+			if(m_kMultiLogic != null)
+			{
+				m_kMultiLogic.FinishedGetCoinAni();
+			}
+		}
 		m_bPlayProgressBarAni = false;
+		m_bPlayGetCoinAni = false;
+		m_bPlayGetExpAni = false;
 		if(m_kMainLogic != null)
 		{
 			m_kMainLogic.FinishedProgressExpAni(!m_bFinishedProgressBarAni);
