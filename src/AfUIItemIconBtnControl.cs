@@ -674,7 +674,8 @@ public class AfUIItemIconBtnControl : MonoBehaviour
 		m_bBtnPress = true;
 		m_bDrag = false;
 		m_bSendBtnPress = false;
-		StartCoroutine(BtnPress());
+		StopCoroutine("BtnPress");
+		StartCoroutine("BtnPress");
 	}
 	
 	/// <summary>
