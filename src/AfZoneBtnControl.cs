@@ -187,6 +187,6 @@ public class AfZoneBtnControl : MonoBehaviour
 		// Starts from the current scale so a release mid-grow shrinks back without a jump.
 		TS.from = a_Obj.transform.localScale;
 		TS.to = new Vector3(1.0f, 1.0f, 1.0f);
-		TS.Play(false);
+		TS.Play(true);
 	}
 }
