@@ -29,7 +29,7 @@ public class ChangeCameraFieldOfView : MonoBehaviour
 		}
 		else
 		{
-			float ratio = (float)960 / Screen.height;
+			float ratio = (float)Screen.height / 960;
 			tempW = (float)(ratio * 640 / Screen.width);
 			tempX = (1 - tempW) / 2;
 		}
