@@ -171,7 +171,7 @@ public enum eDropType
 
 public enum eGachaProduction : int
 {
-	eProduction_1		= 2
+	eProduction_1		= 1
 ,	eProduction_2		= 2
 ,	eProduction_3		= 3
 ,	eProduction_4		= 4
