@@ -892,9 +892,9 @@ public class DownProgress : UnityEngine.MonoBehaviour
         }
         else
         {
-            // Both coroutines start together; the loading textures and the hash tables download in
-            // parallel.
-            StartCoroutine(DownLoadingTexture());
+            // The loading textures download first, then the hash tables, since both passes count
+            // into the same dictionary.
+            yield return StartCoroutine(DownLoadingTexture());
             StartCoroutine(DownLoadHashTable());
         }
     }
@@ -910,12 +910,13 @@ public class DownProgress : UnityEngine.MonoBehaviour
 
 
         _downloadTextureList.Clear();
+        _downloadTotalCountPerPath.Clear();
         List<FileHashInfo> texturesFileHashList = new List<FileHashInfo>();
         Dictionary<string, int> texturesFileCountPerPath = new Dictionary<string, int>();
         FileHashUtil.LoadHashTable(m_HashDataPathLoadingTextures, ref texturesFileHashList, ref texturesFileCountPerPath);
 
-        // This runs alongside DownLoadHashTable, which clears and refills the same
-        // _downloadTotalCountPerPath, so the two passes can see each other's counts.
+        // This runs before DownLoadHashTable, which clears and refills the same
+        // _downloadTotalCountPerPath afterwards.
         yield return StartCoroutine(CalculateRealTotalFileCount(texturesFileHashList, null));
 
         // Only folders listed in the loading-texture table are queued.
@@ -982,8 +983,8 @@ public class DownProgress : UnityEngine.MonoBehaviour
 
                 yield return StartCoroutine(ServerFileTextureDownload(MonoSingletonPersistent<AfGlobalData>.Instance.g_svDataRoot+info.fullPath, eType, m_DataPath + info.fullPath));
 
-				// _downloadFail is set only by ServerFileDownload, which DownLoadHashTable runs at
-				// the same time, so this check reflects that coroutine's state.
+				// _downloadFail is set only by ServerFileDownload, so this check reflects the last
+				// download made through it.
 				if (_downloadFail)
 				{
 					ShowMaintenance(MonoSingletonPersistent<AfGlobalData>.Instance.m_kJpString.m_kMaintenanceDesc);
