@@ -81,12 +81,13 @@ public static class FileHashUtil
         fileHashInfos.Clear();
         fileCountPerPath.Clear();
 
-        StreamReader txtLoad = new StreamReader(a_kPath);
-
         XmlDocument xml = new XmlDocument();
         // Disables external entity and DTD resolution while parsing.
         xml.XmlResolver = null;
-        xml.LoadXml(txtLoad.ReadToEnd());
+        using (StreamReader txtLoad = new StreamReader(a_kPath))
+        {
+            xml.LoadXml(txtLoad.ReadToEnd());
+        }
 
         XmlNode root = xml.SelectSingleNode("Data");
 
