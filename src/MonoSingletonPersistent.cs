@@ -61,10 +61,10 @@ public abstract class MonoSingletonPersistent<T> : MonoBehaviour where T : MonoS
 
     /// <summary>
     /// Release runs on the cached instance, not on this object. A destroyed duplicate also reaches
-    /// here and clears the slot held by the surviving instance.
+    /// here but leaves the slot held by the surviving instance untouched.
     /// </summary>
     private void OnDestroy() {
-        if(_instance != null) {
+        if(_instance != null && _instance == this) {
             _instance.Release();
             _instance = null;
         }
