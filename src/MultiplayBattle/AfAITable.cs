@@ -41,11 +41,15 @@ namespace MultiplayBattle
             string tableData = sr.ReadToEnd();
             tableData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(tableData, Encoding.UTF8, true);
 
-            // Every line is parsed as a row, including an empty one after a final newline. An
-            // empty or short line throws, and the rows read so far stay in the dictionary.
+            // Every non-empty line is parsed as a row; empty lines, such as one after a final
+            // newline, are skipped. A short line throws, and the rows read so far stay in the dictionary.
             string[] lineArray = Regex.Split(tableData, "\n");
             for (int i = 0; i < lineArray.Length; ++i)
             {
+                if (lineArray[i].Trim().Length == 0)
+                {
+                    continue;
+                }
                 // Columns in order: index, state, three ranges, five min/max pairs with
                 // notAttackTime after the second, then the state blocks. That is 28 columns in
                 // all.
