@@ -57,7 +57,7 @@ public class AfBattleCharacterAniController : MonoBehaviour
     /// Speed restored after a hit freeze; every speed setter writes it together with animator.speed
     /// so the freeze returns to the last requested speed rather than to 1.
     /// </summary>
-    private float _savedAniSpeed;
+    private float _savedAniSpeed = 1.0f;
 
     /// <summary>
     /// While true the update loop only waits a frame, so no events fire and no parameters are
