@@ -31,9 +31,8 @@ public class AfBattleCharacterDpsController : MonoBehaviour {
 			_time = _time + Time.deltaTime;
 		} 
 
-		// Recomputed every frame even while paused; with _time at 0 the division gives infinity or
-		// NaN, not 0.
-		_current = (int)_damage / (float)_time;
+		// Recomputed every frame even while paused; with _time at 0 the current DPS is held at 0.
+		_current = ((float)_time > 0.0f) ? (int)_damage / (float)_time : 0.0f;
 	}
 
 	public void Reset() {
