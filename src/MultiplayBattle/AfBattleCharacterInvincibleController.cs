@@ -13,6 +13,7 @@ namespace MultiplayBattle
         private AfBattleCharacterMotionData _motionData = null;
         private AfBattleCharacterModelController _modelController = null;
         private AfBattleCharacterAniController _aniController = null;
+        private IEnumerator _reserveCoroutine = null;
 
         private void Awake()
         {
@@ -43,7 +44,8 @@ namespace MultiplayBattle
         {
             if (IsInvincible())
             {
-                StartCoroutine(DoReserve());
+                _reserveCoroutine = DoReserve();
+                StartCoroutine(_reserveCoroutine);
             }
         }
 
@@ -55,7 +57,11 @@ namespace MultiplayBattle
             {
                 return;
             }
-            StopCoroutine(DoReserve());
+            if (_reserveCoroutine != null)
+            {
+                StopCoroutine(_reserveCoroutine);
+                _reserveCoroutine = null;
+            }
             InvincibleOff();
         }
 
