@@ -346,7 +346,7 @@ namespace MultiplayBattle
             // Initial power is duration times power. For example, 0.5 s at power 20 gives 10.
             _pushPower = _pushDuration * power;
             _pushDirection = AfMathmatics.GetDirectionOnGround(_cachedTransform.position, targetTransform.position);
-            StartCoroutine(UpdatePushing());
+            StartCoroutine("UpdatePushing");
         }
 
         public void StopPushing()
@@ -355,7 +355,7 @@ namespace MultiplayBattle
             _pushStartTime = 0f;
             _pushPower = 0f;
             _aniController.skipUpdate = false;
-            StopCoroutine(UpdatePushing());
+            StopCoroutine("UpdatePushing");
         }
 
         public bool IsPushing()
