@@ -148,13 +148,10 @@ namespace MultiplayBattle
                 return;
             }
 
-            if ( _aniController.IsIdleState() )
-            {
-                // StopCoroutine with a new enumerator does not match the running one, so this call
-                // does not stop an earlier sync coroutine.
-                StopCoroutine( DoLeftSideStepSync() );
-                StartCoroutine( DoLeftSideStepSync() );
-            }
+            // StopCoroutine with a new enumerator does not match the running one, so this call
+            // does not stop an earlier sync coroutine.
+            StopCoroutine( DoLeftSideStepSync() );
+            StartCoroutine( DoLeftSideStepSync() );
         }
 
         /// <summary>
@@ -237,11 +234,8 @@ namespace MultiplayBattle
                 return;
             }
 
-            if ( _aniController.IsIdleState() )
-            {
-                StopCoroutine( DoRightSideStepSync() );
-                StartCoroutine( DoRightSideStepSync() );
-            }
+            StopCoroutine( DoRightSideStepSync() );
+            StartCoroutine( DoRightSideStepSync() );
         }
 
         private System.Collections.IEnumerator DoRightSideStepSync()
