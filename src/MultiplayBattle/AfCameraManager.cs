@@ -102,6 +102,7 @@ namespace MultiplayBattle
             // 基本カメラに戻す
             followCamera.Reset();
             mainCamera.enabled  = true;
+            movingCamera.enabled = false;
             _autoReset          = true;
             StopCoroutine("MovingBattleWinCamera");
         }
