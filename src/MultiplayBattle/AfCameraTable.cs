@@ -76,12 +76,16 @@ namespace MultiplayBattle
 			// The file is stored Base64-encoded and is decoded to UTF-8 text before it is parsed.
 			fileContents = AfGlobalData.Instance.m_kUtility.ConvertBase64ToString (fileContents, Encoding.UTF8, true);
 			
-            // Each line is one row. A blank line, including one from a trailing newline, makes
-            // int.Parse throw.
+            // Each line is one row. A blank line, including one from a trailing newline, is
+            // skipped.
             string[] param = Regex.Split(fileContents, "\n");
             // パラメーター設定
             for (int i = 0; i < param.Length; ++i)
             {
+                if (param[i].Trim().Length == 0)
+                {
+                    continue;
+                }
                 string[] dd = Regex.Split(param[i], "\t");
                 CameraInfo info = new CameraInfo();
                 info.id = int.Parse(dd[0]);
