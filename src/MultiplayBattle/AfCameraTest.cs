@@ -166,6 +166,13 @@ namespace MultiplayBattle
 	{
 		if ( justPlayCamera != null )
 		{
+			if ( _currentCamera != null )
+			{
+				if ( _currentCamera.nextAnimation != null )
+					Destroy(_currentCamera.nextAnimation.gameObject);
+
+				Destroy(_currentCamera.gameObject);
+			}
 			_currentCamera = null;
 			_cameraInfos.Clear();
 			
@@ -270,7 +277,7 @@ namespace MultiplayBattle
 				_currentCamera.bezier.mode = CameraPathBezier.viewmodes.target;
 			}
 		}
-		else if ( info.target == TargetType.TARGET )
+		else if ( info.target == TargetType.TARGET && targetObject != null )
 		{
 			if ( string.IsNullOrEmpty(info.targetNode) )
 			{
@@ -340,7 +347,7 @@ namespace MultiplayBattle
 					nextAnimator.bezier.mode = CameraPathBezier.viewmodes.target;
 				}
 			}
-			else if ( nextInfo.target == TargetType.TARGET )
+			else if ( nextInfo.target == TargetType.TARGET && targetObject != null )
 			{
 				if ( string.IsNullOrEmpty(nextInfo.targetNode) )
 				{
