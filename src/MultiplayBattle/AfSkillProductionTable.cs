@@ -40,6 +40,8 @@ namespace MultiplayBattle
             string[] lineArray = Regex.Split(basicInfoString, "\n");
             for (int i = 0; i < lineArray.Length; ++i)
             {
+                if (lineArray[i].Trim().Length == 0)
+                    continue;
                 string[] elemArray = Regex.Split(lineArray[i], "\t");
                 int elemiIdx = 0;
 
