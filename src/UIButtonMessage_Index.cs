@@ -69,7 +69,7 @@ public class UIButtonMessage_Index : MonoBehaviour
             // once, then the press is cleared.
             if (!m_bIsDragging)
             {
-                m_fPressAccumulateTime += Time.fixedDeltaTime;
+                m_fPressAccumulateTime += Time.deltaTime;
 
                 if (m_fPressAccumulateTime >= m_fPressEndTime)
                 {
