@@ -30,12 +30,16 @@ public class UISpringPanelControl : MonoBehaviour
 
     void SetTarget()
     {
-        // With all three kept, the target stays as it is. X and Y kept with Z off matches no
-        // branch, so the target is left unchanged as well.
+        // With all three kept, the target stays as it is. X and Y kept with Z off zeroes
+        // only the Z component.
         if (m_bUseOrgX == true && m_bUseOrgY == true && m_bUseOrgZ == true)
 		{
             m_SpringPanel.target = new Vector3(m_SpringPanel.target.x, m_SpringPanel.target.y, m_SpringPanel.target.z);
 		}
+        else if (m_bUseOrgX == true && m_bUseOrgY == true && m_bUseOrgZ == false)
+        {
+            m_SpringPanel.target = new Vector3(m_SpringPanel.target.x, m_SpringPanel.target.y, 0.0f);
+        }
         else if (m_bUseOrgX == true && m_bUseOrgY == false && m_bUseOrgZ == true)
         {
             // For example, with X and Z kept, (120, -40, 5) becomes (120, 0, 5).
