@@ -35,6 +35,7 @@ public class AfMissionDataTable : MonoSingletonPersistent<AfMissionDataTable>
 		
 		StreamReader kSr = new StreamReader(kTablePath, Encoding.UTF8);
 		string data = kSr.ReadToEnd();
+		kSr.Close();
 		
 		data = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(data, Encoding.UTF8, true);
 		
@@ -88,6 +89,7 @@ public class AfMissionDataTable : MonoSingletonPersistent<AfMissionDataTable>
 		
 		StreamReader kSr = new StreamReader(kTablePath, Encoding.UTF8);
 		string data = kSr.ReadToEnd();
+		kSr.Close();
 		
 		data = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(data, Encoding.UTF8, true);
 		
@@ -95,6 +97,9 @@ public class AfMissionDataTable : MonoSingletonPersistent<AfMissionDataTable>
 		
 		for (int i = 0; i < dataSplit.Length; i++)
 		{
+			if (dataSplit[i].Trim().Length == 0)
+				continue;
+			
 			string[] kCell = Regex.Split(dataSplit[i], "\t");
 			
 			int index = int.Parse(kCell[0]);
@@ -135,6 +140,7 @@ public class AfMissionDataTable : MonoSingletonPersistent<AfMissionDataTable>
 		
 		StreamReader kSr = new StreamReader(kTablePath, Encoding.UTF8);
 		string data = kSr.ReadToEnd();
+		kSr.Close();
 		
 		data = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(data, Encoding.UTF8, true);
 		
@@ -142,6 +148,9 @@ public class AfMissionDataTable : MonoSingletonPersistent<AfMissionDataTable>
 		
 		for (int i = 0; i < dataSplit.Length; i++)
 		{
+			if (dataSplit[i].Trim().Length == 0)
+				continue;
+			
 			string[] kCell = Regex.Split(dataSplit[i], "\t");
 			
 			int index = int.Parse(kCell[0]);
