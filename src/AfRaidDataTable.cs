@@ -52,6 +52,7 @@ public class AfRaidDataTable : MonoSingletonPersistent<AfRaidDataTable>
 			return;
 		StreamReader sr = new StreamReader(path, Encoding.UTF8);
 		string tableData = sr.ReadToEnd();
+		sr.Close();
 		// The file on disk is Base64 text, so the raw read is replaced with its decoded UTF-8 form
 		// before any splitting.
 		tableData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(tableData, Encoding.UTF8, true);
@@ -122,12 +123,15 @@ public class AfRaidDataTable : MonoSingletonPersistent<AfRaidDataTable>
 			return;
 		StreamReader sr = new StreamReader(path, Encoding.UTF8);
 		string tableData = sr.ReadToEnd();
+		sr.Close();
 		tableData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(tableData, Encoding.UTF8, true);
 
 		//---------------------------------
 		string[] lineData = Regex.Split(tableData, "\n");
 		for( int i=0; i<lineData.Length; ++i )
 		{
+			if( lineData[i].Trim().Length == 0 )
+				continue;
 			string[] data = Regex.Split(lineData[i], "\t");
 
 			int iIndex = int.Parse(data[0]);
@@ -147,14 +151,14 @@ public class AfRaidDataTable : MonoSingletonPersistent<AfRaidDataTable>
 			kRaidData.kMonsterIconName = data[5];
 
 			string[] posData = data[6].Split(',');
-			kRaidData.v3MonsterPos.x = float.Parse(posData[0]);
-			kRaidData.v3MonsterPos.y = float.Parse(posData[1]);
-			kRaidData.v3MonsterPos.z = float.Parse(posData[2]);
+			kRaidData.v3MonsterPos.x = float.Parse(posData[0], CultureInfo.InvariantCulture);
+			kRaidData.v3MonsterPos.y = float.Parse(posData[1], CultureInfo.InvariantCulture);
+			kRaidData.v3MonsterPos.z = float.Parse(posData[2], CultureInfo.InvariantCulture);
 
 			string[] rotData = data[7].Split(',');
-			kRaidData.v3MonsterRotation.x = float.Parse(rotData[0]);
-			kRaidData.v3MonsterRotation.y = float.Parse(rotData[1]);
-			kRaidData.v3MonsterRotation.z = float.Parse(rotData[2]);
+			kRaidData.v3MonsterRotation.x = float.Parse(rotData[0], CultureInfo.InvariantCulture);
+			kRaidData.v3MonsterRotation.y = float.Parse(rotData[1], CultureInfo.InvariantCulture);
+			kRaidData.v3MonsterRotation.z = float.Parse(rotData[2], CultureInfo.InvariantCulture);
 
 			kRaidData.iLvLimits = int.Parse(data[8]);
 			kRaidData.iDifficulty = int.Parse(data[9]);
@@ -175,12 +179,15 @@ public class AfRaidDataTable : MonoSingletonPersistent<AfRaidDataTable>
 			return;
 		StreamReader sr = new StreamReader(path, Encoding.UTF8);
 		string tableData = sr.ReadToEnd();
+		sr.Close();
 		tableData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(tableData, Encoding.UTF8, true);
 
 		//---------------------------------
 		string[] lineData = Regex.Split(tableData, "\n");
 		for( int i=0; i<lineData.Length; ++i )
 		{
+			if( lineData[i].Trim().Length == 0 )
+				continue;
 			string[] data = Regex.Split(lineData[i], "\t");
 
 			int iIndex = int.Parse(data[0]);
@@ -207,12 +214,15 @@ public class AfRaidDataTable : MonoSingletonPersistent<AfRaidDataTable>
 			return;
 		StreamReader sr = new StreamReader(path, Encoding.UTF8);
 		string tableData = sr.ReadToEnd();
+		sr.Close();
 		tableData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(tableData, Encoding.UTF8, true);
 
 		//---------------------------------
 		string[] lineData = Regex.Split(tableData, "\n");
 		for( int i=0; i<lineData.Length; ++i )
 		{
+			if( lineData[i].Trim().Length == 0 )
+				continue;
 			string[] data = Regex.Split(lineData[i], "\t");
 
 			int iIndex = int.Parse(data[0]);
