@@ -213,12 +213,16 @@ public class AfItemManager
         kData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(kData, Encoding.UTF8, true);
 
         // Splitting on "\n" alone leaves any "\r" on the last field of each line, and a trailing
-        // newline yields a final empty line; int.Parse on that empty line's index throws, so the
-        // table must not end with a newline.
+        // newline yields a final empty line, which is skipped.
         string[] kIndex = Regex.Split(kData, "\n");
 
         for (int j = 0; j < kIndex.Length; ++j)
         {
+            if (kIndex[j].Trim().Length == 0)
+            {
+                continue;
+            }
+
             // Every row must carry every column up to the highest column index read, or indexing
             // throws; blank cells are allowed only where the code tests for them.
             string[] kValue = Regex.Split(kIndex[j], "\t");
@@ -370,12 +374,17 @@ public class AfItemManager
 
         kData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(kData, Encoding.UTF8, true);
 
-        // Same line rules as the weapon table: a trailing newline leaves an empty last line whose
-        // index parse throws.
+        // Same line rules as the weapon table: a trailing newline leaves an empty last line, which
+        // is skipped.
         string[] kIndex = Regex.Split(kData, "\n");
 
         for (int j = 0; j < kIndex.Length; ++j)
         {
+            if (kIndex[j].Trim().Length == 0)
+            {
+                continue;
+            }
+
             string[] kValue = Regex.Split(kIndex[j], "\t");
 
             int iLocalText = (int)MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_iCountryType;
@@ -439,10 +448,10 @@ public class AfItemManager
             kItemData.m_iStepRange = int.Parse(kValue[(int)eDefenseItemColumn.DEFENSEITEM_STEP_RANGE]);
 			
             //	무게
-            kItemData.m_fMass = float.Parse(kValue[(int)eDefenseItemColumn.DEFENSEITEM_MASS]);
+            kItemData.m_fMass = float.Parse(kValue[(int)eDefenseItemColumn.DEFENSEITEM_MASS], CultureInfo.InvariantCulture);
 			
             //	경험치 소모품 기본경험치
-            kItemData.m_fBaseFoodExp = float.Parse(kValue[(int)eDefenseItemColumn.DEFENSEITEM_FOOD_EXP]);
+            kItemData.m_fBaseFoodExp = float.Parse(kValue[(int)eDefenseItemColumn.DEFENSEITEM_FOOD_EXP], CultureInfo.InvariantCulture);
 			
             //	판매획득코인 비율
             kItemData.m_iPercentSellCoin = int.Parse(kValue[(int)eDefenseItemColumn.DEFENSEITEM_PERCENT_SELL_COIN]);
