@@ -260,7 +260,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 				float minInvokeRate = 0f;
 				try
 				{
-					minInvokeRate = System.Convert.ToSingle(fields[(int)TableColumn.INVOKE_RATE_MIN]);
+					minInvokeRate = System.Convert.ToSingle(fields[(int)TableColumn.INVOKE_RATE_MIN], CultureInfo.InvariantCulture);
 					if(minInvokeRate <= 0f)
 					{
 						success = false;
@@ -278,7 +278,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 				{
 					try
 					{
-						float maxInvokeRate = System.Convert.ToSingle(fields[(int)TableColumn.INVOKE_RATE_MAX]);
+						float maxInvokeRate = System.Convert.ToSingle(fields[(int)TableColumn.INVOKE_RATE_MAX], CultureInfo.InvariantCulture);
 						if(maxInvokeRate <= 0f || minInvokeRate > maxInvokeRate)
 						{
 							success = false;
@@ -348,12 +348,12 @@ public class AfPetSkillTableLoader : AfTableLoader
 						if(str.Contains("%"))
 						{
 							str = str.Replace("%", string.Empty);
-							minValue = float.Parse(str);
+							minValue = float.Parse(str, CultureInfo.InvariantCulture);
 							minValue /= 100f;
 						}
 						else
 						{
-							minValue = float.Parse(str);
+							minValue = float.Parse(str, CultureInfo.InvariantCulture);
 						}
 						
 						if(minValue <= 0f)
@@ -383,12 +383,12 @@ public class AfPetSkillTableLoader : AfTableLoader
 						if(str.Contains("%"))
 						{
 							str = str.Replace("%", string.Empty);
-							maxValue = float.Parse(str);
+							maxValue = float.Parse(str, CultureInfo.InvariantCulture);
 							maxValue /= 100f;
 						}
 						else
 						{
-							maxValue = float.Parse(str);
+							maxValue = float.Parse(str, CultureInfo.InvariantCulture);
 						}
 
 						if(maxValue <= 0f || minValue > maxValue)
@@ -437,7 +437,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 						if(str.Contains("%"))
 						{
 							str = str.Replace("%", string.Empty);
-							minValue = float.Parse(str);
+							minValue = float.Parse(str, CultureInfo.InvariantCulture);
 							minValue /= 100f;
 
 							if(minValue <= 0f)
@@ -449,12 +449,12 @@ public class AfPetSkillTableLoader : AfTableLoader
 						else if(str.Contains("~"))
 						{
 							string[] strs = Regex.Split(str, "~");
-							float left = float.Parse(strs[0]);
-							float right = float.Parse(strs[1]);
+							float left = float.Parse(strs[0], CultureInfo.InvariantCulture);
+							float right = float.Parse(strs[1], CultureInfo.InvariantCulture);
 						}
 						else
 						{
-							minValue = float.Parse(str);
+							minValue = float.Parse(str, CultureInfo.InvariantCulture);
 							if(minValue <= 0f)
 							{
 								success = false;
@@ -483,7 +483,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 						if(str.Contains("%"))
 						{
 							str = str.Replace("%", string.Empty);
-							maxValue = float.Parse(str);
+							maxValue = float.Parse(str, CultureInfo.InvariantCulture);
 							maxValue /= 100f;
 
 							if(maxValue <= 0f || minValue > maxValue)
@@ -495,12 +495,12 @@ public class AfPetSkillTableLoader : AfTableLoader
 						else if(str.Contains("~"))
 						{
 							string[] strs = Regex.Split(str, "~");
-							float left = float.Parse(strs[0]);
-							float right = float.Parse(strs[1]);
+							float left = float.Parse(strs[0], CultureInfo.InvariantCulture);
+							float right = float.Parse(strs[1], CultureInfo.InvariantCulture);
 						}
 						else
 						{
-							maxValue = float.Parse(str);
+							maxValue = float.Parse(str, CultureInfo.InvariantCulture);
 
 							if(maxValue <= 0f || minValue > maxValue)
 							{
@@ -528,7 +528,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 				float minDuration = 99999f;
 				try 
 				{
-					minDuration = float.Parse(fields[(int)TableColumn.DURATION_MIN]);
+					minDuration = float.Parse(fields[(int)TableColumn.DURATION_MIN], CultureInfo.InvariantCulture);
 					// Duration may be zero, unlike cooltime, which must be above zero.
 					if(minDuration < 0f)
 					{
@@ -546,7 +546,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 				{
 					try
 					{
-						float maxDuration = float.Parse(fields[(int)TableColumn.DURATION_MAX]);
+						float maxDuration = float.Parse(fields[(int)TableColumn.DURATION_MAX], CultureInfo.InvariantCulture);
 						if(maxDuration < 0f || minDuration > maxDuration)
 						{
 							success = false;
@@ -572,7 +572,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 				float minCooltime = 99999f;
 				try 
 				{
-					minCooltime = float.Parse(fields[(int)TableColumn.COOLTIME_MIN]);
+					minCooltime = float.Parse(fields[(int)TableColumn.COOLTIME_MIN], CultureInfo.InvariantCulture);
 					if(minCooltime <= 0f)
 					{
 						success = false;
@@ -589,7 +589,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 				{
 					try
 					{
-						float maxCooltime = float.Parse(fields[(int)TableColumn.COOLTIME_MAX]);
+						float maxCooltime = float.Parse(fields[(int)TableColumn.COOLTIME_MAX], CultureInfo.InvariantCulture);
 						if(maxCooltime <= 0f || minCooltime > maxCooltime)
 						{
 							success = false;
@@ -802,7 +802,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 			{
 				if(str1.Contains("%"))
 				{
-					sb.Append(float.Parse(str1.Replace("%", string.Empty)) / 100f);
+					sb.Append((float.Parse(str1.Replace("%", string.Empty), CultureInfo.InvariantCulture) / 100f).ToString(CultureInfo.InvariantCulture));
 				}
 				else
 				{
@@ -823,7 +823,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 			{
 				if(str2.Contains("%"))
 				{
-					sb.Append(float.Parse(str2.Replace("%", string.Empty)) / 100f);
+					sb.Append((float.Parse(str2.Replace("%", string.Empty), CultureInfo.InvariantCulture) / 100f).ToString(CultureInfo.InvariantCulture));
 				}
 				else
 				{
@@ -847,7 +847,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 			{
 				if(str3.Contains("%"))
 				{
-					sb.Append(float.Parse(str3.Replace("%", string.Empty)) / 100f);
+					sb.Append((float.Parse(str3.Replace("%", string.Empty), CultureInfo.InvariantCulture) / 100f).ToString(CultureInfo.InvariantCulture));
 				}
 				else
 				{
@@ -866,7 +866,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 			{
 				if(str4.Contains("%"))
 				{
-					sb.Append(float.Parse(str4.Replace("%", string.Empty)) / 100f);
+					sb.Append((float.Parse(str4.Replace("%", string.Empty), CultureInfo.InvariantCulture) / 100f).ToString(CultureInfo.InvariantCulture));
 				}
 				else
 				{
