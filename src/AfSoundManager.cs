@@ -5,6 +5,7 @@ using System.Linq;
 using System.IO;
 using UnityEngine;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 /// <summary>
 /// 사운드 테이블 데이터
@@ -102,6 +103,7 @@ public class AfSoundManager : MonoSingletonPersistent<AfSoundManager>
 
 		StreamReader kStreamReader = new StreamReader(kFilePath, Encoding.UTF8);
 		string     kReadData	= kStreamReader.ReadToEnd();
+		kStreamReader.Close();
 		// The table file is stored encoded and is decoded to text before it is split into rows and
 		// columns.
 		kReadData			= MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(kReadData, Encoding.UTF8, true);
@@ -134,7 +136,7 @@ public class AfSoundManager : MonoSingletonPersistent<AfSoundManager>
 				kSoundData.m_iUseSceneList.Add(iUseScene);
 			}
 
-			kSoundData.m_fVolume	= float.Parse(kTable[4]);
+			kSoundData.m_fVolume	= float.Parse(kTable[4], CultureInfo.InvariantCulture);
 
 			m_kSoundDataMap.Add(iIndex, kSoundData);
 		}
