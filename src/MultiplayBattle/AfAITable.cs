@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
+using System.Globalization;
 using CodeStage.AntiCheat.ObscuredTypes;
 using ICSharpCode.SharpZipLib.Zip;
 
@@ -39,6 +40,7 @@ namespace MultiplayBattle
             // Read the file content and parsing...
             StreamReader sr = new StreamReader(path, Encoding.UTF8);
             string tableData = sr.ReadToEnd();
+            sr.Close();
             tableData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(tableData, Encoding.UTF8, true);
 
             // Every non-empty line is parsed as a row; empty lines, such as one after a final
@@ -66,18 +68,18 @@ namespace MultiplayBattle
                 // A negative first column means no condition. Otherwise the later column is passed
                 // to MinMax first. The first column goes through int.Parse, so it must be integer
                 // text.
-                info.condition.monsterDistance = int.Parse(elemArray[elemIndex]) < 0 ? null : new MinMax(float.Parse(elemArray[elemIndex + 1]), float.Parse(elemArray[elemIndex]));
+                info.condition.monsterDistance = int.Parse(elemArray[elemIndex]) < 0 ? null : new MinMax(float.Parse(elemArray[elemIndex + 1], CultureInfo.InvariantCulture), float.Parse(elemArray[elemIndex], CultureInfo.InvariantCulture));
                 elemIndex += 2;
-                info.condition.playerDistance = int.Parse(elemArray[elemIndex]) < 0 ? null : new MinMax(float.Parse(elemArray[elemIndex + 1]), float.Parse(elemArray[elemIndex]));
+                info.condition.playerDistance = int.Parse(elemArray[elemIndex]) < 0 ? null : new MinMax(float.Parse(elemArray[elemIndex + 1], CultureInfo.InvariantCulture), float.Parse(elemArray[elemIndex], CultureInfo.InvariantCulture));
                 elemIndex += 2;
-                info.condition.notAttackTime = float.Parse(elemArray[elemIndex++]);
+                info.condition.notAttackTime = float.Parse(elemArray[elemIndex++], CultureInfo.InvariantCulture);
                 // Percent columns are scaled by 0.01, so 30 and 80 become 0.3 and 0.8. battleTime
                 // below is scaled the same way.
-                info.condition.playerHP = int.Parse(elemArray[elemIndex]) < 0 ? null : new MinMax(float.Parse(elemArray[elemIndex + 1]) * 0.01f, float.Parse(elemArray[elemIndex]) * 0.01f);
+                info.condition.playerHP = int.Parse(elemArray[elemIndex]) < 0 ? null : new MinMax(float.Parse(elemArray[elemIndex + 1], CultureInfo.InvariantCulture) * 0.01f, float.Parse(elemArray[elemIndex], CultureInfo.InvariantCulture) * 0.01f);
                 elemIndex += 2;
-                info.condition.myHP = int.Parse(elemArray[elemIndex]) < 0 ? null : new MinMax(float.Parse(elemArray[elemIndex + 1]) * 0.01f, float.Parse(elemArray[elemIndex]) * 0.01f);
+                info.condition.myHP = int.Parse(elemArray[elemIndex]) < 0 ? null : new MinMax(float.Parse(elemArray[elemIndex + 1], CultureInfo.InvariantCulture) * 0.01f, float.Parse(elemArray[elemIndex], CultureInfo.InvariantCulture) * 0.01f);
                 elemIndex += 2;
-                info.condition.battleTime = int.Parse(elemArray[elemIndex]) < 0 ? null : new MinMax(float.Parse(elemArray[elemIndex + 1]) * 0.01f, float.Parse(elemArray[elemIndex]) * 0.01f);
+                info.condition.battleTime = int.Parse(elemArray[elemIndex]) < 0 ? null : new MinMax(float.Parse(elemArray[elemIndex + 1], CultureInfo.InvariantCulture) * 0.01f, float.Parse(elemArray[elemIndex], CultureInfo.InvariantCulture) * 0.01f);
                 elemIndex += 2;
                 // Each select is a running total. Rates idle 30, chaseEnemy 20 and attack 50 give
                 // selects 30, 50 and 100, with totalRate 100. Block order here must stay as
@@ -88,7 +90,7 @@ namespace MultiplayBattle
                 {
                     info.idle = new AI.IdleState();
                     info.idle.select = float.Parse(elemArray[elemIndex]) + info.totalRate;
-                    info.idle.duration = float.Parse(elemArray[elemIndex + 1]);
+                    info.idle.duration = float.Parse(elemArray[elemIndex + 1], CultureInfo.InvariantCulture);
                     info.totalRate = info.idle.select;
                 }
                 elemIndex += 2;
@@ -97,7 +99,7 @@ namespace MultiplayBattle
                 {
                     info.chaseOwner = new AI.ChaseOwnerState();
                     info.chaseOwner.select = float.Parse(elemArray[elemIndex]) + info.totalRate;
-                    info.chaseOwner.duration = float.Parse(elemArray[elemIndex + 1]);
+                    info.chaseOwner.duration = float.Parse(elemArray[elemIndex + 1], CultureInfo.InvariantCulture);
                     info.totalRate = info.chaseOwner.select;
                 }
                 elemIndex += 2;
@@ -106,9 +108,9 @@ namespace MultiplayBattle
                 {
                     info.chaseEnemy = new AI.ChaseEnemyState();
                     info.chaseEnemy.select = float.Parse(elemArray[elemIndex]) + info.totalRate;
-                    info.chaseEnemy.duration = float.Parse(elemArray[elemIndex + 1]);
+                    info.chaseEnemy.duration = float.Parse(elemArray[elemIndex + 1], CultureInfo.InvariantCulture);
                     // Speed is a percentage: 150 becomes 1.5.
-                    info.chaseEnemy.speed = float.Parse(elemArray[elemIndex + 2]) * 0.01f;
+                    info.chaseEnemy.speed = float.Parse(elemArray[elemIndex + 2], CultureInfo.InvariantCulture) * 0.01f;
                     info.totalRate = info.chaseEnemy.select;
                 }
                 elemIndex += 3;
@@ -117,7 +119,7 @@ namespace MultiplayBattle
                 {
                     info.attack = new AI.AttackState();
                     info.attack.select = float.Parse(elemArray[elemIndex]) + info.totalRate;
-                    info.attack.duration = float.Parse(elemArray[elemIndex + 1]);
+                    info.attack.duration = float.Parse(elemArray[elemIndex + 1], CultureInfo.InvariantCulture);
                     info.totalRate = info.attack.select;
                 }
                 elemIndex += 2;
@@ -135,7 +137,7 @@ namespace MultiplayBattle
                 {
                     info.berserk = new AI.BerserkState();
                     info.berserk.select = float.Parse(elemArray[elemIndex]) + info.totalRate;
-                    info.berserk.duration = float.Parse(elemArray[elemIndex + 1]);
+                    info.berserk.duration = float.Parse(elemArray[elemIndex + 1], CultureInfo.InvariantCulture);
                     info.totalRate = info.berserk.select;
                 }
                 elemIndex += 2;
