@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 namespace MultiplayBattle
 {
@@ -73,6 +74,7 @@ namespace MultiplayBattle
 
             StreamReader sr = new StreamReader(path, Encoding.UTF8);
             string fileContents = sr.ReadToEnd();
+            sr.Close();
 			// The file is stored Base64-encoded and is decoded to UTF-8 text before it is parsed.
 			fileContents = AfGlobalData.Instance.m_kUtility.ConvertBase64ToString (fileContents, Encoding.UTF8, true);
 			
@@ -91,15 +93,15 @@ namespace MultiplayBattle
                 info.id = int.Parse(dd[0]);
                 info.filename = dd[1];
                 info.attachPos = dd[2];
-                info.position = new Vector3(float.Parse(dd[3]), float.Parse(dd[4]), float.Parse(dd[5]));
-                info.rotation = new Vector3(float.Parse(dd[6]), float.Parse(dd[7]), float.Parse(dd[8]));
-                info.scale = new Vector3(float.Parse(dd[9]), float.Parse(dd[10]), float.Parse(dd[11]));
+                info.position = new Vector3(float.Parse(dd[3], CultureInfo.InvariantCulture), float.Parse(dd[4], CultureInfo.InvariantCulture), float.Parse(dd[5], CultureInfo.InvariantCulture));
+                info.rotation = new Vector3(float.Parse(dd[6], CultureInfo.InvariantCulture), float.Parse(dd[7], CultureInfo.InvariantCulture), float.Parse(dd[8], CultureInfo.InvariantCulture));
+                info.scale = new Vector3(float.Parse(dd[9], CultureInfo.InvariantCulture), float.Parse(dd[10], CultureInfo.InvariantCulture), float.Parse(dd[11], CultureInfo.InvariantCulture));
                 // Values are cast without checking, so anything other than 0, 1 or 2 ends up
                 // matching no branch in SetCameraProperty, and the camera is left with no look-at
                 // target.
                 info.target = (TargetType)int.Parse(dd[12]);
                 info.targetNode = dd[13];
-                info.speed = float.Parse(dd[14]);
+                info.speed = float.Parse(dd[14], CultureInfo.InvariantCulture);
 
                 // Variable-length tail: a count of point speeds, followed by that many point/speed
                 // pairs, then a count of shakes, followed by that many point/tween-name pairs, and
@@ -111,7 +113,7 @@ namespace MultiplayBattle
                 {
                     // Both indexed reads increment j in argument order, so the key is read before
                     // the value. A duplicate point number throws.
-                    info.pointSpeed.Add(int.Parse(dd[j++]), float.Parse(dd[j++]));
+                    info.pointSpeed.Add(int.Parse(dd[j++]), float.Parse(dd[j++], CultureInfo.InvariantCulture));
                 }
                 int shakeCount = int.Parse(dd[j++]);
                 for (int k = 0; k < shakeCount; ++k)
