@@ -36,6 +36,7 @@ namespace MultiplayBattle
                 return;
             StreamReader sr = new StreamReader(path, Encoding.UTF8);
             string basicInfoString = sr.ReadToEnd();
+            sr.Close();
             basicInfoString = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(basicInfoString, Encoding.UTF8, true);
             string[] lineArray = Regex.Split(basicInfoString, "\n");
             for (int i = 0; i < lineArray.Length; ++i)
