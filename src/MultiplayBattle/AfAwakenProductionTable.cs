@@ -37,6 +37,7 @@ namespace MultiplayBattle
                 return;
             StreamReader sr = new StreamReader(path, Encoding.UTF8);
             string basicInfoString = sr.ReadToEnd();
+            sr.Close();
             basicInfoString = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(basicInfoString, Encoding.UTF8, true);
             // Each line needs six integer columns. A duplicate id or a bad line throws before
             // loadComplete is set. The rows already added stay, so a retry throws again on the
@@ -44,6 +45,8 @@ namespace MultiplayBattle
             string[] lineArray = Regex.Split(basicInfoString, "\n");
             for (int i = 0; i < lineArray.Length; ++i)
             {
+                if (lineArray[i].Trim().Length == 0)
+                    continue;
                 string[] elemArray = Regex.Split(lineArray[i], "\t");
                 int elemiIdx = 0;
 
