@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 public class AfMonsterDataTable
 {
@@ -56,7 +57,7 @@ public class AfMonsterDataTable
 			kData.m_kControllerName			= kCell[6];
 			kData.m_iMainHue				= int.Parse(kCell[7]);
 			kData.m_iMaskHue				= int.Parse(kCell[8]);
-			kData.m_fScale					= float.Parse(kCell[9]);
+			kData.m_fScale					= float.Parse(kCell[9], CultureInfo.InvariantCulture);
 			kData.m_iBaseAniType			= int.Parse(kCell[10]);
 			kData.m_iAIType					= int.Parse(kCell[11]);
 			kData.m_kSwordTrailColor		= MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetColor(kCell[12]);
@@ -76,16 +77,16 @@ public class AfMonsterDataTable
 			kData.m_svAttack.m_iBase		= int.Parse(kCell[21]);
 			kData.m_svAttack.m_iMax			= int.Parse(kCell[22]);
 			kData.m_iCritcal				= int.Parse(kCell[23]);
-			kData.m_fAttackVariate			= float.Parse(kCell[24]);
+			kData.m_fAttackVariate			= float.Parse(kCell[24], CultureInfo.InvariantCulture);
 			kData.m_svHp.m_iBase			= int.Parse(kCell[25]);
 			kData.m_svHp.m_iMax				= int.Parse(kCell[26]);
 			kData.m_svRunSpeed.m_iBase		= int.Parse(kCell[29]);
 			kData.m_svRunSpeed.m_iMax		= int.Parse(kCell[30]);
-			kData.m_fRotateSpeed			= float.Parse(kCell[31]);
-			kData.m_fAttackRange			= float.Parse(kCell[32]);
+			kData.m_fRotateSpeed			= float.Parse(kCell[31], CultureInfo.InvariantCulture);
+			kData.m_fAttackRange			= float.Parse(kCell[32], CultureInfo.InvariantCulture);
 			kData.m_svFieldOfVision.m_iBase				= int.Parse(kCell[33]);
 			kData.m_svFieldOfVision.m_iMax				= int.Parse(kCell[34]);
-			kData.m_fMass					= float.Parse(kCell[35]);
+			kData.m_fMass					= float.Parse(kCell[35], CultureInfo.InvariantCulture);
 
 			// Columns 36 to 40 are up to five skill slots; empty cells are skipped, so the list
 			// keeps order but may be shorter than five.
