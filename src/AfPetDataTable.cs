@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using UnityEngine;
 using Jboy.Runtime;
 
@@ -172,7 +173,7 @@ public class AfPetDataTable
             kPetData.m_kControllerName = aTexts[11];
             kPetData.m_iMainHue = int.Parse(aTexts[12]);
             kPetData.m_iMaskHue = int.Parse(aTexts[13]);
-            kPetData.m_fScale = float.Parse(aTexts[14]);
+            kPetData.m_fScale = float.Parse(aTexts[14], CultureInfo.InvariantCulture);
             kPetData.m_iBaseAniType = int.Parse(aTexts[15]);
             kPetData.m_iAIType = int.Parse(aTexts[16]);
 
@@ -196,18 +197,18 @@ public class AfPetDataTable
             kPetData.m_svAttack.m_iBase = int.Parse(aTexts[27]);           
             kPetData.m_svAttack.m_iMax = int.Parse(aTexts[28]);
             kPetData.m_iCritcal = int.Parse(aTexts[29]);
-            kPetData.m_fAttackVariate = float.Parse(aTexts[30]);
+            kPetData.m_fAttackVariate = float.Parse(aTexts[30], CultureInfo.InvariantCulture);
             kPetData.m_svAddCharHp.m_iBase = int.Parse(aTexts[31]);
             kPetData.m_svAddCharHp.m_iMax = int.Parse(aTexts[32]);
             kPetData.m_svRunSpeed.m_iBase = int.Parse(aTexts[33]);
             kPetData.m_svRunSpeed.m_iMax = int.Parse(aTexts[34]);
             kPetData.m_iRotateSpeed = int.Parse(aTexts[35]);
-            kPetData.m_fAttackRange = float.Parse(aTexts[36]);
+            kPetData.m_fAttackRange = float.Parse(aTexts[36], CultureInfo.InvariantCulture);
             kPetData.m_svFieldOfVision.m_iBase = int.Parse(aTexts[37]);
             kPetData.m_svFieldOfVision.m_iMax = int.Parse(aTexts[38]);
-            kPetData.m_fPetRange = float.Parse(aTexts[39]);
-            kPetData.m_fMass = float.Parse(aTexts[40]);
-            kPetData.m_fRewardExp = float.Parse(aTexts[41]);
+            kPetData.m_fPetRange = float.Parse(aTexts[39], CultureInfo.InvariantCulture);
+            kPetData.m_fMass = float.Parse(aTexts[40], CultureInfo.InvariantCulture);
+            kPetData.m_fRewardExp = float.Parse(aTexts[41], CultureInfo.InvariantCulture);
             kPetData.m_iSellCoin = int.Parse(aTexts[42]);
 
             // Columns 43 to 47 hold up to five skill indices. Empty cells are skipped, so the
@@ -227,22 +228,22 @@ public class AfPetDataTable
             kPetData.m_iExpType = int.Parse(aTexts[48]);
             // A rotation cell is "x,y,z". Fewer than three parts throws.
             string[] aPetRotation = aTexts[49].Split(',');
-            kPetData.m_v3PetRotation.x = float.Parse(aPetRotation[0]);
-            kPetData.m_v3PetRotation.y = float.Parse(aPetRotation[1]);
-            kPetData.m_v3PetRotation.z = float.Parse(aPetRotation[2]);
+            kPetData.m_v3PetRotation.x = float.Parse(aPetRotation[0], CultureInfo.InvariantCulture);
+            kPetData.m_v3PetRotation.y = float.Parse(aPetRotation[1], CultureInfo.InvariantCulture);
+            kPetData.m_v3PetRotation.z = float.Parse(aPetRotation[2], CultureInfo.InvariantCulture);
 
-            kPetData.m_fPetPos_x = float.Parse(aTexts[50]);
-            kPetData.m_fPetScale = float.Parse(aTexts[51]);
-            kPetData.m_fPetHeight = float.Parse(aTexts[52]);
-            kPetData.m_fPetZoomScale = float.Parse(aTexts[53]);
-            kPetData.m_fPetZoomHeight = float.Parse(aTexts[54]);
-            kPetData.m_fHomePetHeight = float.Parse(aTexts[55]);
+            kPetData.m_fPetPos_x = float.Parse(aTexts[50], CultureInfo.InvariantCulture);
+            kPetData.m_fPetScale = float.Parse(aTexts[51], CultureInfo.InvariantCulture);
+            kPetData.m_fPetHeight = float.Parse(aTexts[52], CultureInfo.InvariantCulture);
+            kPetData.m_fPetZoomScale = float.Parse(aTexts[53], CultureInfo.InvariantCulture);
+            kPetData.m_fPetZoomHeight = float.Parse(aTexts[54], CultureInfo.InvariantCulture);
+            kPetData.m_fHomePetHeight = float.Parse(aTexts[55], CultureInfo.InvariantCulture);
 
             string[] aHomePetRotation = aTexts[56].Split(',');
-            kPetData.m_v3HomePetRotation.x = float.Parse(aHomePetRotation[0]);
-            kPetData.m_v3HomePetRotation.y = float.Parse(aHomePetRotation[1]);
-            kPetData.m_v3HomePetRotation.z = float.Parse(aHomePetRotation[2]);
-            kPetData.m_fHomePetScale = float.Parse(aTexts[57]);
+            kPetData.m_v3HomePetRotation.x = float.Parse(aHomePetRotation[0], CultureInfo.InvariantCulture);
+            kPetData.m_v3HomePetRotation.y = float.Parse(aHomePetRotation[1], CultureInfo.InvariantCulture);
+            kPetData.m_v3HomePetRotation.z = float.Parse(aHomePetRotation[2], CultureInfo.InvariantCulture);
+            kPetData.m_fHomePetScale = float.Parse(aTexts[57], CultureInfo.InvariantCulture);
 
 
             // Dictionary.Add throws on a duplicate pet index, so every row index must be unique.
