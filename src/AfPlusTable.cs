@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using UnityEngine;
 
 public class AfPlusData
@@ -84,9 +85,9 @@ public class AfPlusTable : MonoSingletonPersistent<AfPlusTable>
                 aItemPlusData = m_kPetMap[iGrade];
             }
 
-            aItemPlusData.fAttack = float.Parse(aTexts[2]);
-            aItemPlusData.fCritical = float.Parse(aTexts[3]);
-            aItemPlusData.fHP = float.Parse(aTexts[4]);
+            aItemPlusData.fAttack = float.Parse(aTexts[2], CultureInfo.InvariantCulture);
+            aItemPlusData.fCritical = float.Parse(aTexts[3], CultureInfo.InvariantCulture);
+            aItemPlusData.fHP = float.Parse(aTexts[4], CultureInfo.InvariantCulture);
         }
         aStreamReader.Close();
     }
