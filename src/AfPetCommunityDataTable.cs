@@ -44,6 +44,7 @@ public class AfPetCommunityDataTable : MonoSingletonPersistent<AfPetCommunityDat
 		
 		StreamReader kSr = new StreamReader(kTablePath, Encoding.UTF8);
 		string data = kSr.ReadToEnd();
+		kSr.Close();
 		
 		data = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(data, Encoding.UTF8, true);
 		
