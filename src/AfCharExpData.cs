@@ -48,6 +48,8 @@ public class AfCharExpTable
 		// Read each row.
 		for (int i = 0; i < rows.Length; ++i) 
 		{ 
+			if (rows[i].Trim().Length == 0)
+				continue;
 			// Split row into cells.
 			string[] cells = Regex.Split(rows[i], "\t"); 
 			AfCharExpData expData = new AfCharExpData();
