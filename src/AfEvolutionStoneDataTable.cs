@@ -58,6 +58,8 @@ public class AfEvolutionStoneDataTable : MonoSingletonPersistent<AfEvolutionSton
 		// Read each row.
 		for (int i = 0; i < rows.Length; ++i) 
 		{ 
+			if (rows[i].Trim().Length == 0)
+				continue;
 			// Split row into cells.
 			string[] cells = Regex.Split(rows[i], "\t"); 
 
