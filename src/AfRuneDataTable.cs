@@ -63,6 +63,8 @@ public class AfEnhanceMaterialsTable {
 			// Read each row.
 			for (int i = 0; i < rows.Length; ++i) 
 			{ 
+				if (rows[i].Trim().Length == 0)
+					continue;
 				// Split row into cells.
 				string[] cells = Regex.Split(rows[i], "\t"); 
 				int iIndex	= int.Parse(cells[0]);
