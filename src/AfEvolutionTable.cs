@@ -41,6 +41,8 @@ public class AfEvolutionTable
             int iSplitLength = splitText.Length;
             for (int i = 0; i < iSplitLength; ++i)
             {
+                if (splitText[i].Trim().Length == 0)
+                    continue;
                 string[] splitText2 = Regex.Split(splitText[i], "\t");
                 // Cells hold Korean names, so each is passed through the word table for the
                 // current country before the item lookup by name.
