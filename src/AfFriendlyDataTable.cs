@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.IO;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// Per-pet affinity data: four levels, each with an exp threshold and stat multipliers, plus the
@@ -95,6 +96,11 @@ public class AfFriendlyDataTable
 
         for(int i = 0; i < iSplitLength; ++i)
         {
+            if(splitText[i].Trim().Length == 0)
+            {
+                continue;
+            }
+
             string[] splitText2 = Regex.Split(splitText[i], "\t");
 
             // The first row for a pet index wins; later rows for it are ignored.
@@ -126,28 +132,28 @@ public class AfFriendlyDataTable
             level1.level = FriendlyLevel.Level1;
             level1.requireExp = int.Parse(splitText2[3]);
             // The table stores percentages; 120 becomes a multiplier of 1.2.
-            level1.runSpeed = float.Parse(splitText2[4])*0.01f;
-            level1.rotSpeed = float.Parse(splitText2[5])*0.01f;
-            level1.dps = float.Parse(splitText2[6])*0.01f;
+            level1.runSpeed = float.Parse(splitText2[4], CultureInfo.InvariantCulture)*0.01f;
+            level1.rotSpeed = float.Parse(splitText2[5], CultureInfo.InvariantCulture)*0.01f;
+            level1.dps = float.Parse(splitText2[6], CultureInfo.InvariantCulture)*0.01f;
 
             level2.level = FriendlyLevel.Level2;
             level2.requireExp = int.Parse(splitText2[7]);
-            level2.runSpeed = float.Parse(splitText2[8])*0.01f;
-            level2.rotSpeed = float.Parse(splitText2[9])*0.01f;
-            level2.dps = float.Parse(splitText2[10])*0.01f;
+            level2.runSpeed = float.Parse(splitText2[8], CultureInfo.InvariantCulture)*0.01f;
+            level2.rotSpeed = float.Parse(splitText2[9], CultureInfo.InvariantCulture)*0.01f;
+            level2.dps = float.Parse(splitText2[10], CultureInfo.InvariantCulture)*0.01f;
 
             level3.level = FriendlyLevel.Level3;
             level3.requireExp = int.Parse(splitText2[11]);
-            level3.runSpeed = float.Parse(splitText2[12])*0.01f;
-            level3.rotSpeed = float.Parse(splitText2[13])*0.01f;
-            level3.dps = float.Parse(splitText2[14])*0.01f;
+            level3.runSpeed = float.Parse(splitText2[12], CultureInfo.InvariantCulture)*0.01f;
+            level3.rotSpeed = float.Parse(splitText2[13], CultureInfo.InvariantCulture)*0.01f;
+            level3.dps = float.Parse(splitText2[14], CultureInfo.InvariantCulture)*0.01f;
 
 
             level4.level = FriendlyLevel.MaxLevel;
             level4.requireExp = int.Parse(splitText2[15]);
-            level4.runSpeed = float.Parse(splitText2[16])*0.01f;
-            level4.rotSpeed = float.Parse(splitText2[17])*0.01f;
-            level4.dps = float.Parse(splitText2[18])*0.01f;
+            level4.runSpeed = float.Parse(splitText2[16], CultureInfo.InvariantCulture)*0.01f;
+            level4.rotSpeed = float.Parse(splitText2[17], CultureInfo.InvariantCulture)*0.01f;
+            level4.dps = float.Parse(splitText2[18], CultureInfo.InvariantCulture)*0.01f;
 
 
             // Each level's upper bound is the next level's threshold, which assumes thresholds
