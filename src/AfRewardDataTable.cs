@@ -45,12 +45,15 @@ public class AfRewardDataTable : MonoSingletonPersistent<AfRewardDataTable>
 			return;
 		StreamReader sr = new StreamReader(path, Encoding.UTF8);
 		string tableData = sr.ReadToEnd();
+		sr.Close();
 		tableData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(tableData, Encoding.UTF8, true);
 
 		//---------------------------------
 		string[] lineData = Regex.Split(tableData, "\n");
 		for( int i=0; i<lineData.Length; ++i )
 		{
+			if( lineData[i].Trim().Length == 0 )
+				continue;
 			string[] data = Regex.Split(lineData[i], "\t");
 
 			int iIndex = int.Parse(data[0]);
