@@ -68,10 +68,12 @@ public class AfSNSMsg : MonoSingletonPersistent<AfSNSMsg>
 
 		//---------------------------------
 		string[] lineData = Regex.Split(tableData, "\n");
-		// Lines are not parsed as numbers here, so an empty line becomes an entry, but a line with
-		// fewer than three tab columns throws.
+		// Lines are not parsed as numbers here; an empty line is skipped, but a line with fewer than
+		// three tab columns throws.
 		for( int i=0; i<lineData.Length; ++i )
 		{
+			if( lineData[i].Trim().Length == 0 )
+				continue;
 			string[] data = Regex.Split(lineData[i], "\t");
 
 			AfSNSBaseData kSNSBaseData = new AfSNSBaseData();
