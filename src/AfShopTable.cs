@@ -37,6 +37,8 @@ public class AfBounusAccumTable {
         // Read each row.
         for (int i = 0; i < rows.Length; ++i)
         {
+            if (rows[i].Trim().Length == 0)
+                continue;
             // Split row into cells.
             string[] cells = Regex.Split(rows[i], "\t");
 
@@ -90,6 +92,8 @@ public class AfBounusContTable {
         // Read each row.
         for (int i = 0; i < rows.Length; ++i)
         {
+            if (rows[i].Trim().Length == 0)
+                continue;
             // Split row into cells.
             string[] cells = Regex.Split(rows[i], "\t");
 
