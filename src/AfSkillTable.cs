@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
+using System.Globalization;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
@@ -34,16 +35,19 @@ public class AfSkillTable : MonoSingletonPersistent<AfSkillTable>
 
 		StreamReader sr = new StreamReader(path, Encoding.UTF8);
 		string strFile = sr.ReadToEnd();
+		sr.Close();
 
 		// The table file is Base64 text and only becomes tab-separated rows after decoding.
 		string strLocal = AfGlobalData.Instance.m_kUtility.ConvertBase64ToString(strFile, Encoding.UTF8, true);
 
-		// Every line is parsed, including a trailing empty one; int.Parse on an empty first token
-		// throws, so the decoded text must not end with a newline.
+		// Every line is parsed except empty ones, such as a trailing one after the last newline.
 		string[] kBuff = Regex.Split(strLocal, "\n" );
 
 		for(int i = 0; i < kBuff.Length; ++i)
 		{
+			if(kBuff[i].Trim().Length == 0)
+				continue;
+
 			string[] kToken = Regex.Split( kBuff[i], "\t" );
 
 			int iIndex = int.Parse(kToken[0]);
@@ -72,7 +76,7 @@ public class AfSkillTable : MonoSingletonPersistent<AfSkillTable>
 			skillInfo.target = (SkillTarget)(int.Parse(kToken[7]));
 			skillInfo.canStack = bool.Parse(kToken[8]);
 
-			skillInfo.invokeRate = new MinMax(float.Parse(kToken[9]), float.Parse(kToken[10]));
+			skillInfo.invokeRate = new MinMax(float.Parse(kToken[9], CultureInfo.InvariantCulture), float.Parse(kToken[10], CultureInfo.InvariantCulture));
 			skillInfo.elementType = (eElementType)(int.Parse(kToken[11]));
 
 			skillInfo.increaseParam = (SkillParam)(int.Parse(kToken[12]));
@@ -83,29 +87,29 @@ public class AfSkillTable : MonoSingletonPersistent<AfSkillTable>
 			{
 				string[] kMinMax = Regex.Split(kToken[13], "~");
 				string[] kMaxMin = Regex.Split(kToken[14], "~");
-				skillInfo.increaseRandomValueMin = new MinMax(float.Parse(kMinMax[0]), float.Parse(kMaxMin[0]));
-				skillInfo.increaseRandomValueMax = new MinMax(float.Parse(kMinMax[1]), float.Parse(kMaxMin[1]));
-				skillInfo.increaseValue = new MinMax(float.Parse(kMinMax[0]), float.Parse(kMaxMin[0]));
+				skillInfo.increaseRandomValueMin = new MinMax(float.Parse(kMinMax[0], CultureInfo.InvariantCulture), float.Parse(kMaxMin[0], CultureInfo.InvariantCulture));
+				skillInfo.increaseRandomValueMax = new MinMax(float.Parse(kMinMax[1], CultureInfo.InvariantCulture), float.Parse(kMaxMin[1], CultureInfo.InvariantCulture));
+				skillInfo.increaseValue = new MinMax(float.Parse(kMinMax[0], CultureInfo.InvariantCulture), float.Parse(kMaxMin[0], CultureInfo.InvariantCulture));
 			}
 			else
-				skillInfo.increaseValue = new MinMax(float.Parse(kToken[13]), float.Parse(kToken[14]));
+				skillInfo.increaseValue = new MinMax(float.Parse(kToken[13], CultureInfo.InvariantCulture), float.Parse(kToken[14], CultureInfo.InvariantCulture));
 
 			skillInfo.decreaseParam = (SkillParam)(int.Parse(kToken[15]));
 			if(kToken[16].Contains("~") == true)
 			{
 				string[] kMinMax = Regex.Split(kToken[16], "~");
 				string[] kMaxMin = Regex.Split(kToken[17], "~");
-				skillInfo.decreaseRandomValueMin = new MinMax(float.Parse(kMinMax[0]), float.Parse(kMaxMin[0]));
-				skillInfo.decreaseRandomValueMax = new MinMax(float.Parse(kMinMax[1]), float.Parse(kMaxMin[1]));
-				skillInfo.decreaseValue = new MinMax(float.Parse(kMinMax[0]), float.Parse(kMaxMin[0]));
+				skillInfo.decreaseRandomValueMin = new MinMax(float.Parse(kMinMax[0], CultureInfo.InvariantCulture), float.Parse(kMaxMin[0], CultureInfo.InvariantCulture));
+				skillInfo.decreaseRandomValueMax = new MinMax(float.Parse(kMinMax[1], CultureInfo.InvariantCulture), float.Parse(kMaxMin[1], CultureInfo.InvariantCulture));
+				skillInfo.decreaseValue = new MinMax(float.Parse(kMinMax[0], CultureInfo.InvariantCulture), float.Parse(kMaxMin[0], CultureInfo.InvariantCulture));
 			}
 			else
-				skillInfo.decreaseValue = new MinMax(float.Parse(kToken[16]), float.Parse(kToken[17]));
+				skillInfo.decreaseValue = new MinMax(float.Parse(kToken[16], CultureInfo.InvariantCulture), float.Parse(kToken[17], CultureInfo.InvariantCulture));
 
-			skillInfo.duration = new MinMax(float.Parse(kToken[18]), float.Parse(kToken[19]));
-			skillInfo.cooltime = new MinMax(float.Parse(kToken[20]), float.Parse(kToken[21]));
+			skillInfo.duration = new MinMax(float.Parse(kToken[18], CultureInfo.InvariantCulture), float.Parse(kToken[19], CultureInfo.InvariantCulture));
+			skillInfo.cooltime = new MinMax(float.Parse(kToken[20], CultureInfo.InvariantCulture), float.Parse(kToken[21], CultureInfo.InvariantCulture));
 
-			skillInfo.range = float.Parse(kToken[22]);
+			skillInfo.range = float.Parse(kToken[22], CultureInfo.InvariantCulture);
 
 			m_kSkillInfos.Add(iIndex, skillInfo);
 		}
@@ -121,6 +125,7 @@ public class AfSkillTable : MonoSingletonPersistent<AfSkillTable>
 
 		StreamReader sr = new StreamReader(path, Encoding.UTF8);
 		string strFile = sr.ReadToEnd();
+		sr.Close();
 
 		string strLocal = AfGlobalData.Instance.m_kUtility.ConvertBase64ToString(strFile, Encoding.UTF8, true);
 
@@ -128,6 +133,9 @@ public class AfSkillTable : MonoSingletonPersistent<AfSkillTable>
 
 		for(int i = 0; i < kBuff.Length; ++i)
 		{
+			if(kBuff[i].Trim().Length == 0)
+				continue;
+
 			string[] kToken = Regex.Split( kBuff[i], "\t" );
 
 			int iIndex = int.Parse(kToken[0]);
@@ -153,7 +161,7 @@ public class AfSkillTable : MonoSingletonPersistent<AfSkillTable>
 			skillInfo.target = (SkillTarget)(int.Parse(kToken[7]));
 			skillInfo.canStack = bool.Parse(kToken[8]);
 
-			skillInfo.invokeRate = new MinMax(float.Parse(kToken[9]), float.Parse(kToken[10]));
+			skillInfo.invokeRate = new MinMax(float.Parse(kToken[9], CultureInfo.InvariantCulture), float.Parse(kToken[10], CultureInfo.InvariantCulture));
 			skillInfo.elementType = (eElementType)(int.Parse(kToken[11]));
 
 			skillInfo.increaseParam = (SkillParam)(int.Parse(kToken[12]));
@@ -161,29 +169,29 @@ public class AfSkillTable : MonoSingletonPersistent<AfSkillTable>
 			{
 				string[] kMinMax = Regex.Split(kToken[13], "~");
 				string[] kMaxMin = Regex.Split(kToken[14], "~");
-				skillInfo.increaseRandomValueMin = new MinMax(float.Parse(kMinMax[0]), float.Parse(kMaxMin[0]));
-				skillInfo.increaseRandomValueMax = new MinMax(float.Parse(kMinMax[1]), float.Parse(kMaxMin[1]));
-				skillInfo.increaseValue = new MinMax(float.Parse(kMinMax[0]), float.Parse(kMaxMin[0]));
+				skillInfo.increaseRandomValueMin = new MinMax(float.Parse(kMinMax[0], CultureInfo.InvariantCulture), float.Parse(kMaxMin[0], CultureInfo.InvariantCulture));
+				skillInfo.increaseRandomValueMax = new MinMax(float.Parse(kMinMax[1], CultureInfo.InvariantCulture), float.Parse(kMaxMin[1], CultureInfo.InvariantCulture));
+				skillInfo.increaseValue = new MinMax(float.Parse(kMinMax[0], CultureInfo.InvariantCulture), float.Parse(kMaxMin[0], CultureInfo.InvariantCulture));
 			}
 			else
-				skillInfo.increaseValue = new MinMax(float.Parse(kToken[13]), float.Parse(kToken[14]));
+				skillInfo.increaseValue = new MinMax(float.Parse(kToken[13], CultureInfo.InvariantCulture), float.Parse(kToken[14], CultureInfo.InvariantCulture));
 
 			skillInfo.decreaseParam = (SkillParam)(int.Parse(kToken[15]));
 			if(kToken[16].Contains("~") == true)
 			{
 				string[] kMinMax = Regex.Split(kToken[16], "~");
 				string[] kMaxMin = Regex.Split(kToken[17], "~");
-				skillInfo.decreaseRandomValueMin = new MinMax(float.Parse(kMinMax[0]), float.Parse(kMaxMin[0]));
-				skillInfo.decreaseRandomValueMax = new MinMax(float.Parse(kMinMax[1]), float.Parse(kMaxMin[1]));
-				skillInfo.decreaseValue = new MinMax(float.Parse(kMinMax[0]), float.Parse(kMaxMin[0]));
+				skillInfo.decreaseRandomValueMin = new MinMax(float.Parse(kMinMax[0], CultureInfo.InvariantCulture), float.Parse(kMaxMin[0], CultureInfo.InvariantCulture));
+				skillInfo.decreaseRandomValueMax = new MinMax(float.Parse(kMinMax[1], CultureInfo.InvariantCulture), float.Parse(kMaxMin[1], CultureInfo.InvariantCulture));
+				skillInfo.decreaseValue = new MinMax(float.Parse(kMinMax[0], CultureInfo.InvariantCulture), float.Parse(kMaxMin[0], CultureInfo.InvariantCulture));
 			}
 			else
-				skillInfo.decreaseValue = new MinMax(float.Parse(kToken[16]), float.Parse(kToken[17]));
+				skillInfo.decreaseValue = new MinMax(float.Parse(kToken[16], CultureInfo.InvariantCulture), float.Parse(kToken[17], CultureInfo.InvariantCulture));
 
-			skillInfo.duration = new MinMax(float.Parse(kToken[18]), float.Parse(kToken[19]));
-			skillInfo.cooltime = new MinMax(float.Parse(kToken[20]), float.Parse(kToken[21]));
+			skillInfo.duration = new MinMax(float.Parse(kToken[18], CultureInfo.InvariantCulture), float.Parse(kToken[19], CultureInfo.InvariantCulture));
+			skillInfo.cooltime = new MinMax(float.Parse(kToken[20], CultureInfo.InvariantCulture), float.Parse(kToken[21], CultureInfo.InvariantCulture));
 
-			skillInfo.range = float.Parse(kToken[22]);
+			skillInfo.range = float.Parse(kToken[22], CultureInfo.InvariantCulture);
 
 			m_kSkillInfos.Add(iIndex, skillInfo);
 		}
@@ -204,6 +212,7 @@ public class AfSkillTable : MonoSingletonPersistent<AfSkillTable>
 
 		StreamReader sr = new StreamReader(path, Encoding.UTF8);
 		string strFile = sr.ReadToEnd();
+		sr.Close();
 
 		string strLocal = AfGlobalData.Instance.m_kUtility.ConvertBase64ToString(strFile, Encoding.UTF8, true);
 
@@ -211,6 +220,9 @@ public class AfSkillTable : MonoSingletonPersistent<AfSkillTable>
 
 		for(int i = 0; i < kBuff.Length; ++i)
 		{
+			if(kBuff[i].Trim().Length == 0)
+				continue;
+
 			string[] kToken = Regex.Split( kBuff[i], "\t" );
 
 			int iIndex = int.Parse(kToken[0]);
@@ -234,7 +246,7 @@ public class AfSkillTable : MonoSingletonPersistent<AfSkillTable>
 			skillInfo.target = (SkillTarget)(int.Parse(kToken[6]));
 			skillInfo.canStack = bool.Parse(kToken[7]);
 
-			skillInfo.invokeRate = new MinMax(float.Parse(kToken[8]), float.Parse(kToken[9]));
+			skillInfo.invokeRate = new MinMax(float.Parse(kToken[8], CultureInfo.InvariantCulture), float.Parse(kToken[9], CultureInfo.InvariantCulture));
 			skillInfo.elementType = (eElementType)(int.Parse(kToken[10]));
 
 			skillInfo.increaseParam = (SkillParam)(int.Parse(kToken[11]));
@@ -242,30 +254,30 @@ public class AfSkillTable : MonoSingletonPersistent<AfSkillTable>
 			{
 				string[] kMinMax = Regex.Split(kToken[12], "~");
 				string[] kMaxMin = Regex.Split(kToken[13], "~");
-				skillInfo.increaseRandomValueMin = new MinMax(float.Parse(kMinMax[0]), float.Parse(kMaxMin[0]));
-				skillInfo.increaseRandomValueMax = new MinMax(float.Parse(kMinMax[1]), float.Parse(kMaxMin[1]));
-				skillInfo.increaseValue = new MinMax(float.Parse(kMinMax[0]), float.Parse(kMaxMin[0]));
+				skillInfo.increaseRandomValueMin = new MinMax(float.Parse(kMinMax[0], CultureInfo.InvariantCulture), float.Parse(kMaxMin[0], CultureInfo.InvariantCulture));
+				skillInfo.increaseRandomValueMax = new MinMax(float.Parse(kMinMax[1], CultureInfo.InvariantCulture), float.Parse(kMaxMin[1], CultureInfo.InvariantCulture));
+				skillInfo.increaseValue = new MinMax(float.Parse(kMinMax[0], CultureInfo.InvariantCulture), float.Parse(kMaxMin[0], CultureInfo.InvariantCulture));
 			}
 			else
-				skillInfo.increaseValue = new MinMax(float.Parse(kToken[12]), float.Parse(kToken[13]));
+				skillInfo.increaseValue = new MinMax(float.Parse(kToken[12], CultureInfo.InvariantCulture), float.Parse(kToken[13], CultureInfo.InvariantCulture));
 
 			skillInfo.decreaseParam = (SkillParam)(int.Parse(kToken[14]));
 			if(kToken[15].Contains("~") == true)
 			{
 				string[] kMinMax = Regex.Split(kToken[15], "~");
 				string[] kMaxMin = Regex.Split(kToken[16], "~");
-				skillInfo.decreaseRandomValueMin = new MinMax(float.Parse(kMinMax[0]), float.Parse(kMaxMin[0]));
-				skillInfo.decreaseRandomValueMax = new MinMax(float.Parse(kMinMax[1]), float.Parse(kMaxMin[1]));
-				skillInfo.decreaseValue = new MinMax(float.Parse(kMinMax[0]), float.Parse(kMaxMin[0]));
+				skillInfo.decreaseRandomValueMin = new MinMax(float.Parse(kMinMax[0], CultureInfo.InvariantCulture), float.Parse(kMaxMin[0], CultureInfo.InvariantCulture));
+				skillInfo.decreaseRandomValueMax = new MinMax(float.Parse(kMinMax[1], CultureInfo.InvariantCulture), float.Parse(kMaxMin[1], CultureInfo.InvariantCulture));
+				skillInfo.decreaseValue = new MinMax(float.Parse(kMinMax[0], CultureInfo.InvariantCulture), float.Parse(kMaxMin[0], CultureInfo.InvariantCulture));
 			}
 			else
-				skillInfo.decreaseValue = new MinMax(float.Parse(kToken[15]), float.Parse(kToken[16]));
+				skillInfo.decreaseValue = new MinMax(float.Parse(kToken[15], CultureInfo.InvariantCulture), float.Parse(kToken[16], CultureInfo.InvariantCulture));
 
-			skillInfo.duration = new MinMax(float.Parse(kToken[17]), float.Parse(kToken[18]));
-			skillInfo.cooltime = new MinMax(float.Parse(kToken[19]), float.Parse(kToken[20]));
+			skillInfo.duration = new MinMax(float.Parse(kToken[17], CultureInfo.InvariantCulture), float.Parse(kToken[18], CultureInfo.InvariantCulture));
+			skillInfo.cooltime = new MinMax(float.Parse(kToken[19], CultureInfo.InvariantCulture), float.Parse(kToken[20], CultureInfo.InvariantCulture));
 
-			skillInfo.rangeMinus = float.Parse(kToken[21]);
-			skillInfo.rangePlus = float.Parse(kToken[22]);
+			skillInfo.rangeMinus = float.Parse(kToken[21], CultureInfo.InvariantCulture);
+			skillInfo.rangePlus = float.Parse(kToken[22], CultureInfo.InvariantCulture);
 
 			m_kSkillInfos.Add(iIndex, skillInfo);
 		}
