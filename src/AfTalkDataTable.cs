@@ -84,6 +84,9 @@ public class AfTalkDataTable : MonoBehaviour
 
 		for(int i = 0; i < kBuff.Length; ++i)
 		{
+			if(kBuff[i].Trim().Length == 0)
+				continue;
+
 			string[] kToken = Regex.Split( kBuff[i], "\t" );
 
 			// Column 0 keys the map; Add throws if two rows share it.
@@ -143,6 +146,9 @@ public class AfTalkDataTable : MonoBehaviour
 		
 		for(int i = 0; i < kBuff.Length; ++i)
 		{
+			if(kBuff[i].Trim().Length == 0)
+				continue;
+			
 			string[] kToken = Regex.Split( kBuff[i], "\t" );
 			
 			int stageIndex = int.Parse(kToken[0]);
