@@ -65,10 +65,12 @@ public class AfTextIntegration : MonoBehaviour {
 		string[] kLines = Regex.Split(kWebData, "\n");
 		for (int i = 0; i < kLines.Length; i++) 
 		{
+			if (kLines[i].Trim().Length == 0)
+				continue;
 			string[] kFields = Regex.Split(kLines[i], "\t");
 			AddKRText(kFields[0]);
-			// Every line must have at least two fields. A trailing empty line has only one, and
-			// this index throws.
+			// Every line must have at least two fields, or this index throws; a trailing empty line
+			// is skipped above.
 			AddJPText(kFields[1]);
 		}
 		
@@ -94,6 +96,8 @@ public class AfTextIntegration : MonoBehaviour {
 		string[] kLines = Regex.Split(kWebData, "\n");
 		for (int i = 0; i < kLines.Length; i++) 
 		{
+			if (kLines[i].Trim().Length == 0)
+				continue;
 			string[] kFields = Regex.Split(kLines[i], "\t");
 			AddKRText(kFields[0]);
 			AddJPText(kFields[1]);
