@@ -4,6 +4,7 @@ using System;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Starting equipment and HP recovery, filled from UserBaseTable.tsv.
@@ -98,13 +99,18 @@ public class AfUserBaseTable
 		// Parse...
 		string[] strLines = Regex.Split( strData, "\n" );
         // Every line overwrites the same two objects, so only the last line's values are kept. A
-        // trailing newline gives an empty last line, and Int32.Parse then throws on it.
+        // trailing newline gives an empty last line, which is skipped.
         for (int n = 0; n < strLines.Length; ++n)
         {
+            if (strLines[n].Trim().Length == 0)
+            {
+                continue;
+            }
+
             string[] strTableData = Regex.Split(strLines[n], "\t");
 
             // Set UserBaseData
-            m_kUserBaseData.hpRecovery  = float.Parse(strTableData[0]);
+            m_kUserBaseData.hpRecovery  = float.Parse(strTableData[0], CultureInfo.InvariantCulture);
 
             m_kUserBaseData.weaponIndex = Int32.Parse(strTableData[1]);
             m_kUserBaseData.headIndex   = Int32.Parse(strTableData[2]);
@@ -145,6 +151,11 @@ public class AfUserBaseTable
 		string[] strLines = Regex.Split( strData, "\n" );
         for (int n = 0; n < strLines.Length; ++n)
         {
+            if (strLines[n].Trim().Length == 0)
+            {
+                continue;
+            }
+
             string[] strTableData = Regex.Split(strLines[n], "\t");
 
             AfTutorialMultiUserBaseData data = new AfTutorialMultiUserBaseData();
