@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using System.Security.Cryptography;
 
 public class AfWorldData
@@ -132,15 +133,18 @@ public class AfDungeonData
         StreamReader loadTextFile = new StreamReader(strTable_Path, Encoding.UTF8);
 
         string value = loadTextFile.ReadToEnd();
+        loadTextFile.Close();
         // Tables are stored as base64 text and decoded before splitting.
         value = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(value, Encoding.UTF8, true);
 
-        // Every line, including a trailing empty one, is parsed; an empty line makes the field
-        // reads below throw.
+        // Every line is parsed except empty ones, such as a trailing one after the last newline.
         string[] lines = Regex.Split(value, "\n");
 
         for (int i = 0; i < lines.Length; ++i)
         {
+            if (lines[i].Trim().Length == 0)
+                continue;
+
             string[] textArray = Regex.Split(lines[i], "\t");
 
             AfEventZoneImgData kEventZoneImgData = new AfEventZoneImgData();
@@ -173,6 +177,9 @@ public class AfDungeonData
 
         for (int i = 0; i < lines.Length; ++i)
         {
+            if (lines[i].Trim().Length == 0)
+                continue;
+
             string[] textArray = Regex.Split(lines[i], "\t");
 
             AfWorldData kWorldData = new AfWorldData();
@@ -233,6 +240,9 @@ public class AfDungeonData
 
         for (int i = 0; i < lines.Length; ++i)
         {
+            if (lines[i].Trim().Length == 0)
+                continue;
+
             string[] textArray = Regex.Split(lines[i], "\t");
 
             AfZoneData kZoneData = new AfZoneData();
@@ -305,6 +315,8 @@ public class AfDungeonData
 
         for (int i = 0; i < lines.Length; ++i)
         {
+            if (lines[i].Trim().Length == 0)
+                continue;
             
             string[] textArray = Regex.Split(lines[i], "\t");
 
@@ -378,6 +390,9 @@ public class AfDungeonData
 
         for (int i = 0; i < lines.Length; ++i)
         {
+            if (lines[i].Trim().Length == 0)
+                continue;
+
             string[] textArray = Regex.Split(lines[i], "\t");
 
             AfStageResourceData kStageResourceData = new AfStageResourceData();
@@ -393,9 +408,9 @@ public class AfDungeonData
             {
                 // Columns hold 0-255 channels; e.g. 128 becomes about 0.502.
                 kStageResourceData.m_kFogColor = new Color(float.Parse(textArray[6]) / 255.0f, float.Parse(textArray[7]) / 255.0f, float.Parse(textArray[8]) / 255.0f, float.Parse(textArray[9]) / 255.0f);
-                kStageResourceData.m_fFogDensity = float.Parse(textArray[10]);
-                kStageResourceData.m_fFogStart = float.Parse(textArray[11]);
-                kStageResourceData.m_fFogEnd = float.Parse(textArray[12]);
+                kStageResourceData.m_fFogDensity = float.Parse(textArray[10], CultureInfo.InvariantCulture);
+                kStageResourceData.m_fFogStart = float.Parse(textArray[11], CultureInfo.InvariantCulture);
+                kStageResourceData.m_fFogEnd = float.Parse(textArray[12], CultureInfo.InvariantCulture);
             }
             
             // A duplicate resource index throws.
