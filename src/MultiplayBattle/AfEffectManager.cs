@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Text;
+using System.Globalization;
 
 namespace MultiplayBattle
 {
@@ -74,14 +75,16 @@ namespace MultiplayBattle
 			}
 			var sr = new StreamReader(path, System.Text.Encoding.UTF8);
 			var csvfile = sr.ReadToEnd();
+			sr.Close();
 			
 			// The file is stored Base64-encoded and decoded to UTF-8 text before parsing.
 			csvfile = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(csvfile, System.Text.Encoding.UTF8, true);
 			
-			// Splits on "\n" only, so a trailing newline yields an empty line whose int.Parse
-			// throws and stops loading the remaining rows.
+			// Splits on "\n" only, so a trailing newline yields an empty line, which is skipped.
 			string[] lines = Regex.Split(csvfile,"\n");
 			for(int i = 0; i < lines.Length; i++) {
+				if (lines[i].Trim().Length == 0)
+					continue;
 				string[] columns = Regex.Split(lines[i], "\t");
 				
 				var id = int.Parse(columns[0]);
@@ -94,19 +97,19 @@ namespace MultiplayBattle
 				data.fileName = columns[1];
 				data.attachNodeName = columns[2];
 				data.position = new Vector3(
-					float.Parse(columns[3]),
-					float.Parse(columns[4]),
-					float.Parse(columns[5])
+					float.Parse(columns[3], CultureInfo.InvariantCulture),
+					float.Parse(columns[4], CultureInfo.InvariantCulture),
+					float.Parse(columns[5], CultureInfo.InvariantCulture)
 				);
 				data.rotation = new Vector3(
-					float.Parse(columns[6]),
-					float.Parse(columns[7]),
-					float.Parse(columns[8])
+					float.Parse(columns[6], CultureInfo.InvariantCulture),
+					float.Parse(columns[7], CultureInfo.InvariantCulture),
+					float.Parse(columns[8], CultureInfo.InvariantCulture)
 				);
 				data.scale = new Vector3(
-					float.Parse(columns[9]),
-					float.Parse(columns[10]),
-					float.Parse(columns[11])
+					float.Parse(columns[9], CultureInfo.InvariantCulture),
+					float.Parse(columns[10], CultureInfo.InvariantCulture),
+					float.Parse(columns[11], CultureInfo.InvariantCulture)
 				);
 				data.delayFrame = int.Parse(columns[12]);
 				data.lengthFrame = int.Parse(columns[13]);
@@ -117,24 +120,24 @@ namespace MultiplayBattle
 				if (data.functionType == EffectFunction.Normal || data.functionType == EffectFunction.SendEvent) {
 				} else {
 					data.missileCount = int.Parse(columns[16]);
-					data.missileSpeed = float.Parse(columns[17]);
-					data.missileSpeedAmount = float.Parse(columns[18]);
+					data.missileSpeed = float.Parse(columns[17], CultureInfo.InvariantCulture);
+					data.missileSpeedAmount = float.Parse(columns[18], CultureInfo.InvariantCulture);
 					data.missilePosAmount = new Vector3(
-						float.Parse(columns[19]),
-						float.Parse(columns[20]),
-						float.Parse(columns[21])
+						float.Parse(columns[19], CultureInfo.InvariantCulture),
+						float.Parse(columns[20], CultureInfo.InvariantCulture),
+						float.Parse(columns[21], CultureInfo.InvariantCulture)
 					);
 					data.missileCreateDelayAmount = int.Parse(columns[22]);
 					data.missileShootDelayAmount = int.Parse(columns[23]);
 					data.shootForce = new Vector3(
-						float.Parse(columns[24]),
-						float.Parse(columns[25]),
-						float.Parse(columns[26])
+						float.Parse(columns[24], CultureInfo.InvariantCulture),
+						float.Parse(columns[25], CultureInfo.InvariantCulture),
+						float.Parse(columns[26], CultureInfo.InvariantCulture)
 					);
 					data.shakeAmount = new Vector3(
-						float.Parse(columns[27]),
-						float.Parse(columns[28]),
-						float.Parse(columns[29])
+						float.Parse(columns[27], CultureInfo.InvariantCulture),
+						float.Parse(columns[28], CultureInfo.InvariantCulture),
+						float.Parse(columns[29], CultureInfo.InvariantCulture)
 					);
 				}
 				
