@@ -4,6 +4,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace MultiplayBattle
 {
@@ -95,8 +96,8 @@ namespace MultiplayBattle
 
 			info.hitEffectIndex = ParseIDs(elemArray[elemIndex++]);
 			info.buffEffectIndex = ParseIDs(elemArray[elemIndex++]);
-			info.addAttackDistance = float.Parse(elemArray[elemIndex++]);
-			info.attackAngle = float.Parse(elemArray[elemIndex++]);
+			info.addAttackDistance = float.Parse(elemArray[elemIndex++], CultureInfo.InvariantCulture);
+			info.attackAngle = float.Parse(elemArray[elemIndex++], CultureInfo.InvariantCulture);
 			info.pushFrame = int.Parse(elemArray[elemIndex++]);
 			info.invincibleStartFrame = int.Parse(elemArray[elemIndex++]);
 			info.invincibleEndFrame = int.Parse(elemArray[elemIndex++]);
