@@ -265,6 +265,6 @@ public class AfInBoxBtnControl : MonoBehaviour
         kTweenScale.duration = 0.15f;
         kTweenScale.from = a_Obj.transform.localScale;
         kTweenScale.to = new Vector3(1.0f, 1.0f, 1.0f);
-        kTweenScale.Play(false);
+        kTweenScale.Play(true);
     }
 }
