@@ -159,7 +159,7 @@ public class AfMultiRoomBtnControl : MonoBehaviour
 		// Shrinks back from the current scale, so an interrupted press does not snap.
 		_Scale.from = a_Obj.transform.localScale;
 		_Scale.to = new Vector3( 1.0f, 1.0f, 1.0f );
-		_Scale.Play(false);
+		_Scale.Play(true);
 	}
 	
 	#endregion
