@@ -245,6 +245,6 @@ public class AfOutBoxBtnControl : MonoBehaviour
         // jump.
         kAni.from = a_Obj.transform.localScale;
         kAni.to = new Vector3(1.0f, 1.0f, 1.0f);
-        kAni.Play(false);
+        kAni.Play(true);
     }
 }
