@@ -277,7 +277,7 @@ public class AfOneDayMissionControl : MonoBehaviour
 		_Scale.duration = 0.15f;
 		_Scale.from = a_Obj.transform.localScale;
 		_Scale.to = new Vector3( 1.0f, 1.0f, 1.0f );
-		_Scale.Play(false);
+		_Scale.Play(true);
 	}
 	
 	#endregion
