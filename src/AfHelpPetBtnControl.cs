@@ -317,6 +317,6 @@ public class AfHelpPetBtnControl : MonoBehaviour {
         // scale 1.
         kTweenScale.from = a_Obj.transform.localScale;
         kTweenScale.to = new Vector3(1.0f, 1.0f, 1.0f);
-        kTweenScale.Play(false);
+        kTweenScale.Play(true);
     }
 }
