@@ -365,6 +365,6 @@ public class AfRaidControl : MonoBehaviour
         // Shrinks from the current scale back to 1 so an interrupted press does not snap.
         kAni.from = a_Obj.transform.localScale;
         kAni.to = new Vector3(1.0f, 1.0f, 1.0f);
-        kAni.Play(false);
+        kAni.Play(true);
     }
 }
