@@ -92,6 +92,6 @@ public class AfJewel : MonoBehaviour
 		// Starts from the current scale so an interrupted press shrinks back smoothly.
 		kTweenScale.from = a_Obj.transform.localScale;
 		kTweenScale.to = new Vector3( 1f, 1f, 1f );
-		kTweenScale.Play( false );
+		kTweenScale.Play( true );
 	}
 }
