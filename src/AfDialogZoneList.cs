@@ -292,11 +292,11 @@ public class AfDialogZoneList : AfDialog
 		}
 		else
 		{
-			// Reused-cell bookkeeping: an index past the last visible slot means scrolling down,
-			// so the top row leaves and the new one goes to the end. Otherwise the bottom row
+			// Reused-cell bookkeeping: reusing the top row's cell means scrolling down, so
+			// the top row leaves and the new one goes to the end. Otherwise the bottom row
 			// leaves and the new one goes to the front. This needs m_kZoneList to hold exactly one
 			// entry per visible cell.
-			if(m_kDragglePanel.GetMaxShowCount()-1 < index)
+			if(m_kZoneList[0] == cell)
 			{
 				m_kZoneList.RemoveAt(0);
 				m_kZoneList.Add(cell);
