@@ -360,11 +360,11 @@ public class AfDialogEventZoneList : AfDialog
         }
         else
         {
-            // Once the first fill is done, cells are recycled while scrolling. An index past the
-            // last visible slot means scrolling down, so the oldest cell at the front is dropped
+            // Once the first fill is done, cells are recycled while scrolling. Reusing the cell
+            // at the front means scrolling down, so the oldest cell at the front is dropped
             // and the new one is appended. Otherwise the list rotates the other way. The list
             // length stays equal to the number of pooled cells.
-            if (this.m_kDragglePanel.GetMaxShowCount() - 1 < index)
+            if (this.m_kZoneList[0] == cell)
             {
                 this.m_kZoneList.RemoveAt(0);
                 this.m_kZoneList.Add(cell);
