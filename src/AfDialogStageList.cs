@@ -409,8 +409,8 @@ public class AfDialogStageList : AfDialog
 			m_kStageList.Add(cell);
 		}
 
-		// 情報を更新する（表示できる数以上の場合）
-		else if(m_kDragglePanel.GetMaxShowCount() -1 < index)
+		// 情報を更新する（先頭のセルを再利用する場合）
+		else if(m_kStageList[0] == cell)
 		{
 			m_kStageList.RemoveAt(0);
 			m_kStageList.Add(cell);
