@@ -354,9 +354,9 @@ public class AfDialogFriendList : AfDialog
 			kTweenPos.from		= new Vector3( 640f, kPos.y, 0f );
 			kTweenPos.to		= new Vector3( 0f, kPos.y, 0f );
 			// While scrolling, m_kFriendList is kept as a window of the cells in display order: a
-			// recycled cell past the visible count goes to the end and drops the first, otherwise
+			// recycled first cell goes to the end and drops the first, otherwise
 			// it goes to the front and drops the last.
-			if( m_kDragglePanel.GetMaxShowCount() - 1 < index )
+			if( m_kFriendList[0] == cell )
 			{
 				m_kFriendList.RemoveAt(0);
 				
