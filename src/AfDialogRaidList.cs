@@ -293,10 +293,10 @@ public class AfDialogRaidList : AfDialog
 			kPos.from = new Vector3(640.0f, kCellPos.y, 0.0f);
 			kPos.to = new Vector3(0.0f, kCellPos.y, 0.0f);
 			
-			// An index past the visible count means scrolling down, so the oldest tracked cell is
+			// Reusing the front cell means scrolling down, so the oldest tracked cell is
 			// dropped from the front; otherwise the cell came in at the top and the last one is
 			// dropped.
-			if(m_kDragglePanel.GetMaxShowCount() - 1 < index)
+			if(m_kRaidList[0] == cell)
 			{ //스크롤이 가려진 안쪽을 이동함
 				m_kRaidList.RemoveAt(0);
 				m_kRaidList.Add(cell);
