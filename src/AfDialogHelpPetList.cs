@@ -477,10 +477,10 @@ public class AfDialogHelpPetList : AfDialog
             kTweenPosition.from = new Vector3(640, kPos.y, 0);
             kTweenPosition.to = new Vector3(0, kPos.y, 0);
 
-            // When the index is past the visible count, the user scrolled down, so the top entry
+            // When the top entry's cell is reused, the user scrolled down, so the top entry
             // is dropped and the new cell appended. Otherwise the user scrolled up, so the bottom
             // entry is dropped and the new cell put first. The list size stays constant.
-            if (m_kDragglePanel.GetMaxShowCount() - 1 < index)
+            if (m_kHelpPetList[0] == cell)
             {
                 m_kHelpPetList.RemoveAt(0);		// 리스트 맨 위에꺼 제거
 
