@@ -326,7 +326,7 @@ public class AfDialogZoneList : AfDialog
 		int iHideFuncCellIndex = 0;
 		int iResetListIndex = 0;
 		
-		// Rows above the clip area keep their old settings, rows below get order index 0, and
+		// Rows above the clip area keep their old order index, rows below get order index 0, and
 		// visible rows are numbered 0, 1, 2, and so on. Only the tween picked last gets the finish
 		// callback.
 		for(int i = 0; i < m_kZoneList.Count; ++i)
@@ -339,6 +339,9 @@ public class AfDialogZoneList : AfDialog
 			{
 				continue;
 			}
+			
+			kTween.eventReceiver	= null;
+			kTween.callWhenFinished	= string.Empty;
 			
 			// 패널 윗쪽에 걸쳐있는 것은 정리해줄 필요 없음.
 			if(Mathf.Abs(kPanelPos.y) + fCellCenter < fTopCenter)
