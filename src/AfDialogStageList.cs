@@ -459,6 +459,9 @@ public class AfDialogStageList : AfDialog
 				continue;
 			}
 
+			TweenPos.eventReceiver = null;
+			TweenPos.callWhenFinished = string.Empty;
+
 			// 表示できない下のほうのオブジェクト
 			if (Mathf.Abs(ObjPos.y) + CellMargin < PanelMin)
 			{
