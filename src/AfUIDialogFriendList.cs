@@ -401,6 +401,8 @@ public class AfDialogFriendList : AfDialog
 			{
 				continue;
 			}
+			kPosAni.eventReceiver 		= null;
+			kPosAni.callWhenFinished 	= string.Empty;
 			// 画面内に表示されていないものは
 			if( Mathf.Abs( kPos.y ) + kCellHeight < kExtentsUp )
 			{
@@ -427,7 +429,7 @@ public class AfDialogFriendList : AfDialog
 			}
 		}
 		
-		// Callbacks were cleared on every counted row above, so this row is the only one left to
+		// Callbacks were cleared on every row above, so this row is the only one left to
 		// report the end of the slide.
 		TweenPosition kTween		= m_kFriendList[kExtentsIndex].GetComponent<TweenPosition>();
 		kTween.eventReceiver		= gameObject;
