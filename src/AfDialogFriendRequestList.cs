@@ -327,6 +327,9 @@ public class AfDialogFriendRequestList : AfDialog{
 			if(kTweenPos == null || kAniControl == null)
 				continue;
 			
+			kTweenPos.eventReceiver = null;
+			kTweenPos.callWhenFinished = string.Empty;
+			
 			if(Mathf.Abs(kPosition.y) + kTargetPosY < kPanelMinY)
 			{
 				continue;
