@@ -350,7 +350,10 @@ public class AfDialogMailList : AfDialog
 				continue;
 			}
 
-			// Cells above the clip area are skipped and keep their current event setting.
+			kTweenPos.eventReceiver = null;
+			kTweenPos.callWhenFinished = string.Empty;
+
+			// Cells above the clip area are skipped.
 			if (  Mathf.Abs(kPos.y) +  fCellHeight < fMinY )
 			{
 				continue;
