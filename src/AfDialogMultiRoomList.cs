@@ -338,6 +338,9 @@ public class AfDialogMultiRoomList : AfDialog
 			if (kTweenPos == (TweenPosition)null || kControl == (AfTweenPosAniControl)null)
 				continue;
 
+			kTweenPos.eventReceiver = null;
+			kTweenPos.callWhenFinished = string.Empty;
+
 			// Cells wholly above the clip area get no stagger index and no callback.
 			if (Mathf.Abs(vCellPos.y) + fCell_Y < fDragglePanelMin_Y)
 				continue;
