@@ -533,6 +533,9 @@ public class AfDialogHelpPetList : AfDialog
                 continue;
             }
 
+            kTweenPosition.eventReceiver = null;
+            kTweenPosition.callWhenFinished = string.Empty;
+
             // A row whose bottom is above the visible top has scrolled off. It gets no new order
             // index and no callback.
             if (Mathf.Abs(kPos.y) + fSlot < fMinPos)	// 보여지지 않을 슬롯이면 애니메이션 플레이 하지 않음
