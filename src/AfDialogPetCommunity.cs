@@ -276,7 +276,7 @@ public class AfDialogPetCommunity : AfDialog
 
 			//-----------------------------------------------------------
 
-			if ((int)Mathf.Abs(fCurrRotate) != (int)Mathf.Abs(m_fTargetRotate))
+			if ((int)fCurrRotate != (int)m_fTargetRotate)
 			{
 				float fCurrValue = Mathf.SmoothDamp(fCurrRotate, m_fTargetRotate, 
 					ref m_fVelocity_x, 0.2f);
@@ -337,7 +337,7 @@ public class AfDialogPetCommunity : AfDialog
 			
 			//-----------------------------------------------------------
 
-			if ((int)Mathf.Abs(fCurrRotate) != (int)Mathf.Abs(m_fTargetRotate))
+			if ((int)fCurrRotate != (int)m_fTargetRotate)
 			{
 				float fCurrValue = Mathf.SmoothDamp(fCurrRotate, m_fTargetRotate, 
 					ref m_fVelocity_x, 0.2f);
