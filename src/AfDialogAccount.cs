@@ -80,8 +80,8 @@ public class AfDialogAccount : AfDialog
 		// Requires a TweenScale on this object; the input fields are cleared on every open.
 		gameObject.GetComponent<TweenScale>().Play(true);
 
-		EditBox_Mail.GetComponentInChildren<UILabel>().text = string.Empty;
-		EditBox_Pass.GetComponentInChildren<UILabel>().text = string.Empty;
+		EditBox_Mail.GetComponentInChildren<UIInput>().text = string.Empty;
+		EditBox_Pass.GetComponentInChildren<UIInput>().text = string.Empty;
 
 		m_bShowAni = true;
 		// The play flag blocks all three buttons until the tween finishes and calls back.
@@ -130,9 +130,9 @@ public class AfDialogAccount : AfDialog
 
 		if( m_kAccountDelegate != null )
 		{
-			// The entered text is read from the input labels and may be empty.
-			string kMail = EditBox_Mail.GetComponentInChildren<UILabel>().text;
-			string kPass = EditBox_Pass.GetComponentInChildren<UILabel>().text;
+			// The entered text is read from the input boxes and may be empty.
+			string kMail = EditBox_Mail.GetComponentInChildren<UIInput>().text;
+			string kPass = EditBox_Pass.GetComponentInChildren<UIInput>().text;
 			m_kAccountDelegate( kMail, kPass );
 		}
 
