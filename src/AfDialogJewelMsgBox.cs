@@ -151,6 +151,10 @@ public class AfDialogJewelMsgBox : AfDialog
 
 	private void OnOkBtn()
 	{
+		if (!m_bShowAni)
+		{
+			return;
+		}
 		HidePlayAni();
 		m_bOkClick = true;
 		MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound(SoundIndex.FX_BtnClick, false);
@@ -158,6 +162,10 @@ public class AfDialogJewelMsgBox : AfDialog
 
 	private void OnCancelBtn()
 	{
+		if (!m_bShowAni)
+		{
+			return;
+		}
 		HidePlayAni();
 		m_bCancelClick = true;
 		MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound(SoundIndex.FX_BackClick, false);
