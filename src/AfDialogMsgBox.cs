@@ -242,6 +242,10 @@ public class AfDialogMsgBox : AfDialog
 
 	private void OnDoubleOkBtn()
 	{
+		if (!this.m_bShowAni)
+		{
+			return;
+		}
 		this.HidePlayAni();
 		this.m_bOkClick = true;
 		MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound(SoundIndex.FX_BtnClick, false, 0f, 0f);
@@ -249,6 +253,10 @@ public class AfDialogMsgBox : AfDialog
 
 	private void OnDoubleCancelBtn()
 	{
+		if (!this.m_bShowAni)
+		{
+			return;
+		}
 		this.HidePlayAni();
 		this.m_bCancelClick = true;
 		MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound(SoundIndex.FX_BackClick, false, 0f, 0f);
