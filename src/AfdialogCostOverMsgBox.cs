@@ -163,6 +163,10 @@ public class AfDialogCostOverMsgBox : AfDialog
     /// </summary>
     void OnDoubleOkBtn()
     {
+        if (m_bShowAni == false)
+        {
+            return;
+        }
         HidePlayAni();
         m_bOkClick = true;
         MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound(SoundIndex.FX_BtnClick, false, 0f, 0f);
@@ -170,6 +174,10 @@ public class AfDialogCostOverMsgBox : AfDialog
 
     void OnDoubleCancelBtn()
     {
+        if (m_bShowAni == false)
+        {
+            return;
+        }
         HidePlayAni();
         m_bCancelClick = true;
         MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound(SoundIndex.FX_BackClick, false, 0f, 0f);
