@@ -841,9 +841,9 @@ public class AfUtility
 	/// </summary>
 	public DateTime ConvertTimestampToDateTime (uint timeStamp)
 	{
-		DateTime baseDateTime = new DateTime(1970, 1, 1);
-		DateTime convertTime = baseDateTime.ToLocalTime();
-		return convertTime.AddSeconds(timeStamp);
+		DateTime baseDateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+		DateTime convertTime = baseDateTime.AddSeconds(timeStamp);
+		return convertTime.ToLocalTime();
 	}
 
 	/// <summary>
