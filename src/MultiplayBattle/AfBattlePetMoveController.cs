@@ -123,7 +123,7 @@ namespace MultiplayBattle
                 controller.PushingPet( _pushDuration + 0.1f );
             }
 
-            StartCoroutine( UpdatePushing() );
+            StartCoroutine( "UpdatePushing" );
         }
 
         public override void FollowOwner()
