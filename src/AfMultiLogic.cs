@@ -897,12 +897,11 @@ public class AfMultiLogic : MonoBehaviour
 		MonoSingletonPersistent<AfGlobalUI>.Instance.HideBlackUI();
 
 		AfStageData kStage = MonoSingletonPersistent<AfGlobalData>.Instance.m_kDungeonDataTable.GetStageData( m_kMultiRoomData.m_iStageIndex );
-		// A strict greater-than comparison: stamina exactly equal to the cost after buying does
-		// not resume creation, whereas the first check allowed equal stamina.
-		if( MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iStamina > kStage.m_iUseStamina )
+		// Uses the same stamina figure as OnMultiCreateBtn, which then checks the cost and creates
+		// the room.
+		if( MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iStamina >= kStage.m_iUseStamina )
 		{
-			m_bEquipCreateBtn = true;
-			SendCreateMultiRoomID();
+			OnMultiCreateBtn();
 		}
 	}
 
