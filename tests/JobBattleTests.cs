@@ -122,7 +122,8 @@ public class JobBattleTests : IDisposable
 	}
 
 	// A fallen hero's continue is paid on the server, whose jewel count the game then shows: the
-	// hero rises and the fight goes on.
+	// hero rises and the fight goes on. Cancel (or the back key) pressed while the box hides after
+	// OK changes nothing: the battle is not given up as well.
 	[Fact]
 	public void AFallenHeroRisesForTheContinuePriceAndFightsOn()
 	{
@@ -134,11 +135,14 @@ public class JobBattleTests : IDisposable
 		Assert.True(Fight(() => kContinue.gameObject.activeSelf, false));
 		JobServer.Shown(kContinue, "OnFinishedhideAni");
 		kContinue.SendMessage("OnOkBtn");
+		kContinue.SendMessage("OnCancelBtn");
 		JobServer.Shown(kContinue, "OnFinishedhideAni");
 
 		Assert.True(m_kDungeon.Server.RunUntil(() => Hero.isAlive && AfSceneStateManager.SceneState == eSceneState.eSS_Battle));
 		Assert.Equal(iJewel - kData.m_kShopJewelInfoTable.m_iBattleContinueJewel, kData.m_kCharInfo.m_iJewel);
 		Assert.Equal(kData.m_kCharInfo.m_iJewel, (int)m_kDungeon.Server.User(m_kDungeon.User)["jewel"]);
+		TestSupport.Settle();
+		Assert.Equal(0, m_kDungeon.Server.Posts("1406"));
 		Assert.Equal("Battle", Application.loadedLevelName);
 	}
 
