@@ -41,7 +41,8 @@ public class JobDungeonTests : IDisposable
 	}
 
 	// With less stamina than the stage costs the start opens the stamina purchase and enters
-	// nothing; once bought, the purchase's end enters the stage.
+	// nothing; once bought, the purchase's end enters the stage, once: the start tapped again
+	// while the entry is on its way sends nothing more.
 	[Fact]
 	public void TooLittleStaminaOffersStaminaFirstAndEntersOnceBought()
 	{
@@ -57,6 +58,7 @@ public class JobDungeonTests : IDisposable
 		kBuy.SendMessage("OnOkBtn");
 		Assert.True(m_kDungeon.Server.RunUntil(() => m_kDungeon.Data.m_kCharInfo.m_iStamina == m_kDungeon.Data.m_kCharInfo.m_iMaxStamina));
 		JobServer.Shown(kBuy, "OnFinishedAniGroup");
+		m_kDungeon.Logic.m_kDialogBattleEquip.SendMessage("OnBattleStartBtn");
 		m_kDungeon.Entered();
 		Assert.True(m_kDungeon.Server.RunUntil(() => Application.loadedLevelName == "Battle"));
 		Assert.Equal(iEntered + 1, m_kDungeon.Server.Posts("1404"));
