@@ -132,10 +132,11 @@ public class JobStartTests : IDisposable
 		Assert.Contains("\"Did\": \"lost-device\"", ServerAccounts());
 	}
 
-	// An account that must still pick its nickname is asked for it at the start: a name holding a
-	// whole NG entry or an NG piece of the country's columns, a sign or more than 8 characters is
-	// refused with its message and not sent; a plain one is sent, and its acceptance ends the
-	// tutorial on the server.
+	// An account that must still pick its nickname is asked for it at the start, once the tables the
+	// device keeps are loaded (a table ending with a newline, as text files do, loads whole): a name
+	// holding a whole NG entry or an NG piece of the country's columns, a sign or more than 8
+	// characters is refused with its message and not sent; a plain one is sent, and its acceptance
+	// ends the tutorial on the server.
 	[Fact]
 	public void NicknameWithAnNGWordASignOrTooLongIsRefusedAndAPlainOneIsSent()
 	{
@@ -147,11 +148,14 @@ public class JobStartTests : IDisposable
 		Directory.CreateDirectory(kData.g_kTablePath);
 		TestSupport.WriteTable(kData, "NGWordTable.tsv", "\t\t\t\tGM\tadmin");
 		TestSupport.WriteTable(kData, "OutPutStringTable.tsv", "10042\tYour name?", "10043\t", "10186\tNot allowed.", "10237\tToo long.");
+		// the served pet table, its file ending with a newline
+		TestSupport.WriteTable(kData, "PetTable.tsv", File.ReadLines(Path.Combine(TestSupport.Root, "data", "Tables", "PetTable.tsv")).Where(l => !l.StartsWith("#")).Append("").ToArray());
 		DownProgress kDown = BuildDataDownLoad();
 		AfDialogMsgBox kMsgBox = MonoSingletonPersistent<AfGlobalUI>.Instance.m_kDialogMsgBox;
 		Assert.True(TestSupport.RunUntil(() => kMsgBox.gameObject.activeSelf));
 		kMsgBox.SendMessage("OnSingleOkBtn");
 		Assert.True(TestSupport.RunUntil(() => kDown.EditBox.activeSelf));
+		Assert.Equal("Sea Turtle", kData.m_kPetDataTable.GetPetData(50195).m_kName);
 
 		UILabel kName = kDown.EditBox.GetComponentInChildren<UILabel>();
 		foreach (string[] kCase in new[] { new[] { "GMx", "Not allowed." }, new[] { "myadmin", "Not allowed." }, new[] { "Hero★", "Not allowed." }, new[] { "Hero12345", "Too long." } })
