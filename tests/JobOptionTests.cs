@@ -49,7 +49,8 @@ public class JobOptionTests
 	}
 
 	// The account's nickname: empty, longer than eight letters or unchanged it is refused with its
-	// message; a new one asks first, and only the server's acceptance renames the player.
+	// message; a new one asks first, and only the server's acceptance renames the player. Cancel in
+	// the confirm box sends nothing, and a later try asks again; its OK sends the name.
 	[Fact]
 	public void NicknameChangeIsCheckedAndTakesEffectOnTheServersAcceptance()
 	{
@@ -74,10 +75,40 @@ public class JobOptionTests
 		Assert.False(kLogic.m_bSend);
 		Assert.Equal("Hero", kData.m_kCharInfo.m_iName);
 
+		// the game script's address, as the start sets it
+		kData.g_svGameServer = kData.g_svServerUrl + kData.g_svGamePhp;
+		using FormServer kServer = new FormServer(r => "{\"ret\":1}");
 		kLogic.SendMessage("onUserInfoChangeNickNameBtn", "Mira");
-		kLogic.m_kProtocol.SendMessage("RetChangeNickName", "{\"ret\":1}");
-		Assert.Equal("Mira", kData.m_kCharInfo.m_iName);
+		JobServer.Press("OnDoubleCancelBtn");
+		kLogic.SendMessage("onUserInfoChangeNickNameBtn", "Mira");
+		Assert.Equal("Change?", JobServer.Message());
+		JobServer.Press("OnDoubleOkBtn");
+		Assert.True(TestSupport.RunUntil(() => kData.m_kCharInfo.m_iName == "Mira"));
+		Assert.Equal("Mira", Assert.Single(kServer.Forms)["nickname"]);
 		Assert.Equal("Changed", JobServer.Message());
+	}
+
+	// The account registration, against the server stand-in: the mail and password typed in its
+	// boxes (the password box showing it masked, as NGUI's password input does) are sent, and the
+	// server keeps them for the account, so another device links to it with them.
+	[Fact]
+	public void AccountRegistrationSendsTheTypedMailAndPassword()
+	{
+		using JobServer kServer = new JobServer();
+		kServer.Start(kServer.NewUser("Mira"));
+		AfOptionLogic kLogic = JobServer.LoadScene<AfOptionLogic>("Option");
+		kLogic.SendMessage("ShowOptionAccount");
+		AfDialogOptionAccount kAccount = kLogic.m_kDialogOptionAccount;
+		kAccount.SendMessage("OnFinishedDialogAni");
+
+		// typed into the boxes; the password's label shows it masked
+		kAccount.EditBox_Mail.GetComponentInChildren<UIInput>().text = "mira@example.com";
+		kAccount.EditBox_Pass.GetComponentInChildren<UIInput>().text = "secret";
+		kAccount.EditBox_Pass.GetComponentInChildren<UILabel>().text = "******";
+		kAccount.SendMessage("OnAccountBtn");
+		Assert.True(kServer.RunUntil(() => kServer.Posts("7000") == 1 && !Player.Waiting));
+		// another device links to the account with them
+		Assert.Equal(1, (int)kServer.Post(0, "cmd", "7001", "ag_id", "mira@example.com", "password", FileHashUtil.ComputeMD5ByString("secret"), "did", "second-device")["ret"]);
 	}
 
 	// The recommendation code, typed in the user info: the player's own code is refused; an
