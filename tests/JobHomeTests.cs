@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -259,17 +260,45 @@ public class JobHomeTests
 		Assert.True(kNote.m_bSend);
 	}
 
-	// The home's banners are the server's (BannerTable.tsv): a tap on the second opens its web page
-	// with the player's uid, a tap on the first leads to its world and zone.
+	// The home's banners are the server's (BannerTable.tsv): the home shows the table's two, also
+	// on a return from the reward box; a tap on the second opens its web page with the player's
+	// uid, a tap on the first leads to its world and zone.
 	[Fact]
-	public void BannersLeadToTheirWebPageOrWorldAndZone()
+	public void BannersShowTheTablesAfterAReturnAndLeadToTheirWebPageOrWorldAndZone()
 	{
 		using JobServer kServer = new JobServer();
 		long lUid = kServer.NewUser("Me");
-		AfGlobalData kData = kServer.Start(lUid, () => { Player.Build("AfHome", typeof(AfHome)); Player.Build("3D_PetObject"); });
+		AfGlobalData kData = kServer.Start(lUid, () =>
+		{
+			// the banner images where the download step puts them
+			string kDir = Directory.CreateDirectory(MonoSingletonPersistent<AfGlobalData>.Instance.g_kDataPath + "Banner").FullName;
+			foreach (string kFile in Directory.GetFiles(Path.Combine(TestSupport.Root, "data", "Banner")))
+				File.Copy(kFile, Path.Combine(kDir, Path.GetFileName(kFile)));
+			Player.Build("AfHome", typeof(AfHome));
+			Player.Build("3D_PetObject");
+		});
 		Player.RegisterScene("DungeonList", () => { });
 		AfHome kHome = GameObject.Find("AfHome").GetComponent<AfHome>();
 		Assert.True(kServer.RunUntil(() => kServer.Posts("1512") > 1));
+
+		// the day's login rewards taken, the home main; the reward box and back to it
+		Assert.True(kServer.RunUntil(() => kHome.m_kLoginRequital.m_kDialogContinuationLogin.gameObject.activeSelf));
+		foreach (Component kReward in new Component[] { kHome.m_kLoginRequital.m_kDialogContinuationLogin, kHome.m_kLoginRequital.m_kDialogAccrueLogin })
+		{
+			JobServer.Shown(kReward, "OnFinishedAni");
+			kReward.SendMessage("OnOkBtn");
+			JobServer.Shown(kReward, "OnFinishedAni");
+		}
+		Assert.True(kServer.RunUntil(() => kHome.m_kDialogHomeMain.gameObject.activeSelf));
+		Transform kBanners = kHome.m_kDialogHomeMain.BannerList.transform;
+		Assert.Equal(2, kBanners.childCount);
+		kHome.m_kDialogHomeMain.SendMessage("OnRewardBoxBtn");
+		JobServer.Shown(kHome.m_kDialogHomeMain, "OnFinishedDialogAni");
+		Assert.True(kServer.RunUntil(() => kHome.m_kDialogMailList.gameObject.activeSelf));
+		Player.Run(60);
+		kHome.m_kDialogMailList.SendMessage("OnBackBtn");
+		Assert.True(kServer.RunUntil(() => kHome.m_kDialogHomeMain.gameObject.activeSelf));
+		Assert.Equal(2, kBanners.childCount);
 
 		kHome.SendMessage("OnBannerBtn", 1);
 		AfWebView kWeb = AfGlobalUI.Instance.m_webView;
