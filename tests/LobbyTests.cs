@@ -145,6 +145,30 @@ public class LobbyTests
 		Assert.Equal(0, kData.m_kGlobalVar.m_iStageIndex);
 	}
 
+	// The lobby's stamina countdown: full at the start, then a stage's entrance spends some; back
+	// from the background the lobby asks the server again and counts down to the next point, the
+	// shown time moving on second after second.
+	[Fact]
+	public void StaminaCountdownGoesOnOnceFullStaminaIsSpent()
+	{
+		using JobDungeon kDungeon = new JobDungeon();
+		kDungeon.Open(() => { });
+		AfLobbyLogic kLobby = GameObject.Find("LobbyLogic").GetComponent<AfLobbyLogic>();
+		UILabel kTime = kLobby.m_kDialogCharInfo.Label_StaminaTime.GetComponentInChildren<UILabel>();
+		Assert.Equal(kDungeon.Data.m_kOutputWordTable.GetOutputWords(96), kTime.text);
+		kDungeon.Enter(100101);
+		Assert.True(kDungeon.Server.RunUntil(() => kDungeon.Data.m_kCharInfo.m_iStamina < kDungeon.Data.m_kCharInfo.m_iMaxStamina));
+
+		kLobby.SendMessage("OnApplicationPause", true);
+		kLobby.SendMessage("OnApplicationPause", false);
+		Assert.True(kDungeon.Server.RunUntil(() => kTime.text.Contains(":")));
+		for (int i = 0; i < 3; ++i)
+		{
+			string kShown = kTime.text;
+			Assert.True(kDungeon.Server.RunUntil(() => kTime.text != kShown), "the countdown stopped at " + kShown);
+		}
+	}
+
 	// Rewards get one copy each from the pool of their grade band, made from that pool's prefab.
 	[Fact]
 	public void RewardBoxesComeFromThePoolOfTheirGrade()
