@@ -378,8 +378,8 @@ public class JobInventoryTests
 		}
 	}
 
-	// The equip view pages right; leaving the inventory for the home (the lobby's menu) saves the
-	// page on the server.
+	// The equip view (the enhance's production hidden, as in every view) pages right; leaving the
+	// inventory for the home (the lobby's menu) saves the page on the server.
 	[Fact]
 	public void EquipPageChosenInTheViewIsSavedOnLeaving()
 	{
@@ -387,6 +387,7 @@ public class JobInventoryTests
 		{
 			AfInventoryLogic kLogic = s.Open();
 			InventoryStage.Select(kLogic, (int)AfInventoryLogic.eInventoryType.IT_Equip);
+			Assert.False(kLogic.m_kDialogEnforceProduction.gameObject.activeSelf);
 			AfDialogEquip kEquip = kLogic.m_kDialogEquip;
 			InventoryStage.Finish(kEquip, "OnFinishedHideAni");
 			kEquip.SendMessage("OnRightBtn");
