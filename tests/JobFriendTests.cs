@@ -186,6 +186,49 @@ public class JobFriendTests : IDisposable
 		Assert.Equal(0, m_kServer.Post(ME, "cmd", "1507")["count"].GetValue<int>());
 	}
 
+	// A note from a player who removed the friend after writing it still opens, with its text.
+	[Fact]
+	public void AFormerFriendsNoteOpens()
+	{
+		m_kServer.Post(m_lBob, "cmd", "1502", "friend_uid", ME.ToString());
+		m_kServer.Post(ME, "cmd", "1503", "friend_uid", m_lBob.ToString());
+		m_kServer.Post(m_lBob, "cmd", "1508", "friend_uid", ME.ToString(), "contents", "Bye");
+		m_kServer.Post(m_lBob, "cmd", "1505", "friend_uid", ME.ToString());
+		Open();
+		Menu(AfMessengerLogic.eMessngerType.eMT_Note);
+		JobServer.Shown(m_kMessenger.m_kDialogNoteList, "OnFinishedHideAni");
+		m_kMessenger.m_kDialogNoteList.SendMessage("OnOkBtn", m_kData.m_kMessengerData.m_kInBoxMap.Keys.Single());
+		AfDialogReadNote kRead = m_kMessenger.m_kDialogReadNote;
+		Assert.True(m_kServer.RunUntil(() => kRead.gameObject.activeSelf));
+		Assert.Equal("Bye", kRead.Label_Desc.GetComponentInChildren<UILabel>().text);
+	}
+
+	// With a second friend slot (the first stage's clear raises the rank), two friends are on the
+	// note list's friend tab: tapping the second one's icon shows his pet, whose player button asks
+	// the server for his gear.
+	[Fact]
+	public void TheFriendTabShowsTheTappedFriendsPet()
+	{
+		m_kServer.Post(ME, "cmd", "1404", "stage_id", "100101", "equip_page", "0");
+		m_kServer.Post(ME, "cmd", "1405", "stage_id", "100101");
+		foreach (long lUid in new[] { m_lBob, m_lCid })
+		{
+			m_kServer.Post(lUid, "cmd", "1502", "friend_uid", ME.ToString());
+			m_kServer.Post(ME, "cmd", "1503", "friend_uid", lUid.ToString());
+		}
+		Open();
+		Menu(AfMessengerLogic.eMessngerType.eMT_Note);
+		AfDialogNoteList kNotes = m_kMessenger.m_kDialogNoteList;
+		JobServer.Shown(kNotes, "OnFinishedHideAni");
+		kNotes.SendMessage("OnOutBoxBtn");
+		kNotes.SendMessage("OnIconBtn", 1L);
+		JobServer.Shown(kNotes, "OnFinishedHideAni");
+		JobServer.Shown(m_kMessenger.m_kDialogPetInfo, "FinishedShowAni");
+		m_kMessenger.m_kDialogPetInfo.SendMessage("OnPlayerInfoBtnClick");
+		Assert.True(m_kServer.RunUntil(() => m_kServer.Posts("1303") > 0));
+		Assert.Equal(m_kData.m_kMessengerData.GetFriendSortList(m_kData.m_kGlobalVar.m_iFriendListSortType)[1].ToString(), m_kServer.LastForm("1303")["friend_uid"]);
+	}
+
 	// The pet of the day at home, touched as often as it asks, pays the server's community reward
 	// (friend points) once: then it asks for no more touches and the server refuses a second reward.
 	[Fact]
