@@ -477,10 +477,10 @@ public class AfDialogHelpPetList : AfDialog
             kTweenPosition.from = new Vector3(640, kPos.y, 0);
             kTweenPosition.to = new Vector3(0, kPos.y, 0);
 
-            // When the index is past the visible count, the user scrolled down, so the top entry
+            // When the top entry's cell is reused, the user scrolled down, so the top entry
             // is dropped and the new cell appended. Otherwise the user scrolled up, so the bottom
             // entry is dropped and the new cell put first. The list size stays constant.
-            if (m_kDragglePanel.GetMaxShowCount() - 1 < index)
+            if (m_kHelpPetList[0] == cell)
             {
                 m_kHelpPetList.RemoveAt(0);		// 리스트 맨 위에꺼 제거
 
@@ -533,6 +533,9 @@ public class AfDialogHelpPetList : AfDialog
                 continue;
             }
 
+            kTweenPosition.eventReceiver = null;
+            kTweenPosition.callWhenFinished = string.Empty;
+
             // A row whose bottom is above the visible top has scrolled off. It gets no new order
             // index and no callback.
             if (Mathf.Abs(kPos.y) + fSlot < fMinPos)	// 보여지지 않을 슬롯이면 애니메이션 플레이 하지 않음
@@ -569,12 +572,12 @@ public class AfDialogHelpPetList : AfDialog
         }
 
         TweenPosition kLastTweenPosition = null;
-        // iLastIndex is 0 when no row passes the bottom edge, and then the callback goes on row 0.
+        // iLastIndex is 0 when no row passes the bottom edge, and then the callback goes on the last row.
         // Otherwise it goes on the row just above the first hidden one. For example, with rows 0
         // to 7 and row 5 the first hidden, row 4 gets it.
         if (iLastIndex == 0)
         {
-            kLastTweenPosition = m_kHelpPetList[iLastIndex].GetComponent<TweenPosition>();
+            kLastTweenPosition = m_kHelpPetList[m_kHelpPetList.Count - 1].GetComponent<TweenPosition>();
         }
         else
         {

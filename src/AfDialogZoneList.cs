@@ -292,11 +292,11 @@ public class AfDialogZoneList : AfDialog
 		}
 		else
 		{
-			// Reused-cell bookkeeping: an index past the last visible slot means scrolling down,
-			// so the top row leaves and the new one goes to the end. Otherwise the bottom row
+			// Reused-cell bookkeeping: reusing the top row's cell means scrolling down, so
+			// the top row leaves and the new one goes to the end. Otherwise the bottom row
 			// leaves and the new one goes to the front. This needs m_kZoneList to hold exactly one
 			// entry per visible cell.
-			if(m_kDragglePanel.GetMaxShowCount()-1 < index)
+			if(m_kZoneList[0] == cell)
 			{
 				m_kZoneList.RemoveAt(0);
 				m_kZoneList.Add(cell);
@@ -326,7 +326,7 @@ public class AfDialogZoneList : AfDialog
 		int iHideFuncCellIndex = 0;
 		int iResetListIndex = 0;
 		
-		// Rows above the clip area keep their old settings, rows below get order index 0, and
+		// Rows above the clip area keep their old order index, rows below get order index 0, and
 		// visible rows are numbered 0, 1, 2, and so on. Only the tween picked last gets the finish
 		// callback.
 		for(int i = 0; i < m_kZoneList.Count; ++i)
@@ -339,6 +339,9 @@ public class AfDialogZoneList : AfDialog
 			{
 				continue;
 			}
+			
+			kTween.eventReceiver	= null;
+			kTween.callWhenFinished	= string.Empty;
 			
 			// 패널 윗쪽에 걸쳐있는 것은 정리해줄 필요 없음.
 			if(Mathf.Abs(kPanelPos.y) + fCellCenter < fTopCenter)

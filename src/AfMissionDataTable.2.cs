@@ -35,15 +35,18 @@ public class AfMissionDataTable : MonoSingletonPersistent<AfMissionDataTable>
 		
 		StreamReader kSr = new StreamReader(kTablePath, Encoding.UTF8);
 		string data = kSr.ReadToEnd();
+		kSr.Close();
 		
 		data = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(data, Encoding.UTF8, true);
 		
-		// Every row, including a trailing empty one, reaches int.Parse, so a blank last line
-		// throws and stops the load.
+		// Blank rows, such as a trailing empty line, are skipped before reaching int.Parse.
 		string[] dataSplit = Regex.Split(data, "\n");
 		
 		for (int i = 0; i < dataSplit.Length; i++)
 		{
+			if (dataSplit[i].Trim().Length == 0)
+				continue;
+			
 			string[] kCell = Regex.Split(dataSplit[i], "\t");
 			
 			int index = int.Parse(kCell[0]);
@@ -86,6 +89,7 @@ public class AfMissionDataTable : MonoSingletonPersistent<AfMissionDataTable>
 		
 		StreamReader kSr = new StreamReader(kTablePath, Encoding.UTF8);
 		string data = kSr.ReadToEnd();
+		kSr.Close();
 		
 		data = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(data, Encoding.UTF8, true);
 		
@@ -93,6 +97,9 @@ public class AfMissionDataTable : MonoSingletonPersistent<AfMissionDataTable>
 		
 		for (int i = 0; i < dataSplit.Length; i++)
 		{
+			if (dataSplit[i].Trim().Length == 0)
+				continue;
+			
 			string[] kCell = Regex.Split(dataSplit[i], "\t");
 			
 			int index = int.Parse(kCell[0]);
@@ -133,6 +140,7 @@ public class AfMissionDataTable : MonoSingletonPersistent<AfMissionDataTable>
 		
 		StreamReader kSr = new StreamReader(kTablePath, Encoding.UTF8);
 		string data = kSr.ReadToEnd();
+		kSr.Close();
 		
 		data = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(data, Encoding.UTF8, true);
 		
@@ -140,6 +148,9 @@ public class AfMissionDataTable : MonoSingletonPersistent<AfMissionDataTable>
 		
 		for (int i = 0; i < dataSplit.Length; i++)
 		{
+			if (dataSplit[i].Trim().Length == 0)
+				continue;
+			
 			string[] kCell = Regex.Split(dataSplit[i], "\t");
 			
 			int index = int.Parse(kCell[0]);

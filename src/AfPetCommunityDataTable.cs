@@ -44,6 +44,7 @@ public class AfPetCommunityDataTable : MonoSingletonPersistent<AfPetCommunityDat
 		
 		StreamReader kSr = new StreamReader(kTablePath, Encoding.UTF8);
 		string data = kSr.ReadToEnd();
+		kSr.Close();
 		
 		data = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(data, Encoding.UTF8, true);
 		
@@ -51,6 +52,9 @@ public class AfPetCommunityDataTable : MonoSingletonPersistent<AfPetCommunityDat
 		
 		for (int i = 0; i < dataSplit.Length; i++)
 		{
+			if (dataSplit[i].Trim().Length == 0)
+				continue;
+			
 			string[] kCell = Regex.Split(dataSplit[i], "\t");
 			
 			int iDayIndex = int.Parse(kCell[0]);

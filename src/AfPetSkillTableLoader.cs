@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Text.RegularExpressions;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// Loads the pet skill sheet as TSV, checks each row, then writes a reduced server table and a
@@ -83,10 +84,13 @@ public class AfPetSkillTableLoader : AfTableLoader
 		int errorCount = 0;
 
 		// The split keeps a trailing empty line if the buffer ends with a newline. Such a line has
-		// a single field, so it is not skipped as a comment.
+		// a single field, so it is skipped before the columns are read.
 		string[] lines = Regex.Split(_tableBuffer, "\n");
 		for (int lineCount = 0; lineCount < lines.Length; lineCount++)
 		{	
+			if(string.IsNullOrEmpty(lines[lineCount]))
+				continue;
+
 			// Rows are indexed by column without a length check, so a row with fewer fields than
 			// RANGE expects throws instead of being counted.
 			string[] fields = Regex.Split(lines[lineCount], "\t");
@@ -256,7 +260,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 				float minInvokeRate = 0f;
 				try
 				{
-					minInvokeRate = System.Convert.ToSingle(fields[(int)TableColumn.INVOKE_RATE_MIN]);
+					minInvokeRate = System.Convert.ToSingle(fields[(int)TableColumn.INVOKE_RATE_MIN], CultureInfo.InvariantCulture);
 					if(minInvokeRate <= 0f)
 					{
 						success = false;
@@ -274,7 +278,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 				{
 					try
 					{
-						float maxInvokeRate = System.Convert.ToSingle(fields[(int)TableColumn.INVOKE_RATE_MAX]);
+						float maxInvokeRate = System.Convert.ToSingle(fields[(int)TableColumn.INVOKE_RATE_MAX], CultureInfo.InvariantCulture);
 						if(maxInvokeRate <= 0f || minInvokeRate > maxInvokeRate)
 						{
 							success = false;
@@ -344,12 +348,12 @@ public class AfPetSkillTableLoader : AfTableLoader
 						if(str.Contains("%"))
 						{
 							str = str.Replace("%", string.Empty);
-							minValue = float.Parse(str);
+							minValue = float.Parse(str, CultureInfo.InvariantCulture);
 							minValue /= 100f;
 						}
 						else
 						{
-							minValue = float.Parse(str);
+							minValue = float.Parse(str, CultureInfo.InvariantCulture);
 						}
 						
 						if(minValue <= 0f)
@@ -379,12 +383,12 @@ public class AfPetSkillTableLoader : AfTableLoader
 						if(str.Contains("%"))
 						{
 							str = str.Replace("%", string.Empty);
-							maxValue = float.Parse(str);
+							maxValue = float.Parse(str, CultureInfo.InvariantCulture);
 							maxValue /= 100f;
 						}
 						else
 						{
-							maxValue = float.Parse(str);
+							maxValue = float.Parse(str, CultureInfo.InvariantCulture);
 						}
 
 						if(maxValue <= 0f || minValue > maxValue)
@@ -433,7 +437,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 						if(str.Contains("%"))
 						{
 							str = str.Replace("%", string.Empty);
-							minValue = float.Parse(str);
+							minValue = float.Parse(str, CultureInfo.InvariantCulture);
 							minValue /= 100f;
 
 							if(minValue <= 0f)
@@ -445,12 +449,12 @@ public class AfPetSkillTableLoader : AfTableLoader
 						else if(str.Contains("~"))
 						{
 							string[] strs = Regex.Split(str, "~");
-							float left = float.Parse(strs[0]);
-							float right = float.Parse(strs[1]);
+							float left = float.Parse(strs[0], CultureInfo.InvariantCulture);
+							float right = float.Parse(strs[1], CultureInfo.InvariantCulture);
 						}
 						else
 						{
-							minValue = float.Parse(str);
+							minValue = float.Parse(str, CultureInfo.InvariantCulture);
 							if(minValue <= 0f)
 							{
 								success = false;
@@ -479,7 +483,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 						if(str.Contains("%"))
 						{
 							str = str.Replace("%", string.Empty);
-							maxValue = float.Parse(str);
+							maxValue = float.Parse(str, CultureInfo.InvariantCulture);
 							maxValue /= 100f;
 
 							if(maxValue <= 0f || minValue > maxValue)
@@ -491,12 +495,12 @@ public class AfPetSkillTableLoader : AfTableLoader
 						else if(str.Contains("~"))
 						{
 							string[] strs = Regex.Split(str, "~");
-							float left = float.Parse(strs[0]);
-							float right = float.Parse(strs[1]);
+							float left = float.Parse(strs[0], CultureInfo.InvariantCulture);
+							float right = float.Parse(strs[1], CultureInfo.InvariantCulture);
 						}
 						else
 						{
-							maxValue = float.Parse(str);
+							maxValue = float.Parse(str, CultureInfo.InvariantCulture);
 
 							if(maxValue <= 0f || minValue > maxValue)
 							{
@@ -524,7 +528,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 				float minDuration = 99999f;
 				try 
 				{
-					minDuration = float.Parse(fields[(int)TableColumn.DURATION_MIN]);
+					minDuration = float.Parse(fields[(int)TableColumn.DURATION_MIN], CultureInfo.InvariantCulture);
 					// Duration may be zero, unlike cooltime, which must be above zero.
 					if(minDuration < 0f)
 					{
@@ -542,7 +546,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 				{
 					try
 					{
-						float maxDuration = float.Parse(fields[(int)TableColumn.DURATION_MAX]);
+						float maxDuration = float.Parse(fields[(int)TableColumn.DURATION_MAX], CultureInfo.InvariantCulture);
 						if(maxDuration < 0f || minDuration > maxDuration)
 						{
 							success = false;
@@ -568,7 +572,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 				float minCooltime = 99999f;
 				try 
 				{
-					minCooltime = float.Parse(fields[(int)TableColumn.COOLTIME_MIN]);
+					minCooltime = float.Parse(fields[(int)TableColumn.COOLTIME_MIN], CultureInfo.InvariantCulture);
 					if(minCooltime <= 0f)
 					{
 						success = false;
@@ -585,7 +589,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 				{
 					try
 					{
-						float maxCooltime = float.Parse(fields[(int)TableColumn.COOLTIME_MAX]);
+						float maxCooltime = float.Parse(fields[(int)TableColumn.COOLTIME_MAX], CultureInfo.InvariantCulture);
 						if(maxCooltime <= 0f || minCooltime > maxCooltime)
 						{
 							success = false;
@@ -620,6 +624,9 @@ public class AfPetSkillTableLoader : AfTableLoader
 		string[] lines = Regex.Split(_tableBuffer, "\n");
 		for (int lineCount = 0; lineCount < lines.Length; lineCount++)
 		{
+			if(string.IsNullOrEmpty(lines[lineCount]))
+				continue;
+
 			string[] fields = Regex.Split(lines[lineCount], "\t");
 			
 			// comment
@@ -679,11 +686,11 @@ public class AfPetSkillTableLoader : AfTableLoader
 				string str = fields[(int)TableColumn.INCREASE_VALUE_MIN].Trim();
 				if(str.Contains("%"))
 				{
-					sb.Append(float.Parse(str.Replace("%", string.Empty)) / 100f);
+					sb.Append((float.Parse(str.Replace("%", string.Empty), CultureInfo.InvariantCulture) / 100f).ToString(CultureInfo.InvariantCulture));
 				}
 				else
 				{
-					sb.Append(float.Parse(str));
+					sb.Append(float.Parse(str, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
 				}
 			}
 			else
@@ -699,11 +706,11 @@ public class AfPetSkillTableLoader : AfTableLoader
 				string str = fields[(int)TableColumn.INCREASE_VALUE_MAX].Trim();
 				if(str.Contains("%"))
 				{
-					sb.Append(float.Parse(str.Replace("%", string.Empty)) / 100f);
+					sb.Append((float.Parse(str.Replace("%", string.Empty), CultureInfo.InvariantCulture) / 100f).ToString(CultureInfo.InvariantCulture));
 				}
 				else
 				{
-					sb.Append(float.Parse(str));
+					sb.Append(float.Parse(str, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
 				}
 			}
 			else
@@ -724,6 +731,9 @@ public class AfPetSkillTableLoader : AfTableLoader
 		string[] lines = Regex.Split(_tableBuffer, "\n");
 		for (int lineCount = 0; lineCount < lines.Length; lineCount++)
 		{
+			if(string.IsNullOrEmpty(lines[lineCount]))
+				continue;
+
 			string[] fields = Regex.Split(lines[lineCount], "\t");
 			
 			// comment
@@ -792,7 +802,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 			{
 				if(str1.Contains("%"))
 				{
-					sb.Append(float.Parse(str1.Replace("%", string.Empty)) / 100f);
+					sb.Append((float.Parse(str1.Replace("%", string.Empty), CultureInfo.InvariantCulture) / 100f).ToString(CultureInfo.InvariantCulture));
 				}
 				else
 				{
@@ -813,7 +823,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 			{
 				if(str2.Contains("%"))
 				{
-					sb.Append(float.Parse(str2.Replace("%", string.Empty)) / 100f);
+					sb.Append((float.Parse(str2.Replace("%", string.Empty), CultureInfo.InvariantCulture) / 100f).ToString(CultureInfo.InvariantCulture));
 				}
 				else
 				{
@@ -837,7 +847,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 			{
 				if(str3.Contains("%"))
 				{
-					sb.Append(float.Parse(str3.Replace("%", string.Empty)) / 100f);
+					sb.Append((float.Parse(str3.Replace("%", string.Empty), CultureInfo.InvariantCulture) / 100f).ToString(CultureInfo.InvariantCulture));
 				}
 				else
 				{
@@ -856,7 +866,7 @@ public class AfPetSkillTableLoader : AfTableLoader
 			{
 				if(str4.Contains("%"))
 				{
-					sb.Append(float.Parse(str4.Replace("%", string.Empty)) / 100f);
+					sb.Append((float.Parse(str4.Replace("%", string.Empty), CultureInfo.InvariantCulture) / 100f).ToString(CultureInfo.InvariantCulture));
 				}
 				else
 				{

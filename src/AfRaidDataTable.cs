@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Text;
+using System.Globalization;
 
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -51,16 +52,18 @@ public class AfRaidDataTable : MonoSingletonPersistent<AfRaidDataTable>
 			return;
 		StreamReader sr = new StreamReader(path, Encoding.UTF8);
 		string tableData = sr.ReadToEnd();
+		sr.Close();
 		// The file on disk is Base64 text, so the raw read is replaced with its decoded UTF-8 form
 		// before any splitting.
 		tableData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(tableData, Encoding.UTF8, true);
 
 		//---------------------------------
 		string[] lineData = Regex.Split(tableData, "\n");
-		// Every line must parse, including a trailing empty line; int.Parse throws on an empty
-		// first column and stops the whole load.
+		// Blank lines, such as a trailing empty line, are skipped; every other line must parse.
 		for( int i=0; i<lineData.Length; ++i )
 		{
+			if( lineData[i].Trim().Length == 0 )
+				continue;
 			string[] data = Regex.Split(lineData[i], "\t");
 
 			int iIndex = int.Parse(data[0]);
@@ -86,14 +89,14 @@ public class AfRaidDataTable : MonoSingletonPersistent<AfRaidDataTable>
 			// Position is one column of three comma-separated floats, for example "1.5,0,-2",
 			// giving x=1.5, y=0, z=-2.
 			string[] posData = data[8].Split(',');
-			kRaidData.v3MonsterPos.x = float.Parse(posData[0]);
-			kRaidData.v3MonsterPos.y = float.Parse(posData[1]);
-			kRaidData.v3MonsterPos.z = float.Parse(posData[2]);
+			kRaidData.v3MonsterPos.x = float.Parse(posData[0], CultureInfo.InvariantCulture);
+			kRaidData.v3MonsterPos.y = float.Parse(posData[1], CultureInfo.InvariantCulture);
+			kRaidData.v3MonsterPos.z = float.Parse(posData[2], CultureInfo.InvariantCulture);
 
 			string[] rotData = data[9].Split(',');
-			kRaidData.v3MonsterRotation.x = float.Parse(rotData[0]);
-			kRaidData.v3MonsterRotation.y = float.Parse(rotData[1]);
-			kRaidData.v3MonsterRotation.z = float.Parse(rotData[2]);
+			kRaidData.v3MonsterRotation.x = float.Parse(rotData[0], CultureInfo.InvariantCulture);
+			kRaidData.v3MonsterRotation.y = float.Parse(rotData[1], CultureInfo.InvariantCulture);
+			kRaidData.v3MonsterRotation.z = float.Parse(rotData[2], CultureInfo.InvariantCulture);
 
 			kRaidData.iLvLimits = int.Parse(data[10]);
 			kRaidData.iMinUser = int.Parse(data[11]);
@@ -120,12 +123,15 @@ public class AfRaidDataTable : MonoSingletonPersistent<AfRaidDataTable>
 			return;
 		StreamReader sr = new StreamReader(path, Encoding.UTF8);
 		string tableData = sr.ReadToEnd();
+		sr.Close();
 		tableData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(tableData, Encoding.UTF8, true);
 
 		//---------------------------------
 		string[] lineData = Regex.Split(tableData, "\n");
 		for( int i=0; i<lineData.Length; ++i )
 		{
+			if( lineData[i].Trim().Length == 0 )
+				continue;
 			string[] data = Regex.Split(lineData[i], "\t");
 
 			int iIndex = int.Parse(data[0]);
@@ -145,14 +151,14 @@ public class AfRaidDataTable : MonoSingletonPersistent<AfRaidDataTable>
 			kRaidData.kMonsterIconName = data[5];
 
 			string[] posData = data[6].Split(',');
-			kRaidData.v3MonsterPos.x = float.Parse(posData[0]);
-			kRaidData.v3MonsterPos.y = float.Parse(posData[1]);
-			kRaidData.v3MonsterPos.z = float.Parse(posData[2]);
+			kRaidData.v3MonsterPos.x = float.Parse(posData[0], CultureInfo.InvariantCulture);
+			kRaidData.v3MonsterPos.y = float.Parse(posData[1], CultureInfo.InvariantCulture);
+			kRaidData.v3MonsterPos.z = float.Parse(posData[2], CultureInfo.InvariantCulture);
 
 			string[] rotData = data[7].Split(',');
-			kRaidData.v3MonsterRotation.x = float.Parse(rotData[0]);
-			kRaidData.v3MonsterRotation.y = float.Parse(rotData[1]);
-			kRaidData.v3MonsterRotation.z = float.Parse(rotData[2]);
+			kRaidData.v3MonsterRotation.x = float.Parse(rotData[0], CultureInfo.InvariantCulture);
+			kRaidData.v3MonsterRotation.y = float.Parse(rotData[1], CultureInfo.InvariantCulture);
+			kRaidData.v3MonsterRotation.z = float.Parse(rotData[2], CultureInfo.InvariantCulture);
 
 			kRaidData.iLvLimits = int.Parse(data[8]);
 			kRaidData.iDifficulty = int.Parse(data[9]);
@@ -173,12 +179,15 @@ public class AfRaidDataTable : MonoSingletonPersistent<AfRaidDataTable>
 			return;
 		StreamReader sr = new StreamReader(path, Encoding.UTF8);
 		string tableData = sr.ReadToEnd();
+		sr.Close();
 		tableData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(tableData, Encoding.UTF8, true);
 
 		//---------------------------------
 		string[] lineData = Regex.Split(tableData, "\n");
 		for( int i=0; i<lineData.Length; ++i )
 		{
+			if( lineData[i].Trim().Length == 0 )
+				continue;
 			string[] data = Regex.Split(lineData[i], "\t");
 
 			int iIndex = int.Parse(data[0]);
@@ -205,12 +214,15 @@ public class AfRaidDataTable : MonoSingletonPersistent<AfRaidDataTable>
 			return;
 		StreamReader sr = new StreamReader(path, Encoding.UTF8);
 		string tableData = sr.ReadToEnd();
+		sr.Close();
 		tableData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(tableData, Encoding.UTF8, true);
 
 		//---------------------------------
 		string[] lineData = Regex.Split(tableData, "\n");
 		for( int i=0; i<lineData.Length; ++i )
 		{
+			if( lineData[i].Trim().Length == 0 )
+				continue;
 			string[] data = Regex.Split(lineData[i], "\t");
 
 			int iIndex = int.Parse(data[0]);

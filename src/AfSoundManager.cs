@@ -5,6 +5,7 @@ using System.Linq;
 using System.IO;
 using UnityEngine;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 /// <summary>
 /// 사운드 테이블 데이터
@@ -102,16 +103,19 @@ public class AfSoundManager : MonoSingletonPersistent<AfSoundManager>
 
 		StreamReader kStreamReader = new StreamReader(kFilePath, Encoding.UTF8);
 		string     kReadData	= kStreamReader.ReadToEnd();
+		kStreamReader.Close();
 		// The table file is stored encoded and is decoded to text before it is split into rows and
 		// columns.
 		kReadData			= MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(kReadData, Encoding.UTF8, true);
 		string[]   kSplitList	= Regex.Split(kReadData, "\n");
 		for( int i = 0; i < kSplitList.Length; i++ )
 		{
+			if(kSplitList[i].Trim().Length == 0)
+				continue;
+
 			string[] kTable = Regex.Split(kSplitList[i], "\t");
 
-			// int.Parse throws on a malformed or empty row, such as one left by a trailing
-			// newline, and stops the rest of the table from loading.
+			// int.Parse throws on a malformed row and stops the rest of the table from loading.
 			int iIndex = int.Parse(kTable[0]);
 
 			// When an index appears twice, the first row wins.
@@ -132,7 +136,7 @@ public class AfSoundManager : MonoSingletonPersistent<AfSoundManager>
 				kSoundData.m_iUseSceneList.Add(iUseScene);
 			}
 
-			kSoundData.m_fVolume	= float.Parse(kTable[4]);
+			kSoundData.m_fVolume	= float.Parse(kTable[4], CultureInfo.InvariantCulture);
 
 			m_kSoundDataMap.Add(iIndex, kSoundData);
 		}
@@ -293,6 +297,7 @@ public class AfSoundManager : MonoSingletonPersistent<AfSoundManager>
 			{
 				StreamReader kStreamReader = new StreamReader(kFilePath, Encoding.UTF8); 
 				string     kReadData        = kStreamReader.ReadToEnd();
+				kStreamReader.Close();
 				kReadData				= MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(kReadData, Encoding.UTF8, true);
 				byte[] bytesAssetBundle	= System.Convert.FromBase64String(kReadData);
 					

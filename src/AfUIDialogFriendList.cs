@@ -354,9 +354,9 @@ public class AfDialogFriendList : AfDialog
 			kTweenPos.from		= new Vector3( 640f, kPos.y, 0f );
 			kTweenPos.to		= new Vector3( 0f, kPos.y, 0f );
 			// While scrolling, m_kFriendList is kept as a window of the cells in display order: a
-			// recycled cell past the visible count goes to the end and drops the first, otherwise
+			// recycled first cell goes to the end and drops the first, otherwise
 			// it goes to the front and drops the last.
-			if( m_kDragglePanel.GetMaxShowCount() - 1 < index )
+			if( m_kFriendList[0] == cell )
 			{
 				m_kFriendList.RemoveAt(0);
 				
@@ -401,6 +401,8 @@ public class AfDialogFriendList : AfDialog
 			{
 				continue;
 			}
+			kPosAni.eventReceiver 		= null;
+			kPosAni.callWhenFinished 	= string.Empty;
 			// 画面内に表示されていないものは
 			if( Mathf.Abs( kPos.y ) + kCellHeight < kExtentsUp )
 			{
@@ -427,7 +429,7 @@ public class AfDialogFriendList : AfDialog
 			}
 		}
 		
-		// Callbacks were cleared on every counted row above, so this row is the only one left to
+		// Callbacks were cleared on every row above, so this row is the only one left to
 		// report the end of the slide.
 		TweenPosition kTween		= m_kFriendList[kExtentsIndex].GetComponent<TweenPosition>();
 		kTween.eventReceiver		= gameObject;

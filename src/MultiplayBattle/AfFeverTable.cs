@@ -36,10 +36,13 @@ namespace MultiplayBattle
                 return;
             StreamReader sr = new StreamReader(path, Encoding.UTF8);
             string basicInfoString = sr.ReadToEnd();
+            sr.Close();
             basicInfoString = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.ConvertBase64ToString(basicInfoString, Encoding.UTF8, true);
             string[] lineArray = Regex.Split(basicInfoString, "\n");
             for (int i = 0; i < lineArray.Length; ++i)
             {
+                if (lineArray[i].Trim().Length == 0)
+                    continue;
                 string[] elemArray = Regex.Split(lineArray[i], "\t");
                 Info info = new Info();
                 info.rank = int.Parse(elemArray[0]);
