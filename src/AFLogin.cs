@@ -90,7 +90,7 @@ public class AFLogin : MonoBehaviour
 
 			// The three login_date values are stored before the profile request so later screens
 			// can read them once the lobby loads.
-			MonoSingletonPersistent<AfGlobalData>.Instance.m_kLoginData.m_bNewDay = (bool)vObject[ "login_date" ].AsObject[ "new_day" ].AsBoolean;
+			MonoSingletonPersistent<AfGlobalData>.Instance.m_kLoginData.m_bNewDay = vObject[ "login_date" ].AsObject[ "new_day" ].AsBoolean;
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kLoginData.m_iContinueDays = (int)vObject[ "login_date" ].AsObject[ "continue_days" ].AsNumber;
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kLoginData.m_iAccumDays = (int)vObject[ "login_date" ].AsObject[ "accum_days" ].AsNumber;
 
@@ -124,7 +124,7 @@ public class AFLogin : MonoBehaviour
 			}
 			else
 			{
-				MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iName = (string)vObject[ "user_data" ].AsObject[ "nickname" ].AsString;
+				MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iName = vObject[ "user_data" ].AsObject[ "nickname" ].AsString;
 			}
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iLv = (int)vObject[ "user_data" ].AsObject[ "rank" ].AsNumber;
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iExp = (int)vObject[ "user_data" ].AsObject[ "exp" ].AsNumber;
@@ -215,7 +215,7 @@ public class AFLogin : MonoBehaviour
 				// The table entry is cloned so per-player values do not overwrite the shared
 				// template.
 				AfItemData kAddItemData = (AfItemData)kItemData.Clone();
-				string strUID = (string) vItemObject[ "guid" ].AsString;
+				string strUID = vItemObject[ "guid" ].AsString;
 				kAddItemData.m_lGuid = long.Parse( strUID );
 				kAddItemData.m_iLv = (int)vItemObject[ "level" ].AsNumber;
 				kAddItemData.m_iMaxLv = (int)vItemObject[ "max_level" ].AsNumber;
@@ -235,8 +235,8 @@ public class AFLogin : MonoBehaviour
 					kAddItemData.m_kSkillList[j].iRamainExp = (int)vSkillObject[ "remain_exp" ].AsNumber;
 				}
 					
-				kAddItemData.m_bNew = (bool)vItemObject[ "is_new" ].AsBoolean;
-				kAddItemData.m_bFavor = (bool)vItemObject[ "is_favor" ].AsBoolean;
+				kAddItemData.m_bNew = vItemObject[ "is_new" ].AsBoolean;
+				kAddItemData.m_bFavor = vItemObject[ "is_favor" ].AsBoolean;
 
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddItem( kAddItemData );
 			}
@@ -268,7 +268,7 @@ public class AFLogin : MonoBehaviour
 			{
 				JsonObject vItemObject = vObject[ "item_book" ].AsArray[ i ].AsObject;
 				int iItemID = (int)vItemObject[ "item_id" ].AsNumber;
-				bool bNew = (bool)vItemObject[ "is_new" ].AsBoolean;
+				bool bNew = vItemObject[ "is_new" ].AsBoolean;
 
 				// Item and pet collection entries share AddTakeItem; both are keyed only by id.
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddTakeItem( iItemID, bNew );
@@ -308,7 +308,7 @@ public class AFLogin : MonoBehaviour
 				}
 
 				AfPetData kAddItemData = (AfPetData)kPetData.Clone();
-				string strUID = (string)vItemObject[ "guid" ].AsString;
+				string strUID = vItemObject[ "guid" ].AsString;
 				kAddItemData.m_lGuid = long.Parse( strUID );
 				kAddItemData.m_iLv = (int)vItemObject[ "level" ].AsNumber;
 				kAddItemData.m_iMaxLv = (int)vItemObject[ "max_level" ].AsNumber;
@@ -328,8 +328,8 @@ public class AFLogin : MonoBehaviour
 					kAddItemData.m_kSkillList[j].iRamainExp = (int)vSkillObject[ "remain_exp" ].AsNumber;
 				}
 
-				kAddItemData.m_bNew = (bool)vItemObject[ "is_new" ].AsBoolean;
-				kAddItemData.m_bFavor = (bool)vItemObject[ "is_favor" ].AsBoolean;
+				kAddItemData.m_bNew = vItemObject[ "is_new" ].AsBoolean;
+				kAddItemData.m_bFavor = vItemObject[ "is_favor" ].AsBoolean;
 
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddPet( kAddItemData );
 
@@ -362,7 +362,7 @@ public class AFLogin : MonoBehaviour
 			{
 				JsonObject vItemObject = vObject[ "pet_book" ].AsArray[ i ].AsObject;
 				int iItemID = (int)vItemObject[ "pet_id" ].AsNumber;
-				bool bNew = (bool)vItemObject[ "is_new" ].AsBoolean;
+				bool bNew = vItemObject[ "is_new" ].AsBoolean;
 				
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddTakeItem( iItemID, bNew );
 			}
@@ -401,9 +401,9 @@ public class AFLogin : MonoBehaviour
 				}
 
 				AfEnhanceMaterialsData kAddEnhanceMaterialsData = (AfEnhanceMaterialsData)kEnhanceMaterialsData.Clone();
-				string strUID = (string) vItemObject[ "guid" ].AsString;
+				string strUID = vItemObject[ "guid" ].AsString;
 				kAddEnhanceMaterialsData.m_lUid = long.Parse( strUID );
-				kAddEnhanceMaterialsData.m_bNew = (bool)vItemObject[ "is_new" ].AsBoolean;
+				kAddEnhanceMaterialsData.m_bNew = vItemObject[ "is_new" ].AsBoolean;
 				// Gives the first entry the largest value, e.g. with count 3 the entries get 3, 2,
 				// 1, so list order is kept as an acquisition ranking.
 				kAddEnhanceMaterialsData.m_iAcquireTime = ( iTotalInventoryListCount - i );
@@ -438,12 +438,12 @@ public class AFLogin : MonoBehaviour
 			{
 				JsonObject vItemObject = vObject[ "equip_data" ].AsArray[ i ].AsObject;
 
-				string strEquipPetGuid1 = (string)vItemObject[ "pet_guid1" ].AsString;
-				string strEquipPetGuid2 = (string)vItemObject[ "pet_guid2" ].AsString;
-				string strEquipWeaponGuid = (string)vItemObject[ "weapon_guid" ].AsString;
-				string strEquipArmor1Guid = (string)vItemObject[ "head_guid" ].AsString;
-				string strEquipArmor2Guid = (string)vItemObject[ "body_guid" ].AsString;
-				string strEquipArmor3Guid = (string)vItemObject[ "pant_guid" ].AsString;
+				string strEquipPetGuid1 = vItemObject[ "pet_guid1" ].AsString;
+				string strEquipPetGuid2 = vItemObject[ "pet_guid2" ].AsString;
+				string strEquipWeaponGuid = vItemObject[ "weapon_guid" ].AsString;
+				string strEquipArmor1Guid = vItemObject[ "head_guid" ].AsString;
+				string strEquipArmor2Guid = vItemObject[ "body_guid" ].AsString;
+				string strEquipArmor3Guid = vItemObject[ "pant_guid" ].AsString;
 
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem( i, (int)eEquipType.eWeapon, long.Parse( strEquipWeaponGuid ) );
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem( i, (int)eEquipType.eHead, long.Parse( strEquipArmor1Guid ) );
@@ -563,9 +563,9 @@ public class AFLogin : MonoBehaviour
 			{
 				JsonObject vMailObject = vObject[ "invite_data" ].AsArray[ i ].AsObject;
 				AfFriendRequestData kData = new AfFriendRequestData();
-				string strUID = (string)vMailObject[ "uid" ].AsString;
+				string strUID = vMailObject[ "uid" ].AsString;
 				kData.m_lCharGuid = long.Parse( strUID );
-				kData.m_kCharName = (string)vMailObject[ "nickname" ].AsString;
+				kData.m_kCharName = vMailObject[ "nickname" ].AsString;
 				kData.m_iCharLv = (int)vMailObject[ "rank" ].AsNumber;
 
 				JsonObject vPetObject = vMailObject[ "pet_data" ].AsObject;
@@ -602,7 +602,7 @@ public class AFLogin : MonoBehaviour
 				kData.m_iPetLv = (int)_kPetData.m_iLv;
 				kData.m_iLastPalyTime = (uint)vMailObject[ "last_login_date" ].AsNumber;
 				kData.m_iReceiveTime = (uint)vMailObject[ "receive_date" ].AsNumber;
-				kData.m_bNew = (bool)vMailObject[ "is_new" ].AsBoolean;
+				kData.m_bNew = vMailObject[ "is_new" ].AsBoolean;
 				
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.AddFriendRequest( kData );
 			}
@@ -634,9 +634,9 @@ public class AFLogin : MonoBehaviour
 			{
 				JsonObject vMailObject = vObject[ "friend_data" ].AsArray[ i ].AsObject;
 				AfFriendData kData = new AfFriendData();
-				string strUID = (string)vMailObject[ "uid" ].AsString;
+				string strUID = vMailObject[ "uid" ].AsString;
 				kData.m_lCharGuid = long.Parse( strUID );
-				kData.m_kCharName = (string)vMailObject[ "nickname" ].AsString;
+				kData.m_kCharName = vMailObject[ "nickname" ].AsString;
 				kData.m_iCharLv = (int)vMailObject[ "rank" ].AsNumber;
 
 				JsonObject vPetObject = vMailObject[ "pet_data" ].AsObject;
@@ -666,7 +666,7 @@ public class AFLogin : MonoBehaviour
 				kData.m_iPetLv = (int)_kPetData.m_iLv;
 				kData.m_iLastPalyTime = (uint)vMailObject[ "last_login_date" ].AsNumber;
 				kData.m_iHelpUserTime = (uint)vMailObject[ "help_date" ].AsNumber;
-				kData.m_bNew = (bool)vMailObject[ "is_new" ].AsBoolean;
+				kData.m_bNew = vMailObject[ "is_new" ].AsBoolean;
 					
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.AddFriend( kData );
 			}
@@ -702,8 +702,8 @@ public class AFLogin : MonoBehaviour
 				JsonObject vMailObject = vObject[ "mail_data" ].AsArray[ i ].AsObject;
 				AfInBoxData kData = new AfInBoxData();
 				long lInboxGuid = (long)vMailObject[ "id" ].AsNumber;
-				string strUID = (string)vMailObject[ "sender_uid" ].AsString;
-				kData.m_kType = (string)vMailObject[ "type" ].AsString;
+				string strUID = vMailObject[ "sender_uid" ].AsString;
+				kData.m_kType = vMailObject[ "type" ].AsString;
 				kData.m_lFriendUID = long.Parse( strUID );
 				// Player-to-player mail keeps an empty subject; other types take it from the
 				// reply.
@@ -713,11 +713,11 @@ public class AFLogin : MonoBehaviour
 				}
 				else
 				{
-					kData.m_kSubject = (string)vMailObject[ "subject" ].AsString;
+					kData.m_kSubject = vMailObject[ "subject" ].AsString;
 				}
-				kData.m_kDesc = (string)vMailObject[ "contents" ].AsString;
+				kData.m_kDesc = vMailObject[ "contents" ].AsString;
 				kData.m_iSendTime = (uint)vMailObject[ "send_date" ].AsNumber;
-				kData.m_bNew = (bool)vMailObject[ "is_new" ].AsBoolean;
+				kData.m_bNew = vMailObject[ "is_new" ].AsBoolean;
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.AddInBoxData( lInboxGuid, kData );
 			}
 
@@ -751,11 +751,11 @@ public class AFLogin : MonoBehaviour
 				AfMailData kData = new AfMailData();
 
 				kData.m_lID = (long)vMailObject[ "id" ].AsNumber;
-				kData.m_kTitle = (string)vMailObject[ "subject" ].AsString;
-				kData.m_kDesc = (string)vMailObject[ "contents" ].AsString;
+				kData.m_kTitle = vMailObject[ "subject" ].AsString;
+				kData.m_kDesc = vMailObject[ "contents" ].AsString;
 
-				kData.m_bNew = (bool)vMailObject[ "is_new" ].AsBoolean;
-				kData.m_bGetReward = (bool)vMailObject[ "is_recv" ].AsBoolean;
+				kData.m_bNew = vMailObject[ "is_new" ].AsBoolean;
+				kData.m_bGetReward = vMailObject[ "is_recv" ].AsBoolean;
 
 				// Only the first matching reward key is used, checked in order coin, jewel,
 				// friend_point, item_pet, stone_id. Mail with none of these keys is never added.
@@ -829,8 +829,8 @@ public class AFLogin : MonoBehaviour
 				JsonObject vMissionObject = vObject[ "clear_data" ].AsArray[ i ].AsObject;
 
 				int iStageID = (int)vMissionObject[ "stage_id" ].AsNumber;
-				bool bClear = (bool)vMissionObject[ "is_clear" ].AsBoolean;
-				bool bNew = (bool)vMissionObject[ "is_new" ].AsBoolean;
+				bool bClear = vMissionObject[ "is_clear" ].AsBoolean;
+				bool bNew = vMissionObject[ "is_new" ].AsBoolean;
 
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kDungeonDataTable.UpdataClearStage( iStageID, bClear, bNew );
 			}
@@ -860,7 +860,7 @@ public class AFLogin : MonoBehaviour
 		int iRet = (int)vObject[ "ret" ].AsNumber;
 		if( 1 == iRet )
 		{
-			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_bPetCommunityReward = (bool)vObject[ "is_reward" ].AsBoolean;
+			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_bPetCommunityReward = vObject[ "is_reward" ].AsBoolean;
 			SendOneDayMission();
 		}
 		else
@@ -893,8 +893,8 @@ public class AFLogin : MonoBehaviour
 				AfOneDayMissionInfo kData = new AfOneDayMissionInfo();
 				kData.iGuid = (int)vMissionObject[ "mission_guid" ].AsNumber;
 				kData.iIndex = (int)vMissionObject[ "mission_id" ].AsNumber;
-				kData.bSuccess = (bool)vMissionObject[ "is_success" ].AsBoolean;
-				kData.bReward = (bool)vMissionObject[ "is_reward" ].AsBoolean;
+				kData.bSuccess = vMissionObject[ "is_success" ].AsBoolean;
+				kData.bReward = vMissionObject[ "is_reward" ].AsBoolean;
 				kData.iRewardDay = (int)vMissionObject[ "expire_day" ].AsNumber;
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kHomeData.AddOneDayMission( kData );
 			}
@@ -930,8 +930,8 @@ public class AFLogin : MonoBehaviour
 				kData.iGuid = (int)vMissionObject[ "mission_guid" ].AsNumber;
 				kData.iIndex = (int)vMissionObject[ "achieve_id" ].AsNumber;
 				kData.iAccumulateCount = (int)vMissionObject[ "curr_count" ].AsNumber;
-				kData.bSuccess = (bool)vMissionObject[ "is_success" ].AsBoolean;
-				kData.bReward = (bool)vMissionObject[ "is_reward" ].AsBoolean;
+				kData.bSuccess = vMissionObject[ "is_success" ].AsBoolean;
+				kData.bReward = vMissionObject[ "is_reward" ].AsBoolean;
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kHomeData.AddAccumMission( kData );
 			}
 			SendToDayEventPopup();
@@ -963,11 +963,11 @@ public class AFLogin : MonoBehaviour
 				int iEventPopupID			= (int)vObject[ "event_popup_id" ].AsNumber;
 				int iType					= (int)vObject[ "type" ].AsNumber;
 				int iShopGroupID			= (int)vObject[ "shop_group_id" ].AsNumber;
-				string strTitle				= (string)vObject[ "title" ].AsString;
-				string strSubject			= (string)vObject[ "subject" ].AsString;
+				string strTitle				= vObject[ "title" ].AsString;
+				string strSubject			= vObject[ "subject" ].AsString;
 				int iGachaLevel				= (int)vObject[ "gacha_level" ].AsNumber;
-				bool bGachaLucky			= (bool)vObject[ "gacha_lucky" ].AsBoolean;
-				string strImage				= (string)vObject[ "image" ].AsString;
+				bool bGachaLucky			= vObject[ "gacha_lucky" ].AsBoolean;
+				string strImage				= vObject[ "image" ].AsString;
 
 				// An id of 0 or less means no popup today; nothing is added and the flag is left
 				// at 0.
@@ -1022,7 +1022,7 @@ public class AFLogin : MonoBehaviour
 			{
 				AfDownLoadImgInfo kInfo = new AfDownLoadImgInfo();
 				kInfo.iType = 0;
-				kInfo.kImgName = (string)kDownLoadData["banner_image"].AsArray[i].AsString;
+				kInfo.kImgName = kDownLoadData["banner_image"].AsArray[i].AsString;
 				m_kDownLoadImgList.Add(kInfo);
 			}
 
@@ -1031,7 +1031,7 @@ public class AFLogin : MonoBehaviour
 			{
 				AfDownLoadImgInfo kInfo = new AfDownLoadImgInfo();
 				kInfo.iType = 1;
-				kInfo.kImgName = (string)kDownLoadData["event_image"].AsArray[i].AsString;
+				kInfo.kImgName = kDownLoadData["event_image"].AsArray[i].AsString;
 				m_kDownLoadImgList.Add(kInfo);
 			}
 
@@ -1040,7 +1040,7 @@ public class AFLogin : MonoBehaviour
 			{
 				AfDownLoadImgInfo kInfo = new AfDownLoadImgInfo();
 				kInfo.iType = 2;
-				kInfo.kImgName = (string)kDownLoadData["gacha_image"].AsArray[i].AsString;
+				kInfo.kImgName = kDownLoadData["gacha_image"].AsArray[i].AsString;
 				m_kDownLoadImgList.Add(kInfo);
 				// Gacha images are also kept in a global list, which keeps growing if this reply
 				// is handled more than once.

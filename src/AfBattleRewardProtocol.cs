@@ -47,11 +47,11 @@ public class AfBattleRewardProtocol : MonoBehaviour
 					int iPopupKeyID = (int)(jObject["event_popup_id"].AsNumber);
 					int iPopupType = (int)(jObject["type"].AsNumber);
 					int iPopupShopGroupID = (int)(jObject["shop_group_id"].AsNumber);
-					string sPopupTitle = (string)(jObject["title"].AsString);
-					string sPopupSubject = (string)(jObject["subject"].AsString);
+					string sPopupTitle = jObject["title"].AsString;
+					string sPopupSubject = jObject["subject"].AsString;
 					int iPopupGachaLevel = (int)(jObject["gacha_level"].AsNumber);
-					bool bPopupGachaLucky = (bool)(jObject["gacha_lucky"].AsBoolean);
-					string sPopupImage = (string)(jObject["image"].AsString);
+					bool bPopupGachaLucky = jObject["gacha_lucky"].AsBoolean;
+					string sPopupImage = jObject["image"].AsString;
 
 
 					if (iPopupKeyID > 0)
@@ -137,7 +137,7 @@ public class AfBattleRewardProtocol : MonoBehaviour
             kInfo.m_iMaxCost = (int)(jObject["max_cost"].AsNumber);
             kInfo.m_iMaxFriendCount = (int)(jObject["max_friend"].AsNumber);
             kInfo.m_iRewardExp = (int)(jObject["reward_exp"].AsNumber);        // 서버에서 받아온 보상 경험치
-		kInfo.m_bStageClear = (bool)(jObject["first_stage_clear"].AsBoolean);
+		kInfo.m_bStageClear = jObject["first_stage_clear"].AsBoolean;
 
             //친밀도
             MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iFriendPoint = (int)(jObject["friend_point"].AsNumber);
@@ -159,7 +159,7 @@ public class AfBattleRewardProtocol : MonoBehaviour
 				}
                 AfRewardItemInfo kRewardItem = new AfRewardItemInfo();
                 AfItemData kAddItem = (AfItemData) kItem.Clone();
-                string sGuid = (string)(jItemObject["guid"].AsString);
+                string sGuid = jItemObject["guid"].AsString;
                 // A guid is sent as a string and parsed to long; long.Parse throws if it is empty
                 // or not numeric.
                 kAddItem.m_lGuid = long.Parse(sGuid);
@@ -180,8 +180,8 @@ public class AfBattleRewardProtocol : MonoBehaviour
                     }
                 }
                 
-                kAddItem.m_bNew = (bool)(jItemObject["is_new"].AsBoolean);
-                kAddItem.m_bFavor = (bool)(jItemObject["is_favor"].AsBoolean);
+                kAddItem.m_bNew = jItemObject["is_new"].AsBoolean;
+                kAddItem.m_bFavor = jItemObject["is_favor"].AsBoolean;
 
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddItem(kAddItem);
 
@@ -206,7 +206,7 @@ public class AfBattleRewardProtocol : MonoBehaviour
 				}
                 AfRewardItemInfo kRewardItem = new AfRewardItemInfo();
                 AfPetData kAddPet = (AfPetData) kPet.Clone();
-                string sGuid = (string)(jPetObject["guid"].AsString);
+                string sGuid = jPetObject["guid"].AsString;
                 kAddPet.m_lGuid = long.Parse(sGuid);
                 kAddPet.m_iLv = (int)(jPetObject["level"].AsNumber);
                 kAddPet.m_iMaxLv = (int)(jPetObject["max_level"].AsNumber);
@@ -227,8 +227,8 @@ public class AfBattleRewardProtocol : MonoBehaviour
                     }
                 }
 
-                kAddPet.m_bNew = (bool)(jPetObject["is_new"].AsBoolean);
-                kAddPet.m_bFavor = (bool)(jPetObject["is_favor"].AsBoolean);
+                kAddPet.m_bNew = jPetObject["is_new"].AsBoolean;
+                kAddPet.m_bFavor = jPetObject["is_favor"].AsBoolean;
 
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddPet(kAddPet);
 
@@ -275,9 +275,9 @@ public class AfBattleRewardProtocol : MonoBehaviour
 				}
                 AfEnhanceMaterialsData kAddMaterial = (AfEnhanceMaterialsData)kMaterial.Clone();
 
-                string sGuid = (string)(jMaterialObject["guid"].AsString);
+                string sGuid = jMaterialObject["guid"].AsString;
                 kAddMaterial.m_lUid = long.Parse(sGuid);
-                kAddMaterial.m_bNew = (bool)(jMaterialObject["is_new"].AsBoolean);
+                kAddMaterial.m_bNew = jMaterialObject["is_new"].AsBoolean;
                 //획득 순서
                 kAddMaterial.m_iAcquireTime = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEnhanceMaterialsCount() + 1;
 
@@ -310,7 +310,7 @@ public class AfBattleRewardProtocol : MonoBehaviour
                     }
                     AfRewardItemInfo kRewardItem = new AfRewardItemInfo();
                     AfItemData kAddItem = (AfItemData)kItem.Clone();
-                    string sGuid = (string)(jItemObject["guid"].AsString);
+                    string sGuid = jItemObject["guid"].AsString;
                     kAddItem.m_lGuid = long.Parse(sGuid);
                     kAddItem.m_iLv = (int)(jItemObject["level"].AsNumber);
                     kAddItem.m_iMaxLv = (int)(jItemObject["max_level"].AsNumber);
@@ -329,8 +329,8 @@ public class AfBattleRewardProtocol : MonoBehaviour
                         }
                     }
 
-                    kAddItem.m_bNew = (bool)(jItemObject["is_new"].AsBoolean);
-                    kAddItem.m_bFavor = (bool)(jItemObject["is_favor"].AsBoolean);
+                    kAddItem.m_bNew = jItemObject["is_new"].AsBoolean;
+                    kAddItem.m_bFavor = jItemObject["is_favor"].AsBoolean;
 
                     MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddItem(kAddItem);
 
@@ -356,7 +356,7 @@ public class AfBattleRewardProtocol : MonoBehaviour
                     }
                     AfRewardItemInfo kRewardItem = new AfRewardItemInfo();
                     AfPetData kAddPet = (AfPetData)kPet.Clone();
-                    string sGuid = (string)(jPetObject["guid"].AsString);
+                    string sGuid = jPetObject["guid"].AsString;
                     kAddPet.m_lGuid = long.Parse(sGuid);
                     kAddPet.m_iLv = (int)(jPetObject["level"].AsNumber);
                     kAddPet.m_iMaxLv = (int)(jPetObject["max_level"].AsNumber);
@@ -376,8 +376,8 @@ public class AfBattleRewardProtocol : MonoBehaviour
                         }
                     }
 
-                    kAddPet.m_bNew = (bool)(jPetObject["is_new"].AsBoolean);
-                    kAddPet.m_bFavor = (bool)(jPetObject["is_favor"].AsBoolean);
+                    kAddPet.m_bNew = jPetObject["is_new"].AsBoolean;
+                    kAddPet.m_bFavor = jPetObject["is_favor"].AsBoolean;
 
                     MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddPet(kAddPet);
 
@@ -422,9 +422,9 @@ public class AfBattleRewardProtocol : MonoBehaviour
                     }
                     AfEnhanceMaterialsData kAddMaterial = (AfEnhanceMaterialsData)kMaterial.Clone();
 
-                    string sGuid = (string)(jMaterialObject["guid"].AsString);
+                    string sGuid = jMaterialObject["guid"].AsString;
                     kAddMaterial.m_lUid = long.Parse(sGuid);
-                    kAddMaterial.m_bNew = (bool)(jMaterialObject["is_new"].AsBoolean);
+                    kAddMaterial.m_bNew = jMaterialObject["is_new"].AsBoolean;
                     //획득 순서
                     kAddMaterial.m_iAcquireTime = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEnhanceMaterialsCount() + 1;
 
@@ -440,8 +440,8 @@ public class AfBattleRewardProtocol : MonoBehaviour
             Jboy.JsonObject jClearObject = jObject["clear_data"].AsObject;
 
             int iStageIndex = (int)(jClearObject["stage_id"].AsNumber);
-            bool bClear = (bool)(jClearObject["is_clear"].AsBoolean);
-            bool bNewClear = (bool)(jClearObject["is_new"].AsBoolean);
+            bool bClear = jClearObject["is_clear"].AsBoolean;
+            bool bNewClear = jClearObject["is_new"].AsBoolean;
 
             // Exactly three bonus choices are read, so "bonus_reward" must have at least three
             // entries. An entry with "id" is an item with a level, and any other entry is a coin
@@ -469,7 +469,7 @@ public class AfBattleRewardProtocol : MonoBehaviour
 
             // Pet guids that are not in the inventory are skipped, but each guid must still parse
             // as a long.
-            string sGuid1 = (string)(jFriendlyObject["pet_guid1"].AsString);
+            string sGuid1 = jFriendlyObject["pet_guid1"].AsString;
             long lGuid1 = long.Parse(sGuid1);
             AfPetData kPet1 = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetPetData(lGuid1);
             if (kPet1 != null)
@@ -504,7 +504,7 @@ public class AfBattleRewardProtocol : MonoBehaviour
                 }
             }
 
-            string sGuid2 = (string)(jFriendlyObject["pet_guid2"].AsString);
+            string sGuid2 = jFriendlyObject["pet_guid2"].AsString;
             long lGuid2 = long.Parse(sGuid2);
             AfPetData kPet2 = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetPetData(lGuid2);
             if (kPet2 != null)
@@ -691,7 +691,7 @@ public class AfBattleRewardProtocol : MonoBehaviour
                 AfItemData kItem = MonoSingletonPersistent<AfGlobalData>.Instance.m_kItemManager.GetItemData(iItemID);
 
                 AfItemData kAddItem = (AfItemData)kItem.Clone();
-                string sGuid = (string)(jItemObject["guid"].AsString);
+                string sGuid = jItemObject["guid"].AsString;
                 kAddItem.m_lGuid = long.Parse(sGuid);
                 kAddItem.m_iLv = (int)(jItemObject["level"].AsNumber);
                 kAddItem.m_iMaxLv = (int)(jItemObject["max_level"].AsNumber);
@@ -710,8 +710,8 @@ public class AfBattleRewardProtocol : MonoBehaviour
                     }
                 }
 
-                kAddItem.m_bNew = (bool)(jItemObject["is_new"].AsBoolean);
-                kAddItem.m_bFavor = (bool)(jItemObject["is_favor"].AsBoolean);
+                kAddItem.m_bNew = jItemObject["is_new"].AsBoolean;
+                kAddItem.m_bFavor = jItemObject["is_favor"].AsBoolean;
 
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddItem(kAddItem);
 
@@ -730,7 +730,7 @@ public class AfBattleRewardProtocol : MonoBehaviour
                 AfPetData kPet = MonoSingletonPersistent<AfGlobalData>.Instance.m_kPetDataTable.GetPetData(iPetID);
 
                 AfPetData kAddPet = (AfPetData)kPet.Clone();
-                string sGuid = (string)(jPetObject["guid"].AsString);
+                string sGuid = jPetObject["guid"].AsString;
                 kAddPet.m_lGuid = long.Parse(sGuid);
                 kAddPet.m_iLv = (int)(jPetObject["level"].AsNumber);
                 kAddPet.m_iMaxLv = (int)(jPetObject["max_level"].AsNumber);
@@ -750,8 +750,8 @@ public class AfBattleRewardProtocol : MonoBehaviour
                     }
                 }
 
-                kAddPet.m_bNew = (bool)(jPetObject["is_new"].AsBoolean);
-                kAddPet.m_bFavor = (bool)(jPetObject["is_favor"].AsBoolean);
+                kAddPet.m_bNew = jPetObject["is_new"].AsBoolean;
+                kAddPet.m_bFavor = jPetObject["is_favor"].AsBoolean;
 
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddPet(kAddPet);
 
@@ -769,9 +769,9 @@ public class AfBattleRewardProtocol : MonoBehaviour
                 AfEnhanceMaterialsData kMaterial = MonoSingletonPersistent<AfGlobalData>.Instance.m_kEnhanceMaterialsTable.GetEnhanceMaterialsData(iMaterialID);
                 AfEnhanceMaterialsData kAddMaterial = (AfEnhanceMaterialsData)kMaterial.Clone();
 
-                string sGuid = (string)(jMaterialObject["guid"].AsString);
+                string sGuid = jMaterialObject["guid"].AsString;
                 kAddMaterial.m_lUid = long.Parse(sGuid);
-                kAddMaterial.m_bNew = (bool)(jMaterialObject["is_new"].AsBoolean);
+                kAddMaterial.m_bNew = jMaterialObject["is_new"].AsBoolean;
                 //획득 순서
                 kAddMaterial.m_iAcquireTime = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEnhanceMaterialsCount() + 1;
 

@@ -84,7 +84,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 				
 				// Parsing uses the current culture, so end_time must be in a format that culture
 				// accepts, or Parse throws.
-				kZoneData.m_Event_DateTime = System.DateTime.Parse( (string)kZoneObject["end_time"].AsString );
+				kZoneData.m_Event_DateTime = System.DateTime.Parse( kZoneObject["end_time"].AsString );
 				kZoneData.m_Event_Type = (int)kZoneObject["event_type"].AsNumber;	
 				kZoneData.m_Event_Rate = (float)kZoneObject["rate"].AsNumber;
 				
@@ -168,7 +168,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 					continue;
 				}
 				
-				kZoneData.m_Open_DateTime = System.DateTime.Parse( (string)kZoneObject["end_time"].AsString );
+				kZoneData.m_Open_DateTime = System.DateTime.Parse( kZoneObject["end_time"].AsString );
 
 				
 				// Updating the dungeon type comes after the open time is set, in case the update
@@ -240,9 +240,9 @@ public class AfDungeonProtocol : MonoBehaviour {
 				
 				AfHelperPetData kData = new AfHelperPetData();
 				
-				string kUid = (string)kFriendObject["uid"].AsString;
+				string kUid = kFriendObject["uid"].AsString;
 				kData.m_lCharGuid = System.Int64.Parse( kUid );
-				kData.m_kCharName = (string)kFriendObject["nickname"].AsString;
+				kData.m_kCharName = kFriendObject["nickname"].AsString;
 				kData.m_iCharLv = (int)kFriendObject["rank"].AsNumber;
 				
 				Jboy.JsonObject kPetDataObject = kFriendObject["pet_data"].AsObject;			
@@ -308,9 +308,9 @@ public class AfDungeonProtocol : MonoBehaviour {
 				
 				AfHelperPetData kData = new AfHelperPetData();
 				
-				string kUid = (string)kCandidateObject["uid"].AsString;
+				string kUid = kCandidateObject["uid"].AsString;
 				kData.m_lCharGuid = System.Int64.Parse( kUid );
-				kData.m_kCharName = (string)kCandidateObject["nickname"].AsString;
+				kData.m_kCharName = kCandidateObject["nickname"].AsString;
 				kData.m_iCharLv = (int)kCandidateObject["rank"].AsNumber;
 						
 				
@@ -346,7 +346,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kPetDataTable.SetPetLv( kPetData, kPetData.m_iLv );
 				
 				kData.m_type = HelperPetType.Traveler;
-				kData.m_bInvited = (bool)kCandidateObject["invited"].AsBoolean;
+				kData.m_bInvited = kCandidateObject["invited"].AsBoolean;
 				kData.m_kPetData = kPetData;
 				kData.m_iPetLv = kPetData.m_iLv;
 				kData.m_iPetIndex = kPetData.m_iIndex;
@@ -443,7 +443,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 			
 			
 			// 각성 몹 로직.
-			bool bHasAwake = (bool)kBattleDataObject["has_awake"].AsBoolean;
+			bool bHasAwake = kBattleDataObject["has_awake"].AsBoolean;
 			if ( bHasAwake == true ) {
 			
 				// The awakened monster follows the regular ones in the same array, at index
@@ -481,9 +481,9 @@ public class AfDungeonProtocol : MonoBehaviour {
 			
 			int iClearStageId = (int)kClearDataObject["stage_id"].AsNumber;
 			
-			bool bIsClear = (bool)kClearDataObject["is_clear"].AsBoolean;
+			bool bIsClear = kClearDataObject["is_clear"].AsBoolean;
 			
-			bool bIsNew = (bool)kClearDataObject["is_new"].AsBoolean;
+			bool bIsNew = kClearDataObject["is_new"].AsBoolean;
 			
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kDungeonDataTable.UpdataClearStage( iClearStageId, bIsClear, bIsNew );
 			
@@ -592,7 +592,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 			
 			AfJoinRaidInfo kInfo = new AfJoinRaidInfo();
 			
-			string kType = (string)kRootObject["status"].AsString;
+			string kType = kRootObject["status"].AsString;
 			
 			// A status other than these three leaves eType at its default value.
 			if ( kType == "READY" ) {
@@ -610,8 +610,8 @@ public class AfDungeonProtocol : MonoBehaviour {
 			// The creator is taken as master, so the local player's own name is used instead of a
 			// field from the reply.
 			kInfo.iMasterName = MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iName;
-			kInfo.bIsJoin = (bool)kRootObject["is_join"].AsBoolean;
-			kInfo.bIsMaster = (bool)kRootObject["is_master"].AsBoolean;
+			kInfo.bIsJoin = kRootObject["is_join"].AsBoolean;
+			kInfo.bIsMaster = kRootObject["is_master"].AsBoolean;
 			
 			
 			m_kRaidLogic.AddJoinRaid( kInfo );
@@ -704,7 +704,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 				
 				AfJoinRaidInfo kInfo = new AfJoinRaidInfo();
 				
-				string kType = (string)kRaidObject["status"].AsString;
+				string kType = kRaidObject["status"].AsString;
 				
 				if ( kType == "READY" ) {
 					kInfo.eType = eRaidListType.eReady;	
@@ -718,10 +718,10 @@ public class AfDungeonProtocol : MonoBehaviour {
 				
 				kInfo.iRaidRoomId = (int)kRaidObject["room_id"].AsNumber;
 				kInfo.iRaidIndex = (int)kRaidObject["raid_id"].AsNumber;
-				kInfo.iMasterName = (string)kRaidObject["nickname"].AsString;
-				kInfo.bIsJoin = (bool)kRaidObject["is_join"].AsBoolean;
-				kInfo.bIsMaster = (bool)kRaidObject["is_master"].AsBoolean;
-				kInfo.bIsReward = (bool)kRaidObject["is_reward"].AsBoolean;
+				kInfo.iMasterName = kRaidObject["nickname"].AsString;
+				kInfo.bIsJoin = kRaidObject["is_join"].AsBoolean;
+				kInfo.bIsMaster = kRaidObject["is_master"].AsBoolean;
+				kInfo.bIsReward = kRaidObject["is_reward"].AsBoolean;
 				kInfo.lCreateTime = (long)kRaidObject["in_date"].AsNumber;
 				
 				m_kRaidLogic.AddJoinRaid( kInfo );
@@ -847,12 +847,12 @@ public class AfDungeonProtocol : MonoBehaviour {
 			
 			kRaidRoomInfo.iRaidRoomId = (int)kRootObject["room_id"].AsNumber;
 			kRaidRoomInfo.iRaidIndex = (int)kRootObject["raid_id"].AsNumber;
-			kRaidRoomInfo.bIsUseJewel = (bool)kRootObject["is_jewel"].AsBoolean;
+			kRaidRoomInfo.bIsUseJewel = kRootObject["is_jewel"].AsBoolean;
 			// The step always starts at 1 for freshly loaded room info.
 			kRaidRoomInfo.iStep = 1;
 			kRaidRoomInfo.iRemainTime = (int)kRootObject["remain_time"].AsNumber;
 			
-			string kResultType = (string)kRootObject["result"].AsString;
+			string kResultType = kRootObject["result"].AsString;
 			
 			// A result string other than these three leaves eType at its default value.
 			if ( kResultType == "NONE" ) {
@@ -873,11 +873,11 @@ public class AfDungeonProtocol : MonoBehaviour {
 				
 				Jboy.JsonObject kUserObject = kRootObject["user_data"].AsArray[ i ].AsObject;
 				
-				string kUid = (string)kUserObject["uid"].AsString;
+				string kUid = kUserObject["uid"].AsString;
 				kUserData.lUid = System.Int64.Parse( kUid );
-				kUserData.kUserName = (string)kUserObject["nickname"].AsString;
-				bool bIsMaster = (bool)kUserObject["is_master"].AsBoolean;
-				bool bIsUseJewel = (bool)kUserObject["is_jewel"].AsBoolean;
+				kUserData.kUserName = kUserObject["nickname"].AsString;
+				bool bIsMaster = kUserObject["is_master"].AsBoolean;
+				bool bIsUseJewel = kUserObject["is_jewel"].AsBoolean;
 				
 				// Jewel use takes precedence over master, so a master who paid is listed as
 				// eUseJewel.
@@ -1098,7 +1098,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		
 		if ( iRet == 1 ) {
 			
-			string kPetGuid = (string)kRootObject["pet_guid"].AsString;
+			string kPetGuid = kRootObject["pet_guid"].AsString;
 			// The GUID comes back as a string and is parsed to a long before the pet is marked
 			// identified.
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.ReadPet( System.Int64.Parse( kPetGuid ) );
@@ -1163,7 +1163,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 			
 			int iRoomId = (int)kRootObject["room_id"].AsNumber;
 			int iStageId = (int)kRootObject["stage_id"].AsNumber;
-			string kGameServerAddr = (string)kRootObject["server"].AsString;			
+			string kGameServerAddr = kRootObject["server"].AsString;			
 			
 			m_kMultiLogic.RetCreateMultiRoomID( iRoomId, iStageId, kGameServerAddr );
 		}
@@ -1197,7 +1197,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		if ( iRet == 1 ) {
 			
 			int iStageId = (int)kRootObject["stage_id"].AsNumber;
-			string kGameServerAddr = (string)kRootObject["server"].AsString;			
+			string kGameServerAddr = kRootObject["server"].AsString;			
 			
 			m_kMultiLogic.RetGameServerJoinMultiRoom( iStageId, kGameServerAddr );
 		}

@@ -127,7 +127,7 @@ public class AfGachaProtocol : MonoBehaviour {
 				// The guid comes as a string and is parsed to long, which keeps all 64 bits that a
 				// JSON number read as a double could lose. long.Parse throws if the string is not
 				// numeric.
-				string sGuid = (string)itemObject["guid"].AsString;
+				string sGuid = itemObject["guid"].AsString;
 				itemData.m_lGuid = long.Parse(sGuid);
 				lGuid = itemData.m_lGuid;
 				itemData.m_iLv = (int)itemObject["level"].AsNumber;
@@ -166,7 +166,7 @@ public class AfGachaProtocol : MonoBehaviour {
 
 				AfPetData itemData = (AfPetData)kData.Clone();
 				
-				string sGuid = (string)itemObject["guid"].AsString;
+				string sGuid = itemObject["guid"].AsString;
 				itemData.m_lGuid = long.Parse(sGuid);
 				lGuid = itemData.m_lGuid;
 				itemData.m_iLv = (int)itemObject["level"].AsNumber;
@@ -334,7 +334,7 @@ public class AfGachaProtocol : MonoBehaviour {
 					
 					petData = (AfPetData)petData.Clone();
 					
-					string sGuid = (string)petObject["guid"].AsString;
+					string sGuid = petObject["guid"].AsString;
 					petData.m_lGuid = long.Parse(sGuid);
 					petData.m_iLv = (int)petObject["level"].AsNumber;
 					petData.m_iMaxLv = (int)petObject["max_level"].AsNumber;
@@ -373,7 +373,7 @@ public class AfGachaProtocol : MonoBehaviour {
 					
 					AfItemData itemData = (AfItemData)kData.Clone();
 					
-					string sGuid = (string)itemItemObject["guid"].AsString;
+					string sGuid = itemItemObject["guid"].AsString;
 					itemData.m_lGuid = long.Parse(sGuid);
 					itemData.m_iLv = (int)itemItemObject["level"].AsNumber ;
 					itemData.m_iMaxLv = (int)itemItemObject["max_level"].AsNumber;
@@ -409,7 +409,7 @@ public class AfGachaProtocol : MonoBehaviour {
 					
 					AfEnhanceMaterialsData enhanceData = (AfEnhanceMaterialsData)kData.Clone();
 					
-					string sGuid = (string)materialObject["guid"].AsString;
+					string sGuid = materialObject["guid"].AsString;
 					// Materials store the parsed guid in m_lUid, not m_lGuid.
 					enhanceData.m_lUid = long.Parse(sGuid);
 					enhanceData.m_bNew = materialObject["is_new"].AsBoolean;	

@@ -97,8 +97,8 @@ public class AfHomeProtocol : MonoBehaviour
 				
 				AfNoticeInfo info = new AfNoticeInfo();
 				int iNoticeID = (int)noticeList["notice_id"].AsNumber;
-				string strType = (string)noticeList["type"].AsString;
-				string strSubject = (string)noticeList["subject"].AsString;
+				string strType = noticeList["type"].AsString;
+				string strSubject = noticeList["subject"].AsString;
 				
 				// 읽지않은 공지가 있을때
 				if(!PlayerPrefsManager.HasKey(iNoticeID.ToString()))
@@ -154,8 +154,8 @@ public class AfHomeProtocol : MonoBehaviour
 		int ret = (int)root["ret"].AsNumber;
 		if(ret == 1)
 		{
-			string strSubject= (string)root["subject"].AsString;
-			string strContents= (string)root["contents"].AsString;
+			string strSubject= root["subject"].AsString;
+			string strContents= root["contents"].AsString;
 			
 			// 로비에서 공지 버튼을 눌러서 공지 창을 켠 상태
 			if(m_kLogic.m_kNotice.m_bFromHomeNoticeBtn)
@@ -221,10 +221,10 @@ public class AfHomeProtocol : MonoBehaviour
 				
 				AfNoticeInfo info = new AfNoticeInfo();
 				info.m_iNotice_ID = (int)noticeList["notice_id"].AsNumber;
-				info.m_kSubject = (string)noticeList["subject"].AsString;
+				info.m_kSubject = noticeList["subject"].AsString;
 				// DateTime.Parse uses the current culture and throws on a date string it cannot
 				// read.
-				info.m_DateTime = DateTime.Parse((string)noticeList["date"].AsString);
+				info.m_DateTime = DateTime.Parse(noticeList["date"].AsString);
 				
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kHomeData.AddAllNoticeInfo(info);
 			}
@@ -265,7 +265,7 @@ public class AfHomeProtocol : MonoBehaviour
 				JsonObject bannerList = root["banner_list"].AsArray[i].AsObject;
 				
 				int ID = (int)bannerList["id"].AsNumber;	
-				string strImage = (string)bannerList["image"].AsString;
+				string strImage = bannerList["image"].AsString;
 					
 				// 이미지 정보가 빈게오지 않으면 추가
 				if(!string.IsNullOrEmpty(strImage))
@@ -306,12 +306,12 @@ public class AfHomeProtocol : MonoBehaviour
 		if(ret == 1)
 		{
 			// 월드 인덱스
-			string strWorldIndex = (string)root["world_index"].AsString;
+			string strWorldIndex = root["world_index"].AsString;
 			// 존 인덱스
-			string strZoneIndex = (string)root["zone_index"].AsString;
+			string strZoneIndex = root["zone_index"].AsString;
 			// 웹
-			string strURL = (string)root["url"].AsString;
-			string strMemo = (string)root["memo"].AsString;
+			string strURL = root["url"].AsString;
+			string strMemo = root["memo"].AsString;
 
 			// A non-empty URL always takes priority. World and zone indexes are read only when the
 			// URL is empty.
@@ -406,7 +406,7 @@ public class AfHomeProtocol : MonoBehaviour
 				AfMailData data = new AfMailData();
 				
 				data.m_lID = (long)mailList["id"].AsNumber;
-				data.m_bNew = (bool)mailList["is_new"].AsBoolean;
+				data.m_bNew = mailList["is_new"].AsBoolean;
 				
 				if(data.m_bNew == true)
 				{
@@ -414,7 +414,7 @@ public class AfHomeProtocol : MonoBehaviour
 					m_kLogic.SetNewGmMail(true);
 				}
 				
-				data.m_bGetReward = (bool)mailList["is_recv"].AsBoolean;
+				data.m_bGetReward = mailList["is_recv"].AsBoolean;
 				
 				// The reward keys are checked in a fixed order and the first match wins. The type
 				// codes are 0 jewel, 1 coin, 2 friend point, 3 item, 4 for an "item_pet" id that
@@ -461,8 +461,8 @@ public class AfHomeProtocol : MonoBehaviour
 					data.m_iRewardType = 6;
 				}
 				
-				data.m_kTitle = (string)mailList["subject"].AsString;
-				data.m_kDesc = (string)mailList["contents"].AsString;
+				data.m_kTitle = mailList["subject"].AsString;
+				data.m_kDesc = mailList["contents"].AsString;
 				
 				// A mail matching none of the reward keys is still added, with its reward fields
 				// left at their defaults.
@@ -594,9 +594,9 @@ public class AfHomeProtocol : MonoBehaviour
 				AfEnhanceMaterialsData kData = (AfEnhanceMaterialsData)kOriData.Clone();
 				
 				// 3. 2에 다른 정보들을 채워 넣는다.
-				string strUID = (string)materialData["guid"].AsString;
+				string strUID = materialData["guid"].AsString;
 				kData.m_lUid = long.Parse(strUID);
-				kData.m_bNew = (bool)materialData["is_new"].AsBoolean;
+				kData.m_bNew = materialData["is_new"].AsBoolean;
 				// The acquire order is one more than the current material count, e.g. 11 when 10
 				// are held. The value is taken before AddEnhanceMaterials so the new entry sorts
 				// last.
@@ -625,7 +625,7 @@ public class AfHomeProtocol : MonoBehaviour
 				AfItemData kData = (AfItemData)kOriData.Clone();
 				
 				// 3. 2에 다른 정보들을 채워 넣는다..
-				string strUID = (string)itemData["guid"].AsString;
+				string strUID = itemData["guid"].AsString;
 				kData.m_lGuid = long.Parse(strUID);
 				kData.m_iLv = (int)itemData["level"].AsNumber;
 				kData.m_iMaxLv = (int)itemData["max_level"].AsNumber;
@@ -645,8 +645,8 @@ public class AfHomeProtocol : MonoBehaviour
 					kData.m_kSkillList[i].iLv = (int)itemData["skill"].AsArray[i].AsNumber;
 				}
 				
-				kData.m_bNew = (bool)itemData["is_new"].AsBoolean;
-				kData.m_bFavor = (bool)itemData["is_favor"].AsBoolean;
+				kData.m_bNew = itemData["is_new"].AsBoolean;
+				kData.m_bFavor = itemData["is_favor"].AsBoolean;
 				
 				// 완성된 데이터를 인벤토리에 넣어준다..
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddItem(kData);
@@ -669,7 +669,7 @@ public class AfHomeProtocol : MonoBehaviour
 				AfPetData kData = (AfPetData)kOriData.Clone();
 				
 				//3. 2에 다른 정보들을 채워 넣는다.
-				string strUID = (string)petData["guid"].AsString;
+				string strUID = petData["guid"].AsString;
 				kData.m_lGuid = long.Parse(strUID);
 				kData.m_iLv = (int)petData["level"].AsNumber;
 				kData.m_iMaxLv = (int)petData["max_level"].AsNumber;
@@ -691,8 +691,8 @@ public class AfHomeProtocol : MonoBehaviour
 					kData.m_kSkillList[i].iLv = (int)petData["skill"].AsArray[i].AsNumber;
 				}
 				
-				kData.m_bNew = (bool)petData["is_new"].AsBoolean;
-				kData.m_bFavor = (bool)petData["is_favor"].AsBoolean;
+				kData.m_bNew = petData["is_new"].AsBoolean;
+				kData.m_bFavor = petData["is_favor"].AsBoolean;
 				
 				// 완성된 데이터를 인벤토리에 넣어준다.
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddPet(kData);
@@ -815,8 +815,8 @@ public class AfHomeProtocol : MonoBehaviour
 				AfOneDayMissionInfo info = new AfOneDayMissionInfo();
 				info.iGuid 		= (int)missionList["mission_guid"].AsNumber;
 				info.iIndex 	= (int)missionList["mission_id"].AsNumber;
-				info.bSuccess	= (bool)missionList["is_success"].AsBoolean;
-				info.bReward	= (bool)missionList["is_reward"].AsBoolean;
+				info.bSuccess	= missionList["is_success"].AsBoolean;
+				info.bReward	= missionList["is_reward"].AsBoolean;
 				info.iRewardDay = (int)missionList["expire_day"].AsNumber;
 				
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kHomeData.AddOneDayMission(info);
@@ -862,8 +862,8 @@ public class AfHomeProtocol : MonoBehaviour
 				info.iIndex = (int)missionList["achieve_id"].AsNumber;
 				
 				info.iAccumulateCount = (int)missionList["curr_count"].AsNumber;
-				info.bSuccess = (bool)missionList["is_success"].AsBoolean;
-				info.bReward = (bool)missionList["is_reward"].AsBoolean;
+				info.bSuccess = missionList["is_success"].AsBoolean;
+				info.bReward = missionList["is_reward"].AsBoolean;
 				
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kHomeData.AddAccumMission(info);
 			}
@@ -981,9 +981,9 @@ public class AfHomeProtocol : MonoBehaviour
 				AfEnhanceMaterialsData kData = (AfEnhanceMaterialsData)kOriData.Clone();
 				
 				// 3. 2에 다른 정보들을 채워 넣는다.
-				string strUID = (string)materialData["guid"].AsString;
+				string strUID = materialData["guid"].AsString;
 				kData.m_lUid = long.Parse(strUID);
-				kData.m_bNew = (bool)materialData["is_new"].AsBoolean;
+				kData.m_bNew = materialData["is_new"].AsBoolean;
 				kData.m_iAcquireTime = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEnhanceMaterialsCount() + 1;
 				
 				// 4. 완성된 데이터를 강화 재료 인벤토리에 넣어준다.
@@ -1007,7 +1007,7 @@ public class AfHomeProtocol : MonoBehaviour
 				AfItemData kData = (AfItemData)kOriData.Clone();
 				
 				// 3. 2에 다른 정보들을 채워 넣는다..
-				string strUID = (string)itemData["guid"].AsString;
+				string strUID = itemData["guid"].AsString;
 				kData.m_lGuid = long.Parse(strUID);
 				kData.m_iLv = (int)itemData["level"].AsNumber;
 				kData.m_iMaxLv = (int)itemData["max_level"].AsNumber;
@@ -1025,8 +1025,8 @@ public class AfHomeProtocol : MonoBehaviour
 					kData.m_kSkillList[i].iLv = (int)itemData["skill"].AsArray[i].AsNumber;
 				}
 				
-				kData.m_bNew = (bool)itemData["is_new"].AsBoolean;
-				kData.m_bFavor = (bool)itemData["is_favor"].AsBoolean;
+				kData.m_bNew = itemData["is_new"].AsBoolean;
+				kData.m_bFavor = itemData["is_favor"].AsBoolean;
 				
 				// 완성된 데이터를 인벤토리에 넣어준다..
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddItem(kData);
@@ -1049,7 +1049,7 @@ public class AfHomeProtocol : MonoBehaviour
 				AfPetData kData = (AfPetData)kOriData.Clone();
 				
 				//3. 2에 다른 정보들을 채워 넣는다.
-				string strUID = (string)petData["guid"].AsString;
+				string strUID = petData["guid"].AsString;
 				kData.m_lGuid = long.Parse(strUID);
 				kData.m_iLv = (int)petData["level"].AsNumber;
 				kData.m_iMaxLv = (int)petData["max_level"].AsNumber;
@@ -1070,8 +1070,8 @@ public class AfHomeProtocol : MonoBehaviour
 					kData.m_kSkillList[i].iLv = (int)petData["skill"].AsArray[i].AsNumber;
 				}
 				
-				kData.m_bNew = (bool)petData["is_new"].AsBoolean;
-				kData.m_bFavor = (bool)petData["is_favor"].AsBoolean;
+				kData.m_bNew = petData["is_new"].AsBoolean;
+				kData.m_bFavor = petData["is_favor"].AsBoolean;
 				
 				// 완성된 데이터를 인벤토리에 넣어준다.
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddPet(kData);
@@ -1203,9 +1203,9 @@ public class AfHomeProtocol : MonoBehaviour
 				AfEnhanceMaterialsData kData = (AfEnhanceMaterialsData)kOriData.Clone();
 				
 				// 3. 2에 다른 정보들을 채워 넣는다.
-				string strUID = (string)materialData["guid"].AsString;
+				string strUID = materialData["guid"].AsString;
 				kData.m_lUid = long.Parse(strUID);
-				kData.m_bNew = (bool)materialData["is_new"].AsBoolean;
+				kData.m_bNew = materialData["is_new"].AsBoolean;
 				kData.m_iAcquireTime = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEnhanceMaterialsCount() + 1;
 				
 				// 4. 완성된 데이터를 강화 재료 인벤토리에 넣어준다.
@@ -1229,7 +1229,7 @@ public class AfHomeProtocol : MonoBehaviour
 				AfItemData kData = (AfItemData)kOriData.Clone();
 				
 				// 3. 2에 다른 정보들을 채워 넣는다..
-				string strUID = (string)itemData["guid"].AsString;
+				string strUID = itemData["guid"].AsString;
 				kData.m_lGuid = long.Parse(strUID);
 				kData.m_iLv = (int)itemData["level"].AsNumber;
 				kData.m_iMaxLv = (int)itemData["max_level"].AsNumber;
@@ -1247,8 +1247,8 @@ public class AfHomeProtocol : MonoBehaviour
 					kData.m_kSkillList[i].iLv = (int)itemData["skill"].AsArray[i].AsNumber;
 				}
 				
-				kData.m_bNew = (bool)itemData["is_new"].AsBoolean;
-				kData.m_bFavor = (bool)itemData["is_favor"].AsBoolean;
+				kData.m_bNew = itemData["is_new"].AsBoolean;
+				kData.m_bFavor = itemData["is_favor"].AsBoolean;
 				
 				// 완성된 데이터를 인벤토리에 넣어준다..
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddItem(kData);
@@ -1271,7 +1271,7 @@ public class AfHomeProtocol : MonoBehaviour
 				AfPetData kData = (AfPetData)kOriData.Clone();
 				
 				//3. 2에 다른 정보들을 채워 넣는다.
-				string strUID = (string)petData["guid"].AsString;
+				string strUID = petData["guid"].AsString;
 				kData.m_lGuid = long.Parse(strUID);
 				kData.m_iLv = (int)petData["level"].AsNumber;
 				kData.m_iMaxLv = (int)petData["max_level"].AsNumber;
@@ -1292,8 +1292,8 @@ public class AfHomeProtocol : MonoBehaviour
 					kData.m_kSkillList[i].iLv = (int)petData["skill"].AsArray[i].AsNumber;
 				}
 				
-				kData.m_bNew = (bool)petData["is_new"].AsBoolean;
-				kData.m_bFavor = (bool)petData["is_favor"].AsBoolean;
+				kData.m_bNew = petData["is_new"].AsBoolean;
+				kData.m_bFavor = petData["is_favor"].AsBoolean;
 				
 				// 완성된 데이터를 인벤토리에 넣어준다.
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddPet(kData);
@@ -1415,7 +1415,7 @@ public class AfHomeProtocol : MonoBehaviour
 				AfItemData kData = (AfItemData)kOriData.Clone();
 				
 				// 3. 2에 다른 정보들을 채워 넣는다..
-				string strUID = (string)itemData["guid"].AsString;
+				string strUID = itemData["guid"].AsString;
 				kData.m_lGuid = long.Parse(strUID);
 				kData.m_iLv = (int)itemData["level"].AsNumber;
 				kData.m_iMaxLv = (int)itemData["max_level"].AsNumber;
@@ -1433,8 +1433,8 @@ public class AfHomeProtocol : MonoBehaviour
 					kData.m_kSkillList[i].iLv = (int)itemData["skill"].AsArray[i].AsNumber;
 				}
 				
-				kData.m_bNew = (bool)itemData["is_new"].AsBoolean;
-				kData.m_bFavor = (bool)itemData["is_favor"].AsBoolean;
+				kData.m_bNew = itemData["is_new"].AsBoolean;
+				kData.m_bFavor = itemData["is_favor"].AsBoolean;
 				
 				// 완성된 데이터를 인벤토리에 넣어준다..
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddItem(kData);
@@ -1469,7 +1469,7 @@ public class AfHomeProtocol : MonoBehaviour
 				AfPetData kData = (AfPetData)kOriData.Clone();
 				
 				//3. 2에 다른 정보들을 채워 넣는다.
-				string strUID = (string)petData["guid"].AsString;
+				string strUID = petData["guid"].AsString;
 				kData.m_lGuid = long.Parse(strUID);
 				kData.m_iLv = (int)petData["level"].AsNumber;
 				kData.m_iMaxLv = (int)petData["max_level"].AsNumber;
@@ -1490,8 +1490,8 @@ public class AfHomeProtocol : MonoBehaviour
 					kData.m_kSkillList[i].iLv = (int)petData["skill"].AsArray[i].AsNumber;
 				}
 				
-				kData.m_bNew = (bool)petData["is_new"].AsBoolean;
-				kData.m_bFavor = (bool)petData["is_favor"].AsBoolean;
+				kData.m_bNew = petData["is_new"].AsBoolean;
+				kData.m_bFavor = petData["is_favor"].AsBoolean;
 				
 				// 완성된 데이터를 인벤토리에 넣어준다.
 				MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddPet(kData);

@@ -145,7 +145,7 @@ public class AfInventoryProtocol : MonoBehaviour
     {
       // GUIDs come back as strings and are parsed to long. A 64-bit id can lose precision as a
       // JSON number. A value that is not numeric makes long.Parse throw.
-      string szItemGuid = (string)kObj["item_guid"].AsString;
+      string szItemGuid = kObj["item_guid"].AsString;
 			
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.ReadItem(long.Parse(szItemGuid));
 			MonoSingletonPersistent<AfGlobalData>.Instance.UpdataLobbyMenuUI();
@@ -186,7 +186,7 @@ public class AfInventoryProtocol : MonoBehaviour
     // 성공
     if(iRet == 1)
     {
-      string szItemGuid = (string)kObj["item_guid"].AsString;
+      string szItemGuid = kObj["item_guid"].AsString;
 			
 			AfItemData kItemData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetItemData(long.Parse(szItemGuid));
 			// An item missing locally, for example one removed while the request was in flight, is
@@ -257,7 +257,7 @@ public class AfInventoryProtocol : MonoBehaviour
     // 성공
     if(iRet == 1)
     {
-      string szItemGuid = (string)kObj["item_guid"].AsString;
+      string szItemGuid = kObj["item_guid"].AsString;
       
       // The coin total is taken from the server as is, replacing the local value, not adjusted by
       // a sale price.
@@ -317,7 +317,7 @@ public class AfInventoryProtocol : MonoBehaviour
       int iRewardType = (int) kObj["reward_type"].AsNumber;
 
       Jboy.JsonObject kBaseData = kObj["base_data"].AsObject;
-      string szGuid = (string) kBaseData["guid"].AsString;
+      string szGuid = kBaseData["guid"].AsString;
       AfItemData kItemData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetItemData(long.Parse(szGuid));
 			if(kItemData == null)
 			{
@@ -360,7 +360,7 @@ public class AfInventoryProtocol : MonoBehaviour
 			// which is passed on unchanged.
 			for(int i=0; i<kObj["delete_guid"].AsArray.Count; ++i)
 			{
-				string szDeleteGuid = (string) kObj["delete_guid"].AsArray[i].AsString;
+				string szDeleteGuid = kObj["delete_guid"].AsArray[i].AsString;
 				kDeleteList.Add(long.Parse(szDeleteGuid));
 			}
 			
@@ -428,7 +428,7 @@ public class AfInventoryProtocol : MonoBehaviour
 
       AfItemData kNewEvolutionItemData = (AfItemData)kItemDataTable.Clone();
 
-      string szItemGuid = (string)kNewData["guid"].AsString;
+      string szItemGuid = kNewData["guid"].AsString;
       kNewEvolutionItemData.m_lGuid = long.Parse(szItemGuid);
       kNewEvolutionItemData.m_iLv = (int) kNewData["level"].AsNumber;
 			kNewEvolutionItemData.m_iMaxLv = (int) kNewData["max_level"].AsNumber;
@@ -437,8 +437,8 @@ public class AfInventoryProtocol : MonoBehaviour
       kNewEvolutionItemData.m_iPlusAttack = (int) kNewData["attack_plus"].AsNumber;
       kNewEvolutionItemData.m_iPlusHp = (int) kNewData["hp_plus"].AsNumber;
 			kNewEvolutionItemData.m_iPlusCritcal = (int) kNewData["critical_plus"].AsNumber;
-			bool bNew = (bool) kNewData["is_new"].AsBoolean;
-			bool bFavor = (bool) kNewData["is_favor"].AsBoolean;
+			bool bNew = kNewData["is_new"].AsBoolean;
+			bool bFavor = kNewData["is_favor"].AsBoolean;
 
 			for(int i=0; i<5; ++i)
 			{
@@ -460,7 +460,7 @@ public class AfInventoryProtocol : MonoBehaviour
 			List<long> kDeleteList = new List<long>();
 			for(int i=0; i<kObj["delete_guid"].AsArray.Count; ++i)
 			{
-				string szDeleteGuid = (string) kObj["delete_guid"].AsArray[i].AsString;
+				string szDeleteGuid = kObj["delete_guid"].AsArray[i].AsString;
 				kDeleteList.Add(long.Parse(szDeleteGuid));
 			}
 			
@@ -512,7 +512,7 @@ public class AfInventoryProtocol : MonoBehaviour
     // 성공
     if(iRet == 1)
     {
-			string szPetGuid = (string) kObj["pet_guid"].AsString;
+			string szPetGuid = kObj["pet_guid"].AsString;
 			
 			// The sort runs before ReadPet here, where item identify only calls ReadItem.
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.Sort();
@@ -555,7 +555,7 @@ public class AfInventoryProtocol : MonoBehaviour
     // 성공
     if(iRet == 1)
     {
-      string szPetGuid = (string)kObj["pet_guid"].AsString;
+      string szPetGuid = kObj["pet_guid"].AsString;
 
 			AfPetData kPetData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetPetData(long.Parse(szPetGuid));
 			if(kPetData != null)
@@ -625,7 +625,7 @@ public class AfInventoryProtocol : MonoBehaviour
 		// 성공
 		if(iRet == 1)
 		{
-			string szPetGuid = (string)kObj["pet_guid"].AsString;
+			string szPetGuid = kObj["pet_guid"].AsString;
 
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iCoin = (int) kObj["coin"].AsNumber;
 			
@@ -675,7 +675,7 @@ public class AfInventoryProtocol : MonoBehaviour
 			int iRewardType = (int) kObj["reward_type"].AsNumber;
 			
 			Jboy.JsonObject kBaseData = kObj["base_data"].AsObject;
-			string szGuid = (string) kBaseData["guid"].AsString;
+			string szGuid = kBaseData["guid"].AsString;
 			AfPetData kPetData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetPetData(long.Parse(szGuid));
 			if(kPetData == null)
 			{
@@ -712,7 +712,7 @@ public class AfInventoryProtocol : MonoBehaviour
 			List<long> kDeleteList = new List<long>();
 			for(int i=0; i<kObj["delete_guid"].AsArray.Count; ++i)
 			{
-				string szDeleteGuid = (string) kObj["delete_guid"].AsArray[i].AsString;
+				string szDeleteGuid = kObj["delete_guid"].AsArray[i].AsString;
 				kDeleteList.Add(long.Parse(szDeleteGuid));
 			}
 			
@@ -772,7 +772,7 @@ public class AfInventoryProtocol : MonoBehaviour
 			
 			AfPetData kNewEvolutionPetData = (AfPetData)kPetDataTable.Clone();
 			
-			string szPetGuid = (string)kNewData["guid"].AsString;
+			string szPetGuid = kNewData["guid"].AsString;
 			kNewEvolutionPetData.m_lGuid = long.Parse(szPetGuid);
 			kNewEvolutionPetData.m_iLv = (int) kNewData["level"].AsNumber;
 			kNewEvolutionPetData.m_iMaxLv = (int) kNewData["max_level"].AsNumber;
@@ -793,8 +793,8 @@ public class AfInventoryProtocol : MonoBehaviour
         kNewEvolutionPetData.m_kSkillList[i].iLv = (int) kNewData["skill"].AsArray[i].AsNumber;
       }
 
-			bool bNew = (bool) kNewData["is_new"].AsBoolean;
-			bool bFavor = (bool) kNewData["is_favor"].AsBoolean;
+			bool bNew = kNewData["is_new"].AsBoolean;
+			bool bFavor = kNewData["is_favor"].AsBoolean;
 
 			kNewEvolutionPetData.m_bNew = bNew;
 			kNewEvolutionPetData.m_bFavor = bFavor;
@@ -821,7 +821,7 @@ public class AfInventoryProtocol : MonoBehaviour
 
       // Pet evolution consumes a single pet, so "delete_guid" is one string here, not an array as
       // in the other replies.
-      string szDeleteGuid = (string) kObj["delete_guid"].AsString;
+      string szDeleteGuid = kObj["delete_guid"].AsString;
       kDeleteList.Add(long.Parse(szDeleteGuid));
 
       MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.Sort();
@@ -991,7 +991,7 @@ public class AfInventoryProtocol : MonoBehaviour
     // 성공
     if(iRet == 1)
     {
-      string szGuid = (string)kObj["material_guid"].AsString;
+      string szGuid = kObj["material_guid"].AsString;
       
       MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iCoin = (int) kObj["coin"].AsNumber;
 			

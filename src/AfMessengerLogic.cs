@@ -672,30 +672,30 @@ public class AfMessengerLogic : MonoBehaviour
 
 		// ret 1 means success. Any other value only shows message 10229, and the cache is left as
 		// it was.
-		int iKey = (int)(double)kObject["ret"].AsNumber;
+		int iKey = (int)kObject["ret"].AsNumber;
 
 		if(iKey == 1)
 		{	
 // 아이템 저장
-			int iItemCount = (int)(double)kObject["item_count"].AsNumber;
+			int iItemCount = (int)kObject["item_count"].AsNumber;
 
 			// item_data must have at least item_count entries. Items unknown to the item manager
 			// are skipped.
 			for(int i = 0; i < iItemCount; i++)
 			{
 				JsonObject kItem = kObject["item_data"].AsArray[i].AsObject;
-				int iItemIndex = (int)(double)kItem["item_id"].AsNumber;
+				int iItemIndex = (int)kItem["item_id"].AsNumber;
 
 				AfItemData kPlayerItem = MonoSingletonPersistent<AfGlobalData>.Instance.m_kItemManager.GetItemData(iItemIndex);
 
 				if(kPlayerItem == null)	continue;
 	
 				AfItemData kItemData = (AfItemData)kPlayerItem.Clone();
-				kItemData.m_iLv = (int)(double)kItem["level"].AsNumber;
-				kItemData.m_iMaxLv = (int)(double)kItem["max_level"].AsNumber;
-				kItemData.m_iPlusAttack = (int)(double)kItem["attack_plus"].AsNumber;
-				kItemData.m_iPlusHp = (int)(double)kItem["hp_plus"].AsNumber;
-				kItemData.m_iPlusCritcal = (int)(double)kItem["critical_plus"].AsNumber;
+				kItemData.m_iLv = (int)kItem["level"].AsNumber;
+				kItemData.m_iMaxLv = (int)kItem["max_level"].AsNumber;
+				kItemData.m_iPlusAttack = (int)kItem["attack_plus"].AsNumber;
+				kItemData.m_iPlusHp = (int)kItem["hp_plus"].AsNumber;
+				kItemData.m_iPlusCritcal = (int)kItem["critical_plus"].AsNumber;
 
 				// At most five skills are read, and only as many as the table entry has. The JSON
 				// skill array must be at least that long.
@@ -704,9 +704,9 @@ public class AfMessengerLogic : MonoBehaviour
 					if(kItemData.m_kSkillList.Count <= j)	continue;
 
 					JsonObject kSkill = kItem["skill"].AsArray[j].AsObject;
-					kItemData.m_kSkillList[j].iLv = (int)(double)kSkill["level"].AsNumber;
-					kItemData.m_kSkillList[j].iExp = (int)(double)kSkill["exp"].AsNumber;
-					kItemData.m_kSkillList[j].iRamainExp = (int)(double)kSkill["remain_exp"].AsNumber;
+					kItemData.m_kSkillList[j].iLv = (int)kSkill["level"].AsNumber;
+					kItemData.m_kSkillList[j].iExp = (int)kSkill["exp"].AsNumber;
+					kItemData.m_kSkillList[j].iRamainExp = (int)kSkill["remain_exp"].AsNumber;
 				}
 
 				// The item index range picks the slot: below 10000 is weapon, then head, body and
@@ -735,7 +735,7 @@ public class AfMessengerLogic : MonoBehaviour
 				}
 			}
 
-			int iPetCount = (int)(double)kObject["pet_count"].AsNumber;
+			int iPetCount = (int)kObject["pet_count"].AsNumber;
 
 			for(int i = 0; i < iPetCount; i++)
 			{
@@ -744,28 +744,28 @@ public class AfMessengerLogic : MonoBehaviour
 				if(i == 0)	continue;
 
 				JsonObject kPet = kObject["pet_data"].AsArray[i].AsObject;
-				int iPetIndex = (int)(double)kPet["pet_id"].AsNumber;
+				int iPetIndex = (int)kPet["pet_id"].AsNumber;
 				
 				AfPetData kPetData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kPetDataTable.GetPetData(iPetIndex);
 				
 				if(kPetData == null)	continue;
 
 				AfPetData kPet_1 = (AfPetData)kPetData.Clone();
-				kPet_1.m_iLv = (int)(double)kPet["level"].AsNumber;
-				kPet_1.m_iMaxLv = (int)(double)kPet["max_level"].AsNumber;
-				kPet_1.m_iPlusAttack = (int)(double)kPet["attack_plus"].AsNumber;
-				kPet_1.m_iPlusHp = (int)(double)kPet["hp_boost_plus"].AsNumber;
-				kPet_1.m_iPlusCritcal = (int)(double)kPet["critical_plus"].AsNumber;
-				kPet_1.m_iFriendlyCount = (int)(double)kPet["friendly"].AsNumber;
+				kPet_1.m_iLv = (int)kPet["level"].AsNumber;
+				kPet_1.m_iMaxLv = (int)kPet["max_level"].AsNumber;
+				kPet_1.m_iPlusAttack = (int)kPet["attack_plus"].AsNumber;
+				kPet_1.m_iPlusHp = (int)kPet["hp_boost_plus"].AsNumber;
+				kPet_1.m_iPlusCritcal = (int)kPet["critical_plus"].AsNumber;
+				kPet_1.m_iFriendlyCount = (int)kPet["friendly"].AsNumber;
 				
 				for(int j = 0; j < 5; j++)
 				{
 					if(kPet_1.m_kSkillList.Count <= j)	continue;
 					
 					JsonObject kSkill = kPet["skill"].AsArray[j].AsObject;
-					kPet_1.m_kSkillList[j].iLv = (int)(double)kSkill["level"].AsNumber;
-					kPet_1.m_kSkillList[j].iExp = (int)(double)kSkill["exp"].AsNumber;
-					kPet_1.m_kSkillList[j].iRamainExp = (int)(double)kSkill["remain_exp"].AsNumber;
+					kPet_1.m_kSkillList[j].iLv = (int)kSkill["level"].AsNumber;
+					kPet_1.m_kSkillList[j].iExp = (int)kSkill["exp"].AsNumber;
+					kPet_1.m_kSkillList[j].iRamainExp = (int)kSkill["remain_exp"].AsNumber;
 				}
 
 				m_kUserPlayerInfo.kPetData_2 = kPet_1;
@@ -800,7 +800,7 @@ public class AfMessengerLogic : MonoBehaviour
 				}
 			}
 
-			m_kUserPlayerInfo.iMaxCost = (int)(double)kObject["max_cost"].AsNumber;
+			m_kUserPlayerInfo.iMaxCost = (int)kObject["max_cost"].AsNumber;
 			// The uid is stored as the cache key only after the data is complete.
 			m_kUserPlayerInfo.lUid = m_lPlayerUid;
 
@@ -811,7 +811,7 @@ public class AfMessengerLogic : MonoBehaviour
 		}
 		else
 		{
-			int iReason = (int)(double)kObject["reason"].AsNumber;
+			int iReason = (int)kObject["reason"].AsNumber;
 			string kMsg = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputStringTable.GetOutputString(10229);
 			MonoSingletonPersistent<AfGlobalUI>.Instance.ShowMsgBox(kMsg);
 		}

@@ -65,12 +65,12 @@ public class AfMessengerProtocol : MonoBehaviour
 				JsonObject jsonFriend = jo["friend_data"].AsArray[i].AsObject;
 				
 				{
-				string cate = (string)jsonFriend["uid"].AsString;
+				string cate = jsonFriend["uid"].AsString;
 				// The server sends the uid as a string. long.Parse throws on an empty or
 				// non-numeric value.
 				friendData.m_lCharGuid = long.Parse(cate);
 
-				friendData.m_kCharName = (string)jsonFriend["nickname"].AsString;
+				friendData.m_kCharName = jsonFriend["nickname"].AsString;
 				friendData.m_iCharLv = (int)jsonFriend["rank"].AsNumber;
 				
 				
@@ -119,7 +119,7 @@ public class AfMessengerProtocol : MonoBehaviour
 				friendData.m_iLastPalyTime = (uint)(jsonFriend["last_login_date"].AsNumber);
 				friendData.m_iHelpUserTime = (uint)(jsonFriend["help_date"].AsNumber);
 				
-				friendData.m_bNew = (bool)(jsonFriend["is_new"].AsBoolean);
+				friendData.m_bNew = jsonFriend["is_new"].AsBoolean;
 				
 				// A single new entry is enough to raise the logic's new-friend flag. The flag is
 				// never lowered here. SendFriendRemoveNew does that.
@@ -178,10 +178,10 @@ public class AfMessengerProtocol : MonoBehaviour
 				JsonObject jsonfriendrequest = jo["invite_data"].AsArray[i].AsObject;
 				
 				{
-				string cate = (string)jsonfriendrequest["uid"].AsString;
+				string cate = jsonfriendrequest["uid"].AsString;
 				friendRequestData.m_lCharGuid = long.Parse(cate);
 				
-				friendRequestData.m_kCharName = (string)jsonfriendrequest["nickname"].AsString;
+				friendRequestData.m_kCharName = jsonfriendrequest["nickname"].AsString;
 				friendRequestData.m_iCharLv = (int)jsonfriendrequest["rank"].AsNumber;
 
 				friendRequestData.m_iLastPalyTime = (uint)(jsonfriendrequest["last_login_date"].AsNumber);
@@ -225,7 +225,7 @@ public class AfMessengerProtocol : MonoBehaviour
 
 				friendRequestData.m_iReceiveTime = (uint)jsonfriendrequest["receive_date"].AsNumber;
 
-				friendRequestData.m_bNew = (bool)jsonfriendrequest["is_new"].AsBoolean;
+				friendRequestData.m_bNew = jsonfriendrequest["is_new"].AsBoolean;
 
 				if( friendRequestData.m_bNew )
 				{
@@ -273,10 +273,10 @@ public class AfMessengerProtocol : MonoBehaviour
 			
 			AfFindFriendData friendData = new AfFindFriendData();
 				
-			string cate = (string)jsonFriend["uid"].AsString;
+			string cate = jsonFriend["uid"].AsString;
 			friendData.m_lCharGuid = long.Parse(cate);
 			
-			friendData.m_kCharName = (string)jsonFriend["nickname"].AsString;
+			friendData.m_kCharName = jsonFriend["nickname"].AsString;
 			friendData.m_iCharLv = (int)jsonFriend["rank"].AsNumber;
 			
 			
@@ -361,7 +361,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		int ret = (int)jo["ret"].AsNumber;
 		if( ret == 1 )
 		{
-			string cate = (string)jo["friend_uid"].AsString;
+			string cate = jo["friend_uid"].AsString;
 
 			m_kLogic.m_kFriendList.RetDeleteFriend( long.Parse(cate) );
 		}
@@ -464,7 +464,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		int ret = (int)jo["ret"].AsNumber;
 		if( ret == 1 )
 		{
-			string cate = (string)jo["friend_uid"].AsString;
+			string cate = jo["friend_uid"].AsString;
 			AfFriendRequestData friendReq = MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.GetFriendRequestData( long.Parse(cate) );
 			if( friendReq == null )
 				return;
@@ -540,7 +540,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		int ret = (int)jo["ret"].AsNumber;
 		if( ret == 1 )
 		{
-			string cate = (string)jo["friend_uid"].AsString;
+			string cate = jo["friend_uid"].AsString;
 			
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.RemoveFriendRequest( long.Parse(cate) );
 			MonoSingletonPersistent<AfGlobalData>.Instance.UpdataLobbyMenuUI();
@@ -596,10 +596,10 @@ public class AfMessengerProtocol : MonoBehaviour
 				{
 				long id = (long)jsonMail["id"].AsNumber;
 				
-				string cate = (string)jsonMail["sender_uid"].AsString;
+				string cate = jsonMail["sender_uid"].AsString;
 				boxData.m_lFriendUID = long.Parse(cate);
 				
-				boxData.m_kType = (string)jsonMail["type"].AsString;
+				boxData.m_kType = jsonMail["type"].AsString;
 				
 				// Mail of type "USER" is stored without a subject. Any other type reads "subject"
 				// from the reply.
@@ -609,14 +609,14 @@ public class AfMessengerProtocol : MonoBehaviour
 				}
 				else
 				{
-					boxData.m_kSubject = (string)jsonMail["subject"].AsString;
+					boxData.m_kSubject = jsonMail["subject"].AsString;
 				}
 				
-				boxData.m_kDesc = (string)jsonMail["contents"].AsString;
+				boxData.m_kDesc = jsonMail["contents"].AsString;
 
 				boxData.m_iSendTime = (uint)jsonMail["send_date"].AsNumber;
 				
-				boxData.m_bNew = (bool)jsonMail["is_new"].AsBoolean;
+				boxData.m_bNew = jsonMail["is_new"].AsBoolean;
 				if( boxData.m_bNew )
 				{
 					m_kLogic.m_bNewInBoxMail = true;

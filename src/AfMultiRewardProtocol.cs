@@ -51,7 +51,7 @@ public class AfMultiRewardProtocol : MonoBehaviour
             _rewardInfo.m_iCharRemainExp = (int)_jso["remain_exp"].AsNumber;
             _rewardInfo.m_iMaxCost = (int)_jso["max_cost"].AsNumber;
             _rewardInfo.m_iMaxFriendCount = (int)_jso["max_friend"].AsNumber;
-            _rewardInfo.m_bStageClear = (bool)_jso["first_stage_clear"].AsBoolean;
+            _rewardInfo.m_bStageClear = _jso["first_stage_clear"].AsBoolean;
 
             // 경험치 보상
             _rewardInfo.m_iRewardExp = (int)_jso["reward_exp"].AsNumber;
@@ -78,7 +78,7 @@ public class AfMultiRewardProtocol : MonoBehaviour
                 AfItemData _item = (AfItemData)_lobalItem.Clone();
 
                 // uid
-                string _sLong = (string)_jsItem["guid"].AsString;
+                string _sLong = _jsItem["guid"].AsString;
                 // Guids arrive as strings and are parsed to long. A malformed or empty string
                 // throws here, and the whole reply stops partway through.
                 _item.m_lGuid = long.Parse(_sLong);
@@ -99,8 +99,8 @@ public class AfMultiRewardProtocol : MonoBehaviour
 
                     _item.m_kSkillList[j].iLv = (int)_jsItem["skill"].AsArray[j].AsNumber;
                 }
-                _item.m_bNew = (bool)_jsItem["is_new"].AsBoolean;
-                _item.m_bFavor = (bool)_jsItem["is_favor"].AsBoolean;
+                _item.m_bNew = _jsItem["is_new"].AsBoolean;
+                _item.m_bFavor = _jsItem["is_favor"].AsBoolean;
 
                 // The clone goes into the inventory. The same object is then handed to the reward
                 // display, so both see one instance.
@@ -126,7 +126,7 @@ public class AfMultiRewardProtocol : MonoBehaviour
                 AfPetData _pet = (AfPetData)_petData.Clone();
 
                 // uid
-                string _sLong = (string)_jsPet["guid"].AsString;
+                string _sLong = _jsPet["guid"].AsString;
                 _pet.m_lGuid = long.Parse(_sLong);
 
                 _pet.m_iLv = (int)_jsPet["level"].AsNumber;
@@ -145,8 +145,8 @@ public class AfMultiRewardProtocol : MonoBehaviour
 
                     _pet.m_kSkillList[j].iLv = (int)_jsPet["skill"].AsArray[j].AsNumber;
                 }
-                _pet.m_bNew = (bool)_jsPet["is_new"].AsBoolean;
-                _pet.m_bFavor = (bool)_jsPet["is_favor"].AsBoolean;
+                _pet.m_bNew = _jsPet["is_new"].AsBoolean;
+                _pet.m_bFavor = _jsPet["is_favor"].AsBoolean;
 
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddPet(_pet);
 
@@ -188,9 +188,9 @@ public class AfMultiRewardProtocol : MonoBehaviour
                 AfEnhanceMaterialsData _enhanceMaterials = (AfEnhanceMaterialsData)_enhanceMaterialsData.Clone();
 
                 // uid
-                string _sLong = (string)_jsMaterial["guid"].AsString;
+                string _sLong = _jsMaterial["guid"].AsString;
                 _enhanceMaterials.m_lUid = long.Parse(_sLong);
-                _enhanceMaterials.m_bNew = (bool)_jsMaterial["is_new"].AsBoolean;
+                _enhanceMaterials.m_bNew = _jsMaterial["is_new"].AsBoolean;
                 // The acquire order is the current material count plus one, taken before the add.
                 // With seven materials held, the new one gets 8, so later materials sort after
                 // earlier ones.
@@ -227,7 +227,7 @@ public class AfMultiRewardProtocol : MonoBehaviour
                     AfItemData _item = (AfItemData)_lobalItem.Clone();
 
                     // uid
-                    string _sLong = (string)_jsItem["guid"].AsString;
+                    string _sLong = _jsItem["guid"].AsString;
                     _item.m_lGuid = long.Parse(_sLong);
 
                     _item.m_iLv = (int)_jsItem["level"].AsNumber;
@@ -244,8 +244,8 @@ public class AfMultiRewardProtocol : MonoBehaviour
 
                         _item.m_kSkillList[j].iLv = (int)_jsItem["skill"].AsArray[j].AsNumber;
                     }
-                    _item.m_bNew = (bool)_jsItem["is_new"].AsBoolean;
-                    _item.m_bFavor = (bool)_jsItem["is_favor"].AsBoolean;
+                    _item.m_bNew = _jsItem["is_new"].AsBoolean;
+                    _item.m_bFavor = _jsItem["is_favor"].AsBoolean;
 
                     MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddItem(_item);
 
@@ -271,7 +271,7 @@ public class AfMultiRewardProtocol : MonoBehaviour
                     AfPetData _pet = (AfPetData)_petData.Clone();
 
                     // uid
-                    string _sLong = (string)_jsPet["guid"].AsString;
+                    string _sLong = _jsPet["guid"].AsString;
                     _pet.m_lGuid = long.Parse(_sLong);
 
                     _pet.m_iLv = (int)_jsPet["level"].AsNumber;
@@ -289,8 +289,8 @@ public class AfMultiRewardProtocol : MonoBehaviour
 
                         _pet.m_kSkillList[j].iLv = (int)_jsPet["skill"].AsArray[j].AsNumber;
                     }
-                    _pet.m_bNew = (bool)_jsPet["is_new"].AsBoolean;
-                    _pet.m_bFavor = (bool)_jsPet["is_favor"].AsBoolean;
+                    _pet.m_bNew = _jsPet["is_new"].AsBoolean;
+                    _pet.m_bFavor = _jsPet["is_favor"].AsBoolean;
 
                     MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddPet(_pet);
 
@@ -332,9 +332,9 @@ public class AfMultiRewardProtocol : MonoBehaviour
                     AfEnhanceMaterialsData _enhanceMaterials = (AfEnhanceMaterialsData)_enhanceMaterialsData.Clone();
 
                     // uid
-                    string _sLong = (string)_jsMaterial["guid"].AsString;
+                    string _sLong = _jsMaterial["guid"].AsString;
                     _enhanceMaterials.m_lUid = long.Parse(_sLong);
-                    _enhanceMaterials.m_bNew = (bool)_jsMaterial["is_new"].AsBoolean;
+                    _enhanceMaterials.m_bNew = _jsMaterial["is_new"].AsBoolean;
                     _enhanceMaterials.m_iAcquireTime = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEnhanceMaterialsCount() + 1;
 
                     MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddEnhanceMaterials(_enhanceMaterials);
@@ -377,7 +377,7 @@ public class AfMultiRewardProtocol : MonoBehaviour
             JsonObject _jsFriendly = _jso["friendly_data"].AsObject;
 
             // Pet1
-            string _sStrPet = (string)_jsFriendly["pet_guid1"].AsString;
+            string _sStrPet = _jsFriendly["pet_guid1"].AsString;
             // Affinity always names two pet guids. A guid that is not in the inventory skips that
             // pet's update.
             long _lPetGuid = long.Parse(_sStrPet);
@@ -416,7 +416,7 @@ public class AfMultiRewardProtocol : MonoBehaviour
             }
 
             // Pet2
-            string _sStrPet2 = (string)_jsFriendly["pet_guid2"].AsString;
+            string _sStrPet2 = _jsFriendly["pet_guid2"].AsString;
             long _lPetGuid2 = long.Parse(_sStrPet2);
 
             AfPetData _petData2 = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetPetData(_lPetGuid2);
@@ -448,8 +448,8 @@ public class AfMultiRewardProtocol : MonoBehaviour
             // 클리어 여부 저장
             JsonObject _jsClear = _jso["clear_data"].AsObject;
             int _iStageID = (int)_jsClear["stage_id"].AsNumber;
-            bool _bClear = (bool)_jsClear["is_clear"].AsBoolean;
-            bool _bIsNew = (bool)_jsClear["is_new"].AsBoolean;
+            bool _bClear = _jsClear["is_clear"].AsBoolean;
+            bool _bIsNew = _jsClear["is_new"].AsBoolean;
             // Only the room host records the stage clear locally. Other members keep their own
             // stage progress unchanged.
             if (MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_kMultiRoomData.m_bMaster == true)
@@ -464,7 +464,7 @@ public class AfMultiRewardProtocol : MonoBehaviour
             int _iCount = (int)_jsRequestFriend["count"].AsNumber;
             for (int i = 0; i < _iCount; i++)
             {
-                string _sUid = (string)_jsRequestFriend["uid"].AsArray[i].AsString;
+                string _sUid = _jsRequestFriend["uid"].AsArray[i].AsString;
                 // Friend-request uids also arrive as strings and are parsed to long, in the order
                 // the server lists them.
                 _rewardInfo.m_kFriendRequestList.Add(long.Parse(_sUid));
@@ -593,7 +593,7 @@ public class AfMultiRewardProtocol : MonoBehaviour
                 AfItemData _item = (AfItemData)_lobalItem.Clone();
 
                 // uid
-                string _sLong = (string)_jsItem["guid"].AsString;
+                string _sLong = _jsItem["guid"].AsString;
                 _item.m_lGuid = long.Parse(_sLong);
 
                 _item.m_iLv = (int)_jsItem["level"].AsNumber;
@@ -610,8 +610,8 @@ public class AfMultiRewardProtocol : MonoBehaviour
 
                     _item.m_kSkillList[j].iLv = (int)_jsItem["skill"].AsArray[j].AsNumber;
                 }
-                _item.m_bNew = (bool)_jsItem["is_new"].AsBoolean;
-                _item.m_bFavor = (bool)_jsItem["is_favor"].AsBoolean;
+                _item.m_bNew = _jsItem["is_new"].AsBoolean;
+                _item.m_bFavor = _jsItem["is_favor"].AsBoolean;
 
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddItem(_item);
                 // Each branch adds one entry and sorts right away, since no later batch sort
@@ -632,7 +632,7 @@ public class AfMultiRewardProtocol : MonoBehaviour
                 AfPetData _pet = (AfPetData)_petData.Clone();
 
                 // uid
-                string _sLong = (string)_jsPet["guid"].AsString;
+                string _sLong = _jsPet["guid"].AsString;
                 _pet.m_lGuid = long.Parse(_sLong);
 
                 _pet.m_iLv = (int)_jsPet["level"].AsNumber;
@@ -650,8 +650,8 @@ public class AfMultiRewardProtocol : MonoBehaviour
 
                     _pet.m_kSkillList[j].iLv = (int)_jsPet["skill"].AsArray[j].AsNumber;
                 }
-                _pet.m_bNew = (bool)_jsPet["is_new"].AsBoolean;
-                _pet.m_bFavor = (bool)_jsPet["is_favor"].AsBoolean;
+                _pet.m_bNew = _jsPet["is_new"].AsBoolean;
+                _pet.m_bFavor = _jsPet["is_favor"].AsBoolean;
 
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddPet(_pet);
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.Sort();
@@ -668,9 +668,9 @@ public class AfMultiRewardProtocol : MonoBehaviour
                 AfEnhanceMaterialsData _enhanceMaterials = (AfEnhanceMaterialsData)_enhanceMaterialsData.Clone();
 
                 // uid
-                string _sLong = (string)_jsMaterial["guid"].AsString;
+                string _sLong = _jsMaterial["guid"].AsString;
                 _enhanceMaterials.m_lUid = long.Parse(_sLong);
-                _enhanceMaterials.m_bNew = (bool)_jsMaterial["is_new"].AsBoolean;
+                _enhanceMaterials.m_bNew = _jsMaterial["is_new"].AsBoolean;
                 _enhanceMaterials.m_iAcquireTime = MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.GetEnhanceMaterialsCount() + 1;
 
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddEnhanceMaterials(_enhanceMaterials);

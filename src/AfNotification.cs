@@ -200,7 +200,7 @@ public class AfNotification : MonoBehaviour {
 		{
 			if( kObject.Contains( "project_number" ) )
 			{
-				string szProNum = (string)kObject["project_number"].AsString;
+				string szProNum = kObject["project_number"].AsString;
 				
 				if( string.IsNullOrEmpty( szProNum ) == false )
 				{

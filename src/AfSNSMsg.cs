@@ -138,11 +138,11 @@ public class AfSNSMsg : MonoSingletonPersistent<AfSNSMsg>
 				if( m_kSNSList.ContainsKey(gid) )
 					continue;
 
-				string kNickName = (string)data["nickname"].AsString;
-				string kGachaName = (string)data["gacha_name"].AsString;
+				string kNickName = data["nickname"].AsString;
+				string kGachaName = data["gacha_name"].AsString;
 				int iGachaRare = (int)data["gacha_rare"].AsNumber;
-				string kGachaType = (string)data["gacha_type"].AsString;
-				string kGachaPos = (string)data["gacha_pos"].AsString;
+				string kGachaType = data["gacha_type"].AsString;
+				string kGachaPos = data["gacha_pos"].AsString;
 
 				string kText = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputStringTable.GetOutputString(10175);
 

@@ -1146,7 +1146,7 @@ public class AfTutorialEnhance : MonoBehaviour
 			int iRewardType = (int)_rootNode["reward_type"].AsNumber;
 			Jboy.JsonObject _BaseItemDataObject = _rootNode["base_data"].AsObject;
 
-			string szGuid = (string)_BaseItemDataObject["guid"].AsString;
+			string szGuid = _BaseItemDataObject["guid"].AsString;
 
 			// The base item is looked up by the guid the server returned. If that guid is not in
 			// the inventory, the handler returns with no UI change and the tutorial stays on this
@@ -1195,7 +1195,7 @@ public class AfTutorialEnhance : MonoBehaviour
 			for (int i = 0; i < _rootNode["delete_guid"].AsArray.Count; ++i)
 			{
 
-				string szDeleteGuid = (string)_rootNode["delete_guid"].AsArray[i].AsString;
+				string szDeleteGuid = _rootNode["delete_guid"].AsArray[i].AsString;
 				kDeleteItem.Add(long.Parse(szDeleteGuid));
 			}
 

@@ -206,7 +206,7 @@ public class AfTutorialReward : MonoBehaviour
                 // The table entry is cloned so per-player values such as guid, level and skill
                 // levels never overwrite the shared table data.
                 AfItemData kMyItem = (AfItemData)kItem.Clone();
-                string strGuid = (string)item_data["guid"].AsString;
+                string strGuid = item_data["guid"].AsString;
                 // The guid arrives as a string and is parsed to long; a non-numeric or
                 // out-of-range string throws and the chain stops with no message box.
                 kMyItem.m_lGuid = long.Parse(strGuid);
@@ -228,8 +228,8 @@ public class AfTutorialReward : MonoBehaviour
                     kMyItem.m_kSkillList[j].iExp = (int)skill_data["exp"].AsNumber;
                     kMyItem.m_kSkillList[j].iRamainExp = (int)skill_data["remain_exp"].AsNumber;
                 }
-                kMyItem.m_bNew = (bool)item_data["is_new"].AsBoolean;
-                kMyItem.m_bFavor = (bool)item_data["is_favor"].AsBoolean;
+                kMyItem.m_bNew = item_data["is_new"].AsBoolean;
+                kMyItem.m_bFavor = item_data["is_favor"].AsBoolean;
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddItem(kMyItem);
             }
             SendPetInventory();
@@ -274,7 +274,7 @@ public class AfTutorialReward : MonoBehaviour
                     continue;
 
                 AfPetData kPetData = (AfPetData)kPet.Clone(); //얕은 복사
-                string strGuid = (string)pet_data["guid"].AsString;
+                string strGuid = pet_data["guid"].AsString;
                 kPetData.m_lGuid = long.Parse(strGuid);
                 kPetData.m_iLv = (int)pet_data["level"].AsNumber;
                 kPetData.m_iMaxLv = (int)pet_data["max_level"].AsNumber;
@@ -295,8 +295,8 @@ public class AfTutorialReward : MonoBehaviour
                     kPetData.m_kSkillList[j].iExp = (int)skill_data["exp"].AsNumber;
                     kPetData.m_kSkillList[j].iRamainExp = (int)skill_data["remain_exp"].AsNumber;
                 }
-                kPetData.m_bNew = (bool)pet_data["is_new"].AsBoolean;
-                kPetData.m_bFavor = (bool)pet_data["is_favor"].AsBoolean;
+                kPetData.m_bNew = pet_data["is_new"].AsBoolean;
+                kPetData.m_bFavor = pet_data["is_favor"].AsBoolean;
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddPet(kPetData);
             }
 
@@ -334,12 +334,12 @@ public class AfTutorialReward : MonoBehaviour
             for (int i = 0; i < 5; i++)
             {
                 JsonObject kObjecct = obj["equip_data"].AsArray[i].AsObject;
-                string strPetGuid1 = (string)kObjecct["pet_guid1"].AsString;
-                string strPetGuid2 = (string)kObjecct["pet_guid2"].AsString;
-                string strWeaponGuid = (string)kObjecct["weapon_guid"].AsString;
-                string strHeadGuid = (string)kObjecct["head_guid"].AsString;
-                string strBodyGuid = (string)kObjecct["body_guid"].AsString;
-                string strPantGuid = (string)kObjecct["pant_guid"].AsString;
+                string strPetGuid1 = kObjecct["pet_guid1"].AsString;
+                string strPetGuid2 = kObjecct["pet_guid2"].AsString;
+                string strWeaponGuid = kObjecct["weapon_guid"].AsString;
+                string strHeadGuid = kObjecct["head_guid"].AsString;
+                string strBodyGuid = kObjecct["body_guid"].AsString;
+                string strPantGuid = kObjecct["pant_guid"].AsString;
 
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(i, 0, long.Parse(strWeaponGuid));
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(i, 1, long.Parse(strHeadGuid));

@@ -185,18 +185,18 @@ public class DownProgress : UnityEngine.MonoBehaviour
                 int Result = (int)jObj["ret"].AsNumber;
                 if (Result == 1)
                 {
-                    m_kVersion = (string)jObj["version"].AsString;
+                    m_kVersion = jObj["version"].AsString;
 
                     // When no path object comes back the server is treated as under maintenance.
                     if (jObj["path"].IsObject)
                     {
-                        MonoSingletonPersistent<AfGlobalData>.Instance.g_svServerUrl = (string)jObj["path"].AsObject["url"].AsString;
+                        MonoSingletonPersistent<AfGlobalData>.Instance.g_svServerUrl = jObj["path"].AsObject["url"].AsString;
                         MonoSingletonPersistent<AfGlobalData>.Instance.g_svGameServer = MonoSingletonPersistent<AfGlobalData>.Instance.g_svServerUrl + MonoSingletonPersistent<AfGlobalData>.Instance.g_svGamePhp;
                         MonoSingletonPersistent<AfGlobalData>.Instance.g_svPushServer = MonoSingletonPersistent<AfGlobalData>.Instance.g_svServerUrl + MonoSingletonPersistent<AfGlobalData>.Instance.g_svPushPhp;
 
-                        MonoSingletonPersistent<AfGlobalData>.Instance.g_socketServerIP1 = (string)jObj["path"].AsObject["multi"].AsString;
+                        MonoSingletonPersistent<AfGlobalData>.Instance.g_socketServerIP1 = jObj["path"].AsObject["multi"].AsString;
 
-                        MonoSingletonPersistent<AfGlobalData>.Instance.g_svDataRoot = (string)jObj["path"].AsObject["data"].AsString;
+                        MonoSingletonPersistent<AfGlobalData>.Instance.g_svDataRoot = jObj["path"].AsObject["data"].AsString;
 
                         m_HashDataPath_SV = string.Format("{0}FileHashTableA.xml", MonoSingletonPersistent<AfGlobalData>.Instance.g_svDataRoot);
                         m_HashDataPathZip_SV = string.Format("{0}FileHashTableAZ.xml", MonoSingletonPersistent<AfGlobalData>.Instance.g_svDataRoot);
@@ -219,7 +219,7 @@ public class DownProgress : UnityEngine.MonoBehaviour
                 }
                 else
                 {
-                    string reason = (string)jObj["reason"].AsString;
+                    string reason = jObj["reason"].AsString;
                     ShowMaintenance(reason);
                 }
             }
@@ -373,7 +373,7 @@ public class DownProgress : UnityEngine.MonoBehaviour
         int iRet = (int)jObj["ret"].AsNumber;
         if (Defines.kRetSuccess == iRet)
         {
-            string did = (string)jObj["did"].AsString;
+            string did = jObj["did"].AsString;
 
             // Saved at once so a crash before account creation still keeps the device id.
             PlayerPrefsManager.SetString("did", did);
@@ -400,7 +400,7 @@ public class DownProgress : UnityEngine.MonoBehaviour
         int iRet = (int)jObj["ret"].AsNumber;
         if (Defines.kRetSuccess == iRet)
         {
-            string uid = (string)jObj["uid"].AsString;
+            string uid = jObj["uid"].AsString;
             // smart air
             SmartAirPlugin.uiid = uid;
 
@@ -409,7 +409,7 @@ public class DownProgress : UnityEngine.MonoBehaviour
 
             // The ticket is optional; the old value is kept when the response omits it.
             if (jObj.Contains("ticket"))
-                MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.ticket = (string)jObj["ticket"].AsString;
+                MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.ticket = jObj["ticket"].AsString;
 
             ShowStartImg(true);
             ShowAccountBtn(true);
@@ -439,13 +439,13 @@ public class DownProgress : UnityEngine.MonoBehaviour
         int iRet = (int)jObj["ret"].AsNumber;
         if (Defines.kRetSuccess == iRet)
         {
-            string uid = (string)jObj["uid"].AsString;
+            string uid = jObj["uid"].AsString;
             MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_UID = long.Parse(uid);
             // smart air
             SmartAirPlugin.uiid = uid;
 
             if (jObj.Contains("ticket"))
-                MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.ticket = (string)jObj["ticket"].AsString;
+                MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.ticket = jObj["ticket"].AsString;
 
             SendTutorialType();
         }
@@ -475,7 +475,7 @@ public class DownProgress : UnityEngine.MonoBehaviour
         int iRet = (int)jObj["ret"].AsNumber;
         if (Defines.kRetSuccess == iRet)
         {
-            string step = (string)jObj["step"].AsString;
+            string step = jObj["step"].AsString;
             MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_eTutorialType = MonoSingletonPersistent<AfGlobalData>.Instance.m_kUtility.GetTutorialStep(step);
             // A player who must still pick a nickname needs the tables loaded for the name dialog
             // and skips the tutorial-done check until the name is accepted.
@@ -690,9 +690,9 @@ public class DownProgress : UnityEngine.MonoBehaviour
         int iRet = (int)jObj["ret"].AsNumber;
         if (Defines.kRetSuccess == iRet)
         {
-			MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_isDoneRaidTutorial = (bool)jObj["raid_done"].AsBoolean;
-			MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_isDoneStartTutorial = (bool)jObj["battle_done"].AsBoolean;
-			MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_isDoneMultiPlayTutorial = (bool)jObj["multiplay_done"].AsBoolean;
+			MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_isDoneRaidTutorial = jObj["raid_done"].AsBoolean;
+			MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_isDoneStartTutorial = jObj["battle_done"].AsBoolean;
+			MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_isDoneMultiPlayTutorial = jObj["multiplay_done"].AsBoolean;
 
 			// Finishing the start tutorial also counts as finishing the skill tutorial.
 			if(MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_isDoneStartTutorial == true)
@@ -1461,7 +1461,7 @@ public class DownProgress : UnityEngine.MonoBehaviour
                     continue;
 
                 AfItemData kItem = (AfItemData)kItemData.Clone();
-                string guid = (string)jGachaObj["guid"].AsString;
+                string guid = jGachaObj["guid"].AsString;
                 kItem.m_lGuid = long.Parse(guid);
                 kItem.m_iLv = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)(int)jGachaObj["level"].AsNumber;
                 kItem.m_iMaxLv = (int)jGachaObj["max_level"].AsNumber;
@@ -1485,8 +1485,8 @@ public class DownProgress : UnityEngine.MonoBehaviour
                     kItem.m_kSkillList[j].iRamainExp = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)(int)jSkillObj["remain_exp"].AsNumber;
                 }
 
-                kItem.m_bNew = (bool)jGachaObj["is_new"].AsBoolean;
-                kItem.m_bFavor = (bool)jGachaObj["is_favor"].AsBoolean;
+                kItem.m_bNew = jGachaObj["is_new"].AsBoolean;
+                kItem.m_bFavor = jGachaObj["is_favor"].AsBoolean;
 
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddItem(kItem);
             }
@@ -1528,7 +1528,7 @@ public class DownProgress : UnityEngine.MonoBehaviour
                     continue;
 
                 AfPetData kPet = (AfPetData)kPetData.Clone();
-                string guid = (string)jGachaObj["guid"].AsString;
+                string guid = jGachaObj["guid"].AsString;
                 kPet.m_lGuid = long.Parse(guid);
                 kPet.m_iLv = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)(int)jGachaObj["level"].AsNumber;
 				kPet.m_iMaxLv = (int)jGachaObj["max_level"].AsNumber;
@@ -1550,8 +1550,8 @@ public class DownProgress : UnityEngine.MonoBehaviour
                     kPet.m_kSkillList[j].iRamainExp = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)(int)jSkillObj["remain_exp"].AsNumber;
                 }
 
-                kPet.m_bNew = (bool)jGachaObj["is_new"].AsBoolean;
-                kPet.m_bFavor = (bool)jGachaObj["is_favor"].AsBoolean;
+                kPet.m_bNew = jGachaObj["is_new"].AsBoolean;
+                kPet.m_bFavor = jGachaObj["is_favor"].AsBoolean;
 
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AddPet(kPet);
             }
@@ -1587,12 +1587,12 @@ public class DownProgress : UnityEngine.MonoBehaviour
             {
                 JsonObject jGachaObj = jObj["equip_data"].AsArray[i].AsObject;
 
-                string petguid1 = (string)jGachaObj["pet_guid1"].AsString;
-                string petguid2 = (string)jGachaObj["pet_guid2"].AsString;
-                string weapon = (string)jGachaObj["weapon_guid"].AsString;
-                string head = (string)jGachaObj["head_guid"].AsString;
-                string body = (string)jGachaObj["body_guid"].AsString;
-                string pant = (string)jGachaObj["pant_guid"].AsString;
+                string petguid1 = jGachaObj["pet_guid1"].AsString;
+                string petguid2 = jGachaObj["pet_guid2"].AsString;
+                string weapon = jGachaObj["weapon_guid"].AsString;
+                string head = jGachaObj["head_guid"].AsString;
+                string body = jGachaObj["body_guid"].AsString;
+                string pant = jGachaObj["pant_guid"].AsString;
 
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(i, (int)eEquipType.eWeapon,  long.Parse(weapon));
                 MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.SetEquipItem(i, (int)eEquipType.eHead,  long.Parse(head));
