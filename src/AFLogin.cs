@@ -74,7 +74,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			// 통계 툴에 UID 넣기..
 			MetapsAnalyticsScript.SetUserId( MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_UID.ToString() );
@@ -114,7 +114,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			// During the nickname tutorial the name is cleared even if the server sends one, which
 			// also suppresses the welcome text in WaitAndLoad.
@@ -165,7 +165,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iMaxStamina = (int)vObject[ "stamina_data" ].AsObject[ "max_stamina" ].AsNumber;
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iStamina = (int)vObject[ "stamina_data" ].AsObject[ "curr_stamina" ].AsNumber;
@@ -195,7 +195,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			int iTotalInventoryListCount = (int)vObject[ "count" ].AsNumber;
 			// The loop trusts "count"; if it exceeds the array length the indexer fails and the
@@ -261,7 +261,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			int iTotalListCount = (int)vObject[ "count" ].AsNumber;
 			for( int i = 0; i < iTotalListCount; ++i )
@@ -294,7 +294,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			int iTotalInventoryListCount = (int)vObject[ "count" ].AsNumber;
 			for( int i = 0; i < iTotalInventoryListCount; ++i )
@@ -355,7 +355,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			int iTotalListCount = (int)vObject[ "count" ].AsNumber;
 			for( int i = 0; i < iTotalListCount; ++i )
@@ -387,7 +387,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			int iTotalInventoryListCount = (int)vObject[ "count" ].AsNumber;
 			for( int i = 0; i < iTotalInventoryListCount; ++i )
@@ -431,7 +431,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			// Exactly five equip pages are read; a shorter "equip_data" array fails on the index.
 			for( int i = 0; i < 5; ++i )
@@ -482,7 +482,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree kRoot = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = kRoot.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			// 진화석 소유 리스트
 			int iStoneListCount = (int)vObject[ "count" ].AsNumber;
@@ -525,7 +525,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			int iMasterCount = (int)vObject[ "count" ].AsNumber;
 			for( int i = 0; i < iMasterCount; ++i )
@@ -556,7 +556,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			int iTotalFriendListCount = (int)vObject[ "count" ].AsNumber;
 			for( int i = 0; i < iTotalFriendListCount; ++i )
@@ -627,7 +627,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			int iTotalFriendListCount = (int)vObject[ "count" ].AsNumber;
 			for( int i = 0; i < iTotalFriendListCount; ++i )
@@ -690,7 +690,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			// Inbox is cleared before refilling, so this handler can be called again without
 			// duplicates.
@@ -741,7 +741,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kHomeData.AllRemoveMail();
 			int iMsgCount = (int)vObject[ "count" ].AsNumber;
@@ -821,7 +821,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			int iCount = (int)vObject[ "count" ].AsNumber;
 			for( int i = 0; i < iCount; ++i )
@@ -858,7 +858,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_bPetCommunityReward = vObject[ "is_reward" ].AsBoolean;
 			SendOneDayMission();
@@ -883,7 +883,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kHomeData.RemoveAllOneDayMission();
 			int iListCount = (int)vObject[ "count" ].AsNumber;
@@ -919,7 +919,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kHomeData.RemoveAllAccumMission();
 			int iListCount = (int)vObject[ "count" ].AsNumber;
@@ -953,7 +953,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree kRoot = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = kRoot.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			// The popup is fetched only while the stored flag is 0; once a popup with id above 0
 			// is stored the flag becomes 1 and later logins skip it until OnStartBtn resets it.
@@ -1013,7 +1013,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree kRoot = JsonTree.ReadTree(JBoyData);
 		JsonObject vObject = kRoot.AsObject;
 		int iRet = (int)vObject["ret"].AsNumber;
-		if (1 == iRet)
+		if ((int)Protocall.RES_MSG.RES_OK == iRet)
 		{
 			JsonObject kDownLoadData = vObject["down_data"].AsObject;
 
@@ -1194,7 +1194,7 @@ public class AFLogin : MonoBehaviour
 		JsonTree root = JsonTree.ReadTree( JBoyData );
 		JsonObject vObject = root.AsObject;
 		int iRet = (int)vObject[ "ret" ].AsNumber;
-		if( 1 == iRet )
+		if( (int)Protocall.RES_MSG.RES_OK == iRet )
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kNotification.GetEnabledRemoteNotificationTypes();
 		}

@@ -37,7 +37,7 @@ public class AfBattleRewardProtocol : MonoBehaviour
 
         int iRet = (int)(jObject["ret"].AsNumber);
         
-			if (iRet == 1)
+			if (iRet == (int)Protocall.RES_MSG.RES_OK)
 			{
 				// The popup is read only while the saved "EventPopup" flag is 0. Once a popup with
 				// a positive id is stored, the flag is set to 1 and later clears skip this block.
@@ -120,7 +120,7 @@ public class AfBattleRewardProtocol : MonoBehaviour
 
         // Every reward list below is added to the inventory and to the reward screen together. The
         // screen is built only at the end, after the stage progress and sort steps.
-        if (iRet == 1)
+        if (iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             AfRewardInfo kInfo = new AfRewardInfo();
 
@@ -576,7 +576,7 @@ public class AfBattleRewardProtocol : MonoBehaviour
         Jboy.JsonObject jObject = tree.AsObject;
         int iRet = (int)(jObject["ret"].AsNumber);
 
-        if (iRet == 1)
+        if (iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_isDoneStartTutorial = true;
         }
@@ -602,7 +602,7 @@ public class AfBattleRewardProtocol : MonoBehaviour
         Jboy.JsonObject jObject = tree.AsObject;
         int iRet = (int)(jObject["ret"].AsNumber);
 
-        if (iRet == 1)
+        if (iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             // Only these four reasons show a message that just closes. Any other reason goes to
             // OnError, which restarts the game.
@@ -671,7 +671,7 @@ public class AfBattleRewardProtocol : MonoBehaviour
 
         int iRet = (int)(jObject["ret"].AsNumber);
 
-        if (iRet == 1)
+        if (iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             AfRewardBonusItemInfo kRewardInfo = new AfRewardBonusItemInfo();
             // The response holds one reward type, checked in this order: coin, item, pet,
@@ -826,7 +826,7 @@ public class AfBattleRewardProtocol : MonoBehaviour
 
         int iRet = (int)(jObject["ret"].AsNumber);
 
-        if (iRet == 1)
+        if (iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             // The jewel cost is taken from the shop table, not from the response. The jewel total
             // that follows is the server's value.

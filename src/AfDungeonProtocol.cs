@@ -64,7 +64,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		
 		int iRet = (int)kRootObject["ret"].AsNumber;
 
-		if ( iRet == 1 ) {
+		if ( iRet == (int)Protocall.RES_MSG.RES_OK ) {
 		
 			int iZoneCount = (int)kRootObject["count"].AsNumber;
 
@@ -152,7 +152,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		
 		int iRet = (int)kRootObject["ret"].AsNumber;
 
-		if ( iRet == 1 ) {
+		if ( iRet == (int)Protocall.RES_MSG.RES_OK ) {
 		
 			int iZoneCount = (int)kRootObject["count"].AsNumber;
 
@@ -224,7 +224,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		
 		int iRet = (int)kRootObject["ret"].AsNumber;
 
-		if ( iRet == 1 ) {
+		if ( iRet == (int)Protocall.RES_MSG.RES_OK ) {
 			
 			// The list is rebuilt from scratch on every response, so a refresh replaces old
 			// helpers instead of adding duplicates.
@@ -394,7 +394,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		
 		int iRet = (int)kRootObject["ret"].AsNumber;
 
-		if ( iRet == 1 ) {
+		if ( iRet == (int)Protocall.RES_MSG.RES_OK ) {
 			
 			// 스태미나.
 			Jboy.JsonObject kStaminaDataObject = kRootObject["stamina_data"].AsObject;
@@ -547,7 +547,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		
 		int iRet = (int)kRootObject["ret"].AsNumber;
 
-		if ( iRet == 1 ) {
+		if ( iRet == (int)Protocall.RES_MSG.RES_OK ) {
 		
 			int iRaidCount = (int)kRootObject["count"].AsNumber;
 
@@ -588,7 +588,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		
 		int iRet = (int)kRootObject["ret"].AsNumber;
 
-		if ( iRet == 1 ) {
+		if ( iRet == (int)Protocall.RES_MSG.RES_OK ) {
 			
 			AfJoinRaidInfo kInfo = new AfJoinRaidInfo();
 			
@@ -694,7 +694,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		
 		int iRet = (int)kRootObject["ret"].AsNumber;
 
-		if ( iRet == 1 ) {
+		if ( iRet == (int)Protocall.RES_MSG.RES_OK ) {
 		
 			int iRaidCount = (int)kRootObject["count"].AsNumber;
 
@@ -762,7 +762,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		
 		int iRet = (int)kRootObject["ret"].AsNumber;
 
-		if ( iRet == 1 ) {
+		if ( iRet == (int)Protocall.RES_MSG.RES_OK ) {
 			
 			string kStr = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputStringTable.GetOutputString( 10118 );
 			kStr = kStr.Replace( "1%", m_kRaidLogic.GetJoinMasterName() );
@@ -841,7 +841,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		
 		int iRet = (int)kRootObject["ret"].AsNumber;
 
-		if ( iRet == 1 ) {
+		if ( iRet == (int)Protocall.RES_MSG.RES_OK ) {
 			
 			AfRaidRoomInfo kRaidRoomInfo = new AfRaidRoomInfo();
 			
@@ -967,7 +967,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		
 		int iRet = (int)kRootObject["ret"].AsNumber;
 
-		if ( iRet == 1 ) {
+		if ( iRet == (int)Protocall.RES_MSG.RES_OK ) {
 		
 			// 보상으로 받은 아이템과 펫으로 우편이 옴.
 			int iRecvMailCount = (int)kRootObject["mail_count"].AsNumber;
@@ -1031,7 +1031,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 
 		int iRet = (int)kRootObject["ret"].AsNumber;
 
-		if ( iRet == 1 ) {
+		if ( iRet == (int)Protocall.RES_MSG.RES_OK ) {
 		
 			// The server sends the new jewel total, not the amount spent.
 			int iChangeJewel = (int)kRootObject["jewel"].AsNumber;
@@ -1096,7 +1096,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		
 		int iRet = (int)kRootObject["ret"].AsNumber;
 		
-		if ( iRet == 1 ) {
+		if ( iRet == (int)Protocall.RES_MSG.RES_OK ) {
 			
 			string kPetGuid = kRootObject["pet_guid"].AsString;
 			// The GUID comes back as a string and is parsed to a long before the pet is marked
@@ -1130,7 +1130,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		
 		int iRet = (int)kRootObject["ret"].AsNumber;
 		
-		if ( iRet != 1 ) {
+		if ( iRet != (int)Protocall.RES_MSG.RES_OK ) {
 			
 			int iReason = (int)kRootObject["reason"].AsNumber;
 			
@@ -1159,7 +1159,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		
 		int iRet = (int)kRootObject["ret"].AsNumber;
 
-		if ( iRet == 1 ) {
+		if ( iRet == (int)Protocall.RES_MSG.RES_OK ) {
 			
 			int iRoomId = (int)kRootObject["room_id"].AsNumber;
 			int iStageId = (int)kRootObject["stage_id"].AsNumber;
@@ -1194,7 +1194,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		
 		int iRet = (int)kRootObject["ret"].AsNumber;
 
-		if ( iRet == 1 ) {
+		if ( iRet == (int)Protocall.RES_MSG.RES_OK ) {
 			
 			int iStageId = (int)kRootObject["stage_id"].AsNumber;
 			string kGameServerAddr = kRootObject["server"].AsString;			
@@ -1243,7 +1243,7 @@ public class AfDungeonProtocol : MonoBehaviour {
 		int iRet = (int)kRootObject["ret"].AsNumber;
 		
 		// Success needs no client update here.
-		if ( iRet == 1 ) {
+		if ( iRet == (int)Protocall.RES_MSG.RES_OK ) {
 
         }
 		else {

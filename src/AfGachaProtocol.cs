@@ -50,7 +50,7 @@ public class AfGachaProtocol : MonoBehaviour {
 		JsonObject dataObject = jTree.AsObject;
 
 		int ret = (int)dataObject["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			AfPremiumGachaInfo kInfo = new AfPremiumGachaInfo();
 			kInfo.m_bHyPer = dataObject["hyper"].AsBoolean;
@@ -100,7 +100,7 @@ public class AfGachaProtocol : MonoBehaviour {
 		JsonObject dataObject = jTree.AsObject; 
 	
 		int ret = (int)dataObject["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			// This reports the configured premium price from the shop table, not an amount taken
 			// from the server reply.
@@ -234,7 +234,7 @@ public class AfGachaProtocol : MonoBehaviour {
 		JsonObject dataObject = jTree.AsObject; 
 		
 		int ret = (int)dataObject["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			AfPremiumGachaInfo kInfo = new AfPremiumGachaInfo();
 			kInfo.m_bHyPer = dataObject["hyper"].AsBoolean;
@@ -278,7 +278,7 @@ public class AfGachaProtocol : MonoBehaviour {
 
 		int ret = (int)dataObject["ret"].AsNumber;
 		// A successful exit reply carries no data, so only the error path is handled.
-		if(ret != 1) {
+		if(ret != (int)Protocall.RES_MSG.RES_OK) {
 			int iErr = (int)dataObject["reason"].AsNumber;
 			// Error! 
 			m_bSendError = true;
@@ -306,7 +306,7 @@ public class AfGachaProtocol : MonoBehaviour {
 		JsonObject dataObject = jTree.AsObject; 
 		
 		int ret = (int)dataObject["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			// The friend point balance is replaced with the server value before the rewards are
 			// read. An unknown id in one entry is skipped with continue, and the other entries are

@@ -48,7 +48,7 @@ public class AfHomeProtocol : MonoBehaviour
 		// Every reply is read the same way. "ret" equal to 1 means success; otherwise "reason"
 		// gives the server's error code.
 		int ret = (int)root["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			int iCount = (int)root["count"].AsNumber;
 			m_kLogic.SetNoticeCount(iCount);
@@ -82,7 +82,7 @@ public class AfHomeProtocol : MonoBehaviour
               JsonObject root = jsonTree.AsObject;
 				
 		int ret = (int)root["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			// Both notice lists are rebuilt from scratch on each success, so a repeat call leaves
 			// no duplicate entries.
@@ -152,7 +152,7 @@ public class AfHomeProtocol : MonoBehaviour
               JsonObject root = jsonTree.AsObject;
 				
 		int ret = (int)root["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			string strSubject= root["subject"].AsString;
 			string strContents= root["contents"].AsString;
@@ -209,7 +209,7 @@ public class AfHomeProtocol : MonoBehaviour
               JsonObject root = jsonTree.AsObject;
 				
 		int ret = (int)root["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			// The page replaces whatever was stored before, so only the latest page is kept.
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kHomeData.RemoveAllNoticeInfo();
@@ -257,7 +257,7 @@ public class AfHomeProtocol : MonoBehaviour
               JsonObject root = jsonTree.AsObject;
 				
 		int ret = (int)root["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			int count = (int)root["count"].AsNumber;
 			for(int i = 0; i < count; ++i)
@@ -303,7 +303,7 @@ public class AfHomeProtocol : MonoBehaviour
               JsonObject root = jsonTree.AsObject;
 				
 		int ret = (int)root["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			// 월드 인덱스
 			string strWorldIndex = root["world_index"].AsString;
@@ -392,7 +392,7 @@ public class AfHomeProtocol : MonoBehaviour
               JsonObject root = jsonTree.AsObject;
 				
 		int ret = (int)root["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			// The mail list is cleared before parsing, so each success replaces it completely.
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kHomeData.AllRemoveMail();
@@ -501,7 +501,7 @@ public class AfHomeProtocol : MonoBehaviour
 		m_kLogic.m_kMail.m_bSend = false;
 		int ret = (int)root["ret"].AsNumber;
 		
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			JsonObject attachResult = root["attach_result"].AsObject;
 			
@@ -772,7 +772,7 @@ public class AfHomeProtocol : MonoBehaviour
               JsonObject root = jsonTree.AsObject;
 				
 		int ret = (int)root["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			// The NEW mark is cleared on failure as well, so a failed call still hides it locally.
 			m_kLogic.SetNewGmMail(false);
@@ -803,7 +803,7 @@ public class AfHomeProtocol : MonoBehaviour
               JsonObject root = jsonTree.AsObject;
 				
 		int ret = (int)root["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kHomeData.RemoveAllOneDayMission();
 			
@@ -846,7 +846,7 @@ public class AfHomeProtocol : MonoBehaviour
               JsonObject root = jsonTree.AsObject;
 				
 		int ret = (int)root["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			// The cumulative mission list is cleared first, so each success replaces it.
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kHomeData.RemoveAllAccumMission();
@@ -898,7 +898,7 @@ public class AfHomeProtocol : MonoBehaviour
               JsonObject root = jsonTree.AsObject;
 				
 		int ret = (int)root["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			JsonObject rewardResult = root["reward_result"].AsObject;
 			
@@ -1117,7 +1117,7 @@ public class AfHomeProtocol : MonoBehaviour
               JsonObject root = jsonTree.AsObject;
 				
 		int ret = (int)root["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			JsonObject rewardResult = root["reward_result"].AsObject;
 			
@@ -1338,7 +1338,7 @@ public class AfHomeProtocol : MonoBehaviour
               JsonObject root = jsonTree.AsObject;
 				
 		int ret = (int)root["ret"].AsNumber;
-		if(ret == 1)
+		if(ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			JsonObject rewardResult = root["reward_result"].AsObject;
 			AfPetCommunityRewardInfo kInfo = new AfPetCommunityRewardInfo();

@@ -67,7 +67,7 @@ public class AfInventoryProtocol : MonoBehaviour
     int iRet = (int)kObj["ret"].AsNumber;
 
 		// 성공
-		if(iRet == 1)
+		if(iRet == (int)Protocall.RES_MSG.RES_OK)
 		{
 			int iSelectPage = (int)kObj["page"].AsNumber;
 			
@@ -99,7 +99,7 @@ public class AfInventoryProtocol : MonoBehaviour
     int iRet = (int)kObj["ret"].AsNumber;
     
     // 성공
-    if(iRet == 1)
+    if(iRet == (int)Protocall.RES_MSG.RES_OK)
     {
       int iSelectPage = (int)kObj["page"].AsNumber;
 			
@@ -141,7 +141,7 @@ public class AfInventoryProtocol : MonoBehaviour
     int iRet = (int)kObj["ret"].AsNumber;
     
     // 성공
-    if(iRet == 1)
+    if(iRet == (int)Protocall.RES_MSG.RES_OK)
     {
       // GUIDs come back as strings and are parsed to long. A 64-bit id can lose precision as a
       // JSON number. A value that is not numeric makes long.Parse throw.
@@ -184,7 +184,7 @@ public class AfInventoryProtocol : MonoBehaviour
     int iRet = (int)kObj["ret"].AsNumber;
     
     // 성공
-    if(iRet == 1)
+    if(iRet == (int)Protocall.RES_MSG.RES_OK)
     {
       string szItemGuid = kObj["item_guid"].AsString;
 			
@@ -229,7 +229,7 @@ public class AfInventoryProtocol : MonoBehaviour
     int iRet = (int)kObj["ret"].AsNumber;
 
     // 성공
-    if(iRet == 1)
+    if(iRet == (int)Protocall.RES_MSG.RES_OK)
     {
     }
     // 실패
@@ -255,7 +255,7 @@ public class AfInventoryProtocol : MonoBehaviour
     int iRet = (int)kObj["ret"].AsNumber;
 
     // 성공
-    if(iRet == 1)
+    if(iRet == (int)Protocall.RES_MSG.RES_OK)
     {
       string szItemGuid = kObj["item_guid"].AsString;
       
@@ -310,7 +310,7 @@ public class AfInventoryProtocol : MonoBehaviour
     int iRet = (int)kObj["ret"].AsNumber;
 
     // 성공
-    if(iRet == 1)
+    if(iRet == (int)Protocall.RES_MSG.RES_OK)
     {
       MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iCoin = (int) kObj["coin"].AsNumber;
 
@@ -412,7 +412,7 @@ public class AfInventoryProtocol : MonoBehaviour
     int iRet = (int)kObj["ret"].AsNumber;
 
     // 성공
-    if(iRet == 1)
+    if(iRet == (int)Protocall.RES_MSG.RES_OK)
     {	
       Jboy.JsonObject kNewData = kObj["item_data"].AsObject;
 
@@ -510,7 +510,7 @@ public class AfInventoryProtocol : MonoBehaviour
     int iRet = (int)kObj["ret"].AsNumber;
     
     // 성공
-    if(iRet == 1)
+    if(iRet == (int)Protocall.RES_MSG.RES_OK)
     {
 			string szPetGuid = kObj["pet_guid"].AsString;
 			
@@ -553,7 +553,7 @@ public class AfInventoryProtocol : MonoBehaviour
     int iRet = (int)kObj["ret"].AsNumber;
 
     // 성공
-    if(iRet == 1)
+    if(iRet == (int)Protocall.RES_MSG.RES_OK)
     {
       string szPetGuid = kObj["pet_guid"].AsString;
 
@@ -597,7 +597,7 @@ public class AfInventoryProtocol : MonoBehaviour
 		int iRet = (int)kObj["ret"].AsNumber;
 		
 		// 성공
-		if(iRet == 1)
+		if(iRet == (int)Protocall.RES_MSG.RES_OK)
 		{
 		}
 		// 실패
@@ -623,7 +623,7 @@ public class AfInventoryProtocol : MonoBehaviour
 		int iRet = (int)kObj["ret"].AsNumber;
 		
 		// 성공
-		if(iRet == 1)
+		if(iRet == (int)Protocall.RES_MSG.RES_OK)
 		{
 			string szPetGuid = kObj["pet_guid"].AsString;
 
@@ -668,7 +668,7 @@ public class AfInventoryProtocol : MonoBehaviour
 		int iRet = (int)kObj["ret"].AsNumber;
 		
 		// 성공
-		if(iRet == 1)
+		if(iRet == (int)Protocall.RES_MSG.RES_OK)
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iCoin = (int) kObj["coin"].AsNumber;
 			
@@ -758,7 +758,7 @@ public class AfInventoryProtocol : MonoBehaviour
 		int iRet = (int)kObj["ret"].AsNumber;
 		
 		// 성공
-		if(iRet == 1)
+		if(iRet == (int)Protocall.RES_MSG.RES_OK)
 		{	
 			Jboy.JsonObject kNewData = kObj["pet_data"].AsObject;
 			
@@ -887,7 +887,7 @@ public class AfInventoryProtocol : MonoBehaviour
 		int iRet = (int)kObj["ret"].AsNumber;
 		
 		// 성공
-		if(iRet == 1)
+		if(iRet == (int)Protocall.RES_MSG.RES_OK)
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kInventoryManager.AllRemoveEvolutionStoneNew();
 			MonoSingletonPersistent<AfGlobalData>.Instance.UpdataLobbyMenuUI();
@@ -927,7 +927,7 @@ public class AfInventoryProtocol : MonoBehaviour
 		int iRet = (int)kObj["ret"].AsNumber;
 		
 		// 실패
-		if(iRet != 1)
+		if(iRet != (int)Protocall.RES_MSG.RES_OK)
 		{
 			int iReason = (int)kObj["reason"].AsNumber;
 			
@@ -961,7 +961,7 @@ public class AfInventoryProtocol : MonoBehaviour
 		int iRet = (int)kObj["ret"].AsNumber;
 		
 		// 실패
-		if(iRet != 1)
+		if(iRet != (int)Protocall.RES_MSG.RES_OK)
 		{
 			int iReason = (int)kObj["reason"].AsNumber;
 			
@@ -989,7 +989,7 @@ public class AfInventoryProtocol : MonoBehaviour
     int iRet = (int)kObj["ret"].AsNumber;
 
     // 성공
-    if(iRet == 1)
+    if(iRet == (int)Protocall.RES_MSG.RES_OK)
     {
       string szGuid = kObj["material_guid"].AsString;
       
@@ -1037,7 +1037,7 @@ public class AfInventoryProtocol : MonoBehaviour
 		int iRet = (int)kObj["ret"].AsNumber;
 		
 		// 실패
-		if(iRet != 1)
+		if(iRet != (int)Protocall.RES_MSG.RES_OK)
 		{
 			int iReason = (int)kObj["reason"].AsNumber;
 			

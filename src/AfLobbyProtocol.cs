@@ -30,7 +30,7 @@ public class AfLobbyProtocol : MonoBehaviour
 		
 		// Only ret 1 updates stamina. On any other code the loading overlay is not hidden here and
 		// the countdown does not restart.
-		if(iRECODE == 1)
+		if(iRECODE == (int)Protocall.RES_MSG.RES_OK)
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iMaxStamina = (int)kJsonObject["stamina_data"].AsObject["max_stamina"].AsNumber;
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iStamina = (int)kJsonObject["stamina_data"].AsObject["curr_stamina"].AsNumber;

@@ -674,7 +674,7 @@ public class AfMessengerLogic : MonoBehaviour
 		// it was.
 		int iKey = (int)kObject["ret"].AsNumber;
 
-		if(iKey == 1)
+		if(iKey == (int)Protocall.RES_MSG.RES_OK)
 		{	
 // 아이템 저장
 			int iItemCount = (int)kObject["item_count"].AsNumber;

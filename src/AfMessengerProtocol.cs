@@ -51,7 +51,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		JsonObject jo = jt.AsObject;
 
 		int ret = (int)jo["ret"].AsNumber;
-		if( ret == 1 )
+		if( ret == (int)Protocall.RES_MSG.RES_OK )
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.AllRemoveFriend();
 
@@ -166,7 +166,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		JsonTree jt = JsonTree.ReadTree(JBoyData);
 		JsonObject jo = jt.AsObject;
 		int ret = (int)jo["ret"].AsNumber;
-		if( ret == 1 )
+		if( ret == (int)Protocall.RES_MSG.RES_OK )
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.AllRemoveFriendRequest();
 			
@@ -267,7 +267,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		JsonObject jo = jt.AsObject;
 		
 		int ret = (int)jo["ret"].AsNumber;
-		if( ret == 1 )
+		if( ret == (int)Protocall.RES_MSG.RES_OK )
 		{
 			JsonObject jsonFriend = jo["friend_data"].AsObject;
 			
@@ -359,7 +359,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		m_kLogic.m_kFriendList.m_bSend = false;
 		
 		int ret = (int)jo["ret"].AsNumber;
-		if( ret == 1 )
+		if( ret == (int)Protocall.RES_MSG.RES_OK )
 		{
 			string cate = jo["friend_uid"].AsString;
 
@@ -405,7 +405,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		m_kLogic.m_kFindFriend.m_bSend = false;
 
 		int ret = (int)jo["ret"].AsNumber;
-		if( ret == 1 )
+		if( ret == (int)Protocall.RES_MSG.RES_OK )
 		{
 			m_kLogic.m_kFindFriend.RetFriendRequest();
 		}
@@ -462,7 +462,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		m_kLogic.m_kFriendrequest.m_bSend = false;
 		
 		int ret = (int)jo["ret"].AsNumber;
-		if( ret == 1 )
+		if( ret == (int)Protocall.RES_MSG.RES_OK )
 		{
 			string cate = jo["friend_uid"].AsString;
 			AfFriendRequestData friendReq = MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.GetFriendRequestData( long.Parse(cate) );
@@ -538,7 +538,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		m_kLogic.m_kFriendrequest.m_bSend = false;
 		
 		int ret = (int)jo["ret"].AsNumber;
-		if( ret == 1 )
+		if( ret == (int)Protocall.RES_MSG.RES_OK )
 		{
 			string cate = jo["friend_uid"].AsString;
 			
@@ -581,7 +581,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		JsonObject jo = jt.AsObject;
 		
 		int ret = (int)jo["ret"].AsNumber;
-		if( ret == 1 )
+		if( ret == (int)Protocall.RES_MSG.RES_OK )
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.AllRemoveInBoxData();
 			
@@ -656,7 +656,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		m_kLogic.m_kNoteList.m_bSend = false;
 
 		int ret = (int)jo["ret"].AsNumber;
-		if( ret == 1 )
+		if( ret == (int)Protocall.RES_MSG.RES_OK )
 		{
 			m_kLogic.m_kNoteList.HideDialogWriteNote();
 		}
@@ -706,7 +706,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		JsonObject jo = jt.AsObject;
 		
 		int ret = (int)jo["ret"].AsNumber;
-		if( ret == 1 )
+		if( ret == (int)Protocall.RES_MSG.RES_OK )
 		{
 			long index = (long)jo["mail_id"].AsNumber;
 			AfInBoxData boxData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.GetInBoxData( index );
@@ -749,7 +749,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		JsonObject jo = jt.AsObject;
 		
 		int ret = (int)jo["ret"].AsNumber;
-		if( ret == 1 )
+		if( ret == (int)Protocall.RES_MSG.RES_OK )
 		{
 			long index = (long)jo["mail_id"].AsNumber;
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kMessengerData.RemoveInBoxData(index);
@@ -790,7 +790,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		JsonObject jo = jt.AsObject;
 		
 		int ret = (int)jo["ret"].AsNumber;
-		if( ret == 1 )
+		if( ret == (int)Protocall.RES_MSG.RES_OK )
 		{
 			m_kLogic.m_bNewInBoxMail = false;
 		}
@@ -824,7 +824,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		JsonObject jo = jt.AsObject;
 		
 		int ret = (int)jo["ret"].AsNumber;
-		if( ret == 1 )
+		if( ret == (int)Protocall.RES_MSG.RES_OK )
 		{
 			m_kLogic.m_bNewFriend = false;
 		}
@@ -858,7 +858,7 @@ public class AfMessengerProtocol : MonoBehaviour
 		JsonObject jo = jt.AsObject;
 		
 		int ret = (int)jo["ret"].AsNumber;
-		if( ret == 1 )
+		if( ret == (int)Protocall.RES_MSG.RES_OK )
 		{
 			m_kLogic.m_bNewFriendRequest = false;
 		}

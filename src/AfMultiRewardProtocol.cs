@@ -36,7 +36,7 @@ public class AfMultiRewardProtocol : MonoBehaviour
         // A ret of 1 means success. Any other value goes to the failure branch, which ignores the
         // reason and shows one generic message.
         int _iRet = (int)_jso["ret"].AsNumber;
-        if (_iRet == 1)
+        if (_iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             AfMultiRewardInfo _rewardInfo = new AfMultiRewardInfo();
 
@@ -517,7 +517,7 @@ public class AfMultiRewardProtocol : MonoBehaviour
         JsonObject _jso = _jt.AsObject;
 
         int _iRet = (int)_jso["ret"].AsNumber;
-        if (_iRet == 1)
+        if (_iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_isDoneMultiPlayTutorial = true;
         }
@@ -541,7 +541,7 @@ public class AfMultiRewardProtocol : MonoBehaviour
         JsonObject _jso = _jt.AsObject;
 
         int _iRet = (int)_jso["ret"].AsNumber;
-        if (_iRet == 1)
+        if (_iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound(SoundIndex.FX_AddFriend, false, 0f, 0f);
 
@@ -574,7 +574,7 @@ public class AfMultiRewardProtocol : MonoBehaviour
         JsonObject _jso = _jt.AsObject;
 
         int _iRet = (int)_jso["ret"].AsNumber;
-        if (_iRet == 1)
+        if (_iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             AfMultiRewardBonusItemInfo _rewardInfo = new AfMultiRewardBonusItemInfo();
 
@@ -722,7 +722,7 @@ public class AfMultiRewardProtocol : MonoBehaviour
         JsonObject _jso = _jt.AsObject;
 
         int _iRet = (int)_jso["ret"].AsNumber;
-        if (_iRet == 1)
+        if (_iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             // Analytics records the configured re-pick price from the shop table, not an amount
             // taken from the reply.

@@ -196,7 +196,7 @@ public class AfNotification : MonoBehaviour {
 		
 		int iRet = (int)kObject["ret"].AsNumber;
 		
-		if( iRet == 1 )
+		if( iRet == (int)Protocall.RES_MSG.RES_OK )
 		{
 			if( kObject.Contains( "project_number" ) )
 			{

@@ -63,7 +63,7 @@ public class AfOptionProtocol : MonoBehaviour
 		JsonObject asObject = jsonTree.AsObject;
 		// A reply missing "ret" is not guarded here; only the value 1 counts as success.
 		int ret = (int)asObject["ret"].AsNumber;
-		if (ret == 1)
+		if (ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			m_bIdentifyBook = true;
 			return;
@@ -95,7 +95,7 @@ public class AfOptionProtocol : MonoBehaviour
 		JsonTree jsonTree = JsonTree.ReadTree(JBoyData);
 		JsonObject asObject = jsonTree.AsObject;
 		int ret = (int)asObject["ret"].AsNumber;
-		if (ret == 1)
+		if (ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			m_bIdentifyBook = true;
 			return;
@@ -123,7 +123,7 @@ public class AfOptionProtocol : MonoBehaviour
 		JsonTree jsonTree = JsonTree.ReadTree(JBoyData);
 		JsonObject asObject = jsonTree.AsObject;
 		int ret = (int)asObject["ret"].AsNumber;
-		if (ret == 1)
+		if (ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			return;
 		}
@@ -146,7 +146,7 @@ public class AfOptionProtocol : MonoBehaviour
 		JsonTree jsonTree = JsonTree.ReadTree(JBoyData);
 		JsonObject asObject = jsonTree.AsObject;
 		int ret = (int)asObject["ret"].AsNumber;
-		if (ret == 1)
+		if (ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			return;
 		}
@@ -175,7 +175,7 @@ public class AfOptionProtocol : MonoBehaviour
 		int ret = (int)asObject["ret"].AsNumber;
 		// Success only shows a message; a failure maps known reason codes to their own text and
 		// any other code to a general one, with no restart.
-		if (ret == 1)
+		if (ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			string outputString = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputStringTable.GetOutputString(10221);
 			string outputWords = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputWordTable.GetOutputWords(262);
@@ -221,7 +221,7 @@ public class AfOptionProtocol : MonoBehaviour
 		JsonTree jsonTree = JsonTree.ReadTree(JBoyData);
 		JsonObject asObject = jsonTree.AsObject;
 		int ret = (int)asObject["ret"].AsNumber;
-		if (ret == 1)
+		if (ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			m_kLogic.RetChangeNickName();
 			return;
@@ -248,7 +248,7 @@ public class AfOptionProtocol : MonoBehaviour
 		JsonTree jsonTree = JsonTree.ReadTree(JBoyData);
 		JsonObject asObject = jsonTree.AsObject;
 		int ret = (int)asObject["ret"].AsNumber;
-		if (ret == 1)
+		if (ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			// Adds one placeholder mail per "count" so the lobby shows new mail before the real
 			// list loads; a count of zero or less adds none.
@@ -301,7 +301,7 @@ public class AfOptionProtocol : MonoBehaviour
 		JsonTree jsonTree = JsonTree.ReadTree(JBoyData);
 		JsonObject asObject = jsonTree.AsObject;
 		int ret = (int)asObject["ret"].AsNumber;
-		if (ret == 1)
+		if (ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			int num = (int)asObject["count"].AsNumber;
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iRecommendedCount = num;

@@ -124,7 +124,7 @@ public class AfSNSMsg : MonoSingletonPersistent<AfSNSMsg>
 		// Any ret other than 1 is a failure and leads to the error box and a return to the data
 		// download scene.
 		int iret = (int)root["ret"].AsNumber;
-		if( 1 == iret )
+		if( (int)Protocall.RES_MSG.RES_OK == iret )
 		{
 			int iCount = (int)root["count"].AsNumber;
 			for( int i=0; i<iCount; ++i )

@@ -1138,7 +1138,7 @@ public class AfTutorialEnhance : MonoBehaviour
 
 		int ret = (int)_rootNode["ret"].AsNumber;
 
-		if (ret == 1)
+		if (ret == (int)Protocall.RES_MSG.RES_OK)
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iCoin = (int)_rootNode["coin"].AsNumber;
 

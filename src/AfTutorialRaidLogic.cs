@@ -1819,7 +1819,7 @@ public class AfTutorialRaidLogic : MonoBehaviour
 		int iRet = (int)kParams["ret"].AsNumber;
 		
 		// ANS_RAIDTUTORIAL_REWARD
-		if(iRet == 1)			
+		if(iRet == (int)Protocall.RES_MSG.RES_OK)			
 		{						
 			int iMailCount = (int)kParams["mail_count"].AsNumber;
 

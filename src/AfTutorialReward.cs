@@ -98,7 +98,7 @@ public class AfTutorialReward : MonoBehaviour
         // Any "ret" other than 1 stops the chain here; the reason code is read but the player only
         // sees the generic message 10201, and OnError tears down global data and restarts from the
         // download scene.
-        if (iRet == 1)
+        if (iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             // The stored name is cleared; SetBaseCharInfo shows a table word instead of this
             // value.
@@ -152,7 +152,7 @@ public class AfTutorialReward : MonoBehaviour
         JsonObject obj = jsonTree.AsObject;
 
         int iRet = (int)obj["ret"].AsNumber;
-        if (iRet == 1)
+        if (iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iMaxStamina = (int)obj["stamina_data"].AsObject["max_stamina"].AsNumber;
             MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iStamina = (int)obj["stamina_data"].AsObject["curr_stamina"].AsNumber;
@@ -187,7 +187,7 @@ public class AfTutorialReward : MonoBehaviour
 
         JsonObject obj = jsonTree.AsObject;
         int iRet = (int)obj["ret"].AsNumber;
-        if (iRet == 1)
+        if (iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             int iCount = (int)obj["count"].AsNumber;
 
@@ -260,7 +260,7 @@ public class AfTutorialReward : MonoBehaviour
 
         JsonObject obj = jsonTree.AsObject;
         int iRet = (int)obj["ret"].AsNumber;
-        if (iRet == 1)
+        if (iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             int iCount = (int)obj["count"].AsNumber;
 
@@ -328,7 +328,7 @@ public class AfTutorialReward : MonoBehaviour
         JsonObject obj = jsonTree.AsObject;
         int iRet = (int)obj["ret"].AsNumber;
 
-        if (iRet == 1)
+        if (iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             // Slot numbers per page: 0 weapon, 1 head, 2 body, 3 pants, 4 and 5 the two pets.
             for (int i = 0; i < 5; i++)
@@ -393,7 +393,7 @@ public class AfTutorialReward : MonoBehaviour
         JsonObject obj = jsonTree.AsObject;
         int iRet = (int)obj["ret"].AsNumber;
 
-        if (iRet == 1)
+        if (iRet == (int)Protocall.RES_MSG.RES_OK)
         {
             int iCount = (int)obj["count"].AsNumber;
 
@@ -446,7 +446,7 @@ public class AfTutorialReward : MonoBehaviour
         JsonObject obj = jsonTree.AsObject;
         int iRet = (int)obj["ret"].AsNumber;
 
-        if (iRet == 1)
+        if (iRet == (int)Protocall.RES_MSG.RES_OK)
         {
 			//튜토리얼 종료시 분석
 			MetapsAnalyticsScript.TrackEvent("Tutorial-Gacha", "Clear");

@@ -183,7 +183,7 @@ public class DownProgress : UnityEngine.MonoBehaviour
                 JsonObject jObj = jTree.AsObject;
 
                 int Result = (int)jObj["ret"].AsNumber;
-                if (Result == 1)
+                if (Result == Defines.kRetSuccess)
                 {
                     m_kVersion = jObj["version"].AsString;
 

@@ -33,7 +33,7 @@ namespace MultiplayBattle
 
 			int ret = (int)json_object["ret"].AsNumber;
 
-			if (ret == 1)
+			if (ret == (int)Protocall.RES_MSG.RES_OK)
 			{
 				MetapsAnalyticsScript.TrackSpend("BattleJewelContinue", "Jewel", MonoSingletonPersistent<AfGlobalData>.Instance.m_kShopJewelInfoTable.m_iBattleContinueJewel);
 
