@@ -572,7 +572,7 @@ public class AfPetEvolution : MonoBehaviour {
 	public void ShowProduction () {
 		GameObject Obj = GameObject.Find("3D_Camera");
 		if (Obj != null) {
-			Obj.transform.localPosition = new Vector3(0.0f, 0.0f, (float)-3.0f);
+			Obj.transform.localPosition = new Vector3(0.0f, 0.0f, -3.0f);
 		}
 		MonoSingletonPersistent<AfGlobalUI>.Instance.ShowWhiteFadeIn(0.5f);
 		StartCoroutine(StartProduction());

@@ -15,7 +15,7 @@ public class AfTutorialGacha : MonoBehaviour {
 
 	public enum eNPCAniType
 	{
-		eIdle = (int)0,
+		eIdle = 0,
 		eJump = 1,
 		eTurn,
 		eEnd,

@@ -458,8 +458,8 @@ public class AfTutorialReward : MonoBehaviour
             #region EventPopup
             // Both popup flags are reset and saved at once, so they are stored even if the app
             // closes during the reward scenes.
-            PlayerPrefsManager.SetInt("EventPopup", (int)0);
-            PlayerPrefsManager.SetInt("Recommended", (int)0);
+            PlayerPrefsManager.SetInt("EventPopup", 0);
+            PlayerPrefsManager.SetInt("Recommended", 0);
             PlayerPrefsManager.Save();
 #endregion
             // Init runs only after all seven requests succeed, so every reward screen reads

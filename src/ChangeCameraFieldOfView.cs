@@ -24,13 +24,13 @@ public class ChangeCameraFieldOfView : MonoBehaviour
 	
 		if (deviceRatio * 960 < Screen.height)
 		{
-			tempH = (float)(deviceRatio * 960 / Screen.height);
+			tempH = deviceRatio * 960 / Screen.height;
 			tempY = (1 - tempH) / 2;
 		}
 		else
 		{
 			float ratio = (float)Screen.height / 960;
-			tempW = (float)(ratio * 640 / Screen.width);
+			tempW = ratio * 640 / Screen.width;
 			tempX = (1 - tempW) / 2;
 		}
 	

@@ -78,7 +78,7 @@ namespace MultiplayBattle
             // Seconds until the start frame, scaled by animator speed. Example: start frame 30 at
             // 0.2 s elapsed and speed 2 gives (0.5 - 0.2) / 2 = 0.15 s. A start frame already
             // passed gives a negative delay, which turns invincibility on at once.
-            float delay = ((float)_motionData.infos[_data.currentMotionID].invincibleStartFrame / (float)60.0f * speed - n) / _aniController.animator.speed;
+            float delay = ((float)_motionData.infos[_data.currentMotionID].invincibleStartFrame / 60.0f * speed - n) / _aniController.animator.speed;
             if (delay > 0.0f)
             {
                 yield return new WaitForSeconds(delay);
