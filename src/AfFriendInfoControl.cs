@@ -1,5 +1,4 @@
 using UnityEngine;
-using JBOutputWordTable = AfOutputWordTable;
 
 /// <summary>
 /// Info panel for a single friend; buttons report through SendMessage to a target set at run time.
@@ -43,7 +42,7 @@ public class AfFriendInfoControl : MonoBehaviour
         UILabel label = ABtn_Ok.GetComponentInChildren<UILabel>();
         if (label == null) { return; }
 
-        JBOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
+        AfOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
         // Output word id 53 is the close label.
         string Str = WordTable.GetOutputWords(53);//閉じる
 
@@ -117,7 +116,7 @@ public class AfFriendInfoControl : MonoBehaviour
         if (label == null) { return; }
 
         string kSetString;
-        JBOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
+        AfOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
         string Str = WordTable.GetOutputWords(103);//Lv.
 
         kSetString = Str;
@@ -183,7 +182,7 @@ public class AfFriendInfoControl : MonoBehaviour
             label.alpha = 1.0f;
 
             string kSetString;
-            JBOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
+            AfOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
             // Word 19 is joined to the level with no space, unlike the friend rank label.
             string Str = WordTable.GetOutputWords(19);//Lv.
 

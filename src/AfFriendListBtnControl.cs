@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using JBOutputWordTable = AfOutputWordTable;
-
 // フレンドリストボタンコントローラ
 public class AfFriendListBtnControl : MonoBehaviour
 {
@@ -42,7 +40,7 @@ public class AfFriendListBtnControl : MonoBehaviour
         UILabel label = ABtn_FriendDelete.GetComponentInChildren<UILabel>();
         if (label == null) { return; }
 
-        JBOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
+        AfOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
         string Str = WordTable.GetOutputWords(48);//削除
 
         label.text = Str;
@@ -133,7 +131,7 @@ public class AfFriendListBtnControl : MonoBehaviour
 		if(label == null) { return; }
 
         string kSetString;
-        JBOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
+        AfOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
         string Str = WordTable.GetOutputWords(103);//Lv.
 
         kSetString = Str;

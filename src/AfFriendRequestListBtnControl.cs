@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using JBOutputWordTable = AfOutputWordTable;
-
 // フレンド申請リストボタンのコントローラ
 public class AfFriendRequestListBtnControl : MonoBehaviour
 {
@@ -48,7 +46,7 @@ public class AfFriendRequestListBtnControl : MonoBehaviour
 		UILabel label = ABtn_Ok.GetComponentInChildren<UILabel>();
 		if(label == null) { return; }
 
-        JBOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
+        AfOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
         // Word id 290 is the accept label.
         string Str = WordTable.GetOutputWords(290);//許可する
 
@@ -62,7 +60,7 @@ public class AfFriendRequestListBtnControl : MonoBehaviour
 		UILabel label = ABtn_Cancel.GetComponentInChildren<UILabel>();
 		if(label == null) { return; }
 
-        JBOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
+        AfOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
         // The reject button uses word id 48, the same id the friend list uses for delete.
         string Str = WordTable.GetOutputWords(48);//拒否する
 
@@ -165,7 +163,7 @@ public class AfFriendRequestListBtnControl : MonoBehaviour
 		if(label == null) { return; }
 
         string kSetString;
-        JBOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
+        AfOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
         string Str = WordTable.GetOutputWords(103);//Lv.
 
         kSetString = Str;
@@ -209,7 +207,7 @@ public class AfFriendRequestListBtnControl : MonoBehaviour
         if (label != null)
         {
             string kSetString;
-            JBOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
+            AfOutputWordTable WordTable = AfGlobalData.Instance.m_kOutputWordTable;
             // Word 19 is joined to the number without a space, while the friend rank inserts one.
             string Str = WordTable.GetOutputWords(19);//Lv.
 
