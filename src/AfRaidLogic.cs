@@ -1426,8 +1426,8 @@ public class AfRaidLogic : MonoBehaviour
                 case (int)eItemSortType.ePet_FoodExp:
                 {
                     // The food exp value is shown truncated. 12.7 shows as "12".
-                    int iTheSquareRoot = (int)kData.m_fPercentFoodExp;
-                    kInfo.m_kText0 = iTheSquareRoot.ToString();
+                    int iPercentFoodExp = (int)kData.m_fPercentFoodExp;
+                    kInfo.m_kText0 = iPercentFoodExp.ToString();
                 }
                 break;
 
