@@ -494,11 +494,11 @@ public class AfGachaPremium : MonoBehaviour {
 		// break here.
 		strMsg = strMsg.Replace(@"\n", "\n");
 		
-		int iNumr = MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iJewel;
+		int iNowJewel = MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iJewel;
 		// This is the balance left after paying. For example, 500 gems with a price of 300 leaves
 		// 200.
-		int iDemonimator = iNumr - MonoSingletonPersistent<AfGlobalData>.Instance.m_kShopJewelInfoTable.m_iPremiumJewel;
-		MonoSingletonPersistent<AfGlobalUI>.Instance.ShowJewelMsgBox(strMsg, iNumr, iDemonimator, OnMsgBoxOkBtn, OnMsgBoxCancelBtn);
+		int iAfterJewel = iNowJewel - MonoSingletonPersistent<AfGlobalData>.Instance.m_kShopJewelInfoTable.m_iPremiumJewel;
+		MonoSingletonPersistent<AfGlobalUI>.Instance.ShowJewelMsgBox(strMsg, iNowJewel, iAfterJewel, OnMsgBoxOkBtn, OnMsgBoxCancelBtn);
 		
 		
 	}

@@ -1200,9 +1200,9 @@ public class AfRaidLogic : MonoBehaviour
         int iNowJewel = MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iJewel;
         // The balance after paying can be negative here. The real check against the current
         // balance happens in OnUseJewelOkBtn.
-        int iFlawJewel = iNowJewel - kData.iUseJewel;
+        int iAfterJewel = iNowJewel - kData.iUseJewel;
 
-        MonoSingletonPersistent<AfGlobalUI>.Instance.ShowJewelMsgBox(kMsg, iNowJewel, iFlawJewel, OnUseJewelOkBtn, OnUseJewelCancelBtn);
+        MonoSingletonPersistent<AfGlobalUI>.Instance.ShowJewelMsgBox(kMsg, iNowJewel, iAfterJewel, OnUseJewelOkBtn, OnUseJewelCancelBtn);
     }
 
     private void OnUseJewelOkBtn()
