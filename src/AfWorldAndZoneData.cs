@@ -426,7 +426,7 @@ public class AfDungeonData
         List<AfZoneData> kZoneDataList = GetZoneList(300000);
 
         for (int i = 0; i < kZoneDataList.Count; ++i)
-            kZoneDataList[i].m_iType = (int)eDungeonStatus.Open;
+            kZoneDataList[i].m_iType = (int)eDungeonStatus.Locked;
     }
 
     public AfWorldData GetWorldData(int a_iWorldIndex)
@@ -684,7 +684,7 @@ public class AfDungeonData
     }
 
     /// <summary>
-    /// A stage whose predecessor lies in another zone goes from Open to New once that predecessor
+    /// A stage whose predecessor lies in another zone goes from Locked to New once that predecessor
     /// is Finished.
     /// </summary>
     public void UpdataPrevClearStage()
@@ -712,11 +712,11 @@ public class AfDungeonData
                     if (kStageData.m_iZoneIndex == kPrevStageData.m_iZoneIndex)
                         continue;
 
-                    if (kStageData.m_iType != (int)eDungeonStatus.Open)
+                    if (kStageData.m_iType != (int)eDungeonStatus.Locked)
                         continue;
 
                     if (kPrevStageData.m_iType != (int)eDungeonStatus.Finish)
-                        kStageData.m_iType = (int)eDungeonStatus.Open;
+                        kStageData.m_iType = (int)eDungeonStatus.Locked;
                     else
                         kStageData.m_iType = (int)eDungeonStatus.New;
                 }
@@ -725,7 +725,7 @@ public class AfDungeonData
     }
 
     /// <summary>
-    /// A Clear zone drops back to Open until its previous zone is Finished, then is re-derived from
+    /// A Clear zone drops back to Locked until its previous zone is Finished, then is re-derived from
     /// its stages.
     /// </summary>
     public void UpdataPrevClearZone()
@@ -750,7 +750,7 @@ public class AfDungeonData
                 AfZoneData kPrevZoneData = GetZoneData(kZoneData.m_iPrevIndex);
 
                 if (kPrevZoneData.m_iType != (int)eDungeonStatus.Finish)
-                    kZoneData.m_iType = (int)eDungeonStatus.Open;
+                    kZoneData.m_iType = (int)eDungeonStatus.Locked;
                 else
                     UpdataEventZoneDungeonType(kZoneDataList[j].m_iIndex);
             }
@@ -794,7 +794,7 @@ public class AfDungeonData
         foreach (KeyValuePair<int, List<AfStageData>> pair in m_kStageListMap)
         {
             int iCount = 0;
-            int iOpenCount = 0;
+            int iLockedCount = 0;
             bool bEnterStage = false;
             List<AfStageData> kStageDataList = pair.Value;
             for (int i = 0; i < kStageDataList.Count; ++i)
@@ -809,27 +809,27 @@ public class AfDungeonData
                 {
                     ++iCount;
                 }
-                else if (kStageData.m_iType == (int)eDungeonStatus.Open)
+                else if (kStageData.m_iType == (int)eDungeonStatus.Locked)
                 {
-                    ++iOpenCount;
+                    ++iLockedCount;
                 }
             }
 
-            // An empty stage list counts as all Finished and all Open; the Open test runs first.
+            // An empty stage list counts as all Finished and all Locked; the Locked test runs first.
             bool bClear = false;
             if (iCount == kStageDataList.Count)
                 bClear = true;
 
-            bool bAllOpen = false;
-            if (iOpenCount == kStageDataList.Count)
-                bAllOpen = true;
+            bool bAllLocked = false;
+            if (iLockedCount == kStageDataList.Count)
+                bAllLocked = true;
 
             AfZoneData kZoneData = GetZoneData(pair.Key);
 
-            // A zone whose stages are all untouched stays Open rather than Clear.
-            if (bAllOpen)
+            // A zone whose stages are all untouched stays Locked rather than Clear.
+            if (bAllLocked)
             {
-                kZoneData.m_iType = (int)eDungeonStatus.Open;
+                kZoneData.m_iType = (int)eDungeonStatus.Locked;
             }
             else
             {
@@ -847,7 +847,7 @@ public class AfDungeonData
         for (int i = 0; i < kZoneDataList.Count; ++i)
         {
             AfZoneData kZoneData = kZoneDataList[i];
-            kZoneData.m_iType = (int)eDungeonStatus.Open;
+            kZoneData.m_iType = (int)eDungeonStatus.Locked;
         }
     }
 
@@ -874,7 +874,7 @@ public class AfDungeonData
             }
             else
             {
-                kZoneData.m_iType = (int)eDungeonStatus.Open;
+                kZoneData.m_iType = (int)eDungeonStatus.Locked;
             }
         }
         else
@@ -885,15 +885,15 @@ public class AfDungeonData
 
     /// <summary>
     /// Stage-derived zone status: New or Clear from the first such stage, Finish when all are
-    /// Finished, Clear when some are, otherwise Open.
+    /// Finished, Clear when some are, otherwise Locked.
     /// </summary>
     int GetZoneType(AfZoneData a_kZoneData)
     {
         // Throws when the zone has no stage list; UpdataEventZoneDungeonType checks this first.
         List<AfStageData> kStageDataList = m_kStageListMap[a_kZoneData.m_iIndex];
         int iFinishCount = 0;
-        int iOpenCount = 0;
-        int iType = (int)eDungeonStatus.Open;
+        int iLockedCount = 0;
+        int iType = (int)eDungeonStatus.Locked;
         for (int i = 0; i < kStageDataList.Count; ++i)
         {
             AfStageData kStageData = kStageDataList[i];
@@ -911,9 +911,9 @@ public class AfDungeonData
             {
                 ++iFinishCount;
             }
-            else if (kStageData.m_iType == (int)eDungeonStatus.Open)
+            else if (kStageData.m_iType == (int)eDungeonStatus.Locked)
             {
-                ++iOpenCount;
+                ++iLockedCount;
             }
         }
 

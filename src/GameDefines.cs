@@ -26,7 +26,7 @@ public enum eDungeonStatus
 {
 	Clear	= 0,	// 진행중 (일부 클리어)
 	New		= 1,
-	Open	= 2,	// 아직 열리지 않음
+	Locked	= 2,	// 아직 열리지 않음
 	Finish	= 3,	// 모두 클리어
 }
 
