@@ -1835,7 +1835,7 @@ public class AfBattleRewardLogic : MonoBehaviour {
 		}
 		
 		// Zones of type 3 clear the zone index before returning to the dungeon list.
-		if(kZoneData.m_iType == 3)
+		if(kZoneData.m_iType == (int)eDungeonStatus.Finish)
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kGlobalVar.m_iZoneIndex = 0;
 		}

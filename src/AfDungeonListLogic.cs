@@ -289,12 +289,12 @@ public class AfDungeonListLogic : MonoBehaviour
 			{
 				AfZoneData kZoneData = kNormalZoneList[i];
 				// Zone type 2 is never shown. Zones above the player's level are skipped as well.
-				if( kZoneData.m_iType != 2 )
+				if( kZoneData.m_iType != (int)eDungeonStatus.Locked )
 				{
 					if( MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iLv >= kZoneData.m_iLimitRank )
 					{
 						// Type 3 marks a cleared zone. The clear count drives the progress bar.
-						if( kZoneData.m_iType == 3 )
+						if( kZoneData.m_iType == (int)eDungeonStatus.Finish )
 						{
 							iClearCount++;
 						}
@@ -345,7 +345,7 @@ public class AfDungeonListLogic : MonoBehaviour
 			for( int i = 0; i < kEventZoneList.Count; ++i )
 			{
 				AfZoneData kEventZoneData = kEventZoneList[i];
-				if( kEventZoneData.m_iType != 2 )
+				if( kEventZoneData.m_iType != (int)eDungeonStatus.Locked )
 				{
 					if( MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iLv >= kEventZoneData.m_iLimitRank )
 					{
@@ -400,7 +400,7 @@ public class AfDungeonListLogic : MonoBehaviour
 		List< AfZoneData > kMultiZoneList = MonoSingletonPersistent<AfGlobalData>.Instance.m_kDungeonDataTable.GetZoneList(300000);
 			for( int i = 0; i < kMultiZoneList.Count; ++i )
 			{
-				if( kMultiZoneList[i].m_iType != 2 )
+				if( kMultiZoneList[i].m_iType != (int)eDungeonStatus.Locked )
 				{
 					string kMultiDesc = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputStringTable.GetOutputString(10243);
 					kMultiDesc = kMultiDesc.Replace( "1%", kMultiZoneList[i].m_kName );	
@@ -611,7 +611,7 @@ public class AfDungeonListLogic : MonoBehaviour
 				MonoSingletonPersistent<AfGlobalUI>.Instance.HideBlackLoading();
 			}
 
-			if( kZoneData.m_iType == 3 )
+			if( kZoneData.m_iType == (int)eDungeonStatus.Finish )
 			{
 				ShowZoneUI();
 			}
@@ -805,7 +805,7 @@ public class AfDungeonListLogic : MonoBehaviour
 		{
 			AfZoneData kZoneData = kZoneList[i];
 
-			if( kZoneData.m_iType == 2 )
+			if( kZoneData.m_iType == (int)eDungeonStatus.Locked )
 			{
 				continue;
 			}
@@ -843,11 +843,11 @@ public class AfDungeonListLogic : MonoBehaviour
 				}
 			}
 
-			if( kZoneData.m_iType == 1 )
+			if( kZoneData.m_iType == (int)eDungeonStatus.New )
 			{
 				kZoneInfo.m_bNew = true;
 			}
-			if( kZoneData.m_iType == 3 )
+			if( kZoneData.m_iType == (int)eDungeonStatus.Finish )
 			{
 				kZoneInfo.m_bClear = true;
 			}
@@ -1026,7 +1026,7 @@ public class AfDungeonListLogic : MonoBehaviour
 		{
 			AfZoneData kZoneData = kZoneList[i-1];
 
-			if( kZoneData.m_iType == 2 )
+			if( kZoneData.m_iType == (int)eDungeonStatus.Locked )
 			{
 				continue;
 			}
@@ -1060,11 +1060,11 @@ public class AfDungeonListLogic : MonoBehaviour
 				}
 			}
 
-			if( kZoneData.m_iType == 1 )
+			if( kZoneData.m_iType == (int)eDungeonStatus.New )
 			{
 				kZoneInfo.m_bNew = true;
 			}
-			if( kZoneData.m_iType == 3 )
+			if( kZoneData.m_iType == (int)eDungeonStatus.Finish )
 			{
 				kZoneInfo.m_bClear = true;
 			}
@@ -1160,7 +1160,7 @@ public class AfDungeonListLogic : MonoBehaviour
 		{
 			AfStageData kStageData = kStageList[i-1];
 			
-			if( kStageData.m_iType == 2 )
+			if( kStageData.m_iType == (int)eDungeonStatus.Locked )
 			{
 				continue;
 			}
@@ -1168,11 +1168,11 @@ public class AfDungeonListLogic : MonoBehaviour
 			AfStageInfo kStageInfo = new AfStageInfo();
 			kStageInfo.m_iIndex = kStageData.m_iIndex;
 			kStageInfo.m_kName = kStageData.m_kName;
-			if( kStageData.m_iType == 1 )
+			if( kStageData.m_iType == (int)eDungeonStatus.New )
 			{
 				kStageInfo.m_bNew = true;
 			}
-			if( kStageData.m_iType == 3 )
+			if( kStageData.m_iType == (int)eDungeonStatus.Finish )
 			{
 				kStageInfo.m_bClear = true;
 			}

@@ -406,7 +406,7 @@ public class AfMultiLogic : MonoBehaviour
 
 			// Zones of type 2 are never listed, and zones above the player's level are skipped.
 			// Type 1 marks a zone as new and type 3 marks it as cleared.
-			if( kZone.m_iType == 2 )
+			if( kZone.m_iType == (int)eDungeonStatus.Locked )
 				continue;
 
 			if( MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iLv < kZone.m_iLimitRank )
@@ -443,11 +443,11 @@ public class AfMultiLogic : MonoBehaviour
 				}
 			}
 
-			if( kZone.m_iType == 1 )
+			if( kZone.m_iType == (int)eDungeonStatus.New )
 			{
 				kInfo.m_bNew = true;
 			}
-			if( kZone.m_iType == 3 )
+			if( kZone.m_iType == (int)eDungeonStatus.Finish )
 			{
 				kInfo.m_bClear = true;
 			}
@@ -516,7 +516,7 @@ public class AfMultiLogic : MonoBehaviour
 		{
 			AfStageData kStage = kList[i-1];
 
-			if( kStage.m_iType == 2 )
+			if( kStage.m_iType == (int)eDungeonStatus.Locked )
 				continue;
 
 			AfStageInfo kInfo = new AfStageInfo();
@@ -524,8 +524,8 @@ public class AfMultiLogic : MonoBehaviour
 			kInfo.m_iIndex = kStage.m_iIndex;
 			kInfo.m_kName = kStage.m_kName;
 
-			kInfo.m_bNew = ( kStage.m_iType == 1 ) ? true : false;
-			kInfo.m_bClear = ( kStage.m_iType == 3 ) ? true : false;
+			kInfo.m_bNew = ( kStage.m_iType == (int)eDungeonStatus.New ) ? true : false;
+			kInfo.m_bClear = ( kStage.m_iType == (int)eDungeonStatus.Finish ) ? true : false;
 
 			int iStamina = kStage.m_iUseStamina;
 			string kDesc = MonoSingletonPersistent<AfGlobalData>.Instance.m_kOutputWordTable.GetOutputWords( 102 );
