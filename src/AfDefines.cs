@@ -662,7 +662,7 @@ public static class AfDefines
 		Create,
 		Enhance,
 		MaxLevel,
-		Revolution,
+		Evolution,
 		RankUp,
 		Stamina,
 		UseCoin,
@@ -678,8 +678,7 @@ public static class AfDefines
 	}
 	
 	/// <summary>
-	/// "진화" maps to Revolution here and Evolution in the non-accumulated converter. Rarity labels
-	/// include spaces, as in "레어도 1 획득".
+	/// Rarity labels include spaces, as in "레어도 1 획득".
 	/// </summary>
 	public static int ConvertAccumMissionKindParam(string typeString)
 	{
@@ -692,7 +691,7 @@ public static class AfDefines
 		case "생성": kind = (int)AccumMissionKindParam.Create; break;
 		case "강화": kind = (int)AccumMissionKindParam.Enhance; break;
 		case "만렙": kind = (int)AccumMissionKindParam.MaxLevel; break;
-		case "진화": kind = (int)AccumMissionKindParam.Revolution; break;
+		case "진화": kind = (int)AccumMissionKindParam.Evolution; break;
 		case "랭크업": kind = (int)AccumMissionKindParam.RankUp; break;
 		case "스테미너": kind = (int)AccumMissionKindParam.Stamina; break;
 		case "코인사용": kind = (int)AccumMissionKindParam.UseCoin; break;
