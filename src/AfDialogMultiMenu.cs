@@ -24,9 +24,9 @@ public class AfDialogMultiMenu : AfDialog
 	
 	private Func		m_kShowAni			= null;
 	private Func		m_kHideAni			= null;
-	private Func		m_kBackkBtn			= null;
-	private Func		m_kMultiCreatkBtn	= null;
-	private Func		m_kMultiSigignUpkBtn= null;
+	private Func		m_kBackBtn			= null;
+	private Func		m_kMultiCreateBtn	= null;
+	private Func		m_kMultiSignUpBtn	= null;
 	
 	private bool		m_bShowAni			= false;
 	private bool		m_bPlayAni			= false;
@@ -76,13 +76,13 @@ public class AfDialogMultiMenu : AfDialog
 		// android Back button
 		MonoSingletonPersistent<AfGlobalData>.Instance.m_kAndroidBackBtnDelegate = new AfGlobalData.BtnFunc( OnBackBtn );
 		
-		m_kBackkBtn = a_kDelegate;
+		m_kBackBtn = a_kDelegate;
 	}
 	
 	public void MenuBtnDelegates( Func a_kCreatDelegate, Func a_kSignUpDelegate )
 	{
-		m_kMultiCreatkBtn		= a_kCreatDelegate;
-		m_kMultiSigignUpkBtn	= a_kSignUpDelegate;
+		m_kMultiCreateBtn		= a_kCreatDelegate;
+		m_kMultiSignUpBtn	= a_kSignUpDelegate;
 	}
 	
 	public void ShowAni()
@@ -140,8 +140,8 @@ public class AfDialogMultiMenu : AfDialog
 		if( m_bPlayAni == true )
 			return;
 		
-		if( m_kBackkBtn != null )
-			m_kBackkBtn();
+		if( m_kBackBtn != null )
+			m_kBackBtn();
 		
 		MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound( SoundIndex.FX_BackClick, false, 0.0f, 0.0f );
 	}
@@ -151,8 +151,8 @@ public class AfDialogMultiMenu : AfDialog
 		if( m_bPlayAni == true )
 			return;
 		
-		if( m_kMultiCreatkBtn != null )
-			m_kMultiCreatkBtn();
+		if( m_kMultiCreateBtn != null )
+			m_kMultiCreateBtn();
 		
 		MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound( SoundIndex.FX_BtnClick, false, 0.0f, 0.0f );
 	}
@@ -162,8 +162,8 @@ public class AfDialogMultiMenu : AfDialog
 		if( m_bPlayAni == true )
 			return;
 		
-		if( m_kMultiSigignUpkBtn != null )
-			m_kMultiSigignUpkBtn();
+		if( m_kMultiSignUpBtn != null )
+			m_kMultiSignUpBtn();
 		
 		MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound( SoundIndex.FX_BtnClick, false, 0.0f, 0.0f );
 	}

@@ -61,7 +61,7 @@ public class AfDialogRaidInfo : AfDialog
 
 	private Func				m_kShowAni = null;
 	private Func				m_kHideAni = null;
-	private Func				m_kBackkBtn = null;
+	private Func				m_kBackBtn = null;
     private Func                m_kBaseBtn = null;
     private Func                m_kUseJewel = null;
     private FuncIndex           m_kUserBtn = null;
@@ -169,7 +169,7 @@ public class AfDialogRaidInfo : AfDialog
 	{
 		SetAndroidBackBtnDelegate ();
 		
-		m_kBackkBtn = a_kDelegate;
+		m_kBackBtn = a_kDelegate;
 	}
 	
 	public void SetAndroidBackBtnDelegate()
@@ -873,8 +873,8 @@ public class AfDialogRaidInfo : AfDialog
         if (m_bPlayAni)
             return;
 
-		if (m_kBackkBtn != null)
-			m_kBackkBtn();
+		if (m_kBackBtn != null)
+			m_kBackBtn();
 
         MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound(SoundIndex.FX_BackClick, false, 0f, 0f);
 	}

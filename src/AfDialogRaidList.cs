@@ -27,7 +27,7 @@ public class AfDialogRaidList : AfDialog
 	private Func m_kShowAni = null;
 	private Func m_kHideAni = null;
 	
-	private Func m_kBackkBtn = null;
+	private Func m_kBackBtn = null;
 	private FuncIndex m_kCreatBtn = null;
 	private FuncIndex m_kPlayIngBtn = null;
 	private FuncIndex m_kRecruitmentBtn = null;
@@ -98,7 +98,7 @@ public class AfDialogRaidList : AfDialog
 		// Replaces whatever Android back handler was registered before, so the most recent dialog
 		// to call this receives the back key.
 		MonoSingletonPersistent<AfGlobalData>.Instance.m_kAndroidBackBtnDelegate = OnBackBtn;
-		m_kBackkBtn = a_kDelegate;
+		m_kBackBtn = a_kDelegate;
 	}
 	
 	//------------------------------------------------------------------------
@@ -452,8 +452,8 @@ public class AfDialogRaidList : AfDialog
 		if(m_bPlayAni == true)
 		{    return;    }
 		
-		if(m_kBackkBtn != null)
-		{    m_kBackkBtn();    }
+		if(m_kBackBtn != null)
+		{    m_kBackBtn();    }
 		
 		MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound(SoundIndex.FX_BackClick, false, 0.0f, 0.0f);
 	}

@@ -32,9 +32,9 @@ public class AfDialogRaidMenu : AfDialog
 	private Func m_kShowAni = null;
 	private Func m_kHideAni = null;
 	
-	private Func m_kBackkBtn = null;
-	private Func m_kRaidCreatkBtn = null;
-	private Func m_kRaidSigignUpkBtn = null;
+	private Func m_kBackBtn = null;
+	private Func m_kRaidCreateBtn = null;
+	private Func m_kRaidSignUpBtn = null;
 	
 	private bool m_bShowAni = false;
 	private bool m_bPlayAni = false;
@@ -96,7 +96,7 @@ public class AfDialogRaidMenu : AfDialog
 	{
 		// Takes over the Android back key from the dialog that registered before.
 		MonoSingletonPersistent<AfGlobalData>.Instance.m_kAndroidBackBtnDelegate = OnBackBtn;
-		m_kBackkBtn = a_kDelegate;
+		m_kBackBtn = a_kDelegate;
 	}
 	
 	//------------------------------------------------------------------------
@@ -104,8 +104,8 @@ public class AfDialogRaidMenu : AfDialog
 	//------------------------------------------------------------------------
 	{
 		// Either handler may be null, in which case that button only plays its sound.
-		m_kRaidCreatkBtn = a_kCreatDelegate;
-		m_kRaidSigignUpkBtn = a_kSignUpDelegate;
+		m_kRaidCreateBtn = a_kCreatDelegate;
+		m_kRaidSignUpBtn = a_kSignUpDelegate;
 	}
 	
 	//------------------------------------------------------------------------
@@ -169,8 +169,8 @@ public class AfDialogRaidMenu : AfDialog
 		if(m_bPlayAni == true)
 		{    return;    }
 		
-		if(m_kBackkBtn != null)
-		{    m_kBackkBtn();    }
+		if(m_kBackBtn != null)
+		{    m_kBackBtn();    }
 		
 		MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound(SoundIndex.FX_BackClick, false, 0.0f, 0.0f);
 	}
@@ -183,8 +183,8 @@ public class AfDialogRaidMenu : AfDialog
 		if(m_bPlayAni == true)
 		{    return;    }
 		
-		if(m_kRaidCreatkBtn != null)
-		{    m_kRaidCreatkBtn();    }
+		if(m_kRaidCreateBtn != null)
+		{    m_kRaidCreateBtn();    }
 		
 		MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound(SoundIndex.FX_BtnClick, false, 0.0f, 0.0f);
 	}
@@ -197,8 +197,8 @@ public class AfDialogRaidMenu : AfDialog
 		if(m_bPlayAni == true)
 		{    return;    }
 		
-		if(m_kRaidSigignUpkBtn != null)
-		{    m_kRaidSigignUpkBtn();    }
+		if(m_kRaidSignUpBtn != null)
+		{    m_kRaidSignUpBtn();    }
 		
 		MonoSingletonPersistent<AfSoundManager>.Instance.PlaySound(SoundIndex.FX_BtnClick, false, 0.0f, 0.0f);
 	}  
