@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using System.IO;
 using System.Text;
 
-public class AfAfLocalizingStringData
+public class AfLocalizingStringData
 {
     public string m_kJapanString;
     public string m_kUSAString;
@@ -16,7 +16,7 @@ public class AfAfLocalizingStringData
 /// </summary>
 public class AfLocalizingStringTable
 {
-    private Dictionary<string, AfAfLocalizingStringData> m_kLocalizingStringMap = new Dictionary<string, AfAfLocalizingStringData>();
+    private Dictionary<string, AfLocalizingStringData> m_kLocalizingStringMap = new Dictionary<string, AfLocalizingStringData>();
 
     public AfLocalizingStringTable()
     {
@@ -51,7 +51,7 @@ public class AfLocalizingStringTable
                     continue;
                 }
 
-                AfAfLocalizingStringData pkData = new AfAfLocalizingStringData();
+                AfLocalizingStringData pkData = new AfLocalizingStringData();
                 pkData.m_kJapanString = kJapanString;
                 pkData.m_kUSAString = kUSAString;
 
@@ -76,7 +76,7 @@ public class AfLocalizingStringTable
 
         if (a_iCountryType != 0)
         {
-            AfAfLocalizingStringData pkData = m_kLocalizingStringMap[a_kKorString];
+            AfLocalizingStringData pkData = m_kLocalizingStringMap[a_kKorString];
             if (a_iCountryType == 1)
             {
                 kValue = pkData.m_kJapanString;

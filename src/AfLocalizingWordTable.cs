@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using System.IO;
 using System.Text;
 
-public class AfAfLocalizingWordData
+public class AfLocalizingWordData
 {
     public string m_kJapanWord;
     public string m_kUSAWord;
@@ -17,7 +17,7 @@ public class AfAfLocalizingWordData
 /// </summary>
 public class AfLocalizingWordTable
 {
-    private Dictionary<string, AfAfLocalizingWordData> m_kLocalizingWordMap = new Dictionary<string, AfAfLocalizingWordData>();
+    private Dictionary<string, AfLocalizingWordData> m_kLocalizingWordMap = new Dictionary<string, AfLocalizingWordData>();
 
     public AfLocalizingWordTable()
     {
@@ -52,7 +52,7 @@ public class AfLocalizingWordTable
                     continue;
                 }
 
-                AfAfLocalizingWordData pkData = new AfAfLocalizingWordData();
+                AfLocalizingWordData pkData = new AfLocalizingWordData();
                 pkData.m_kJapanWord = kJapanWord;
                 pkData.m_kUSAWord = kUSAWord;
 
@@ -77,7 +77,7 @@ public class AfLocalizingWordTable
 
         if (a_iCountryType != 0)
         {
-            AfAfLocalizingWordData pkData = m_kLocalizingWordMap[a_kKorWord];
+            AfLocalizingWordData pkData = m_kLocalizingWordMap[a_kKorWord];
             if (a_iCountryType == 1)
             {
                 kValue = pkData.m_kJapanWord;
