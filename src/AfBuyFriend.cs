@@ -88,7 +88,7 @@ public class AfBuyFriend : MonoSingletonPersistent<AfBuyFriend>
 			m_kDialogBuyFriend.GetComponent<BoxCollider>().enabled = true;
 		
 		m_kDialogBuyFriend.SetHideAniDelegate( OnFinishedBuyFriendInventoryHideAni );
-		m_kDialogBuyFriend.SetBtnBtnDelegate( OnBuyFriendInventoryOkBtn, OnBuyFriendInventoryCancelBtn );
+		m_kDialogBuyFriend.SetBtnDelegate( OnBuyFriendInventoryOkBtn, OnBuyFriendInventoryCancelBtn );
 		
 		
 		

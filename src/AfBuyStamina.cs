@@ -94,7 +94,7 @@ public class AfBuyStamina : MonoSingletonPersistent< AfBuyStamina >
 		m_kDialogBuyStamina.SetJewelCount( AfGlobalData.Instance.m_kCharInfo.m_iJewel, AfGlobalData.Instance.m_kCharInfo.m_iJewel - AfGlobalData.Instance.m_kShopJewelInfoTable.m_iStaminaJewel );
 
 		m_kDialogBuyStamina.SetHideAniDelegate( OnFinishedDungeonBuyStaminaHideAni );
-		m_kDialogBuyStamina.SetBtnBtnDelegate( OnDungeonBuyStaminaOkBtn, OnDungeonBuyStaminaCancelBtn );
+		m_kDialogBuyStamina.SetBtnDelegate( OnDungeonBuyStaminaOkBtn, OnDungeonBuyStaminaCancelBtn );
 
 		m_kDialogBuyStamina.ShowAni();
 
@@ -205,7 +205,7 @@ public class AfBuyStamina : MonoSingletonPersistent< AfBuyStamina >
 			m_kDialogBuyStamina.GetComponent<BoxCollider>().enabled = true;
 		}
 
-		m_kDialogBuyStamina.SetBtnBtnDelegate( OnBuyStaminaOkBtn, OnBuyStaminaCancelBtn );
+		m_kDialogBuyStamina.SetBtnDelegate( OnBuyStaminaOkBtn, OnBuyStaminaCancelBtn );
 
 		string kTitle = AfGlobalData.Instance.m_kOutputWordTable.GetOutputWords( 137 );
 		m_kDialogBuyStamina.SetTitle( kTitle );

@@ -50,7 +50,7 @@ public class AfDialogBuyFriend : AfDialog
         _HideAniDelegate = _delegate;
     }
 
-    public void SetBtnBtnDelegate(BtnFunc _okDelegate, BtnFunc _cancelDelegate)
+    public void SetBtnDelegate(BtnFunc _okDelegate, BtnFunc _cancelDelegate)
     {
         // Registers this dialog's cancel handler as the global back-button action, replacing
         // whatever was set before, so the back key behaves like Cancel.

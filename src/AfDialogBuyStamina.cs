@@ -44,7 +44,7 @@ public class AfDialogBuyStamina : AfDialog
     /// <summary>
     /// Claims the global back button for cancel in addition to storing both callbacks.
     /// </summary>
-    public void SetBtnBtnDelegate(BtnFunc _okDelegate, BtnFunc _cancelDelegate)
+    public void SetBtnDelegate(BtnFunc _okDelegate, BtnFunc _cancelDelegate)
     {
         MonoSingletonPersistent<AfGlobalData>.Instance.m_kAndroidBackBtnDelegate = OnCancelBtn;
         _OkDelegate = _okDelegate;

@@ -130,7 +130,7 @@ public class AfDialogPetCommunity : AfDialog
 		m_kOkBtnDelegate = a_kDelegate;
 	}
 
-	public void GachaBtnBtnDelegates(BtnFunc a_kDelegate)
+	public void GachaBtnDelegates(BtnFunc a_kDelegate)
 	{
 		m_kGachaBtnDelegate = a_kDelegate;
 	}

@@ -364,35 +364,35 @@ public class AfGachaProtocol : MonoBehaviour {
 				}
 				else if(itemObject.Contains("item_data") == true)
 				{
-					JsonObject itemItemObject = itemObject["item_data"].AsObject;
+					JsonObject itemDataObject = itemObject["item_data"].AsObject;
 					
-					int iIndex = (int)itemItemObject["item_id"].AsNumber;
+					int iIndex = (int)itemDataObject["item_id"].AsNumber;
 					AfItemData kData = AfGlobalData.Instance.m_kItemManager.GetItemData(iIndex);
 					if (kData == null)
 						continue;
 					
 					AfItemData itemData = (AfItemData)kData.Clone();
 					
-					string sGuid = itemItemObject["guid"].AsString;
+					string sGuid = itemDataObject["guid"].AsString;
 					itemData.m_lGuid = long.Parse(sGuid);
-					itemData.m_iLv = (int)itemItemObject["level"].AsNumber ;
-					itemData.m_iMaxLv = (int)itemItemObject["max_level"].AsNumber;
-					itemData.m_iExp = (int)itemItemObject["exp"].AsNumber;
-					itemData.m_iRemainExp = (int)itemItemObject["remain_exp"].AsNumber ;
-					itemData.m_iPlusAttack = (int)itemItemObject["attack_plus"].AsNumber;
-					itemData.m_iPlusHp = (int)itemItemObject["hp_plus"].AsNumber ;
+					itemData.m_iLv = (int)itemDataObject["level"].AsNumber ;
+					itemData.m_iMaxLv = (int)itemDataObject["max_level"].AsNumber;
+					itemData.m_iExp = (int)itemDataObject["exp"].AsNumber;
+					itemData.m_iRemainExp = (int)itemDataObject["remain_exp"].AsNumber ;
+					itemData.m_iPlusAttack = (int)itemDataObject["attack_plus"].AsNumber;
+					itemData.m_iPlusHp = (int)itemDataObject["hp_plus"].AsNumber ;
 					
-					itemData.m_iPlusCritcal = (int)itemItemObject["critical_plus"].AsNumber;
+					itemData.m_iPlusCritcal = (int)itemDataObject["critical_plus"].AsNumber;
 					
 					for(int j = 0; j < 5; ++j)
 					{
 						if (itemData.m_kSkillList.Count <= j)
 							continue;
 						
-						itemData.m_kSkillList[j].iLv = (int)itemItemObject["skill"].AsArray[j].AsNumber;
+						itemData.m_kSkillList[j].iLv = (int)itemDataObject["skill"].AsArray[j].AsNumber;
 					}
-					itemData.m_bNew = itemItemObject["is_new"].AsBoolean;	
-					itemData.m_bFavor = itemItemObject["is_favor"].AsBoolean;
+					itemData.m_bNew = itemDataObject["is_new"].AsBoolean;	
+					itemData.m_bFavor = itemDataObject["is_favor"].AsBoolean;
 					AfGlobalData.Instance.m_kInventoryManager.AddTakeItem(itemData.m_iIndex);
 					AfGlobalData.Instance.m_kInventoryManager.AddItem(itemData);
 					m_kLogic.m_kGachaFriend.AddFriendGachaItem(itemData.m_lGuid);

@@ -100,7 +100,7 @@ public class AfHome : MonoBehaviour
 
         if (m_iNoticeCount > 0)
         {
-            yield return StartCoroutine(m_kNotice.SendSendAllNoticeList());
+            yield return StartCoroutine(m_kNotice.SendAllNoticeList());
         }
 
         yield return StartCoroutine(m_kHomeProtocol.SendBannerList());
@@ -973,7 +973,7 @@ public class AfHome : MonoBehaviour
     {
         m_kDialogPetCommunity.FinishedHideAniDelegates(OnFinishedPetCommunityHideAni);
         m_kDialogPetCommunity.OkBtnDelegates(OnPetCommunityOkBtn);
-        m_kDialogPetCommunity.GachaBtnBtnDelegates(OnPetCommunityGachaBtn);
+        m_kDialogPetCommunity.GachaBtnDelegates(OnPetCommunityGachaBtn);
         m_kDialogPetCommunity.GetTouchRewardDelegates(OnPetCommunityGetReward);
     }
 

@@ -98,7 +98,7 @@ public class AfNotice : MonoBehaviour
         ShowNoticeList();
     }
 
-    public IEnumerator SendSendAllNoticeList()
+    public IEnumerator SendAllNoticeList()
     {
         //Loading
         MonoSingletonPersistent<AfGlobalUI>.Instance.ShowProtocolLoading();
