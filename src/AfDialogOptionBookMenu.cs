@@ -51,14 +51,14 @@ public class AfDialogOptionBookMenu : AfDialog
 
     void SetLabel()
     {
-        string strItemBook = AfGlobalData.Instance.m_kOutputWordTable.GetOutputWords(182);
-        string strPetBook = AfGlobalData.Instance.m_kOutputWordTable.GetOutputWords(183);
+        string strPetBook = AfGlobalData.Instance.m_kOutputWordTable.GetOutputWords(182);
+        string strItemBook = AfGlobalData.Instance.m_kOutputWordTable.GetOutputWords(183);
         string strTitle = AfGlobalData.Instance.m_kOutputWordTable.GetOutputWords(179);
 
         AImgLabel_Title.GetComponentInChildren<UILabel>().text = strTitle;
 
-        ABtnLabel_PetBook.transform.Find("Btn_Lable").gameObject.GetComponent<UILabel>().text = strItemBook;
-        ABtnLabel_ItemBook.transform.Find("Btn_Lable").gameObject.GetComponent<UILabel>().text = strPetBook;      
+        ABtnLabel_PetBook.transform.Find("Btn_Lable").gameObject.GetComponent<UILabel>().text = strPetBook;
+        ABtnLabel_ItemBook.transform.Find("Btn_Lable").gameObject.GetComponent<UILabel>().text = strItemBook;      
     }
 
     public void HideAniDelegates(Func a_kDelegate)
