@@ -273,7 +273,7 @@ public class AfDialogFriendEquip : AfDialog
 	
 	/// <summary>
 	/// Hides the close-up again in case it was left open, then slides both groups in. Lobby buttons
-	/// stay disabled until the hide animation finishes.
+	/// stay disabled until the slide finishes.
 	/// </summary>
 	public void ShowAni()
 	{

@@ -386,9 +386,8 @@ namespace MultiplayBattle
                 float sum = 0;
                 
                 // Options are tested in order: idle, chaseOwner, chaseEnemy, attack, skill,
-                // berserk. sum is only raised by the attack and skill adjustments. The idle,
-                // chaseOwner and chaseEnemy weights are not added to it, so they are not
-                // cumulative.
+                // berserk. Their selects are already running totals (AfAITable), so sum is only
+                // raised by the attack and skill adjustments.
                 if (ai.idle != null && ai.idle.select + sum > select)
                 {
                     if (ChangingState(AIState.AfAIIdle))
