@@ -131,10 +131,7 @@ public class AfDialogCharInfo : AfDialog
         SetExpProgress(a_fRatio);
     }
 
-    /// <summary>
-    /// The ratio parameter is an int, so only whole values reach the slider, e.g. 0 or 1.
-    /// </summary>
-    public IEnumerator ShowEffectChangeStamina(float a_fWaitTime, int a_iCurrStamina, int a_iMaxStamina, int a_fRatio)
+    public IEnumerator ShowEffectChangeStamina(float a_fWaitTime, int a_iCurrStamina, int a_iMaxStamina, float a_fRatio)
     {
         ShowEffect(3);
         yield return new WaitForSeconds(a_fWaitTime);
