@@ -102,6 +102,12 @@ public class AfDialogMateriaList : AfDialog
 		kLabel.text = a_kTitle;
 	}
 	
+	public void ReleaseBtnDelegates(GameObject a_kTarget, string a_kFunctionName)
+	{
+		ReleaseTarget 		= a_kTarget;
+		ReleaseFunctionName = a_kFunctionName;
+	}
+	
 	public void TabBtnDelegates(GameObject a_kTarget, string a_kFunctionName)
 	{
 		TabBtnTarget 		= a_kTarget;
@@ -636,7 +642,6 @@ public class AfDialogMateriaList : AfDialog
 		if (m_bPlayAni)
 			return;
 		
-		// ReleaseTarget is never assigned in this class, so release clicks only play the sound.
 		if( ReleaseTarget != null && !string.IsNullOrEmpty( ReleaseFunctionName ) )
 			 ReleaseTarget.SendMessage( ReleaseFunctionName, this, SendMessageOptions.DontRequireReceiver );
 		
