@@ -34,12 +34,12 @@ public class MinMax {
 	/// at or above it returns max first, which avoids dividing by zero.
 	/// </summary>
 	public float GetValueByLevel(int currentLevel, int maxLevel) {
-		if( currentLevel >= maxLevel ){
-			return max;
-		}
-
 		if(currentLevel <= 0) {
 			currentLevel = 1;
+		}
+
+		if( currentLevel >= maxLevel ){
+			return max;
 		}
 
 		return (((float)max - (float)min) / (maxLevel - 1)) * (currentLevel - 1) + (float)min;
