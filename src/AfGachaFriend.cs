@@ -422,13 +422,17 @@ public class AfGachaFriend : MonoBehaviour
 
             if (kItem != null)
             {
-                // A GUID that is not an item is treated as a companion; a material resolves to
-                // neither, so ShowPetInfo gets null.
+                // A material is neither an item nor a companion, so its reward comes back at once,
+                // as it does from the details.
                 ShowItemInfo(kItem);
+            }
+            else if (kPet != null)
+            {
+                ShowPetInfo(kPet);
             }
             else
             {
-                ShowPetInfo(kPet);
+                ShowFriendGachaReward(false);
             }
         }
         else
