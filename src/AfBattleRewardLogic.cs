@@ -1242,6 +1242,7 @@ public class AfBattleRewardLogic : MonoBehaviour {
 					AfItemData kItemData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kItemManager.GetItemData(m_kRewardBonusDataList[0].m_iIndex);
 					AfPetData kPetData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kPetDataTable.GetPetData(m_kRewardBonusDataList[0].m_iIndex);	
 					AfEvolutionStoneData kStoneData = MonoSingletonPersistent<AfEvolutionStoneDataTable>.Instance.GetEvolutionStoneData(m_kRewardBonusDataList[0].m_iIndex);
+					AfEnhanceMaterialsData kData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kEnhanceMaterialsTable.GetEnhanceMaterialsData(m_kRewardBonusDataList[0].m_iIndex);
 					
 					if(kItemData != null)
 					{
@@ -1274,6 +1275,12 @@ public class AfBattleRewardLogic : MonoBehaviour {
 						
 						m_kDialogGetItemList.SetBonusItemInfo(i, kBonusInfo, true);
 						bStone = true;
+					}
+					else if(kData != null)
+					{
+						kBonusInfo.m_kIconName = kData.m_kIconName;
+						kBonusInfo.m_kIconBgName = kData.m_kIconNameBG;
+						kBonusInfo.m_iEquipType = 7;
 					}
 				}
 				else
