@@ -1244,6 +1244,7 @@ public class AfMultiRewardLogic : MonoBehaviour
 					AfItemData itemData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kItemManager.GetItemData(this.m_kRewardBonusDataList[0].m_iIndex);
 					AfPetData petData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kPetDataTable.GetPetData(this.m_kRewardBonusDataList[0].m_iIndex);
 					AfEvolutionStoneData evolutionStoneData = MonoSingletonPersistent<AfEvolutionStoneDataTable>.Instance.GetEvolutionStoneData(this.m_kRewardBonusDataList[0].m_iIndex);
+					AfEnhanceMaterialsData enhanceMaterialsData = MonoSingletonPersistent<AfGlobalData>.Instance.m_kEnhanceMaterialsTable.GetEnhanceMaterialsData(this.m_kRewardBonusDataList[0].m_iIndex);
 					if (itemData != null)
 					{
 						a_kBonusInfo.m_kIconName = itemData.m_kIconName;
@@ -1278,6 +1279,12 @@ public class AfMultiRewardLogic : MonoBehaviour
 						}
 						this.m_kDialogGetItemList.SetBonusItemInfo(i, a_kBonusInfo, true);
 						a_bStone = true;
+					}
+					else if (enhanceMaterialsData != null)
+					{
+						a_kBonusInfo.m_kIconName = enhanceMaterialsData.m_kIconName;
+						a_kBonusInfo.m_kIconBgName = enhanceMaterialsData.m_kIconNameBG;
+						a_kBonusInfo.m_iEquipType = 7;
 					}
 				}
 				else
