@@ -123,7 +123,8 @@ namespace MultiplayBattle
         }
 
         /// <summary>
-        /// endFrame is waited after activation, so it acts as a length counted from startFrame.
+        /// Both frames are the motion's own: each wait is counted from the motion's current time, so
+        /// the trail shows from startFrame to endFrame.
         /// </summary>
         IEnumerator ActivateTrail(XWeaponTrail trail,MotionInfo.SwordTrail info)
         {
