@@ -3095,7 +3095,7 @@ public class AfInventoryManager
     {
         int a_iCost = 0;
 
-        List<long> lList = m_kEquipPageMap[m_iEquipPage];
+        List<long> lList = m_kEquipPageMap[iEquipPage];
 
         // 기본 무기는 제외 코스트 측정
         AfItemData kItemDataWeapon = GetItemData(lList[0]);
@@ -3136,12 +3136,12 @@ public class AfInventoryManager
     }
 
     /// <summary>
-    /// Slots 4 and 5 are read as pets and 0..3 as gear, all from m_iEquipPage. Base gear costs 0.
+    /// Slots 4 and 5 are read as pets and 0..3 as gear, all from the given page. Base gear costs 0.
     /// </summary>
     public int GetEquipCost(int iEquipPage, int iEquipType)
     {
         int iCost = 0;
-        List<long> lList = m_kEquipPageMap[m_iEquipPage];
+        List<long> lList = m_kEquipPageMap[iEquipPage];
         if (iEquipType > 3)
         {
             AfPetData kItemDataPet = GetPetData(lList[iEquipType]);
