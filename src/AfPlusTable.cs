@@ -73,9 +73,9 @@ public class AfPlusTable : MonoSingletonPersistent<AfPlusTable>
 
             int iEquipType = int.Parse(aTexts[0]);
             int iGrade = int.Parse(aTexts[1]);
-            // While loading, only eItem rows go to the item map. Every other equip type is stored
-            // as a pet row.
-            if (iEquipType == (int)eEquipType.eItem)
+            // ePet and eTrain rows go to the pet map and all other types to the item map, as the
+            // lookups read them.
+            if (iEquipType != (int)eEquipType.ePet && iEquipType != (int)eEquipType.eTrain)
             {
                 aItemPlusData = m_kItemMap[iGrade];
             }
@@ -95,8 +95,7 @@ public class AfPlusTable : MonoSingletonPersistent<AfPlusTable>
     public AfPlusData GetPlusData(int iEquipType, int a_iGrade)
     {
         AfPlusData aPlusData = null;
-        // Lookups use a different split from loading: ePet and eTrain read the pet map, and all
-        // other types read the item map.
+        // ePet and eTrain read the pet map, and all other types read the item map.
         if ((eEquipType)iEquipType == eEquipType.ePet || (eEquipType)iEquipType == eEquipType.eTrain)
         {
             aPlusData = m_kPetMap[a_iGrade];
