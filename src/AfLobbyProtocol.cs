@@ -28,8 +28,8 @@ public class AfLobbyProtocol : MonoBehaviour
 		JsonObject kJsonObject = kJson.AsObject;
 		int iRECODE = (int)kJsonObject["ret"].AsNumber;
 		
-		// Only ret 1 updates stamina. On any other code the loading overlay is not hidden here and
-		// the countdown does not restart.
+		// Only ret 1 updates stamina. On any other code the stamina stays as it was, and the logic
+		// still hides the loading overlay and restarts the countdown.
 		if(iRECODE == (int)Protocall.RES_MSG.RES_OK)
 		{
 			MonoSingletonPersistent<AfGlobalData>.Instance.m_kCharInfo.m_iMaxStamina = (int)kJsonObject["stamina_data"].AsObject["max_stamina"].AsNumber;
@@ -41,6 +41,7 @@ public class AfLobbyProtocol : MonoBehaviour
 		else
 		{
 			int iReason = (int)kJsonObject["reason"].AsNumber;
+			m_kLogic.RetChargeStamina();
 		}
 	}
 }
