@@ -46,4 +46,22 @@ public class DefinitionsTests
 		Assert.Equal(70, kMission.iRewardIndex);
 		Assert.Equal("jp", kMission.kDesc);
 	}
+
+	// PlusTable: equip type, grade, attack, critical, HP. A body's row is read back for a body, a pet's for a pet.
+	[Fact]
+	public void PlusValuesAreReadFromTheMapTheirRowLoadsInto()
+	{
+		AfGlobalData kData = TestSupport.NewGlobalData();
+		TestSupport.WriteTable(kData, "PlusTable.tsv", "2\t1\t1.5\t0\t0", "4\t1\t2\t0\t0");
+
+		Assert.Equal(3f, MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus((int)eEquipType.eBody, 1, ePlusType.eAttack, 2));
+		Assert.Equal(4f, MonoSingletonPersistent<AfPlusTable>.Instance.GetPlusValus((int)eEquipType.ePet, 1, ePlusType.eAttack, 2));
+	}
+
+	// A skill's cool time by level: a level at or below 0 counts as 1, so a skill of one level gives its max.
+	[Fact]
+	public void ALevelOfZeroOnAOneLevelSkillGivesTheMax()
+	{
+		Assert.Equal(8f, new MinMax(5f, 8f).GetValueByLevel(0, 1));
+	}
 }
