@@ -215,8 +215,7 @@ public enum eEquipType
 ,	ePet_2				= eEquipType_Pet2
 ,	eEquip_Max			= eMax_EquipType
 
-	// PlusTable의 장비 종류: 아이템 행, 펫 행
-,	eItem				= eEquipType_Weapon
+	// PlusTable의 펫 행
 ,	eTrain				= eEquipType_Pet2
 }
 
